@@ -1,0 +1,210 @@
+using System;
+
+namespace Leadtools.MedicalViewer
+{
+   /// <summary>
+   /// MedicalViewerAnimation class
+   /// </summary>
+   public class MedicalViewerAnimation
+   {
+      #region Internal Members
+
+      private Boolean _animated;
+      private Int32 _startFrame;
+      private Int32 _frameCount;
+      private Boolean _animateAllSubCells;
+      private Int32 _frames;
+      private Int32 _interval;
+      private MedicalViewerAnimationFlags _flags;
+      private MedicalViewerAnimationIntervalType _intervalType;
+
+      /// <summary>
+      /// Null until a cell takes ownership; every setter and the Animated getter dereference it, so
+      /// using this object before then throws.
+      /// </summary>
+      internal MedicalViewerBaseCell _parentCell;
+
+      #endregion
+
+      #region Constructor & Destructor
+
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      public MedicalViewerAnimation()
+      {
+         _animated = false;
+         _startFrame = 0;
+         // -1 for frame count and frames is the unset value, passed through to the engine as it
+         // stands.
+         _frameCount = -1;
+         _animateAllSubCells = false;
+         _frames = -1;
+         _interval = 100;
+         _flags = MedicalViewerAnimationFlags.PlayOnSelection | MedicalViewerAnimationFlags.Loop |
+            MedicalViewerAnimationFlags.PaintBicubic;
+         _parentCell = null;
+      }
+
+      #endregion
+
+      #region Public Properties
+
+      /// <summary>
+      /// Gets and sets animation start/stop.
+      /// </summary>
+      public Boolean Animated
+      {
+         get
+         {
+            unsafe
+            {
+               try
+               {
+                  // Re-reads the state from the engine on every get, so the cached field follows
+                  // the control even when playback is started or stopped elsewhere; a null handle
+                  // reads as not animated.
+                  _animated = this._parentCell.Handle.ToPointer() == null ? false :
+                     Module1.L_DispContainerIsCellAnimated((HWND__*)_parentCell.Handle.ToPointer(), (uint)0) == 0 ? false : true;
+               }
+               finally
+               {
+               }
+
+               return _animated;
+            }
+         }
+         set
+         {
+            unsafe
+            {
+               System.IntPtr temp;
+               try
+               {
+                  // The field is updated before the native call, so it changes even if that call
+                  // fails.
+                  _animated = value;
+                  if (value)
+                  {
+                     temp = this._parentCell.Handle;
+                     // Start uses the current start frame, frame count and subcell choice, so set
+                     // those before setting Animated to true.
+                     Module1.L_DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                        _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+                  }
+                  else
+                  {
+                     temp = this._parentCell.Handle;
+                     Module1.L_DispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+                  }
+               }
+               finally
+               { }
+            }
+         }
+      }
+
+      /// <summary>
+      /// Gets and sets the Start frame.
+      /// </summary>
+      public Int32 StartFrame
+      {
+         get { return _startFrame; }
+         set
+         {
+            unsafe
+            {
+               // The new value is stored whether or not the cell is playing; it takes effect on
+               // the next start.
+               _startFrame = value;
+
+               System.IntPtr temp = this._parentCell.Handle;
+
+               // If the cell is playing, it is stopped and restarted so the new parameters take
+               // effect at once; a stopped cell stays stopped.
+               if (Module1.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               {
+                  temp = this._parentCell.Handle;
+
+                  Module1.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+
+                  temp = this._parentCell.Handle;
+
+                  Module1.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+               }
+            }
+         }
+      }
+
+      /// <summary>
+      /// Gets and sets the frame count.
+      /// </summary>
+      public Int32 FrameCount
+      {
+         get { return _frameCount; }
+         set
+         {
+            unsafe
+            {
+               _frameCount = value;
+
+               System.IntPtr temp = this._parentCell.Handle;
+
+               if (Module1.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               {
+                  temp = this._parentCell.Handle;
+
+                  Module1.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+
+                  temp = this._parentCell.Handle;
+
+                  Module1.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+               }
+            }
+         }
+      }
+
+      /// <summary>
+      /// Gets and sets the AnimateAllSubCells.
+      /// </summary>
+      public Boolean AnimateAllSubCells
+      {
+         get { return _animateAllSubCells; }
+         set
+         {
+            unsafe
+            {
+               _animateAllSubCells = value;
+
+               System.IntPtr temp = this._parentCell.Handle;
+
+               if (Module1.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               {
+                  temp = this._parentCell.Handle;
+
+                  Module1.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+
+                  temp = this._parentCell.Handle;
+
+                  Module1.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+               }
+            }
+         }
+      }
+
+
+      /// <summary>
+      /// Gets animation interval type.
+      /// </summary>
+      public MedicalViewerAnimationIntervalType IntervalType
+      {
+         // There is no setter, so this stays at the enum's default value unless code elsewhere
+         // assigns the field.
+         get { return _intervalType; }
+      }
+      #endregion
+   }
+}

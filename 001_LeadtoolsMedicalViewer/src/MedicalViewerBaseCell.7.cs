@@ -1,0 +1,761 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Security.Permissions;
+using System.Collections;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Collections.Generic;
+using System.Diagnostics.CodeAnalysis;
+
+using Leadtools;
+using Leadtools.Drawing;
+using Leadtools.ImageProcessing;
+
+using Leadtools.Annotations.Engine;
+using Leadtools.Annotations.Automation;
+using Leadtools.Annotations.Rendering;
+using Leadtools.Annotations.Designers;
+
+namespace Leadtools.MedicalViewer
+{
+#region MedicalViewerBaseCell
+
+   public partial class MedicalViewerBaseCell: Control, INotifyPropertyChanged, Leadtools.Annotations.Engine.IAnnAutomationControl
+   {
+      #region Methods
+
+      #region Public
+
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual unsafe bool IsActionAdded(MedicalViewerActionType actionType)
+      {
+         // The trailing 0 is passed as the native sub-index argument. The result counts as true
+         // only when the call returns exactly 1.
+         return MedicalViewerMethods.L_DispContainerIsActionActive((HWND__*)(void*)Handle, (int)actionType, 0) == 1;
+      }
+
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual unsafe bool IsValidForAction(MedicalViewerActionType actionType, MedicalViewerMouseButtons mouseButton, MedicalViewerActionFlags applyingOperation)
+      {
+         // Every annotation action type is checked as AnnotationRectangle, so all annotation tools
+         // share one validity rule for mouse buttons and flags.
+         if (IsAnnotationAction((uint)actionType))
+         {
+            actionType = MedicalViewerActionType.AnnotationRectangle;
+         }
+
+         return MedicalViewerMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)mouseButton, (uint)applyingOperation) == 1;
+      }
+
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual unsafe bool IsValidForAction(MedicalViewerActionType actionType, MedicalViewerActionFlags applyingOperation)
+      {
+         if (IsAnnotationAction((uint)actionType))
+         {
+            actionType = MedicalViewerActionType.AnnotationRectangle;
+         }
+
+         // A mouse button of 0 leaves the button out of the check, and only the applying flags are
+         // tested.
+         return MedicalViewerMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, 0, (uint)applyingOperation) == 1;
+      }
+
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual unsafe bool IsValidForAction(MedicalViewerActionType actionType, MedicalViewerMouseButtons mouseButton)
+      {
+         if (IsAnnotationAction((uint)actionType))
+         {
+            actionType = MedicalViewerActionType.AnnotationRectangle;
+         }
+
+         // Flags of 0 leave the flags out of the check, and only the button is tested.
+         return MedicalViewerMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)mouseButton, 0) == 1;
+      }
+
+      [return: MarshalAs(UnmanagedType.U1)]
+      public virtual bool CanExecuteAction(MedicalViewerActionType actionType)
+      {
+         // MPR cells use their own rule set. Derivative MedicalViewerCell instances use the
+         // narrower list in CanExecuteActionForDerivative.
+         if (this as MedicalViewerMPRCell != null)
+         {
+            return ((MedicalViewerMPRCell)this).CanExecuteAction(actionType);
+         }
+         else if (this as MedicalViewerCell != null && ((MedicalViewerCell)this).Derivative)
+         {
+            return CanExecuteActionForDerivative(actionType);
+         }
+         else
+         {
+            switch (actionType)
+            {
+               case MedicalViewerActionType.None:
+               case MedicalViewerActionType.WindowLevel:
+               case MedicalViewerActionType.Scale:
+               case MedicalViewerActionType.Offset:
+               case MedicalViewerActionType.Stack:
+               case MedicalViewerActionType.MagnifyGlass:
+               case MedicalViewerActionType.Alpha:
+               case MedicalViewerActionType.AnnotationRuler:
+               case MedicalViewerActionType.AnnotationAngle:
+               case MedicalViewerActionType.AnnotationText:
+               case MedicalViewerActionType.AnnotationArrow:
+               case MedicalViewerActionType.AnnotationRectangle:
+               case MedicalViewerActionType.AnnotationEllipse:
+               case MedicalViewerActionType.AnnotationHilite:
+               case MedicalViewerActionType.RectangleRegion:
+               case MedicalViewerActionType.EllipseRegion:
+               case MedicalViewerActionType.FreeHandRegion:
+               case MedicalViewerActionType.PolygonRegion:
+               case MedicalViewerActionType.MagicWandRegion:
+               case MedicalViewerActionType.ColorRangeRegion:
+               case MedicalViewerActionType.CircleRegion:
+               case MedicalViewerActionType.SquareRegion:
+               case MedicalViewerActionType.NudgeTool:
+               case MedicalViewerActionType.ShrinkTool:
+               case MedicalViewerActionType.CutPlane:
+               case MedicalViewerActionType.DoubleCutPlane:
+               case MedicalViewerActionType.AnnotationLine:
+               case MedicalViewerActionType.AnnotationPolyline:
+               case MedicalViewerActionType.AnnotationPolygon:
+               case MedicalViewerActionType.AnnotationCurve:
+               case MedicalViewerActionType.AnnotationClosedCurve:
+               case MedicalViewerActionType.AnnotationTextPointer:
+               case MedicalViewerActionType.AnnotationFreeHand:
+               case MedicalViewerActionType.AnnotationTextRollup:
+               case MedicalViewerActionType.AnnotationNote:
+               case MedicalViewerActionType.AnnotationStamp:
+               case MedicalViewerActionType.AnnotationHotSpot:
+               case MedicalViewerActionType.AnnotationFreeHandHotSpot:
+               case MedicalViewerActionType.AnnotationButton:
+               case MedicalViewerActionType.AnnotationPoint:
+               case MedicalViewerActionType.AnnotationPolyRuler:
+               case MedicalViewerActionType.AnnotationCrossProduct:
+               case MedicalViewerActionType.AnnotationRedaction:
+               case MedicalViewerActionType.AnnotationEncrypt:
+               case MedicalViewerActionType.AnnotationAudio:
+               case MedicalViewerActionType.AnnotationMedia:
+               case MedicalViewerActionType.AnnotationRubberStamp:
+               case MedicalViewerActionType.PanoramicPolygon:
+               case MedicalViewerActionType.Logarithmic:
+               case MedicalViewerActionType.Exponential:
+               case MedicalViewerActionType.Sigmoid:
+               case MedicalViewerActionType.ProbeTool:
+               case MedicalViewerActionType.ClickZoomIn:
+               case MedicalViewerActionType.ClickZoomOut:
+               case MedicalViewerActionType.ZoomToRectangle:
+               case MedicalViewerActionType.SpyGlass:
+               case MedicalViewerActionType.FusionTranslucency:
+                  return true;
+            }
+
+            // Action type values above 100 are always accepted, so any type numbered past 100 can
+            // execute without being listed here.
+            return (int)actionType > 100;
+         }
+      }
+
+      [return: MarshalAs(UnmanagedType.U1)]
+      private bool CanExecuteActionForDerivative(MedicalViewerActionType actionType)
+      {
+         switch (actionType)
+         {
+            case MedicalViewerActionType.None:
+            case MedicalViewerActionType.WindowLevel:
+            case MedicalViewerActionType.Scale:
+            case MedicalViewerActionType.Offset:
+            case MedicalViewerActionType.Stack:
+            case MedicalViewerActionType.MagnifyGlass:
+            case MedicalViewerActionType.Alpha:
+            case MedicalViewerActionType.AnnotationRuler:
+            case MedicalViewerActionType.AnnotationAngle:
+            case MedicalViewerActionType.AnnotationText:
+            case MedicalViewerActionType.AnnotationArrow:
+            case MedicalViewerActionType.AnnotationRectangle:
+            case MedicalViewerActionType.AnnotationEllipse:
+            case MedicalViewerActionType.AnnotationHilite:
+            case MedicalViewerActionType.AnnotationLine:
+            case MedicalViewerActionType.AnnotationPolyline:
+            case MedicalViewerActionType.AnnotationPolygon:
+            case MedicalViewerActionType.AnnotationCurve:
+            case MedicalViewerActionType.AnnotationClosedCurve:
+            case MedicalViewerActionType.AnnotationTextPointer:
+            case MedicalViewerActionType.AnnotationFreeHand:
+            case MedicalViewerActionType.AnnotationTextRollup:
+            case MedicalViewerActionType.AnnotationNote:
+            case MedicalViewerActionType.AnnotationStamp:
+            case MedicalViewerActionType.AnnotationHotSpot:
+            case MedicalViewerActionType.AnnotationFreeHandHotSpot:
+            case MedicalViewerActionType.AnnotationButton:
+            case MedicalViewerActionType.AnnotationPoint:
+            case MedicalViewerActionType.AnnotationPolyRuler:
+            case MedicalViewerActionType.AnnotationCrossProduct:
+            case MedicalViewerActionType.AnnotationRedaction:
+            case MedicalViewerActionType.AnnotationEncrypt:
+            case MedicalViewerActionType.AnnotationAudio:
+            case MedicalViewerActionType.AnnotationMedia:
+            case MedicalViewerActionType.AnnotationRubberStamp:
+            case MedicalViewerActionType.ProbeTool:
+            case MedicalViewerActionType.ClickZoomIn:
+            case MedicalViewerActionType.ClickZoomOut:
+            case MedicalViewerActionType.ZoomToRectangle:
+            case MedicalViewerActionType.FusionTranslucency:
+               return true;
+         }
+
+         // Like the base cell, this accepts every action type numbered above 100. Compared with
+         // the base list, derivatives exclude the region tools, nudge and shrink, the cut planes,
+         // panoramic polygon, the logarithmic, exponential and sigmoid actions, and spy glass.
+         return (int)actionType > 100;
+      }
+
+      public MedicalViewerAnnotationAttributes GetSelectedAnnotationAttributes()
+      {
+         return SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell);
+      }
+
+      public MedicalViewerBaseAction GetActionProperties(MedicalViewerActionType actionType)
+      {
+         // Properties come from the current sub-cell only.
+         return GetCellActionProperties(actionType, (int)MedicalViewerCurrentSubCell.CurrentSubCell);
+      }
+
+      public void SetActionProperties(MedicalViewerActionType actionType, MedicalViewerBaseAction actionProperties)
+      {
+         // Setting always targets every sub-cell, while GetActionProperties reads only the current
+         // one.
+         SetCellActionProperties(actionType, actionProperties, (int)MedicalViewerCurrentSubCell.AllSubCells);
+      }
+
+      protected virtual unsafe void SetCellActionProperties(MedicalViewerActionType actionType, MedicalViewerBaseAction actionProperties, int subCellIndex)
+      {
+         // The annotation path returns early and never allocates a native structure, so nothing
+         // has to be freed.
+         if (IsAnnotationAction((uint)actionType))
+         {
+            SetAnnotationProprties(subCellIndex, actionType, actionProperties);
+            return;
+         }
+
+         void* structure = ManagedToUnmanaged(actionType, actionProperties);
+         if (null != structure)
+         {
+            if (actionProperties.ActionApplyingLevel == MedicalViewerApplyingLevel.Both)
+            {
+               // For Both, level 0 is written first. The same unmanaged structure is then reused
+               // for level 1, so it must stay allocated between the two calls.
+               int x = MedicalViewerMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
+
+               if (x != (int)MedicalViewerRetCode.SUCCESS)
+               {
+                  // If the level 0 write fails, the structure is freed with flag 0 before the
+                  // error code is checked.
+                  FreeStructure(actionType, (void*)structure, 0);
+                  PrivateUtilities.CheckTheReturnValueForErrors(x);
+               }
+
+               // The result of the level 1 write is not checked.
+               MedicalViewerMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+
+               // Flag 1 is passed when freeing after a successful write, which differs from the
+               // flag 0 used on the failure path above.
+               FreeStructure(actionType, (void*)structure, 1);
+            }
+            else
+            {
+               // The native level index is the applying level minus one, so a single-level request
+               // writes only that level. The structure is freed right after the call, whatever the
+               // result.
+               int x = MedicalViewerMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, (uint)actionProperties.ActionApplyingLevel - 1);
+               FreeStructure(actionType, (void*)structure, 1);
+
+               PrivateUtilities.CheckTheReturnValueForErrors(x);
+            }
+         }
+      }
+      protected virtual unsafe MedicalViewerBaseAction GetCellActionProperties(MedicalViewerActionType actionType, int subCellIndex)
+      {
+         // Annotation actions keep their properties on the annotation side, not in the native
+         // container, so they skip the structure marshalling entirely.
+         if (IsAnnotationAction((uint)actionType))
+         {
+            return GetAnnotationProprties(subCellIndex, actionType);
+         }
+
+         // A null structure means this action type has no native property block, and the caller
+         // gets null back.
+         void* structure = AllocStructure((int)actionType);
+         if (null == structure)
+         {
+            return null;
+         }
+
+         // Both levels are read into one structure, so the level 1 read overwrites fields that
+         // both levels share. The managed copy then reflects level 1 for those fields.
+         MedicalViewerMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
+         MedicalViewerMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+
+         MedicalViewerBaseAction m = UnmanagedToManaged(actionType, (void*)structure);
+
+         FreeStructure(actionType, (void*)structure, 0);
+
+         return m;
+      }
+         
+      #endregion
+
+      #region Internal
+
+      #region SubCell
+      internal void SubCell_ReverseAnnotationContainer(int subCellIndex)
+      {
+         SubCell_FlipAnnotationContainer(subCellIndex, true);
+      }
+      internal void SubCell_FlipAnnotationContainer(int subCellIndex, [MarshalAs(UnmanagedType.U1)] bool horizontal)
+      {
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.AllSubCells)
+         {
+            FlipAnnotationContainer();
+         }
+         else if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+         {
+            subCellIndex = Base_ActiveSubCell;
+         }
+         AnnContainer c = _subCells[subCellIndex]._container;
+
+         //scale all child objects
+         foreach (AnnObject o in c.Children)
+         {
+            // For a horizontal flip, x is scaled by -1 and y by 1. Otherwise only y is mirrored.
+            int xScale = horizontal ? -1 : 1;
+            int yScale = !horizontal ? -1 : 1;
+
+            LeadPointD center, imageCenter;
+
+            // The mirror axis runs through the middle of the displayed clipped image rectangle.
+            // For example, Left 10 and Right 110 give an x centre of 60, and Top 20 and Bottom 220
+            // give a y centre of 120. Integer division drops any half pixel.
+            imageCenter = new LeadPointD(
+               (SubCell_GetDisplayedClippedImageRectangle(subCellIndex).Left + SubCell_GetDisplayedClippedImageRectangle(subCellIndex).Right) / 2,
+               (SubCell_GetDisplayedClippedImageRectangle(subCellIndex).Top + SubCell_GetDisplayedClippedImageRectangle(subCellIndex).Bottom) / 2);
+
+            // The centre is in display coordinates, so it has to be mapped into container
+            // coordinates before objects are scaled around it.
+            center = c.Mapper.PointToContainerCoordinates(imageCenter);
+            o.Scale(xScale, yScale, center);
+            //scale that object around the new center point
+
+            if (_maintainTextOrientation)
+            {
+               // handle text
+               //check to see if the is text
+               if (AnnotationHasText(o))
+               {
+                  // Text objects get a second mirror around their own rotate centre. The two
+                  // mirrors cancel on the text's own shape, so it stays readable, while its
+                  // position stays mirrored across the image.
+                  LeadPointD point = o.RotateCenter;
+                  o.Scale(xScale, yScale, point);
+               }
+            }
+         }
+         //refresh the cell
+         RefreshAnnotation();
+
+         if (_automationObject != null)
+         {
+            // The whole control area is invalidated, not just the bounds of the flipped objects,
+            // because every child may have moved.
+            LeadRectD rect = LeadRectD.Create(0, 0, Width, Height);
+            _automationObject.Invalidate(rect);
+         }
+      }
+
+      internal unsafe void SubCell_SetDefaultWindowLevelValues(int subCellIndex, int width, int center)
+      {
+         IntPtr hWnd = Handle;
+         // Window-level values are set on native level 0 only.
+         if (MedicalViewerMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         {
+            throw new Exception("Invalid paramter passed");
+         }
+      }
+
+      internal MedicalViewerAnnotationAttributes SubCell_GetSelectedAnnotationAttributes(int subCellIndex)
+      {
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+         {
+            int x = Base_ActiveSubCell;
+         }
+
+         MedicalViewerAnnotationAttributes attributes = new MedicalViewerAnnotationAttributes();
+
+         // A cell with no sub-cells reports None instead of reading the automation edit object.
+         if (_subCells.Count == 0)
+         {
+            attributes.SetType(MedicalViewerActionType.None);
+            return attributes;
+         }
+         AnnObject o = this.Automation.CurrentEditObject;
+
+         if (o == null)
+         {
+            attributes.SetType(MedicalViewerActionType.None);
+            return attributes;
+         }
+         AnnObject selectedObject = null;
+
+         // For a multi-selection, only the first selected object decides the reported type. An
+         // empty selection falls through and reports None.
+         if (o as AnnSelectionObject != null)
+         {
+            AnnSelectionObject s = (AnnSelectionObject)o;
+
+            if (s != null && s.SelectedObjects.Count > 0)
+            {
+               // A possible yet complicated solution is to handle this by looping on all items
+               // but taking the first item should suffice
+               selectedObject = s.SelectedObjects[0];
+            }
+         }
+         else
+         {
+            selectedObject = o;
+         }
+
+         if (selectedObject == null)
+         {
+            attributes.SetType(MedicalViewerActionType.None);
+            return attributes;
+         }
+
+         // Group objects report AnnotationRectangle.
+         if (selectedObject as AnnGroupObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
+         }
+         else if (selectedObject as AnnProtractorObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationAngle);
+         }
+         else if (selectedObject as AnnEllipseObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationEllipse);
+         }
+         else if (selectedObject as AnnHiliteObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationHilite);
+         }
+         else if (selectedObject as AnnCurveObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationCurve);
+         }
+         else if (selectedObject as AnnTextPointerObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationTextPointer);
+         }
+         else if (selectedObject as AnnTextRollupObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationTextRollup);
+         }
+         else if (selectedObject as AnnNoteObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationNote);
+         }
+         else if (selectedObject as AnnRubberStampObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationStamp);
+         }
+         else if (selectedObject as AnnFreehandHotspotObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationFreeHandHotSpot);
+         }
+         else if (selectedObject as AnnHotspotObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationHotSpot);
+         }
+         else if (selectedObject as AnnPointObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationPoint);
+         }
+         else if (selectedObject as AnnRulerObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationRuler);
+         }
+         else if (selectedObject as AnnPolyRulerObject != null)
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationPolyRuler);
+         }
+         else if (selectedObject.IsCrossProductObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationCrossProduct);
+         }
+         else if (selectedObject.IsRedactionObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationRedaction);
+         }
+         else if (selectedObject.IsEncryptObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationEncrypt);
+         }
+         else if (selectedObject.IsAudioObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationAudio);
+         }
+         else if (selectedObject.IsTextObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationText);
+         }
+         else if (selectedObject.IsLineObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationLine);
+         }
+         else if (selectedObject.IsLineObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationPolyline);
+         }
+         else if (selectedObject.IsRubberStampObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationArrow);
+         }
+         else if (selectedObject.IsPolyLineObject())
+         {
+            attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
+         }
+         else
+         {
+            // Any object not recognised above is reported as AnnotationRectangle, never as None.
+            attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
+         }
+         return attributes;
+      }
+      internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex, MedicalViewerCalibrationAxis axis)
+      {
+         IntPtr hWnd = Handle;
+         MedicalViewerMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         // Rulers are refreshed after calibration so that they show the new scale on the
+         // calibrated axis.
+         UpdateRulers(subCellIndex, axis);
+      }
+      internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex)
+      {
+         IntPtr hWnd = Handle;
+         // This overload always calibrates both axes.
+         MedicalViewerMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
+         UpdateRulers(subCellIndex, MedicalViewerCalibrationAxis.Both);
+      }
+      internal unsafe void SubCell_ResetWindowLevelValues(int subCellIndex)
+      {
+         IntPtr hWnd = Handle;
+         // The reset applies to native level 0 only. Any non-success return becomes a generic
+         // exception.
+         if (MedicalViewerMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         {
+            throw new Exception("Invalid paramter passed");
+         }
+      }
+      internal AnnContainer SubCell_GetAnnotationContainer(int subCellIndex)
+      {
+         // A null sub-cell list and an empty one raise different exceptions.
+         if (_subCells == null)
+         {
+            throw new Exception("This method is not supported by this class");
+         }
+         if (_subCells.Count == 0)
+         {
+            throw new Exception("No annotation container are currently avaiable in this class");
+         }
+         // CurrentSubCell is resolved to the active sub-cell index before the list lookup.
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+         {
+            subCellIndex = Base_ActiveSubCell;
+         }
+         // The caller receives a clone, so changes to the returned container do not reach the
+         // sub-cell's annotations.
+         return _subCells[subCellIndex]._container.Clone();
+      }
+      
+      internal unsafe void SubCell_DeleteTag(int subCellIndex, int row, MedicalViewerTagAlignment alignment)
+      {
+         IntPtr hWnd = Handle;
+         if ((int)MedicalViewerRetCode.SUCCESS != MedicalViewerMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)hWnd, subCellIndex, (uint)row, (uint)alignment, 0))
+         {
+            throw new Exception("Invalid Parameter Passed");
+         }
+      }
+
+      internal void SubCell_DeleteSelectedAnnotation(int subCellIndex)
+      {
+         int index;
+
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+         {
+            index = Base_ActiveSubCell;
+         }
+         else
+         {
+            index = subCellIndex;
+         }
+         // Deletion goes through the automation's current selection, so the index only picks which
+         // sub-cell gets refreshed.
+         if (Automation.CurrentEditObject != null)
+         {
+            Automation.DeleteSelectedObjects();
+         }
+         RefreshAnnotation(index);
+      }
+
+      #endregion
+
+      #region Cell
+      public void DeleteSelectedAnnotation()
+      {
+         SubCell_DeleteSelectedAnnotation((int) MedicalViewerCurrentSubCell.CurrentSubCell);
+
+      }
+      /// <summary>
+      /// The pointer handlers only re-raise the automation pointer event with this cell as the
+      /// sender. Overrides that skip the base call suppress the event.
+      /// </summary>
+      public virtual void OnAutomationPointerDown(AnnPointerEventArgs args)
+      {
+         raise_AutomationPointerDown(this, args);
+      }
+
+      public virtual void OnAutomationPointerMove(AnnPointerEventArgs args)
+      {
+         raise_AutomationPointerMove(this, args);
+      }
+
+      public virtual void OnAutomationPointerUp(AnnPointerEventArgs args)
+      {
+         raise_AutomationPointerUp(this, args);
+      }
+
+      public virtual void OnAutomationDoubleClick(AnnPointerEventArgs args)
+      {
+         raise_AutomationDoubleClick(this, args);
+      }
+
+      internal void OnMPRPolygonItemRemoved(object sender, MedicalViewerCollectionEventArgs<MedicalViewerMPRPolygon> e)
+      {
+         // Removing the last polygon frees the cell's internal data, but only for a
+         // MedicalViewerCell with AutoDisposeInternalData set.
+         if (_polygons.Count == 0)
+         {
+            if (this as MedicalViewerCell != null)
+            {
+               MedicalViewerCell c = (MedicalViewerCell)this;
+               if (c.AutoDisposeInternalData)
+               {
+                  c.DisposeInternalData();
+               }
+            }
+         }
+         // The annotation refresh runs on every removal, not only when the list becomes empty.
+         RefreshAnnotation();
+      }
+      internal void OnMPRPolygonItemAdded(object sender, MedicalViewerCollectionEventArgs<MedicalViewerMPRPolygon> e)
+      {
+         // The cast requires this instance to be a MedicalViewerCell. Any other cell type throws
+         // InvalidCastException when a polygon is added.
+         e.Item.Parent = (MedicalViewerCell)this;
+      }
+      public unsafe void DeleteTag(int row, MedicalViewerTagAlignment alignment)
+      {
+         // The tag event is raised before the native delete, so listeners see it even when the
+         // delete then fails and throws.
+         SendTagEvent(row, alignment, 14);
+         IntPtr hWnd = Handle;
+         if ((int)MedicalViewerRetCode.SUCCESS != MedicalViewerMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)hWnd, (uint)row, (uint)alignment, 0))
+         {
+            throw new Exception("Invalid Parameter Passed");
+         }
+      }
+      #endregion
+
+      #endregion
+
+      #endregion
+      
+      #region Events
+
+      #region Internal
+      #region Cell
+
+      private event EventHandler<MedicalViewerUserTagEventArgs> _userTag
+      {
+         // The synchronized accessors lock on the instance, so concurrent subscribe and
+         // unsubscribe calls cannot lose a handler from the combined delegate.
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         add
+         {
+            vh = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Combine(vh, value);
+         }
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         remove
+         {
+            vh = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Remove(vh, value);
+         }
+      }
+
+      protected void raise__userTag(object value0, MedicalViewerUserTagEventArgs value1)
+      {
+         // The handler is copied to a local first, so an unsubscribe on another thread between the
+         // null check and the call cannot cause a null invocation.
+         EventHandler<MedicalViewerUserTagEventArgs> eventToRaise = vh;
+         if (eventToRaise != null)
+         {
+            eventToRaise(value0, value1);
+         }
+      }
+
+      internal unsafe int ActiveSubCellChangedCallback(int nCellIndex, int nSubCellIndex, int nPreviousSubCellIndex, void *pUserData)
+      {
+         // This is called from native code. Handler exceptions are caught here so they never
+         // unwind into the native caller.
+         try
+         {
+            MedicalViewerActiveSubCellChangedEventArgs e = new MedicalViewerActiveSubCellChangedEventArgs(nCellIndex, nSubCellIndex, nPreviousSubCellIndex);
+            this.raise__activeSubCellChanged(this, e);
+         }
+         catch (Exception ex)
+         {
+            string msg = ex.Message;
+         }
+         // SUCCESS is always returned, even when a handler threw.
+         return (int)MedicalViewerRetCode.SUCCESS;
+      }
+
+      internal event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChanged
+      {
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         add
+         {
+            vi = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Combine(vi, value);
+         }
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         remove
+         {
+            vi = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Remove(vi, value);
+         }
+      }
+
+      protected void raise__activeSubCellChanged(object value0, MedicalViewerActiveSubCellChangedEventArgs value1)
+      {
+         // The local copy guards against concurrent removal in the same way as raise__userTag.
+         EventHandler<MedicalViewerActiveSubCellChangedEventArgs> eventToRaise = vi;
+         if (eventToRaise != null)
+         {
+            eventToRaise(value0, value1);
+         }
+      }
+      #endregion
+      #endregion
+
+      #endregion
+   }
+      #endregion
+ }

@@ -1,0 +1,881 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Drawing;
+using System.IO;
+using System.Security.AccessControl;
+using System.Windows.Forms;
+using Leadtools;
+using Leadtools.Annotations.Automation;
+using Leadtools.Annotations.Designers;
+using Leadtools.Annotations.Engine;
+using System.Drawing.Drawing2D;
+using System.Drawing.Printing;
+using Leadtools.Drawing;
+using System.Runtime.CompilerServices;
+using HWND = System.IntPtr;
+using HRGN = System.IntPtr;
+using HMODULE = System.IntPtr;
+using LPARAM = System.IntPtr;
+using WPARAM = System.IntPtr;
+using LRESULT = System.IntPtr;
+
+namespace Leadtools.MedicalViewer
+{
+  public partial class MedicalViewerCell : MedicalViewerBaseCell
+  {
+    #region Events
+    private event EventHandler<MedicalViewerRequestedFramesInformationEventArgs> _framesRequested
+    {
+      // Synchronized accessors lock on this instance while subscribing, so concurrent adds and
+      // removes do not lose handlers.
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wp += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wp -= value; }
+    }
+
+    protected void raise__framesRequested(object sender, MedicalViewerRequestedFramesInformationEventArgs e)
+    {
+      // The delegate is copied to a local first, so a handler removed on another thread between
+      // the check and the call cannot leave a null to invoke.
+      EventHandler<MedicalViewerRequestedFramesInformationEventArgs> handler = wp;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoaded
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wq += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wq -= value; }
+    }
+
+    protected void raise__framesLoaded(object sender, MedicalViewerFramesLoadedEventArgs e)
+    {
+      EventHandler<MedicalViewerFramesLoadedEventArgs> handler = wq;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStarted
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wr += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wr -= value; }
+    }
+
+    protected void raise__animationStarted(object sender, MedicalViewerAnimationInformationEventArgs e)
+    {
+      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = wr;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStopped
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { ws += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { ws -= value; }
+    }
+
+    protected void raise__animationStopped(object sender, MedicalViewerAnimationInformationEventArgs e)
+    {
+      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = ws;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerPlaneCutLineEventArgs> _planeCutLineClicked
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wt += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wt -= value; }
+    }
+
+    protected void raise__planeCutLineClicked(object sender, MedicalViewerPlaneCutLineEventArgs e)
+    {
+      EventHandler<MedicalViewerPlaneCutLineEventArgs> handler = wt;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerUIChangedEventArgs> _UIChanged
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wu += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wu -= value; }
+    }
+
+    protected void raise__UIChanged(object sender, MedicalViewerUIChangedEventArgs e)
+    {
+      EventHandler<MedicalViewerUIChangedEventArgs> handler = wu;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseMove
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wv += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wv -= value; }
+    }
+
+    protected void raise__userActionMouseMove(object sender, MedicalViewerMouseEventArgs e)
+    {
+      EventHandler<MedicalViewerMouseEventArgs> handler = wv;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseUp
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { ww += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { ww -= value; }
+    }
+
+    protected void raise__userActionMouseUp(object sender, MedicalViewerMouseEventArgs e)
+    {
+      EventHandler<MedicalViewerMouseEventArgs> handler = ww;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseDown
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wx += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wx -= value; }
+    }
+
+    protected void raise__userActionMouseDown(object sender, MedicalViewerMouseEventArgs e)
+    {
+      EventHandler<MedicalViewerMouseEventArgs> handler = wx;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseWheel
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wy += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wy -= value; }
+    }
+
+    protected void raise__userActionMouseWheel(object sender, MedicalViewerMouseEventArgs e)
+    {
+      EventHandler<MedicalViewerMouseEventArgs> handler = wy;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyUp
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { wz += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { wz -= value; }
+    }
+
+    protected void raise__userActionKeyUp(object sender, MedicalViewerKeyEventArgs e)
+    {
+      EventHandler<MedicalViewerKeyEventArgs> handler = wz;
+      if (handler != null)
+        handler(sender, e);
+    }
+
+    private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyDown
+    {
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      add { xa += value; }
+      [MethodImpl(MethodImplOptions.Synchronized)]
+      remove { xa -= value; }
+    }
+
+    protected void raise__userActionKeyDown(object sender, MedicalViewerKeyEventArgs e)
+    {
+      EventHandler<MedicalViewerKeyEventArgs> handler = xa;
+      if (handler != null)
+        handler(sender, e);
+    }
+    #endregion
+
+    #region DotNetCallBack
+    #region WindowLevel
+    internal unsafe int WindowLevelDotNetCallBack(int nFrom, int nTo, int nLowBit, int nHighBit, uint crColorStart, uint crColorEnd,
+                                                  int nMin, int nMax, int nCellIndex, int nSubCellIndex, int nFactor,
+                                                  uint uFlags, void* pUserData, int bInitalize, double dCenter, double dWidth)
+    {
+      RasterColor ColorStart;
+      RasterColor ColorEnd;
+
+      RasterImage Source = Image;
+      RasterColor[] LUT = null;
+
+      // Fused images get their table from the fusion's own colour palette. The base image uses the
+      // sub-cell's palette type and goes through WindowLevel.
+      if (bInitalize != 0)
+      {
+        // A nonzero bInitalize selects a fusion of this sub-cell, counted from 1. A value of 1
+        // uses Fusion[0]. Zero takes the base-image branch below.
+        MedicalViewerFusion Fusion = _subCells[nSubCellIndex].Fusion[bInitalize - 1];
+
+        Source = Fusion.FusedCopy;
+        if (Source != null)
+        {
+          if (Source.BitsPerPixel <= 8)
+          {
+            // For 8 bits or fewer the table is installed as the fused copy's palette and has
+            // 2^BitsPerPixel entries, so an 8-bit image gets 256 colours and a 4-bit one 16.
+            uint count = (uint)(1u << Source.BitsPerPixel);
+            RasterColor[] lut = new RasterColor[count];
+
+            // The colours arrive packed with red in the low byte, then green, then blue.
+            // 0x00FF8000 gives red 0, green 128 and blue 255.
+            ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
+            ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+
+            RasterPalette.WindowLevelFillLookupTable(lut, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
+            AddGradientToLookupTable(lut, Fusion.ColorPalette);
+
+            Source.SetPalette(lut, 0, (int)count);
+          }
+          else
+          {
+            // The table covers every value the bit range can hold, 2^(high - low + 1) entries.
+            // With low bit 0 and high bit 11 that is 4096 entries, one for each 12-bit pixel
+            // value.
+            LUT = new RasterColor[1 << (((nHighBit - nLowBit) + 1))];
+
+            ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
+            ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+
+            RasterPalette.WindowLevelFillLookupTable(LUT, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
+            AddGradientToLookupTable(LUT, Fusion.ColorPalette);
+
+            Source.SetLookupTable(LUT);
+          }
+        }
+      }
+      else
+      {
+        if (Source == null)
+          return 1;
+
+        int iPage = Source.Page;
+        // The native side counts sub-cells from 0 while raster pages count from 1, so sub-cell 0
+        // is page 1. The page is switched only for the WindowLevel call and restored after, so the
+        // caller's current page stays the same.
+        if (iPage != nSubCellIndex + 1)
+          Source.Page = nSubCellIndex + 1;
+
+        LUT = new RasterColor[1 << (((nHighBit - nLowBit) + 1))];
+
+        ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
+        ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+
+        RasterPalette.WindowLevelFillLookupTable(LUT, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
+
+        MedicalViewerPaletteType PaletteType = _subCells[nSubCellIndex].PaletteType;
+
+        AddGradientToLookupTable(LUT, PaletteType);
+
+        // PaintAndProcessing applies the table to the pixel data as well as to painting, so a
+        // later read of this page sees the levelled values.
+        Source.WindowLevel(nLowBit, nHighBit, LUT, RasterWindowLevelMode.PaintAndProcessing);
+
+        if (iPage != nSubCellIndex + 1)
+          Source.Page = iPage;
+      }
+      // Every path returns 1, including when a fused copy is missing.
+      return 1;
+    }
+    #endregion
+
+    #region AnnotationCallBack
+    internal unsafe int AnnotationDotNetCallBack(int nCellIndex, void* pStruct, uint uType, void* pUserData)
+    {
+      // Every case below indexes _subCells, so nothing is handled while the cell has none.
+      if (this._subCells.Count == 0)
+        return 1;
+
+      switch (uType)
+      {
+        case ANNECB.ANNECB_PAINT:
+          {
+            bool bSkipAnnotations = false;
+            // During animation, shutter, annotations and Cobb angle are drawn only when
+            // ShowAnnotations is set. The panoramic polygon and overlay are drawn on every paint
+            // regardless.
+            if (this != null && this.Animation.Animated)
+            {
+              bool bCheck = (this.Animation.Flags & MedicalViewerAnimationFlags.ShowAnnotations) == MedicalViewerAnimationFlags.ShowAnnotations;
+              if (bCheck == false)
+              {
+                bSkipAnnotations = true;
+              }
+            }
+
+            if (!bSkipAnnotations)
+            {
+              RenderShutter((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
+              AnnotationPostPaint((Module1.tagDISPCONTAINERCELLINFO*)pStruct, 0);
+
+              ApplyCobbAngle((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
+            }
+            DrawPanoramicPolygon((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
+            DrawOverPanoramicImage((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
+          }
+          break;
+        case ANNECB.ANNECB_SETZOOM:
+          {
+            double Height = ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->Height;
+            double Width = ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->Width;
+            int CellIndex = ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->CellIndex;
+
+            AnnContainer Container = _subCells[CellIndex]._container;
+            LeadMatrix matrix = Container.Mapper.Transform;
+            LeadMatrix NewMatrix = matrix.Clone();
+
+            if (((Module1.tagSETCELLINFOSTRUCT*)pStruct)->DoUpdate != 0)
+            {
+              NewMatrix.SetIdentity();
+              // Height and width arrive as percentages, so 200 becomes a scale of 2.0. The
+              // translation is applied after the scale.
+              NewMatrix.Scale((float)Height / 100d, (float)Width / 100d);
+
+              NewMatrix.Translate(((Module1.tagSETCELLINFOSTRUCT*)pStruct)->x,
+                                  ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->y);
+            }
+            else
+            {
+              // Without DoUpdate the container transform is collapsed to a zero scale rather than
+              // left at its previous value.
+              NewMatrix.SetIdentity();
+              NewMatrix.Scale(0, 0);
+            }
+
+            UpdateFixedText(CellIndex, false);
+            Container.Mapper.UpdateTransform(NewMatrix);
+          }
+          break;
+        case ANNECB.ANNECB_UPDATEFACTOR:
+          {
+            AnnContainer Container = _subCells[((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex]._container;
+
+            // The sub-cell bounds start at the origin and the container offset is reset to zero,
+            // so all placement comes from the mapper transform.
+            LeadRectD LeadRect = new LeadRectD(0, 0, (float)(((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Width), (float)(((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Height));
+            _subCells[((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex].Bounds = LeadRect;
+
+            LeadPointD LeadPoint = new LeadPointD(0, 0);
+            Container.Offset = LeadPoint;
+
+            UpdateContainer(Container,
+                            ((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex,
+                            ((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Width,
+                            ((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Height,
+                            (float)((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Height,
+                            (float)((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Width);
+          }
+          break;
+        case ANNECB.ANNECB_CHANGE:
+          {
+            // Only paraxial cut cells react to a change, by refreshing the polygon's parent and
+            // panoramic cells so they redraw it.
+            if (this as MedicalViewerParaxialCutCell != null)
+            {
+              MedicalViewerMPRPolygon currentPolygon = ((MedicalViewerParaxialCutCell)this).Polygon;
+
+              if (currentPolygon != null)
+              {
+                if (currentPolygon.Parent != null)
+                  currentPolygon.Parent.RefreshAnnotation();
+                if (currentPolygon.PanoramicRepresentation != null)
+                  currentPolygon.PanoramicRepresentation.RefreshAnnotation();
+              }
+            }
+          }
+          break;
+        case ANNECB.ANNECB_ROTATEIMAGE:
+          {
+            RasterImage Source = _image;
+            if (Source != null)
+            {
+              int iPage = ((Module1.tagROTATESTRUCT*)pStruct)->Page;
+              // The page from the native side counts from 0. A page past the last one is ignored
+              // without touching the image, and the valid page is converted to a 1-based raster
+              // page.
+              if (iPage >= Source.PageCount)
+                return 1;
+
+              _image.Page = iPage + 1;
+              _image.RotateViewPerspective(((Module1.tagROTATESTRUCT*)pStruct)->Angle);
+            }
+          }
+          break;
+        case ANNECB.ANNECB_SETPERSPECTIVE:
+          {
+            RasterImage Source = _image;
+            if (Source != null)
+            {
+              int iPage = ((Module1.tagSETPERSPECTIVESTRUCT*)pStruct)->Page;
+              if (iPage >= Source.PageCount)
+                return 1;
+
+              // The page is passed 1-based, matching RasterImage.Page.
+              ApplyImagePerspective(iPage + 1, (uint)((Module1.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
+            }
+          }
+          break;
+        case ANNECB.ANNECB_GENERATEFUSION:
+          UnHidePropTool();
+          break;
+        case ANNECB.ANNECB_POSTKEYDOWN:
+          break;
+        case ANNECB.ANNECB_DRAWMAGNIFYGLASS:
+          DrawAnnotationOverMagnifyGlass((Module1.tagANNOTATIONSTRUCT*)pStruct);
+          break;
+        case ANNECB.ANNECB_APIADDGRADIENTTOLOOKUPTABLE:
+          API_AddGradientToLookupTable((Module1.tagUPDATEIMAGESTRUCT*)pStruct);
+          break;
+        case ANNECB.ANNECB_RENDERFUSEDIMAGES:
+          RenderFusedImages((Module1.tagANNOTATIONSTRUCT*)pStruct);
+          break;
+        case ANNECB.ANNECB_UPDATESUBCELLSVISIBILITY:
+          {
+            int i;
+            int nNumSubCells = _subCells.Count;
+
+            HWND m_hWnd = Handle;
+
+            for (i = 0; i < nNumSubCells; i++)
+            {
+              AnnContainer container = _subCells[i]._container;
+
+              // Each container's visibility and enabled state follow the native sub-cell
+              // visibility. The active sub-cell's container becomes the automation's active
+              // container even when it is hidden.
+              bool bValue = Module1.SubCellVisible(m_hWnd, i) != 0 ? true : false;
+
+              container.IsVisible = bValue;
+              container.IsEnabled = bValue;
+
+              if (i == Base_ActiveSubCell)
+                Automation.ActiveContainer = container;
+            }
+          }
+          break;
+        case ANNECB.ANNECB_FREEFUSEDIMAGE:
+          FreeFusedImage((Module1.tagANNOTATIONSTRUCT*)pStruct);
+          break;
+        case ANNECB.ANNECB_DISPLAYSPYGLASSTEXTINFO:
+          // The top and bottom spy-glass texts are independent, so one callback may show either or
+          // both.
+          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
+          {
+            ShowSpyGlassText(ref SpyGlassTopText, true, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+          }
+
+          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bBottom != 0)
+          {
+            ShowSpyGlassText(ref SpyGlassBottomText, false, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+          }
+          break;
+        case ANNECB.ANNECB_UPDATESPYGLASSTEXTINFO:
+          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
+          {
+            UpdateSpyGlassText(SpyGlassTopText, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+          }
+
+          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bBottom != 0)
+          {
+            UpdateSpyGlassText(SpyGlassBottomText, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+          }
+          break;
+        // Only the top text is refreshed for this message. The bottom flag is not read here.
+        case ANNECB.ANNECB_SETSPYGLASSTEXTINFO:
+          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
+          {
+            UpdateSpyGlassText(SpyGlassTopText, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+          }
+          break;
+        case ANNECB.ANNECB_SIZE:
+          raise_Resized(this, EventArgs.Empty);
+          break;
+        default:
+          break;
+      }
+
+      return 1;
+    }
+    #endregion
+
+    #region DrawAnnotationOverMagnifyGlass
+    internal unsafe int DrawAnnotationOverMagnifyGlass(Module1.tagANNOTATIONSTRUCT* pStructs)
+    {
+      IntPtr hMemDC = new IntPtr(((Module1.tagANNOTATIONSTRUCT*)pStructs)->hMemDC);
+
+      Graphics Graphics = Graphics.FromHdc(hMemDC);
+
+      double CellFactorHeight = (double)((Module1.tagANNOTATIONSTRUCT*)pStructs)->Height;
+      double CellFactorWidth = (double)((Module1.tagANNOTATIONSTRUCT*)pStructs)->Width;
+      int CellNewLocationOffsetX = (int)((Module1.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetX;
+      int CellNewLocationOffsetY = (int)((Module1.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetY;
+
+      int MovableWidth = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.right -
+                         ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.left;
+      // Half the move-rectangle width is added to the X translation. A 200-pixel-wide rectangle
+      // moves annotations right by 100.
+      MovableWidth = MovableWidth >> 1;
+
+      int MovableHeight = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.bottom -
+                          ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.top;
+
+      int MovableHeightTemp = MovableHeight;
+      // The height is made positive before use, and half of it is applied to Y, so a rectangle
+      // with top below bottom still shifts down.
+      if (MovableHeightTemp < 0)
+        MovableHeight = MovableHeightTemp * -1;
+
+      LeadMatrix Matrix2;
+      LeadMatrix Matrix3;
+
+      AnnContainer Container = _subCells[((Module1.tagANNOTATIONSTRUCT*)pStructs)->CellIndex]._container;
+
+      // The current transform is cloned before the temporary magnifier transform is installed, and
+      // it is restored after rendering.
+      LeadMatrix matrix = Container.Mapper.Transform;
+      Matrix2 = matrix.Clone();
+
+      LeadMatrix matrix2 = Container.Mapper.Transform;
+      Matrix3 = matrix2.Clone();
+      Matrix3.SetIdentity();
+
+      // The zoom percentages become scale factors as in ANNECB_SETZOOM, so 150 gives 1.5.
+      Matrix3.Scale((CellFactorHeight / 100), (CellFactorWidth / 100));
+
+      int MoveSize = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->StretchSize;
+
+      int x = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->x;
+      int y = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->y;
+
+      // StretchSize is a percentage of magnification. At 200, a point 10 pixels from the cell
+      // offset lands 20 pixels from it.
+      float Factor = (float)(MoveSize) / 100;
+
+      Matrix3.Translate((double)(((x - CellNewLocationOffsetX) * Factor) + (MovableWidth)),
+
+                        (double)(((y - CellNewLocationOffsetY) * Factor) + (MovableHeight >> 1)));
+
+      Container.Mapper.UpdateTransform(Matrix3);
+
+      int Bottom1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.bottom;
+      int Top1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.top;
+
+      int Height1 = Bottom1 - Top1;
+
+      int Height2;
+      // A draw rectangle given bottom-up still yields a positive height. The width is used as
+      // given.
+      if (Height1 < 0)
+        Height2 = Top1 - Bottom1;
+      else
+        Height2 = Height1;
+
+
+
+      int Left1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.left;
+      int Right1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.right;
+
+      int Width1 = Right1 - Left1;
+
+      LeadRectD draw = LeadRectD.Create(Left1, Top1, Width1, Height2);
+
+      RenderContainer(Graphics, _renderingEngine, Container, draw);
+      // The saved transform is restored so later normal painting uses the cell's own mapping, not
+      // the magnifier's.
+      Container.Mapper.UpdateTransform(Matrix2);
+
+      // The Graphics wraps a device context owned by the native side, so only the managed wrapper
+      // is released here.
+      PrivateUtilities.CallDispose(Graphics);
+
+      return 1;
+    }
+    #endregion ANNECB_DRAWMAGNIFYGLASS
+
+    #region ANNECB_UPDATEPRESENTATIONIMAGEPERSPECTIVE
+    /// <summary>
+    /// The page is selected first because the flips and rotations act on the current page only.
+    /// Each perspective is reached from top-left by at most one vertical flip and one rotation.
+    /// Top-left changes nothing.
+    /// </summary>
+    internal void ApplyImagePerspective(int page, uint uViewPerspective)
+    {
+      _image.Page = page;
+      switch ((RasterViewPerspective)uViewPerspective)
+      {
+        case RasterViewPerspective.TopLeft:
+          break;
+        case RasterViewPerspective.TopRight:
+          _image.FlipViewPerspective(false);
+          _image.RotateViewPerspective(180);
+          break;
+        case RasterViewPerspective.BottomRight:
+          _image.RotateViewPerspective(180);
+          break;
+        case RasterViewPerspective.BottomLeft:
+          _image.FlipViewPerspective(false);
+          break;
+        case RasterViewPerspective.LeftTop:
+          _image.FlipViewPerspective(false);
+          _image.RotateViewPerspective(90);
+          break;
+        case RasterViewPerspective.RightTop:
+          _image.RotateViewPerspective(90);
+          break;
+        case RasterViewPerspective.RightBottom:
+          _image.FlipViewPerspective(false);
+          _image.RotateViewPerspective(270);
+          break;
+        case RasterViewPerspective.LeftBottom:
+          _image.RotateViewPerspective(270);
+          break;
+      }
+    }
+    #endregion
+
+    #region ANNECB_REGIONPROCESS
+    /// <summary>
+    /// A null region handle still goes through AddRegionToRegion with a null Region, and then the
+    /// page's region is emptied. Clearing the selection leaves the page with no region.
+    /// </summary>
+    unsafe internal int DotNetCallBack(HRGN hRgn, Module1.tagRGNXFORM* pRgnXForm, int nCellIndex, int nSubCellIndex,
+                                       void* pUserData)
+    {
+      Region Region = null;
+      if (hRgn != IntPtr.Zero)
+      {
+        IntPtr hRng = hRgn;
+        Region = Region.FromHrgn(hRng);
+      }
+
+      RasterRegionXForm Xform = new RasterRegionXForm();
+      Xform.ViewPerspective = RasterViewPerspective.TopLeft;
+
+      // The sub-cell index is mapped to its 1-based page, and the original page is restored before
+      // returning, as in the window-level callback.
+      int PageCache = Image.Page;
+
+      Image.Page = nSubCellIndex + 1;
+
+      Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(Image, Xform, Region, RasterRegionCombineMode.Set);
+
+      if (hRgn == IntPtr.Zero)
+      {
+        Image.MakeRegionEmpty();
+      }
+
+      Image.Page = PageCache;
+
+      // This callback always reports 0 to the native side, unlike the others in this file, which
+      // return 1.
+      return 0;
+    }
+    #endregion
+
+    #region ExternalDataRequestCallBacks
+    internal unsafe int Request3DFrameCallback(Module1.tagDATA3DINFORMATION* pInfo3D, void* pRequest3DDataUserData)
+    {
+      MedicalViewerData3DRequestedEventArgs Event3D = new MedicalViewerData3DRequestedEventArgs(this, (MedicalViewer3DRequestedInformationType)((*pInfo3D).Type));
+      Event3D._createdInternally = true;
+
+      // Volume building needs handlers for both the data and frame events. Without them, distinct
+      // negative codes are returned before any event is raised.
+      if (_data3DRequestedSubclassed == 0)
+        return -2000;
+
+      if (this._data3DFrameRequestedSubclassed == 0)
+        return -2001;
+
+      Event3D._source = _source;
+      // A 3D source already held is reused, and no events are raised.
+      if (Event3D._source == null)
+      {
+        Type Type = this.GetType();
+
+        // Only these exact types build the volume here. Derived cell types return 1 without
+        // loading anything.
+        if ((typeof(MedicalViewerCell) == Type) ||
+            (typeof(MedicalViewerMultiCell) == Type))
+        {
+          // Loading runs in three phases: Begin once, AddFrame once for each slice, then End with
+          // Create3DObject. Handlers rely on this order.
+          Event3D.LowMemoryUsageState = MedicalViewerLowMemoryUsageState.Begin;
+          raise_Data3DRequested(this, Event3D);
+
+          if (!Event3D.Succeed)
+          {
+            if (Event3D._source != null)
+            {
+              // On any failure the partly built source is disposed and cleared, so the next
+              // request starts from scratch. The handler's error code is passed back to the native
+              // side.
+              PrivateUtilities.CallDispose((IDisposable)Event3D._source);
+              Event3D._source = null;
+            }
+
+            return Event3D.error;
+          }
+
+          _source = Event3D._source;
+          Event3D._informationType = MedicalViewer3DRequestedInformationType.RequestFrame;
+          Event3D.LowMemoryUsageState = MedicalViewerLowMemoryUsageState.AddFrame;
+          int nSliceIndex;
+          for (nSliceIndex = 0; nSliceIndex < (*pInfo3D).nSlices; nSliceIndex++)
+          {
+            MedicalViewer3DFrameRequestedEventArgs Event = new MedicalViewer3DFrameRequestedEventArgs(nSliceIndex);
+            Event.ImageIndex = nSliceIndex;
+
+            raise_Data3DFrameRequested(this, Event);
+
+            // Each slice image comes from the frame handler, goes to the data handler, and is
+            // disposed right after. A handler that needs the pixels later must copy them during
+            // the event.
+            Event3D.Image = Event.Image;
+
+            Event3D.ImageIndex = nSliceIndex;
+
+            // Succeed is reset before each slice, so a handler that does not set it fails the
+            // load.
+            Event3D.Succeed = false;
+            raise_Data3DRequested(this, Event3D);
+
+            if (Event3D.Image != null)
+              Event3D.Image.Dispose();
+
+            if (!Event3D.Succeed)
+            {
+              if (_source != null)
+              {
+                PrivateUtilities.CallDispose((IDisposable)_source);
+                _source = null;
+              }
+              return Event3D.error;
+            }
+          }
+          Event3D._informationType = MedicalViewer3DRequestedInformationType.Create3DObject;
+          Event3D.LowMemoryUsageState = MedicalViewerLowMemoryUsageState.End;
+          raise_Data3DRequested(this, Event3D);
+
+          if (!Event3D.Succeed)
+          {
+            if (_source != null)
+            {
+              PrivateUtilities.CallDispose((IDisposable)_source);
+              _source = null;
+            }
+            return Event3D.error;
+          }
+          _source = Event3D._source;
+
+          // A successful End that leaves no source is still reported as a failure.
+          if (_source == null)
+            return -1;
+        }
+      }
+      return 1;
+    }
+
+
+    internal unsafe int Request3DDataCallback(Module1.tagDATA3DINFORMATION* pInfo3D, void* pRequest3DDataUserData)
+    {
+      MedicalViewerData3DRequestedEventArgs Event3D = new MedicalViewerData3DRequestedEventArgs(this, (MedicalViewer3DRequestedInformationType)((*pInfo3D).Type));
+      Event3D._createdInternally = true;
+      Event3D.ReferenceLineIndex = (*pInfo3D).nReferenceLinesIndex;
+
+      Event3D._source = _source;
+
+      switch (((MedicalViewer3DRequestedInformationType)((*pInfo3D).Type)))
+      {
+        case MedicalViewer3DRequestedInformationType.VolumeSliceBestFit:
+        case MedicalViewer3DRequestedInformationType.VolumeGetReferenceLine:
+        case MedicalViewer3DRequestedInformationType.VolumeGetProjectionLines:
+        case MedicalViewer3DRequestedInformationType.VolumeCenterReferenceLineAt3DPoint:
+        case MedicalViewer3DRequestedInformationType.VolumeGetSliceThickness:
+        case MedicalViewer3DRequestedInformationType.VolumeGetSlicesInformation:
+        case MedicalViewer3DRequestedInformationType.Get3DPerspective:
+          // These volume queries are sent only to MPR cells. On any other cell type the cast
+          // throws. The event's source is the MPR cell's 3D holder, not the shared _source.
+          MedicalViewerMPRCell MPRCell = (MedicalViewerMPRCell)this;
+          Event3D._source = MPRCell.Control3DHolder;
+
+          Event3D.uMPRType = (*pInfo3D).uMPR;
+          break;
+        case MedicalViewer3DRequestedInformationType.Set3DPerspective:
+          Event3D._source = _source;
+          // A nonzero print mode asks the handler to update scrolling along with the perspective.
+          Event3D._updateScroll = (((*pInfo3D).PrintMode == 0)) ? false : true;
+          break;
+        case MedicalViewer3DRequestedInformationType.GetCross3DPoint:
+          break;
+        case MedicalViewer3DRequestedInformationType.Get3DOprAndPresetsFileNames:
+          break;
+        case MedicalViewer3DRequestedInformationType.Use3DOpr:
+          break;
+        case MedicalViewer3DRequestedInformationType.VolumeGetSlicesLocationAndVector:
+          Event3D._source = _source;
+          break;
+        case MedicalViewer3DRequestedInformationType.Use3DPreset:
+          Event3D._source = _source;
+          break;
+        case MedicalViewer3DRequestedInformationType.Create3DObject:
+          break;
+        case MedicalViewer3DRequestedInformationType.InitD3DDevice:
+          break;
+        case MedicalViewer3DRequestedInformationType.Draw3DObject:
+          break;
+        case MedicalViewer3DRequestedInformationType.RequestFrame:
+          break;
+        case MedicalViewer3DRequestedInformationType.SaveCurrent3DObject:
+          break;
+        case MedicalViewer3DRequestedInformationType.RestoreCurrent3DObject:
+          break;
+        case MedicalViewer3DRequestedInformationType.UpdateVirtualCamera:
+          break;
+        case MedicalViewer3DRequestedInformationType.Continue3DAnimation:
+          break;
+        case MedicalViewer3DRequestedInformationType.Get3DRotationParameters:
+          break;
+      }
+      raise_Data3DRequested(this, Event3D);
+
+      // Results go back to the native caller through the shared structure after handlers run. The
+      // existence flag becomes 0 or 1.
+      switch ((MedicalViewer3DRequestedInformationType)((*pInfo3D).Type))
+      {
+        case MedicalViewer3DRequestedInformationType.GetReferenceLineExistence:
+          (*pInfo3D).ReferenceLineExistence = (Event3D.Exist) ? 1 : 0;
+          break;
+        case MedicalViewer3DRequestedInformationType.Create3DCouple:
+          (*pInfo3D).pRCell = new System.IntPtr(Event3D._cell1.Handle.ToPointer());
+          (*pInfo3D).pScell = new System.IntPtr(Event3D._cell2.Handle.ToPointer());
+          break;
+      }
+      return 1;
+    }
+    #endregion
+    #endregion
+  }
+}

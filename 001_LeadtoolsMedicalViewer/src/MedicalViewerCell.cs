@@ -1,0 +1,1193 @@
+using System;
+using System.ComponentModel;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using Leadtools.Annotations.Engine;
+
+#pragma warning disable 1591 // Missing XML comment for publicly visible type or member
+
+namespace Leadtools.MedicalViewer
+{
+   public unsafe partial class MedicalViewerCell : MedicalViewerBaseCell
+   {
+      #region Events
+
+      #region Data 3D Requested
+      /// <summary>
+      /// Subscriber count for Data3DRequested. When the last handler is removed, the native 3D data
+      /// request callback is cleared by passing zeros. Adding a handler does not register the
+      /// callback here.
+      /// </summary>
+      public event EventHandler<MedicalViewerData3DRequestedEventArgs> Data3DRequested
+      {
+         add
+         {
+            _data3DRequested += value;
+            // This counter is separate from the delegate list. Removing a handler that was never
+            // added still decrements it, so the native callback can be cleared while other
+            // handlers remain.
+            _data3DRequestedSubclassed = _data3DRequestedSubclassed + 1;
+         }
+         remove
+         {
+            _data3DRequested -= value;
+            _data3DRequestedSubclassed = _data3DRequestedSubclassed - 1;
+            // Clamp at zero so unmatched removals cannot drive the count negative and block the
+            // reset on the next removal.
+            if (_data3DRequestedSubclassed < 0)
+               _data3DRequestedSubclassed = 0;
+
+            if (_data3DRequestedSubclassed == 0)
+            {
+               IntPtr thisViewerHWND;
+               thisViewerHWND = this.Handle;
+               NativeMethods.L_DispContainerSetRequest3DDataCallback(thisViewerHWND.ToPointer(), 0, 0);
+            }
+         }
+      }
+
+      public void raise_Data3DRequested(System.Object sender, MedicalViewerData3DRequestedEventArgs e)
+      {
+         raise__data3DRequested(sender, e);
+      }
+
+      #endregion
+
+      #region CreatePolygonMPR
+      /// <summary>
+      /// Each setter stores the name and pushes it to the native MPR views. Index 0 is axial, 1
+      /// sagittal and 2 coronal. The string is marshalled to unmanaged memory that is not freed
+      /// here.
+      /// </summary>
+      public string AxialName
+      {
+         get { return _axialName; }
+         set
+         {
+            _axialName = value;
+            //convert the string to BSTR pointer
+            IntPtr BSTRAxialName = Marshal.StringToCoTaskMemAuto(value);
+            IntPtr thisViewerHWND;
+            thisViewerHWND = Handle;
+            NativeMethods.SetMPRName(thisViewerHWND.ToPointer(), 0, BSTRAxialName.ToPointer());
+         }
+      }
+
+      public string SagittalName
+      {
+         get { return _sagittalName; }
+         set
+         {
+            _sagittalName = value;
+            //convert the string to BSTR pointer
+            IntPtr BSTRSagittalName = Marshal.StringToCoTaskMemAuto(value);
+            IntPtr thisViewerHWND;
+            thisViewerHWND = Handle;
+            NativeMethods.SetMPRName(thisViewerHWND.ToPointer(), 1, BSTRSagittalName.ToPointer());
+         }
+      }
+
+      public string CoronalName
+      {
+         get { return _coronalName; }
+         set
+         {
+            _coronalName = value;
+            //convert the string to BSTR pointer
+            IntPtr BSTRCoronalName = Marshal.StringToCoTaskMemAuto(value);
+            IntPtr thisViewerHWND;
+            thisViewerHWND = Handle;
+            NativeMethods.SetMPRName(thisViewerHWND.ToPointer(), 2, BSTRCoronalName.ToPointer());
+         }
+      }
+
+      /// <summary>
+      /// Counted like the other events, but reaching zero sends nothing to the native viewer.
+      /// </summary>
+      public event EventHandler<MedicalViewerMPRPolygonEventsArgs> MPRPolygonCreated
+      {
+         add
+         {
+            _MPRPolygonCreated += value;
+            _MPRPolygonCreatedSubClassed = _MPRPolygonCreatedSubClassed + 1;
+         }
+         remove
+         {
+            _MPRPolygonCreated -= value;
+
+            _MPRPolygonCreatedSubClassed = _MPRPolygonCreatedSubClassed - 1;
+            if (_MPRPolygonCreatedSubClassed < 0)
+               _MPRPolygonCreatedSubClassed = 0;
+         }
+      }
+
+      public void raise_MPRPolygonCreated(System.Object sender, MedicalViewerMPRPolygonEventsArgs e)
+      {
+         raise__MPRPolygonCreated(sender, e);
+      }
+
+      public event EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> MPRPolygonClicked
+      {
+         add
+         {
+            _MPRPolygonClicked += value;
+            _MPRPolygonClickedSubClassed = _MPRPolygonClickedSubClassed + 1;
+         }
+         remove
+         {
+            _MPRPolygonClicked -= value;
+
+            _MPRPolygonClickedSubClassed = _MPRPolygonClickedSubClassed - 1;
+            if (_MPRPolygonClickedSubClassed < 0)
+               _MPRPolygonClickedSubClassed = 0;
+         }
+      }
+
+      public void raise_MPRPolygonClicked(System.Object sender, MedicalViewerMPRPolygonClickedEventsArgs e)
+      {
+         raise__MPRPolygonClicked(sender, e);
+      }
+
+      // synchronizes all the 3D cells as you click to other cells
+      internal unsafe void SynchronizeCells()
+      {
+
+         foreach (MedicalViewerBaseCell cell in Synchronization.Objects[(int)MedicalViewerSynchronizationType.ServeAsMaster3DDataCells].Cells)
+         {
+            IntPtr cell_thiscell;
+            IntPtr cell_thisviewerHWND;
+            cell_thisviewerHWND = this.Handle;
+            cell_thiscell = cell.Handle;
+            NativeMethods.AlignCellWithThis(cell_thiscell.ToPointer(), cell_thisviewerHWND.ToPointer());
+         }
+      }
+
+      #endregion
+
+      #region Misc Section
+      //Misc
+
+      public bool SnapRulers
+      {
+         // Every setter below reads Handle, which creates the window handle if it does not exist
+         // yet. The native state is applied right away rather than deferred.
+         get { return _snapRulers; }
+         set
+         {
+            _snapRulers = value;
+            IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+            //get the native HWND from the control
+            thisViewerHWND = this.Handle;
+            //Send message to native viewer
+            NativeMethods.L_DispContainerSetSnapRuler(thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
+         }
+      }
+
+      #region PrePaint
+      //PrePaint
+      private event EventHandler<MedicalViewerPaintInformationEventArgs> _prePaint
+      {
+         // Synchronized accessors lock on the instance, so concurrent subscriptions to the backing
+         // delegate cannot lose a handler.
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         add { wl += value; }
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         remove { wl -= value; }
+      }
+
+      protected void raise__prePaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
+      {
+         // The delegate is copied to a local first, so a handler removed on another thread between
+         // the null check and the call cannot cause a null invocation.
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wl;
+         if (handler != null)
+            handler(sender, e);
+      }
+
+      /// <summary>
+      /// Subscriber count for PrePaint. Only the transition to zero handlers unregisters the native
+      /// pre-paint callback.
+      /// </summary>
+      public event EventHandler<MedicalViewerPaintInformationEventArgs> PrePaint
+      {
+         add
+         {
+            _prePaint += value;
+
+            _prePaintSubclassed = _prePaintSubclassed + 1;
+         }
+         remove
+         {
+            _prePaint -= value;
+
+            _prePaintSubclassed = _prePaintSubclassed - 1;
+            if (_prePaintSubclassed < 0)
+               _prePaintSubclassed = 0;
+
+            if (_prePaintSubclassed == 0)
+            {
+               IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+               //get the native HWND from the control
+               thisViewerHWND = this.Handle;
+               //Send message to native viewer
+               NativeMethods.L_DispContainerSetPrePaintCallBack(thisViewerHWND.ToPointer(), 0, 0);
+            }
+         }
+      }
+
+      public void raise_PrePaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
+      {
+         raise__prePaint(sender, e);
+      }
+      #endregion
+
+      #region PostPaint
+      //PostPaint
+      private event EventHandler<MedicalViewerPaintInformationEventArgs> _postPaint
+      {
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         add { wm += value; }
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         remove { wm -= value; }
+      }
+
+      protected void raise__postPaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
+      {
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wm;
+         if (handler != null)
+            handler(sender, e);
+      }
+
+      /// <summary>
+      /// Same counting rule as PrePaint. Zero handlers clears the native post-paint callback.
+      /// </summary>
+      public event EventHandler<MedicalViewerPaintInformationEventArgs> PostPaint
+      {
+         add
+         {
+            _postPaint += value;
+            _postPaintSubclassed = _postPaintSubclassed + 1;
+         }
+         remove
+         {
+            _postPaint -= value;
+
+            _postPaintSubclassed = _postPaintSubclassed - 1;
+            if (_postPaintSubclassed < 0)
+               _postPaintSubclassed = 0;
+
+            if (_postPaintSubclassed == 0)
+            {
+               IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+               //get the native HWND from the control
+               thisViewerHWND = this.Handle;
+               //Send message to native viewer
+               NativeMethods.L_DispContainerSetPostPaintCallBack(thisViewerHWND.ToPointer(), 0, 0);
+            }
+         }
+      }
+
+      public void raise_PostPaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
+      {
+         raise__postPaint(sender, e);
+      }
+      #endregion
+
+      #region RegisterPaintImageCallback
+
+      private event EventHandler<MedicalViewerPaintInformationEventArgs> _paintImage
+      {
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         add { wn += value; }
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         remove { wn -= value; }
+      }
+
+      protected void raise__paintImage(System.Object sender, MedicalViewerPaintInformationEventArgs e)
+      {
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wn;
+         if (handler != null)
+            handler(sender, e);
+      }
+
+      /// <summary>
+      /// Same counting rule. Zero handlers clears the native paint-image callback, so the native
+      /// viewer stops calling PaintImageCallBack.
+      /// </summary>
+      public event EventHandler<MedicalViewerPaintInformationEventArgs> PaintImage
+      {
+         add
+         {
+            _paintImage += value;
+
+            _paintImageSubclassed = _paintImageSubclassed + 1;
+         }
+         remove
+         {
+            _paintImage -= value;
+
+            _paintImageSubclassed = _paintImageSubclassed - 1;
+            if (_paintImageSubclassed < 0)
+               _paintImageSubclassed = 0;
+
+            if (_paintImageSubclassed == 0)
+            {
+               IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+               //get the native HWND from the control
+               thisViewerHWND = this.Handle;
+               //Send message to native viewer
+               NativeMethods.L_DispContainerSetPaintImageCallBack(thisViewerHWND.ToPointer(), 0, 0);
+            }
+         }
+      }
+
+      public void raise_PaintImage(System.Object sender, MedicalViewerPaintInformationEventArgs e)
+      {
+         raise__paintImage(sender, e);
+      }
+      #endregion
+
+      #region RegisterPanoramicDataRequestCallback
+      private event EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> _panoramicDataRequested
+      {
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         add { wo += value; }
+         [MethodImpl(MethodImplOptions.Synchronized)]
+         remove { wo -= value; }
+      }
+
+      protected void raise__panoramicDataRequested(System.Object sender, MedicalViewerPanoramicDataRequestedEventArgs e)
+      {
+         EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> handler = wo;
+         if (handler != null)
+            handler(sender, e);
+      }
+
+      /// <summary>
+      /// Counted like MPRPolygonCreated. Reaching zero does not unregister any native callback.
+      /// </summary>
+      public event EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> PanoramicDataRequested
+      {
+         add
+         {
+            _panoramicDataRequested += value;
+            _panoramicDataRequestedSubclassed = _panoramicDataRequestedSubclassed + 1;
+         }
+         remove
+         {
+            _panoramicDataRequested -= value;
+
+            _panoramicDataRequestedSubclassed = _panoramicDataRequestedSubclassed - 1;
+            if (_panoramicDataRequestedSubclassed < 0)
+               _panoramicDataRequestedSubclassed = 0;
+         }
+      }
+
+      public void raise_PanoramicDataRequested(System.Object sender, MedicalViewerPanoramicDataRequestedEventArgs e)
+      {
+         raise__panoramicDataRequested(sender, e);
+      }
+      #endregion
+
+      #endregion
+
+      #endregion
+
+      #region Public Properties
+
+      [Description("The first color of the region marching ants")]
+      [Category("Misc")]
+      public Color RegionBorderColor1
+      {
+         get { return _regionBorderColor1; }
+      }
+
+      [Description("The second color of the region marching ants")]
+      [Category("Misc")]
+      public Color RegionBorderColor2
+      {
+         get { return _regionBorderColor2; }
+      }
+
+      [Description("Make the viewer interpolate the image before release the mouse button of the keyboard key")]
+      [Category("Misc")]
+      public bool InteractiveInterpolation
+      {
+         get { return _interactiveInterpolation; }
+      }
+
+      [Description("Shows or hide the boundaries that indicates the color of the reference line")]
+      [Category("Reference Line")]
+      public bool ShowCellBoundaries
+      {
+         get { return _showViewerBoundaries; }
+         set
+         {
+            _showViewerBoundaries = value;
+            IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+
+            //get the native HWND from the control
+            thisViewerHWND = this.Handle;
+
+            //Send message to native viewer
+            NativeMethods.L_DispContainerDrawReferenceLineBoundaries(thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
+         }
+      }
+
+      [Description("Make the viewer always use the interpolation even when in the middle of applying any action")]
+      [Category("Misc")]
+      public bool AlwaysInterpolate
+      {
+         get { return _alwaysInterplate; }
+         set
+         {
+            _alwaysInterplate = value;
+            IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+            //get the native HWND from the control
+            thisViewerHWND = this.Handle;
+            //Send message to native viewer
+            NativeMethods.L_DispContainerAlwaysInterplate(thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
+
+         }
+      }
+
+      /// <summary>
+      /// The ID is marshalled to unmanaged memory and handed to the native viewer. This method
+      /// never frees that memory.
+      /// </summary>
+      public string SynchronizationID
+      {
+         get { return _synchronizationID; }
+         set
+         {
+            _synchronizationID = value;
+            //convert the string to BSTR pointer
+            IntPtr BSTRSynchronizationID = Marshal.StringToCoTaskMemAuto(value);
+            IntPtr thisViewerHWND;
+            thisViewerHWND = Handle;
+            NativeMethods.SetSynchronizationID(thisViewerHWND.ToPointer(), BSTRSynchronizationID.ToPointer());
+         }
+      }
+
+      #endregion
+
+      #region Public Functions
+
+      #region Region and Rotate/Revert/Flip
+
+      /// <summary>
+      /// Removes any the region from the currently displayed image
+      /// </summary>
+      public unsafe void RemoveRegion()
+      {
+         IntPtr thisViewerHWND;           // declare IntPtr to hold the native HWND
+
+         //get the native HWND from the control
+         thisViewerHWND = Handle;
+
+         //Send message to native viewer
+         int result = NativeMethods.L_DispContainerRemoveBitmapRegion(thisViewerHWND.ToPointer(), -1, 0);
+
+         //If there is an error then throw an exception
+         if (result != 1)
+         {
+            throw new System.Exception("Invalid parameter passed");
+         }
+      }
+
+      /// <summary>
+      /// Makes the viewer refresh the cell view of the current image
+      /// </summary>
+      public override void Refresh()
+      {
+         // Invalidate alone would repaint the stale view. UpdateView asks the native viewer to
+         // refresh the cell first.
+         Invalidate();
+         UpdateView();
+      }
+
+      /// <summary>
+      /// Sets the text that is displayed when there is no image in any cell
+      /// </summary>
+      /// <param name="text">The text displayed on the cell that has no image in it</param>
+      public void SetNoImageText(string text)
+      {
+         SubCell_SetNoImageText(-1, text);
+      }
+
+      /// <summary>
+      /// Rotates the image by perspective (using GDI+) by a certain angle
+      /// </summary>
+      /// <param name="angle">The angle of rotation of the image</param>
+      public unsafe void RotateImagePerspective(int angle)
+      {
+         IntPtr thisViewerHWND;           // declare IntPtr to hold the native HWND
+         // Derivative cells operate on subcell 0, others on -1. Flip and Reverse use the same
+         // rule, while Invert always uses -1.
+         int activeSubCell = this.Derivative ? 0 : -1;
+
+         //get the native HWND from the control
+         thisViewerHWND = this.Handle;
+
+         //Send message to native viewer
+         int result = NativeMethods.L_DispContainerRotateBitmapPerspective(thisViewerHWND.ToPointer(), activeSubCell, angle, 0);
+
+         //If there is an error then throw an exception
+         if (result != 1)
+         {
+            throw new System.Exception("Invalid parameter passed");
+         }
+      }
+
+      /// <summary>
+      /// Flips the image around the vertical axis based on the active subcell index index
+      /// </summary>
+      public unsafe void FlipImage()
+      {
+         IntPtr thisViewerHWND = Handle;
+         int result;
+
+         int activeSubCell = this.Derivative ? 0 : -1;
+
+         //Send the flip message to the native viewer from which the mouse does not move over it
+         result = NativeMethods.L_DispContainerFlipBitmap(thisViewerHWND.ToPointer(), activeSubCell, 0);
+
+         //If there is an error, throw an exception
+         if (result != 1)
+         {
+            throw new System.Exception("Invalid paramter passed");
+         }
+      }
+
+      /// <summary>
+      /// Reverses the image around the horizonatal axis based on the active subcell index
+      /// </summary>
+      public unsafe void ReverseImage()
+      {
+         IntPtr thisViewerHWND = Handle;
+         int result;
+
+         int activeSubCell = this.Derivative ? 0 : -1;
+
+         //Send the reverse message to the native viewer from which the mouse does not move over it
+         result = NativeMethods.L_DispContainerReverseBitmap(thisViewerHWND.ToPointer(), activeSubCell, 0);
+
+         //If there is an error, throw an exception
+         if (result != 1)
+         {
+            throw new System.Exception("Invalid parameter passed");
+         }
+      }
+
+      /// <summary>
+      /// Iverts the image bacsed on the subcell index
+      /// </summary>
+      public unsafe void InvertImage()
+      {
+         IntPtr thisViewerHWND = Handle;
+
+         //Send the invert message to the native viewer from which the mouse does not move over it
+         int result = NativeMethods.L_DispContainerInvertBitmap(thisViewerHWND.ToPointer(), -1, 0);
+
+         //If there is an error, throw an exception
+         if (result != 1)
+         {
+            throw new System.Exception("Invalid paramter passed");
+         }
+      }
+
+      /// <summary>
+      /// Converts the annotation objects in the currently displayed image into a region
+      /// </summary>
+      /// <param name="combineMode">The combine mode when creating the region</param>
+      /// <param name="deleteAnnotation">Indicates wether the annotation objects will be deleted</param>
+      public void ConvertAnnotationToRegion(RasterRegionCombineMode combineMode, bool deleteAnnotation)
+      {
+         // -2 is another target selector passed through to the subcell helper. The reversed,
+         // flipped, inverted and point queries below use it too.
+         SubCell_ConvertAnnotationToRegion(-2, combineMode, deleteAnnotation);
+      }
+
+      #endregion
+
+      /// <summary>
+      /// Updates the cell view after changing the LUT
+      /// </summary>
+      public unsafe void UpdateView()
+      {
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+
+         //get the native HWND from the control
+         thisViewerHWND = Handle;
+
+         NativeMethods.L_DispContainerUpdateCellView(thisViewerHWND.ToPointer(), 0);
+      }
+
+      /// <summary>
+      /// Sets the requested image in the cell
+      /// </summary>
+      /// <param name="image">The Image that will displayed as a thumbnail</param>
+      /// <param name="index">The Image index that will be displayed in the thumbnail</param>
+      public void SetRequestedImage(RasterImage image, int index)
+      {
+         // Only single-page images are accepted. A one-element index array is built, and the image
+         // is inserted through the array overload.
+         if (image == null)
+            throw new System.Exception("No image was sent");
+
+         if (image.PageCount > 1)
+            throw new System.Exception("More than one page is sent");
+
+         int[] IndexArray = new int[] { index };
+         SetRequestedImage(image, IndexArray, MedicalViewerSetImageOptions.Insert);
+      }
+
+      /// <summary>
+      /// Sets the requested image array in the cell
+      /// </summary>
+      /// <param name="image">The RasterImage to be processed</param>
+      /// <param name="indexes">The array of Image indices to be sent back</param>
+      /// <param name="widthArray">The width of each thumbnail image</param>
+      /// <param name="heightArray">The height of each thumbnail image</param>
+      public unsafe void SetRequestedImageThumbnail(RasterImage image, int[] indexes, int[] widthArray, int[] heightArray)
+      {
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+         //get the native HWND from the control
+         thisViewerHWND = Handle;
+
+         // All three arrays must match the image page count. Null arguments fail with
+         // NullReferenceException before any check runs.
+         int sizeOfIntegerArray = indexes.Length;
+         if (sizeOfIntegerArray != image.PageCount)
+            throw new System.Exception("the image count are not the same as the indexes");
+
+         if (sizeOfIntegerArray != widthArray.Length)
+            throw new System.Exception("the image count are not the same as the width array");
+
+         if (sizeOfIntegerArray != heightArray.Length)
+            throw new System.Exception("the image count are not the same as the height array");
+
+         // Repaint is suspended while the thumbnails are set one by one, then restored with the
+         // saved lock state. The cell is repainted once at the end. An exception inside the loop
+         // leaves repaint disabled.
+         int thisLockPaint = NativeMethods.DisableRepaint(thisViewerHWND.ToPointer());
+
+         for (int i = 0; i != heightArray.Length; i++)
+         {
+            SetRequestedImageThumbnail(image, indexes[i], widthArray[i], heightArray[i]);
+         }
+
+         NativeMethods.RenableRepaint(thisViewerHWND.ToPointer(), thisLockPaint);
+
+         IntPtr thisViewerCellHWND;  // declare IntPtr to hold the native HWND
+         //get the native HWND from the control
+         thisViewerCellHWND = Handle;
+
+         NativeMethods.RepaintCell(thisViewerCellHWND.ToPointer(), -1);
+      }
+
+      /// <summary>
+      /// Sets the scale of the active cell
+      /// </summary>
+      /// <param name="scale">The scale of the image being displayed</param>
+      public unsafe void SetScale(double scale)
+      {
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+
+         //get the native HWND from the control
+         thisViewerHWND = Handle;
+         if (NativeMethods.L_DispContainerSetCellScale(thisViewerHWND.ToPointer(), -1, scale, 0) != 1)
+         {
+            throw new System.Exception("Invalid parameter passed");
+         }
+      }
+
+      /// <summary>
+      /// Sets the scale mode by the scale mode 
+      /// </summary>
+      /// <param name="scaleMode"></param>
+      public unsafe void SetScaleMode(MedicalViewerScaleMode scaleMode)
+      {
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+
+         //get the native HWND from the control
+         thisViewerHWND = Handle;
+
+         int res = NativeMethods.L_DispContainerSetCellScaleMode(thisViewerHWND.ToPointer(), -1, (uint)scaleMode, 0);
+         // A native result of 0 is read as FitImageToCell still being on. Any other result except
+         // 1 counts as a bad parameter.
+         if (res == 0)
+         {
+            throw new System.Exception("You must set the FitImageToCell property to false before using this method");
+         }
+         else if (res != 1)
+         {
+            throw new System.Exception("Invalid parameter passed");
+         }
+      }
+
+      #endregion
+
+      #region Properties
+      /**
+      <summary>
+      Accesses the animation class object, which is used for playing back an animation
+      </summary>
+      */
+      public MedicalViewerAnimation Animation
+      {
+         get { return _animation; }
+      }
+
+      /**
+      <summary>
+      Accesses the titlebar class object of the currently displayed cell
+      </summary>
+      */
+      [Browsable(false)]
+      public MedicalViewerTitlebar Titlebar
+      {
+         get { return _titlebar; }
+      }
+
+      /**
+      <summary>
+      Returns the VirutalImage collection
+      </summary>
+      */
+      public MedicalViewerCollection<MedicalViewerVirtualImage> VirtualImage
+      {
+         get { return _virtualImage; }
+      }
+      #endregion
+
+
+      #region Methods
+
+      /**
+      <summary>
+      Returns the current scale of the active cell
+      </summary>
+      <returns>The current scale is returned</returns>
+      */
+      public double GetScale()
+      {
+         // The scale reported is the one for the base active subcell, while SetScale applies to
+         // -1.
+         return SubCell_GetScale(Base_ActiveSubCell);
+      }
+
+      /**
+      <summary>
+      Indicates to the viewer that a dynamic change is going to be made and do not redraw the screen until EndUpdate is called
+      </summary>
+      */
+      public void BeginUpdate()
+      {
+         Base_BeginUpdate();
+      }
+
+      /**
+      <summary>
+      Indicates to the viewer that dynamic change has been completed
+      </summary>
+      */
+      public void EndUpdate()
+      {
+         Base_EndUpdate();
+      }
+
+      /**
+      <summary>
+       Sets the action key to the current cell
+      </summary>
+      <param name="actionType">Kind of action of wich the key will be assigned to</param>
+      <param name="keyClass">The key that will be assigned to the action</param>
+      */
+      public unsafe void SetActionKeys(MedicalViewerActionType actionType, MedicalViewerKeys keyClass)
+      {
+         try
+         {
+            // Action types 1 to 4 and those above 100 bind mouse-down (slot 1) and mouse-up (slot
+            // 0) keys. Types 5 to 100 skip this step.
+            if (((int)actionType > 0) &&
+                 ((int)actionType <= 4))
+            {
+               IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+               thisViewerHWND = Handle;
+               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND.ToPointer(), (int)actionType, 1,
+                                                   unchecked((uint)keyClass.MouseDown),
+                                                   unchecked((uint)keyClass.Modifiers));
+
+               IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
+               thisViewerHWND2 = Handle;
+               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND2.ToPointer(), (int)actionType, 0,
+                                                   unchecked((uint)keyClass.MouseUp),
+                                                   unchecked((uint)keyClass.Modifiers));
+            }
+            else if ((int)actionType > 100)
+            {
+               IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
+               thisViewerHWND2 = Handle;
+               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND2.ToPointer(), (int)actionType,
+                                                1,
+                                                unchecked((uint)keyClass.MouseDown),
+                                                unchecked((uint)keyClass.Modifiers));
+               IntPtr thisViewerHWND3;  // declare IntPtr to hold the native HWND
+               thisViewerHWND3 = Handle;
+               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND3.ToPointer(), (int)actionType,
+                                                0,
+                                                unchecked((uint)keyClass.MouseUp),
+                                                unchecked((uint)keyClass.Modifiers));
+            }
+
+            // Left (slot 2) and right (slot 3) keys are bound only for WindowLevel, Offset, Alpha
+            // and action types above 100. Other actions keep their existing left and right
+            // bindings.
+            switch (actionType)
+            {
+               case MedicalViewerActionType.WindowLevel:
+               case MedicalViewerActionType.Offset:
+               case MedicalViewerActionType.Alpha:
+                  IntPtr thisViewerHWND4;  // declare IntPtr to hold the native HWND
+                  thisViewerHWND4 = Handle;
+                  NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND4.ToPointer(), (int)actionType,
+                                                   2,
+                                                   unchecked((uint)keyClass.MouseLeft),
+                                                   unchecked((uint)keyClass.Modifiers));
+                  IntPtr thisViewerHWND5;  // declare IntPtr to hold the native HWND
+                  thisViewerHWND5 = Handle;
+                  NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND5.ToPointer(), (int)actionType,
+                                                   3,
+                                                   unchecked((uint)keyClass.MouseRight),
+                                                   unchecked((uint)keyClass.Modifiers));
+                  break;
+
+               default:
+                  if ((int)actionType > 100)
+                  {
+                     IntPtr thisViewerHWND6;  // declare IntPtr to hold the native HWND
+                     thisViewerHWND6 = Handle;
+                     NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND6.ToPointer(), (int)actionType,
+                                                      2,
+                                                      unchecked((uint)keyClass.MouseLeft),
+                                                      unchecked((uint)keyClass.Modifiers));
+
+                     IntPtr thisViewerHWND7;  // declare IntPtr to hold the native HWND
+                     thisViewerHWND7 = Handle;
+                     NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND7.ToPointer(), (int)actionType,
+                                                      3,
+                                                      unchecked((uint)keyClass.MouseRight),
+                                                      unchecked((uint)keyClass.Modifiers));
+                  }
+                  break;
+            }
+         }
+         finally
+         {
+
+         }
+      }
+      #endregion
+
+      #region Internal Methods
+
+      internal unsafe void SubCell_FreezeSubCell(int subCellIndex, bool frozen)
+      {
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+         thisViewerHWND = Handle;
+         if (NativeMethods.L_DispContainerFreezeSubCell(thisViewerHWND.ToPointer(), subCellIndex, frozen ? 1 : 0, 0) != 1)
+            throw new System.Exception("Invalid paramter");
+      }
+
+      internal unsafe bool SubCell_SubCellFrozen(int subCellIndex)
+      {
+         bool frozen;
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+         thisViewerHWND = Handle;
+         // Any nonzero native value means frozen, so the result does not depend on the exact true
+         // value.
+         frozen = NativeMethods.L_DispContainerIsSubCellFrozen(thisViewerHWND.ToPointer(), subCellIndex, 0) != 0;
+
+         return frozen;
+      }
+
+      internal unsafe MedicalViewerIconStatus SubCell_GetTitlebarIconState(int subCellIndex, int iconIndex)
+      {
+         MedicalViewerIconStatus iconState;
+         IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
+         thisViewerHWND = Handle;
+         // Any nonzero native state is mapped to Checked.
+         iconState = NativeMethods.L_DispContainerIsTitlebarIconChecked(thisViewerHWND.ToPointer(), subCellIndex, iconIndex, 0) == 0 ? MedicalViewerIconStatus.Unchecked : MedicalViewerIconStatus.Checked;
+         return iconState;
+      }
+      #endregion
+
+      #region Private Members
+
+      /**
+      <summary>
+      The callback method that handles applying Cobb angles
+      </summary>
+      <param name="pCellInfo">A pointer to the tagDISPCONTAINERCELLINFO struct in the unmanaged callback</param>
+      <returns>An integer that indicates if the callback method is successful</returns>
+      */
+      private unsafe int ApplyCobbAngle(tagDISPCONTAINERCELLINFO* pCellInfo)
+      {
+         // Cobb angles flagged as stale are recalculated before drawing, so each painted angle
+         // reflects current geometry. An empty CobbAngles list draws nothing and still returns
+         // TRUE.
+         MedicalViewerSubCell subCell = _subCells[pCellInfo->uSubCellIndex];
+
+         for (int iCobbAngle = 0; iCobbAngle < subCell.CobbAngles.Count; iCobbAngle++)
+         {
+            if (subCell.CobbAngles[iCobbAngle].NeedsRecalculation)
+               subCell.CobbAngles[iCobbAngle].Recalculate();
+
+            DrawCobbAngle(pCellInfo, subCell.CobbAngles[iCobbAngle]);
+         }
+
+         return (int)CallbackReturnValue.CALLBACK_RETURN_TRUE;
+      }
+
+      #endregion
+
+      #region Callbacks
+
+      #region AnnotationPostPaint
+
+      /**
+      <summary>
+      Image Viewer viewer annotation POST paint callback handler
+      </summary>
+      <param name="pCellInfo">A pointer to the tagDISPCONTAINERCELLINFO struct in the unmanaged callback</param>
+      <param name="pUserData">A pointer to user defined data, can be NULL if no user data is used</param>
+      */
+      private unsafe int AnnotationPostPaint(tagDISPCONTAINERCELLINFO* pCellInfo, void* pUserData)
+      {
+         // Draws the subcell's annotation container and, while a selection is in progress, the
+         // hatched selection rectangle onto the native DC. FINAL_RETURN is assigned only on the
+         // success path. An exception propagates after the Graphics is disposed.
+         Graphics graphics = null;
+         int FINAL_RETURN;
+
+         try
+         {
+            //converting rect0 from native to managed
+            Rectangle rectNative;
+            rectNative = Tools.ConvertRect(&pCellInfo->rcCell);
+
+            // Rect0 will be used as the cliprect for annotations
+            Rectangle rect0 = rectNative;
+
+            //nothing is drawn when the cell rectangle is empty
+            if (pCellInfo->rcCell.right - pCellInfo->rcCell.left < 0 || pCellInfo->rcCell.bottom - pCellInfo->rcCell.top < 0)
+               return 1;
+
+            IntPtr tempDC = new IntPtr(pCellInfo->hDC);
+            graphics = System.Drawing.Graphics.FromHdc(tempDC);
+
+            //clipping the rectangle where the annotations will appear
+            graphics.SetClip(rect0);
+
+            int tempLeft = pCellInfo->rcCell.left;
+            int tempTop = pCellInfo->rcCell.top;
+            int tempWidth = pCellInfo->rcCell.right - tempLeft;
+            int tempHeight = pCellInfo->rcCell.bottom - tempTop;
+            // Height is made positive but width is not. A cell whose right edge is left of its
+            // left edge already returned above, so width is never negative here.
+            if (tempHeight < 0)
+               tempHeight = -tempHeight;
+
+            LeadRectD rect = LeadRectD.Create(tempLeft, tempTop, tempWidth, tempHeight);
+
+            //passing the container for the subcell to render it.
+            AnnContainer ScaleContainer = _subCells[pCellInfo->uSubCellIndex]._container;
+
+            RenderContainer(graphics, _renderingEngine, ScaleContainer, rect);
+
+
+            //drawing the selection rectangle
+            if (this._startSelection)
+            {
+               //creating a rectangle for selectiion
+               Rectangle SelectionRect = CreateARectangle(this._xSelection1, this._ySelection1, this._xSelection2, this._ySelection2);
+
+               //creating an HatchBrush object for the pen.
+               Color hatchColor = Color.Black;
+               Color backgroundColor = Color.White;
+
+               HatchBrush hatchbrush = new HatchBrush(HatchStyle.WideDownwardDiagonal, backgroundColor, hatchColor);
+
+               Pen SelectionPen = new Pen(hatchbrush);
+
+               //drawing the rectangle
+               graphics.DrawRectangle(SelectionPen, SelectionRect);
+            }
+
+            FINAL_RETURN = 1;
+         }
+         finally
+         {
+            PrivateUtilities.CallDispose(graphics);
+         }
+         return FINAL_RETURN;
+      }
+      #endregion
+
+      #region IsImageReversed
+      [return: MarshalAsAttribute(UnmanagedType.U1)]
+      public bool IsImageReversed()
+      {
+         return SubCell_IsImageReversed(-2);
+      }
+      #endregion
+
+      #region IsImageFlipped
+      [return: MarshalAsAttribute(UnmanagedType.U1)]
+      public bool IsImageFlipped()
+      {
+         return SubCell_IsImageFlipped(-2);
+      }
+      #endregion
+
+      #region IsImageInverted
+      [return: MarshalAsAttribute(UnmanagedType.U1)]
+      public bool IsImageInverted()
+      {
+         return SubCell_IsImageInverted(-2);
+      }
+      #endregion
+
+      #region GetCellImage
+      public Image GetCellImage([MarshalAsAttribute(UnmanagedType.U1)]bool exploded, MedicalViewerCellImageFeatures features)
+      {
+         return SubCell_GetCellImage(-1, exploded, features);
+      }
+      #endregion
+
+      #region PointToClient
+      public Point PointToClient(Point point)
+      {
+         return SubCell_PointToClient(-2, point);
+      }
+      #endregion
+      #region Native Callbacks
+
+      #region PrePaintCallBack
+
+      /// <summary>
+      /// Pre-paint hook called from the native viewer for each cell or subcell. Returning
+      /// CALLBACK_RETURN_FALSE when a handler clears Draw tells the native side to skip its
+      /// drawing. The Graphics wraps the native DC and is valid only during the callback.
+      /// </summary>
+      unsafe internal int PrePaintCallBack(tagDISPCONTAINERCELLINFO* pCellInfo, void* pUserData)
+      {
+         Graphics graphics = null;
+
+         try
+         {
+            //Checking and converting so we can raise view paintinformationeventargs so it can be passed on to the view.paint event
+            Rectangle tempBitmapBounds = Tools.ConvertRect(&pCellInfo->rcBitmapBounds);
+            Rectangle tempCellBounds = Tools.ConvertRect(&pCellInfo->rcCell);
+            IntPtr tempDC = new IntPtr(pCellInfo->hDC);
+
+            graphics = System.Drawing.Graphics.FromHdc(tempDC);
+            graphics.SetClip(tempCellBounds);
+            MedicalViewerPaintInformationEventArgs tempMine = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
+                tempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
+            raise_PrePaint(this, tempMine);
+            // The Graphics is disposed here and again in finally. The second call is reached with
+            // the same object, so CallDispose has to tolerate an already disposed Graphics.
+            PrivateUtilities.CallDispose(graphics);
+
+            if (tempMine.Draw == false)
+            {
+               return (int)CallbackReturnValue.CALLBACK_RETURN_FALSE;
+            }
+            else
+            {
+               return (int)CallbackReturnValue.CALLBACK_RETURN_TRUE;
+            }
+         }
+         finally
+         {
+            PrivateUtilities.CallDispose(graphics);
+         }
+      }
+      #endregion
+
+      #region PostPaintCallBack
+
+      /// <summary>
+      /// Post-paint hook. It always returns CALLBACK_RETURN_TRUE, so handlers cannot change the
+      /// outcome. They can only draw over the finished cell inside the cell clip.
+      /// </summary>
+      unsafe internal int PostPaintCallBack(tagDISPCONTAINERCELLINFO* pCellInfo, void* pUserData)
+      {
+         Graphics graphics = null;
+         try
+         {
+            Rectangle TempBitmapBounds = Tools.ConvertRect(&pCellInfo->rcBitmapBounds);
+            Rectangle TempCellBounds = Tools.ConvertRect(&pCellInfo->rcCell);
+            IntPtr TempDC = new IntPtr(pCellInfo->hDC);
+            graphics = System.Drawing.Graphics.FromHdc(TempDC);
+            graphics.SetClip(TempCellBounds);
+            MedicalViewerPaintInformationEventArgs TempIlvPaintInfoE = new MedicalViewerPaintInformationEventArgs(graphics, TempCellBounds,
+                TempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
+            raise_PostPaint(this, TempIlvPaintInfoE);
+         }
+         finally
+         {
+            PrivateUtilities.CallDispose(graphics);
+         }
+         return (int)CallbackReturnValue.CALLBACK_RETURN_TRUE;
+      }
+      #endregion
+
+      #region PaintImageCallBack
+
+      /// <summary>
+      /// Paint-image hook: the handler can veto the native image drawing by clearing Draw. Unlike
+      /// PrePaint, the Graphics stays alive until the finally block, so handlers only see it while
+      /// they run and must not keep it afterwards.
+      /// </summary>
+      unsafe internal int PaintImageCallBack(tagDISPCONTAINERCELLINFO* pCellInfo, void* pUserData)
+      {
+         Graphics graphics = null;
+         try
+         {
+            Rectangle tempBitmapBounds = Tools.ConvertRect(&pCellInfo->rcBitmapBounds);
+            Rectangle tempCellBounds = Tools.ConvertRect(&pCellInfo->rcCell);
+            IntPtr tempDC = new IntPtr(pCellInfo->hDC);
+
+            graphics = System.Drawing.Graphics.FromHdc(tempDC);
+            graphics.SetClip(tempCellBounds);
+            MedicalViewerPaintInformationEventArgs tempMine = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
+                tempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
+            raise_PaintImage(this, tempMine);
+            if (tempMine.Draw == false)
+            {
+               return (int)CallbackReturnValue.CALLBACK_RETURN_FALSE;
+            }
+            else
+            {
+               return (int)CallbackReturnValue.CALLBACK_RETURN_TRUE;
+            }
+         }
+         finally
+         {
+            PrivateUtilities.CallDispose(graphics);
+         }
+      }
+      #endregion
+
+      #endregion
+
+      #endregion
+   }
+}
+
+#pragma warning restore 1591 // Missing XML comment for publicly visible type or member

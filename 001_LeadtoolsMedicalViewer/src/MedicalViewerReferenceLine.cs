@@ -1,0 +1,160 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing.Imaging;
+using Leadtools;
+using Collections = System.Collections;
+
+namespace Leadtools.MedicalViewer
+{
+   /// <summary>
+   /// Point 2D struct.
+   /// </summary>
+   public struct Point2D
+   {
+      #region Internal Members
+
+      private Double _x;
+      private Double _y;
+
+      #endregion
+
+      #region Constructor
+
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      public Point2D(Double x, Double y)
+      {
+         _x = x;
+         _y = y;
+      }
+
+      #endregion
+
+      #region Public Properties
+
+      /// <summary>
+      /// Gets and sets the X value.
+      /// </summary>
+      public Double X
+      {
+         get { return _x; }
+         set { _x = value; }
+      }
+
+      /// <summary>
+      /// Gets and sets the Y value.
+      /// </summary>
+      public Double Y
+      {
+         get { return _y; }
+         set { _y = value; }
+      }
+
+      #endregion
+   }
+
+   /// <summary>
+   /// Medical Viewer ReferenceLine class
+   /// </summary>
+   public class MedicalViewerReferenceLine
+   {
+      #region Internal Members
+
+      internal MedicalViewer _parentViewer;
+      internal MedicalViewerCell _parentCell;
+      internal Point2D _point1;
+      internal Point2D _point2;
+      internal MedicalViewerReferenceLineType _type;
+
+      /// <summary>
+      /// Starts at the default (0,0) and is updated only by the Center setter, so the first move is
+      /// measured from the origin.
+      /// </summary>
+      Point2D _center;
+
+      #endregion
+
+      #region Constructor & Destructor
+
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      public MedicalViewerReferenceLine(Point2D point1, Point2D point2)
+      {
+         _point1 = point1;
+         _point2 = point2;
+      }
+
+      /// <summary>
+      /// Constructor
+      /// </summary>
+      public MedicalViewerReferenceLine()
+      {
+         _point1 = new Point2D(0, 0);
+         _point2 = new Point2D(0, 0);
+      }
+      #endregion
+
+      #region Public Properties
+
+      /// <summary>
+      /// Sets the center of the cut line.
+      /// </summary>
+      public Point2D Center
+      {
+         set
+         {
+            unsafe
+            {
+               System.IntPtr temp;
+               // The engine moves the line by an offset rather than to a point, so the old center
+               // minus the new one is sent. Example: old (10,10), new (4,6) gives (6,4).
+               Point2D tempPoint = new Point2D(_center.X - value.X, _center.Y - value.Y);
+
+               Point2D point = tempPoint;
+               Int32 index = GetGeneratorIndex();
+
+               temp = _parentCell.Handle;
+               Module1.L_DispContainerMoveReferenceBy((HWND__*)temp.ToPointer(), index, point.X, point.Y);
+               // Store the new center only after the move, so the next offset is measured from it.
+               _center = value;
+            }
+         }
+      }
+      #endregion
+
+      #region Private methods
+      /// <summary>
+      /// Maps this line's position in its cell's list to the engine's generator index. The third
+      /// argument is 0 for single plane lines and 1 for double plane lines; other types return -1.
+      /// </summary>
+      private Int32 GetGeneratorIndex()
+      {
+         // Exact type match: a subclass of either cut-line type falls through to -1.
+         if (typeof(MedicalViewerPlaneCutLine) == this.GetType())
+         {
+            unsafe
+            {
+               System.IntPtr tempHandle = _parentCell.Handle;
+               void* tempHandleVoid = tempHandle.ToPointer();
+               return Module1.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
+                  _parentCell.ReferenceLine.CutLines.IndexOf((MedicalViewerPlaneCutLine)this), 0, 0);
+            }
+         }
+         if (typeof(MedicalViewerDoublePlaneCutLine) == this.GetType())
+         {
+            unsafe
+            {
+               System.IntPtr tempHandle = _parentCell.Handle;
+               void* tempHandleVoid = tempHandle.ToPointer();
+               return Module1.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
+                  _parentCell.ReferenceLine.DoubleCutLines.IndexOf((MedicalViewerDoublePlaneCutLine)this), 1, 0);
+            }
+         }
+
+         return -1;
+      }
+      #endregion
+   }
+}

@@ -1,0 +1,1118 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Security;
+using System.Globalization;
+using System.Diagnostics;
+using System.Drawing;
+using System.Windows.Forms;
+
+using Leadtools;
+using Leadtools.Annotations.Engine;
+using Leadtools.Annotations.Rendering;
+using Leadtools.Annotations.Designers;
+using Leadtools.ImageProcessing;
+using Leadtools.Drawing;
+using Leadtools.MedicalViewer;
+
+#pragma warning disable 1591
+
+/****************************************************************/
+/* Static Global Functions                                      */
+/****************************************************************/
+
+internal partial class Module1
+{
+    /****************************************************************/
+    /* AnnStreamRedirect Functions                                  */
+    /****************************************************************/
+
+    internal static unsafe L_HFILE__* AnnStreamRedirect_Open(
+    char* pFile,
+    int nMode,
+    int nShare,
+    void* pUserData)
+    {
+        // pUserData is the wrapper that holds the GCHandle of the AnnStreamRedirects object; it is
+        // passed on unchanged so the receiver gets the same value.
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)pUserData).Open(pFile, nMode, nShare, pUserData);
+    }
+
+    internal static unsafe uint AnnStreamRedirect_Read(
+    L_HFILE__* nFd,
+    byte* pBuf,
+    uint uCount,
+    void* pUserData)
+    {
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)pUserData).Read(nFd, pBuf, uCount, pUserData);
+    }
+
+    internal static unsafe uint AnnStreamRedirect_Write(
+    L_HFILE__* nFd,
+    byte* pBuf,
+    uint uCount,
+    void* pUserData)
+    {
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)pUserData).Write(nFd, pBuf, uCount, pUserData);
+    }
+
+    internal static unsafe long AnnStreamRedirect_Seek(
+    L_HFILE__* nFd,
+    long nPos,
+    int nOrigin,
+    void* pUserData)
+    {
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)pUserData).Seek(nFd, nPos, nOrigin, pUserData);
+    }
+
+    internal static unsafe int AnnStreamRedirect_Close(
+    L_HFILE__* nFd,
+    void* pUserData)
+    {
+        // Only looks up the receiver and always reports success with 1; the file handle is not
+        // passed on.
+        AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)pUserData);
+        return 1;
+    }
+
+    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(LM_Namespace.AnnStreamRedirect* c)
+    {
+        // The native redirect struct is reinterpreted as the wrapper, so both must begin with the
+        // same receiver field.
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)c);
+    }
+
+    internal static unsafe LM_Namespace.AnnStreamRedirect* LMAnnStreamRedirect_FromUserData(void* userData)
+    {
+        return (LM_Namespace.AnnStreamRedirect*)userData;
+    }
+
+    [SecuritySafeCritical]
+    internal unsafe static AnnStreamRedirects AnnStreamRedirects_MarshalFromNative(AnnStreamRedirects_Wrapper* c)
+    {
+        // AnnStreamRedirects is a class.  That class is embedded as a void* in the wrapper data structure
+        IntPtr addr = (IntPtr)(c->receiver);
+        // Turns the stored pointer back into the handle; this is valid only while the handle has
+        // not been freed.
+        GCHandle handle = (GCHandle)addr;
+        // The cast throws if the handle targets some other type.
+        return (AnnStreamRedirects)(handle.Target);
+    }
+
+    internal static unsafe tagDATA3DINFORMATION* IdentityData3DInformation(
+        tagDATA3DINFORMATION* c)
+    {
+        return c;
+    }
+
+    /****************************************************************/
+    /* MedicalViewer Functions                                      */
+    /****************************************************************/
+
+    internal static unsafe MedicalViewerThunk* MedicalViewerThunk_Wrap(
+    MedicalViewerThunk* c,
+    MedicalViewer receiver)
+    {
+        // The handle is a normal one, not pinned; it keeps the viewer alive until it is freed, and
+        // each call allocates a new handle, so wrapping twice without freeing leaks the first.
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    internal unsafe static int MedicalViewer_ViewerScrollCallBack(
+    void* hCon,
+    int nCurPos,
+    void* pViewerScrollUserData)
+    {
+        // Every viewer callback routes through the handle in the user data, which must still be
+        // allocated when native code calls in.
+        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)pViewerScrollUserData).ViewerScrollCallBack(hCon, nCurPos, pViewerScrollUserData);
+    }
+
+    internal unsafe static int MedicalViewer_SelectedCellsChangedCallBack(
+    int cellIndex,
+    int* selectedCellsArray,
+    int nCount,
+    void* pUserData)
+    {
+        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)pUserData).SelectedCellsChangedCallBack(cellIndex, selectedCellsArray, nCount, pUserData);
+    }
+
+    internal static unsafe int MedicalViewer_GenericCallBack(
+    void* Struct,
+    uint uFlags,
+    void* pUserData)
+    {
+        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)pUserData).GenericCallBack(Struct, uFlags, pUserData);
+    }
+
+    internal static unsafe void LMMedicalViewerThunk_Free(LM_Namespace.MedicalViewerThunk* c)
+    {
+        // The LM struct is reinterpreted as the wrapper, so it must share its receiver layout.
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+    }
+
+    internal static MouseButtons WParamToMouseButtons(
+        uint uMessage
+    )
+    {
+        // Maps a mouse message number to the WinForms button; any other message, including
+        // double-clicks and moves, gives None.
+        switch (uMessage)
+        {
+            case 513:      //  WM_LBUTTONDOWN
+            case 514:      //  WM_LBUTTONUP
+                return MouseButtons.Left;
+
+            case 516:      //  WM_RBUTTONDOWN
+            case 517:      //  WM_RBUTTONUP
+                return MouseButtons.Right;
+
+            case 519:      //  WM_MBUTTONDOWN
+            case 520:      //  WM_MBUTTONUP
+                return MouseButtons.Middle;
+
+            // These four numbers are all mapped to XButton2; none of them gives XButton1 here.
+            case 555:
+            case 556:
+            case 587:
+            case 588:
+                return MouseButtons.XButton2;
+
+            default:
+                return MouseButtons.None;
+        }
+    }
+
+    // These are the values we return
+    // 1 = left button
+    // 2 = right button
+    // 3 = middle button
+    // 5 = first extra button
+    // 6 = second extra button
+    internal static int ConvertMouseButtonsFromMessage(
+        uint uMessage
+    )
+    {
+        // Result codes match those read back by ConvertMouseButtonsFromValue, so the two must
+        // change together.
+        switch (uMessage)
+        {
+            case 513:		//  WM_LBUTTONDOWN
+            case 514:		//  WM_LBUTTONUP
+                return 1;		// left button
+
+            case 516:		//  WM_RBUTTONDOWN
+            case 517:		//  WM_RBUTTONUP
+                return 2;		// right button
+
+            case 519:		//  WM_MBUTTONDOWN
+            case 520:		//  WM_MBUTTONUP
+                return 3;		// middle button
+
+            // 4 is never returned; the codes skip it.
+            case 555:
+            case 556:
+                return 5;		// first extra button
+
+            case 587:
+            case 588:
+                return 6;		// second extra button
+
+            default:
+                return 0;       // no mouse button
+        }
+    }
+
+
+    // Returns the button-down message that matches the given double-click message,
+    // or 0 if the message is not a double-click message.
+    internal static int ConvertMouseButtonsToMessage(
+        uint uMessage
+    )
+    {
+        // For example, 0x203 (left double-click) becomes 0x201 (left button down).
+        switch (uMessage)
+        {
+            case 0x203: // WM_LBUTTONDBLCLK
+                return 0x201; // WM_LBUTTONDOWN
+
+            case 0x206: // WM_RBUTTONDBLCLK
+                return 0x204; // WM_RBUTTONDOWN
+
+            case 0x209: // WM_MBUTTONDBLCLK
+                return 0x207; // WM_MBUTTONDOWN
+
+            case 0x20D: // WM_XBUTTONDBLCLK
+                return 0x20B; // WM_XBUTTONDOWN
+
+            default:
+                return 0;
+        }
+    }
+
+    internal static unsafe void* MedicalViewerThunk_DeletingDestroy(MedicalViewerThunk* c, uint flags)
+    {
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        // Bit 1 of flags asks for the memory to be deleted as well; in either case the handle is
+        // freed first, while the struct is still readable.
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)c);
+        }
+        // The pointer is returned even when deleted, so callers must not dereference it.
+        return (void*)c;
+    }
+
+    internal static unsafe void MedicalViewerThunk_Destroy(MedicalViewerThunk* c)
+    {
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+    }
+
+    internal static double atof(string inputString)
+    {
+        // A fixed culture keeps '.' as the decimal separator on any system locale; double.Parse
+        // throws on null or text that is not a number.
+        CultureInfo provider = new CultureInfo("en-US", false);
+        return double.Parse(inputString, provider);
+    }
+
+    internal static unsafe LM_Namespace.MedicalViewerThunk* LMMedicalViewerThunk_Wrap(
+    LM_Namespace.MedicalViewerThunk* c,
+    MedicalViewer receiver)
+    {
+        // Each call allocates a new handle; it must be released by the matching free call, or the
+        // viewer is never collected.
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(LM_Namespace.MedicalViewerThunk* c)
+    {
+        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)c);
+    }
+
+    internal static unsafe LM_Namespace.MedicalViewerThunk* LMMedicalViewerThunk_FromUserData(void* userData)
+    {
+        return (LM_Namespace.MedicalViewerThunk*)userData;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static void MedicalViewerThunk_FreeNativeData(
+        MedicalViewerThunk_Wrapper* c)
+    {
+        // This must not run on a wrapper already freed: the null receiver would fail the cast, and
+        // a freed handle cannot be freed again.
+        IntPtr addr = (IntPtr)(c->receiver);
+        GCHandle handle = (GCHandle)addr;
+        handle.Free();
+        // Cleared so the stale handle value cannot be used again by a later marshal.
+        c->receiver = null;
+    }
+
+    internal static unsafe MedicalViewerThunk_Wrapper* MedicalViewerThunk_WrapReceiver(
+    MedicalViewerThunk_Wrapper* c,
+    MedicalViewer receiver)
+    {
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe MedicalViewer MedicalViewerThunk_MarshalFromNative(MedicalViewerThunk_Wrapper* c)
+    {
+        // MedicalViewer is a class.  That class is embedded as a void* in the wrapper
+        //  data structure.  Pull it out and use it's to get a reference to the receiver.
+        IntPtr addr = (IntPtr)(c->receiver);
+        // The handle stays valid only between WrapReceiver and FreeNativeData.
+        GCHandle handle = (GCHandle)addr;
+        return (MedicalViewer)(handle.Target);
+    }
+
+    /****************************************************************/
+    /* Type Checks                                                  */
+    /****************************************************************/
+
+    internal static bool IsGroupObject(AnnObject u)
+    {
+        // Uses the 'as' cast, so a null argument gives false rather than throwing.
+        return (u as AnnGroupObject) != null;
+    }
+
+    internal static bool IsAudioObject(AnnObject u)
+    {
+        return (u as AnnAudioObject) != null;
+    }
+
+    internal static bool IsTextRollupObject(AnnObject u)
+    {
+        return (u as AnnTextRollupObject) != null;
+    }
+
+    internal static bool IsTextEditDesigner(AnnEditDesigner u)
+    {
+        return (u as AnnTextEditDesigner) != null;
+    }
+
+    internal static bool IsTextObject(AnnObject u)
+    {
+        return (u as AnnTextObject) != null;
+    }
+
+    internal static bool IsTextPointerObject(AnnObject u)
+    {
+        return (u as AnnTextPointerObject) != null;
+    }
+
+    internal static bool IsEditDesigner(AnnDesigner u)
+    {
+        return (u as AnnEditDesigner) != null;
+    }
+
+    internal static bool IsMedicalViewerCell(MedicalViewerBaseCell u)
+    {
+        return (u as MedicalViewerCell) != null;
+    }
+
+    internal static bool IsRectangleObject(AnnObject u)
+    {
+        return (u as AnnRectangleObject) != null;
+    }
+
+    internal static bool IsParaxialCutCell(MedicalViewerBaseCell u)
+    {
+        return (u as MedicalViewerParaxialCutCell) != null;
+    }
+
+    /****************************************************************/
+    /* Native Helpers                                               */
+    /****************************************************************/
+
+    internal static unsafe int DispatchMessage(tagMSG* lpMsg)
+    {
+        return DispatchMessageW(lpMsg);
+    }
+
+    internal static unsafe int SendMessage(HWND__* hWnd, uint Msg, uint wParam, int lParam)
+    {
+        return SendMessageW(hWnd, Msg, wParam, lParam);
+    }
+
+    internal static unsafe void L_LocalFree(void* ptr, int line, char* fileName)
+    {
+        Leadtools.Internal.LtSystemExports.L_LocalFree(ptr, line, fileName);
+    }
+
+    internal static unsafe void* L_LocalAllocInit(uint num, uint size, int line, char* fileName)
+    {
+        return Leadtools.Internal.LtSystemExports.L_LocalAllocInit(num, size, line, fileName);
+    }
+
+    internal static unsafe D3DXVECTOR2* IdentityVector2(
+        D3DXVECTOR2* c)
+    {
+        return c;
+    }
+
+    internal static float fabsf(
+        float _X)
+    {
+        // Math.Abs(float) already returns float, so the cast changes nothing; a NaN stays NaN.
+        return (float)System.Math.Abs(_X);
+    }
+
+    internal static float fabs(
+        float _X)
+    {
+        // Takes a float despite the name, so double callers lose precision.
+        return (float)System.Math.Abs(_X);
+    }
+
+    internal static unsafe int L_GetBitmapListItem(
+        HBITMAPLIST__* hList,
+        uint uIndex,
+        _BITMAPHANDLE* pBitmap,
+        uint uStructSize)
+    {
+        // uStructSize lets the library check the size of the struct it fills in.
+        return Leadtools.Internal.LtKrnExports.L_GetBitmapListItem((void*)hList, uIndex, (void*)pBitmap, uStructSize);
+    }
+
+    /****************************************************************/
+    /* AnnStreamRedirect Classes                                    */
+    /****************************************************************/
+
+    internal static unsafe AnnStreamRedirectThunk* AnnStreamRedirectThunk_Wrap(
+    AnnStreamRedirectThunk* c,
+    AnnStreamRedirects receiver)
+    {
+        // Each wrap adds one handle that AnnStreamRedirects_FreeNativeData must free.
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    internal static unsafe void LMAnnStreamRedirect_Free(LM_Namespace.AnnStreamRedirect* c)
+    {
+        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
+    }
+
+    /****************************************************************/
+    /* MedicalViewerBaseCell Classes                                */
+    /****************************************************************/
+
+    internal static unsafe MedicalViewerBaseCellThunk* MedicalViewerBaseCellThunk_Wrap(
+    MedicalViewerBaseCellThunk* c,
+    MedicalViewerBaseCell receiver)
+    {
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+
+    internal static unsafe int MedicalViewerBaseCell_UserTagCallback(
+    HWND__* __unnamed000,
+    int nCellIndex,
+    HDC__* hMemDC,
+    tagRECT* lpRect,
+    void* pUserData)
+    {
+        // The window handle is dropped, so the cell sees only the cell index, DC, rectangle and
+        // user data.
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).UserTagCallback(nCellIndex, hMemDC, lpRect, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerBaseCell_AnnotationClickedCallback(
+    HWND__* __unnamed000,
+    uint uMessage,
+    int nX,
+    int nY,
+    int nCellIndex,
+    int nSubCellIndex,
+    void* pUserData)
+    {
+        // uMessage is passed through raw, so the receiver converts it with the mouse helpers here.
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).AnnotationClickedCallback(uMessage, nX, nY, nCellIndex, nSubCellIndex, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerBaseCell_ChangingWindowLevelCallBack(
+    int nSubCellIndex,
+    int nOldWidth,
+    int nOldCenter,
+    int nWidth,
+    int nCenter,
+    void* pUserData)
+    {
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).ChangingWindowLevelCallBack(nSubCellIndex, nOldWidth, nOldCenter, nWidth, nCenter, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerBaseCell_AnnotationCreatedCallback(
+    int nCellIndex,
+    int nSubCellIndex,
+    uint uAnnotationType,
+    void* pUserData)
+    {
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).AnnotationCreatedCallback(nCellIndex, nSubCellIndex, uAnnotationType, pUserData);
+    }
+
+
+    internal static unsafe char* MedicalViewerBaseCell_BuiltInTagCallBack(
+    HWND__* __unnamed000,
+    int nSubCellIndex,
+    uint uTagType,
+    char* pString,
+    void* pUserData)
+    {
+        // The returned pointer goes back to native code; the receiver decides who owns the string.
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).BuiltInTagCallBack(nSubCellIndex, uTagType, pString, pUserData);
+    }
+
+    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c)
+    {
+        // Shares the base cell wrapper layout, so the LM struct must start with receiver.
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+    }
+
+    /****************************************************************/
+    /* MedicalViewerCell Classes                                    */
+    /****************************************************************/
+
+    internal static unsafe MedicalViewerCellThunk* MedicalViewerCellThunk_Wrap(
+    MedicalViewerCellThunk* c,
+    MedicalViewerCell receiver)
+    {
+        // This handle must be freed through MedicalViewerCellPlusCallbacks_FreeNativeData.
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+
+    internal static unsafe int MedicalViewerCell_Request3DFrameCallback(
+    tagDATA3DINFORMATION* pInfo3D,
+    void* pRequest3DDataUserData)
+    {
+        // Both 3D callbacks receive the 3D request user data, which must be a cell wrapper, not a
+        // viewer wrapper.
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pRequest3DDataUserData).Request3DFrameCallback(pInfo3D, pRequest3DDataUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_Request3DDataCallback(
+    tagDATA3DINFORMATION* pInfo3D,
+    void* pRequest3DDataUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pRequest3DDataUserData).Request3DDataCallback(pInfo3D, pRequest3DDataUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_PrePaintCallBack(
+    HWND__* __unnamed000,
+    tagDISPCONTAINERCELLINFO* pCellInfo,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).PrePaintCallBack(pCellInfo, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_PostPaintCallBack(
+    HWND__* __unnamed000,
+    tagDISPCONTAINERCELLINFO* pCellInfo,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).PostPaintCallBack(pCellInfo, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_PaintImageCallBack(
+    HWND__* __unnamed000,
+    tagDISPCONTAINERCELLINFO* pCellInfo,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).PaintImageCallBack(pCellInfo, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_DotNetCallBack(
+    HRGN__* hRgn,
+    _RGNXFORM* pRgnXForm,
+    int nCellIndex,
+    int nSubCellIndex,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).DotNetCallBack(hRgn, pRgnXForm, nCellIndex, nSubCellIndex, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_WindowLevelDotNetCallBack(
+    int nFrom,
+    int nTo,
+    int nLowBit,
+    int nHighBit,
+    uint crColorStart,
+    uint crColorEnd,
+    int nMin,
+    int nMax,
+    int nCellIndex,
+    int nSubCellIndex,
+    int nFactor,
+    uint uFlags,
+    void* pUserData,
+    int bInitalize,
+    double dCenter,
+    double dWidth)
+    {
+        // Every argument is forwarded in its native order; reordering either signature silently
+        // swaps values of the same type.
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).WindowLevelDotNetCallBack(nFrom, nTo, nLowBit, nHighBit, crColorStart, crColorEnd, nMin, nMax, nCellIndex, nSubCellIndex, nFactor, uFlags, pUserData, bInitalize, dCenter, dWidth);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_AnnotationDotNetCallBack(
+    int nCellIndex,
+    void* pStruct,
+    uint uType,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).AnnotationDotNetCallBack(nCellIndex, pStruct, uType, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_UIChangedCallBack(
+    int nAction,
+    int nCellIndex,
+    int nSubCellIndex,
+    int nX,
+    int nY,
+    uint uState,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).UIChangedCallBack(nAction, nCellIndex, nSubCellIndex, nX, nY, uState, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_GenerateCellCallBack(
+    int nCellIndex,
+    int nGeneratorIndex,
+    void* pUserData,
+    HWND__** phWnd,
+    int bAfter,
+    uint uType)
+    {
+        // phWnd lets the receiver hand a window back to native code.
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).GenerateCellCallBack(nCellIndex, nGeneratorIndex, pUserData, phWnd, bAfter, uType);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_GeneratorCreatedCallBack(
+    int nCellIndex,
+    int nReferenceLineIndex,
+    tagGENERATORREFERENCELINE* pReferenceLineProperties,
+    void* pUserData,
+    uint uFlags)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).GeneratorCreatedCallBack(nCellIndex, nReferenceLineIndex, pReferenceLineProperties, pUserData, uFlags);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_GeneratorClickedCallBack(
+    int nCellIndex,
+    int nX,
+    int nY,
+    int nSubCellIndex,
+    int nGeneratorIndex,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).GeneratorClickedCallBack(nCellIndex, nX, nY, nSubCellIndex, nGeneratorIndex, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_AnimationStartedCallBack(
+    HWND__* __unnamed000,
+    int nCellIndex,
+    void* pAnimationStartedUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pAnimationStartedUserData).AnimationStartedCallBack(nCellIndex, pAnimationStartedUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_AnimationStoppedCallBack(
+    HWND__* __unnamed000,
+    int nCellIndex,
+    void* pAnimationStoppedUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pAnimationStoppedUserData).AnimationStoppedCallBack(nCellIndex, pAnimationStoppedUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_LowMemoryUsageCallBack(
+    int nCellIndex,
+    uint* puFramesRequested,
+    uint uLength,
+    void* pUserData)
+    {
+        // puFramesRequested points to uLength entries owned by the caller.
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).LowMemoryUsageCallBack(nCellIndex, puFramesRequested, uLength, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_FramesLoadedCallBack(
+    int nCellIndex,
+    uint* puFramesLoaded,
+    uint uLength,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).FramesLoadedCallBack(nCellIndex, puFramesLoaded, uLength, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_UserActionCallback(
+    HBITMAPLIST__** phBitmapList,
+    uint uCount,
+    int nAction,
+    uint uMessage,
+    uint wParam,
+    tagPOINT* ptMousePos,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).UserActionCallback(phBitmapList, uCount, nAction, uMessage, wParam, ptMousePos, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_RegionCreatedCallback(
+    HWND__* __unnamed000,
+    HRGN__* hRgn,
+    int nCellIndex,
+    int nSubCellIndex,
+    uint uOperation,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).RegionCreatedCallback(hRgn, nCellIndex, nSubCellIndex, uOperation, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_MouseCallBack(
+    HWND__* __unnamed000,
+    uint uMessage,
+    tagDISPCONTAINERCELLINFO* pCellInfo,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).MouseCallBack(uMessage, pCellInfo, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_CustomPaintCallback(
+    HWND__* __unnamed000,
+    HDC__* hMemDC,
+    tagRECT* lpRect,
+    int nCellIndex,
+    int nSubCellIndex,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).CustomPaintCallback(hMemDC, lpRect, nCellIndex, nSubCellIndex, pUserData);
+    }
+
+
+    internal static unsafe int MedicalViewerCell_SelectedSubCellChangedCallback(
+    HWND__* __unnamed000,
+    int nCellIndex,
+    int nSubCellIndex,
+    int nPreviousSubCellIndex,
+    void* pUserData)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).SelectedSubCellChangedCallback(nCellIndex, nSubCellIndex, nPreviousSubCellIndex, pUserData);
+    }
+
+
+    internal static unsafe _BITMAPHANDLE* MedicalViewerCell_SpyGlassStartedCallback(
+    HWND__* __unnamed000,
+    int nCellIndex,
+    int nSubCellIndex,
+    _BITMAPHANDLE* pBitmap,
+    _BITMAPHANDLE* pUpdatedBitmap,
+    void* pUserData)
+    {
+        // Returns the bitmap pointer chosen by the receiver straight to native code.
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).SpyGlassStartedCallback(nCellIndex, nSubCellIndex, pBitmap, pUpdatedBitmap, pUserData);
+    }
+
+    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(LM_Namespace.MedicalViewerCellPlusCallbacks* c)
+    {
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+    }
+
+    /****************************************************************/
+    /* MedicalViewerMultiCell Classes                               */
+    /****************************************************************/
+
+    internal static unsafe MedicalViewerMultiCellThunk* MedicalViewerMultiCellThunk_Wrap(
+    MedicalViewerMultiCellThunk* c,
+    MedicalViewerMultiCell receiver)
+    {
+        // This handle must be freed through MedicalViewerMultiCellPlusCallbacks_FreeNativeData.
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+
+    internal static unsafe int MedicalViewerMultiCell_ActiveSubCellChangedCallback(
+    HWND__* __unnamed000,
+    int nCellIndex,
+    int nSubCellIndex,
+    int nPreviousSubCellIndex,
+    void* pUserData)
+    {
+        return MedicalViewerMultiCell_MarshalFromNative((MedicalViewerMultiCell_Wrapper*)pUserData).ActiveSubCellChangedCallback(nCellIndex, nSubCellIndex, nPreviousSubCellIndex, pUserData);
+    }
+
+    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMultiCellPlusCallbacks* c)
+    {
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+    }
+
+    /****************************************************************/
+    /* MedicalViewerMPRCell Classes                                 */
+    /****************************************************************/
+
+    internal static unsafe int MedicalViewerMPRCell_MPRDataRequestedCallBack(
+    uint uRequestType,
+    void* pUserData)
+    {
+        return MedicalViewerMPRCell_MarshalFromNative((MedicalViewerMPRCell_Wrapper*)pUserData).MPRDataRequestedCallBack(uRequestType, pUserData);
+    }
+
+    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMPRCellPlusCallbacks* c)
+    {
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+    }
+
+    internal static bool IsDerivedCell(MedicalViewerCell cell)
+    {
+        // Throws on a null cell, because Derivative is read unless the cell is an MPR cell.
+        return (cell as MedicalViewerMPRCell) != null || cell.Derivative;
+    }
+
+    internal static int FontStyleToFlags(FontStyle style)
+    {
+        // Bits: bold 1, italic 2, underline 4; for example Bold|Underline gives 5. Strikeout is
+        // ignored.
+        int flags = 0;
+        if ((style & FontStyle.Bold) == FontStyle.Bold)
+        {
+            flags = 1;
+        }
+        if ((style & FontStyle.Italic) == FontStyle.Italic)
+        {
+            flags = flags | 2;
+        }
+        if ((style & FontStyle.Underline) == FontStyle.Underline)
+        {
+            flags = flags | 4;
+        }
+        return flags;
+    }
+
+    /****************************************************************/
+    /* Thunk Destruction                                            */
+    /****************************************************************/
+
+    internal static unsafe void AnnStreamRedirectThunk_Destroy(AnnStreamRedirectThunk* c)
+    {
+        // Unlike the other thunks, this has no deleting variant; the memory stays owned by the
+        // caller.
+        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
+    }
+
+    internal static unsafe void* MedicalViewerCellThunk_DeletingDestroy(MedicalViewerCellThunk* c, uint flags)
+    {
+        // The handle is freed before the delete, because the receiver field is read from the
+        // memory being deleted.
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)c);
+        }
+        return (void*)c;
+    }
+
+    internal static unsafe void MedicalViewerCellThunk_Destroy(MedicalViewerCellThunk* c)
+    {
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+    }
+
+    internal static unsafe void* MedicalViewerMPRCellThunk_DeletingDestroy(MedicalViewerMPRCellThunk* c, uint flags)
+    {
+        // The handle is freed before the delete, because the receiver field is read from the
+        // memory being deleted.
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)c);
+        }
+        return (void*)c;
+    }
+
+    internal static unsafe void MedicalViewerMPRCellThunk_Destroy(MedicalViewerMPRCellThunk* c)
+    {
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+    }
+
+    internal static unsafe void* MedicalViewerMultiCellThunk_DeletingDestroy(MedicalViewerMultiCellThunk* c, uint flags)
+    {
+        // The handle is freed before the delete, because the receiver field is read from the
+        // memory being deleted.
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)c);
+        }
+        return (void*)c;
+    }
+
+    internal static unsafe void MedicalViewerMultiCellThunk_Destroy(MedicalViewerMultiCellThunk* c)
+    {
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+    }
+
+    internal static unsafe void* MedicalViewerBaseCellThunk_DeletingDestroy(MedicalViewerBaseCellThunk* c, uint flags)
+    {
+        // The handle is freed before the delete, because the receiver field is read from the
+        // memory being deleted.
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        if ((flags & 1u) != 0u)
+        {
+            delete((void*)c);
+        }
+        return (void*)c;
+    }
+
+    internal static unsafe void MedicalViewerBaseCellThunk_Destroy(MedicalViewerBaseCellThunk* c)
+    {
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+    }
+
+    /****************************************************************/
+    /* Mouse Button Conversion                                      */
+    /****************************************************************/
+
+    internal static MouseButtons ConvertMouseButtons(MedicalViewerMouseButtons mouseButton)
+    {
+        // Values outside the listed cases fall to None rather than throwing.
+        switch (mouseButton)
+        {
+            case MedicalViewerMouseButtons.None:
+                return MouseButtons.None;
+
+            case MedicalViewerMouseButtons.Left:
+                return MouseButtons.Left;
+
+            case MedicalViewerMouseButtons.Right:
+                return MouseButtons.Right;
+
+            case MedicalViewerMouseButtons.Middle:
+                return MouseButtons.Middle;
+
+            case MedicalViewerMouseButtons.Xbutton1:
+                return MouseButtons.XButton1;
+
+            case MedicalViewerMouseButtons.Xbutton2:
+                return MouseButtons.XButton2;
+
+            default:
+                return MouseButtons.None;
+        }
+    }
+
+    internal static MouseButtons ConvertMouseButtonsFromValue(uint uMessage)
+    {
+        // This reverses ConvertMouseButtonsFromMessage: 5 and 6 give XButton1 and XButton2, while
+        // 4 and all unknown values give None.
+        switch (uMessage)
+        {
+            case 0:
+                return MouseButtons.None;
+
+            case 1:
+                return MouseButtons.Left;
+
+            case 2:
+                return MouseButtons.Right;
+
+            case 3:
+                return MouseButtons.Middle;
+
+            case 5:
+                return MouseButtons.XButton1;
+
+            case 6:
+                return MouseButtons.XButton2;
+
+            default:
+                return MouseButtons.None;
+        }
+    }
+
+    /****************************************************************/
+    /* Native Wrapper Data                                          */
+    /****************************************************************/
+
+    internal static unsafe LM_Namespace.AnnStreamRedirect* LMAnnStreamRedirect_Wrap(
+    LM_Namespace.AnnStreamRedirect* c,
+    AnnStreamRedirects receiver)
+    {
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static void AnnStreamRedirects_FreeNativeData(
+        AnnStreamRedirects_Wrapper* c)
+    {
+        IntPtr addr = (IntPtr)(c->receiver);
+        GCHandle handle = (GCHandle)addr;
+        // Freeing twice or freeing a null receiver throws, so each wrap must be paired with
+        // exactly one free.
+        handle.Free();
+        c->receiver = null;
+    }
+
+    internal static unsafe LM_Namespace.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_Wrap(
+    LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c,
+    MedicalViewerBaseCell receiver)
+    {
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c)
+    {
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+    }
+
+    internal static unsafe LM_Namespace.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_FromUserData(void* userData)
+    {
+        return (LM_Namespace.MedicalViewerBaseCellPlusCallbacks*)userData;
+    }
+
+    [SecurityCritical]
+    [DebuggerStepThrough]
+    internal unsafe static void MedicalViewerBaseCellPlusCallbacks_FreeNativeData(
+        MedicalViewerBaseCell_Wrapper* c)
+    {
+        // The same one-free-per-wrap rule applies to cell handles.
+        IntPtr addr = (IntPtr)(c->receiver);
+        GCHandle handle = (GCHandle)addr;
+        handle.Free();
+        c->receiver = null;
+    }
+
+    internal static unsafe LM_Namespace.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_Wrap(
+    LM_Namespace.MedicalViewerCellPlusCallbacks* c,
+    MedicalViewerCell receiver)
+    {
+        IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
+        void* ptr = addr.ToPointer();
+        c->receiver = ptr;
+
+        return c;
+    }
+
+    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(LM_Namespace.MedicalViewerCellPlusCallbacks* c)
+    {
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)c);
+    }
+
+    internal static unsafe LM_Namespace.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_FromUserData(void* userData)
+    {
+        return (LM_Namespace.MedicalViewerCellPlusCallbacks*)userData;
+    }
+}

@@ -1,0 +1,24 @@
+using global::System;
+using global::System.Collections.Generic;
+using global::System.ComponentModel;
+using global::System.Diagnostics.CodeAnalysis;
+using global::System.Linq;
+using global::System.Text;
+using global::Leadtools;
+using global::Leadtools.Annotations.Engine;
+
+namespace Leadtools.Annotations.Designers { 
+   /// <summary>
+   /// Summary for AnnTextRollupRunDesigner
+   /// </summary>
+   public partial class AnnTextRollupRunDesigner : AnnRunDesigner {
+
+      /// <summary>
+      /// Overrides the run hook for text roll-up runs; this version does nothing with the
+      /// arguments.
+      /// </summary>
+      [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
+      protected override void OnRun(AnnRunDesignerEventArgs e){
+      }
+   }
+}
