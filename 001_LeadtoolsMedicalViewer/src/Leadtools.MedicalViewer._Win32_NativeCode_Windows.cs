@@ -128,24 +128,19 @@ internal partial class Module1
 	internal static extern unsafe void L_DispContainerGetPosition(void* p0, int p1, int p2, double* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void L_DispContainerSetPosition(void* p0, int p1, int p2, double p3);
+	internal static unsafe partial void L_DispContainerSetPosition(void* p0, int p1, int p2, double p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerExplodeViewer(void* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerExplodeViewer(void* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetFullExploded(void* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerSetFullExploded(void* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetSubCell(HWND__* p0, int p1, int p2);
+	internal static unsafe partial int GetSubCell(HWND__* p0, int p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void AlignCellWithThis(HWND__* p0, HWND__* p1);
+	internal static unsafe partial void AlignCellWithThis(HWND__* p0, HWND__* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -160,16 +155,13 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetClientPixel(HWND__* p0, int p1, tagPOINT* p2, tagPOINT* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRemoveCell(void* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerRemoveCell(void* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRemoveCutPlaneLines(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerRemoveCutPlaneLines(HWND__* p0, int p1, uint p2);
 
 	/// <summary>
 	/// Takes two window handles: p0 is the container and p2 is a second cell. Passing the same
@@ -180,16 +172,14 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerAddGeneratorLine(void* p0, int p1, HWND__* p2, tagGENERATORREFERENCELINE* p3, int p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void L_SetReferenceLineThickness(HWND__* p0, int p1, double p2);
+	internal static unsafe partial void L_SetReferenceLineThickness(HWND__* p0, int p1, double p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe void L_GetReferenceLineThickness(HWND__* p0, int p1, double* p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void L_DispContainerMoveReferenceBy(HWND__* p0, int p1, double p2, double p3);
+	internal static unsafe partial void L_DispContainerMoveReferenceBy(HWND__* p0, int p1, double p2, double p3);
 
 	/// <summary>
 	/// The centre is returned through the two double pointers, and both must be non-null.
@@ -207,40 +197,32 @@ internal partial class Module1
 	internal static extern unsafe void L_DispContainerGetReferenceLinePoint(HWND__* p0, int p1, int p2, _ANNPOINT* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetGeneratorIndexInAPI(HWND__* p0, int p1, uint p2, int p3);
+	internal static unsafe partial int GetGeneratorIndexInAPI(HWND__* p0, int p1, uint p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void APIEnabledReferenceLine(HWND__* p0, int p1);
+	internal static unsafe partial void APIEnabledReferenceLine(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void APISetReferenceColor(HWND__* p0, uint p1);
+	internal static unsafe partial void APISetReferenceColor(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_APISetReferenceLineMovable(HWND__* p0, int p1);
+	internal static unsafe partial int L_APISetReferenceLineMovable(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2);
+	internal static unsafe partial int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetIconProperties(HWND__* p0, int p1, tagDISPCONTAINERTITLEBARICONPROPS* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4);
+	internal static unsafe partial int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerFreezeCell(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerFreezeCell(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSelectCell(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerSelectCell(HWND__* p0, int p1, uint p2);
 
 	/// <summary>
 	/// Converts the point in place from screen to client coordinates of p0. A zero return means
@@ -253,12 +235,10 @@ internal partial class Module1
 	internal static extern unsafe int ScreenToClient(HWND__* p0, tagPOINT* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int IsThereEnoughUserObjects(HWND__* p0, int p1);
+	internal static unsafe partial int IsThereEnoughUserObjects(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetPotentialNumberOfHandles(HWND__* p0);
+	internal static unsafe partial int GetPotentialNumberOfHandles(HWND__* p0);
 
 	/// <summary>
 	/// Returns the row through p1; the int result is a status code, not the row.
@@ -268,12 +248,10 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetFirstVisibleRow(void* p0, uint* p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetFirstVisibleRow(void* p0, uint p1, uint p2);
+	internal static unsafe partial int L_DispContainerSetFirstVisibleRow(void* p0, uint p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void SetAllowMultipleSelection(void* p0, int p1);
+	internal static unsafe partial void SetAllowMultipleSelection(void* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -284,21 +262,17 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerSetTitlebarProperties(HWND__* p0, tagDISPCONTAINERTITLEBARPROPS* p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsCellSelected(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerIsCellSelected(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetCellCount(void* p0, uint p1);
+	internal static unsafe partial int L_DispContainerGetCellCount(void* p0, uint p1);
 
 	/// <summary>
 	/// A null rectangle releases any cursor clip. A non-null one confines the cursor until it is
 	/// released, so every confine needs a matching release.
 	/// </summary>
-	[DllImport("KERNEL32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int ClipCursor(tagRECT* p0);
+	internal static unsafe partial int ClipCursor(tagRECT* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -308,10 +282,8 @@ internal partial class Module1
 	/// p1 is the insert-after window and p6 holds the flags. With the no-move or no-size flags, the
 	/// matching coordinate arguments are ignored.
 	/// </summary>
-	[DllImport("USER32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int SetWindowPos(HWND__* p0, HWND__* p1, int p2, int p3, int p4, int p5, uint p6);
+	internal static unsafe partial int SetWindowPos(HWND__* p0, HWND__* p1, int p2, int p3, int p4, int p5, uint p6);
 
 	/// <summary>
 	/// Fills p0 as left, top, right, bottom in that order. No normalising is done, so right may end
@@ -331,25 +303,20 @@ internal partial class Module1
 	/// the window handle itself.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void* L_IntDispContainerGetHandle(HWND__* p0);
+	internal static unsafe partial void* L_IntDispContainerGetHandle(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerSetProperties(void* p0, tagDISPCONTAINERPROPERTIES* p1, uint p2);
 
-	[DllImport("MSVCR100.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe void delete(void* p0);
+	internal static unsafe partial void delete(void* p0);
 
 	/// <summary>
 	/// Allocates p0 bytes. Release the memory only with delete from the same library.
 	/// </summary>
-	[DllImport("MSVCR100.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe void* @new(uint p0);
+	internal static unsafe partial void* @new(uint p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -421,34 +388,27 @@ internal partial class Module1
 	internal static extern unsafe void CancelWheelTimerIfOn(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int API_ShowMangnifyGlass(HWND__* p0, int p1);
+	internal static unsafe partial int API_ShowMangnifyGlass(HWND__* p0, int p1);
 
 	/// <summary>
 	/// Paints at once only if the update region is not empty. Otherwise it returns without sending
 	/// a paint message.
 	/// </summary>
-	[DllImport("USER32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int UpdateWindow(HWND__* p0);
+	internal static unsafe partial int UpdateWindow(HWND__* p0);
 
 	/// <summary>
 	/// A null rectangle invalidates the whole client area. p2 nonzero also erases the background on
 	/// the next paint.
 	/// </summary>
-	[DllImport("USER32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int InvalidateRect(HWND__* p0, tagRECT* p1, int p2);
+	internal static unsafe partial int InvalidateRect(HWND__* p0, tagRECT* p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int API_MoveMangnifyGlass(HWND__* p0, int p1);
+	internal static unsafe partial int API_MoveMangnifyGlass(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int API_StopMangnifyGlass(HWND__* p0, int p1);
+	internal static unsafe partial int API_StopMangnifyGlass(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -471,40 +431,31 @@ internal partial class Module1
 	/// widened to double, so precision is limited by the float inputs.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe double GetDistanceFromTwoPoints(HWND__* p0, int p1, float p2, float p3, float p4, float p5, float p6, float p7);
+	internal static unsafe partial double GetDistanceFromTwoPoints(HWND__* p0, int p1, float p2, float p3, float p4, float p5, float p6, float p7);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void RecalculateCellImageDimensions(HWND__* p0);
+	internal static unsafe partial void RecalculateCellImageDimensions(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void AddCellNewImageData(HWND__* p0, HBITMAPLIST__* p1);
+	internal static unsafe partial void AddCellNewImageData(HWND__* p0, HBITMAPLIST__* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void ApplyWindowLevelEffect(HWND__* p0);
+	internal static unsafe partial void ApplyWindowLevelEffect(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetFramesCount(HWND__* p0, int p1);
+	internal static unsafe partial int GetFramesCount(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellBitmapList(HWND__* p0, HBITMAPLIST__* p1, int p2, uint p3);
+	internal static unsafe partial int L_DispContainerSetCellBitmapList(HWND__* p0, HBITMAPLIST__* p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void AddEmptyImage(HWND__* p0);
+	internal static unsafe partial void AddEmptyImage(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void AddCellNewImageData_LowMemory(HWND__* p0, int p1);
+	internal static unsafe partial void AddCellNewImageData_LowMemory(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void FreeEveryThingAndRequestNewFrames(HWND__* p0);
+	internal static unsafe partial void FreeEveryThingAndRequestNewFrames(HWND__* p0);
 
 	[DllImport("USER32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
@@ -512,34 +463,28 @@ internal partial class Module1
 	internal static extern unsafe int GetCursorPos(tagPOINT* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern int IsMultipleClickAction(int p0);
+	internal static partial int IsMultipleClickAction(int p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int API_ZoomToRectangle(HWND__* p0, int p1, int p2, int p3, int p4);
+	internal static unsafe partial int API_ZoomToRectangle(HWND__* p0, int p1, int p2, int p3, int p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int API_ZoomOnClick(HWND__* p0, int p1, int p2, int p3);
+	internal static unsafe partial int API_ZoomOnClick(HWND__* p0, int p1, int p2, int p3);
 
 	/// <summary>
 	/// The high bit, which makes the short negative, means the key is down. The low bit is the
 	/// toggle state, as for Caps Lock. The state is as of the current message, not the live
 	/// hardware state.
 	/// </summary>
-	[DllImport("USER32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern short GetKeyState(int p0);
+	internal static partial short GetKeyState(int p0);
 
 	/// <summary>
 	/// Returns a cursor handle. If it is later passed to DestroyCursor, it must not be a shared
 	/// system cursor.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe HICON__* API_GetActionCursor(HWND__* p0, uint p1);
+	internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -554,32 +499,25 @@ internal partial class Module1
 	internal static extern unsafe void GetBitmapPointF(HWND__* p0, int p1, tagPOINT* p2, _ANNPOINT* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1);
+	internal static unsafe partial int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellScrollAlignLeft(HWND__* p0, int p1);
+	internal static unsafe partial int L_DispContainerSetCellScrollAlignLeft(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void SetSynchronizationFlag(void* p0, uint p1);
+	internal static unsafe partial void SetSynchronizationFlag(void* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void GetRulerMeasurment(HWND__* p0, int p1, float* p2, float* p3);
+	internal static unsafe partial void GetRulerMeasurment(HWND__* p0, int p1, float* p2, float* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3);
+	internal static unsafe partial int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetSubCellIndex(HWND__* p0, int p1, int p2);
+	internal static unsafe partial int GetSubCellIndex(HWND__* p0, int p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1);
+	internal static unsafe partial int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1);
 
 	/// <summary>
 	/// Fills the caller's double array. The array must hold as many entries as the native side
@@ -590,12 +528,10 @@ internal partial class Module1
 	internal static extern unsafe void L_DispContainerFillSplitterArray(void* p0, double* p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe double GetImageScale(HWND__* p0, int p1);
+	internal static unsafe partial double GetImageScale(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int APIUpdateAllCells(void* p0, int p1);
+	internal static unsafe partial int APIUpdateAllCells(void* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -605,10 +541,8 @@ internal partial class Module1
 	/// Frees a cursor created at run time. The cursor must not be the current cursor when it is
 	/// destroyed.
 	/// </summary>
-	[DllImport("USER32.dll", SetLastError = true, CallingConvention = CallingConvention.StdCall)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern unsafe int DestroyCursor(HICON__* p0);
+	internal static unsafe partial int DestroyCursor(HICON__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -641,8 +575,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetSpyGlassProperties(HWND__* p0, tagSPYGLASSSTRUCT* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void RepaintCellAndApplyWindowLevel(HWND__* p0, int p1);
+	internal static unsafe partial void RepaintCellAndApplyWindowLevel(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -653,40 +586,34 @@ internal partial class Module1
 	internal static extern unsafe void API_SetScaleType(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetRulerLength(HWND__* p0, int p1);
+	internal static unsafe partial int L_DispContainerGetRulerLength(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1);
+	internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerSetRulerAttributes(HWND__* p0, tagRULERATTRIBS* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetScaleTagType(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int SetRequestedFrameThumbnail(HWND__* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int RenableRepaint(HWND__* p0, int p1);
+	internal static unsafe partial int RenableRepaint(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int DisableRepaint(HWND__* p0);
+	internal static unsafe partial int DisableRepaint(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int SetEnableCellLowMemoryUsage(HWND__* p0, int p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void L_SetFirstAndLastFlag(HWND__* p0, int p1);
+	internal static unsafe partial void L_SetFirstAndLastFlag(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -697,8 +624,7 @@ internal partial class Module1
 	internal static extern unsafe int GetFirstAndLastVisiblePosition(HWND__* p0, int p1, int* p2, int* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void UpdateImage(HWND__* p0, int p1, HBITMAPLIST__* p2);
+	internal static unsafe partial void UpdateImage(HWND__* p0, int p1, HBITMAPLIST__* p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -709,12 +635,10 @@ internal partial class Module1
 	/// null-terminated and pinned for the length of the call.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void SetMPRName(HWND__* p0, uint p1, char* p2);
+	internal static unsafe partial void SetMPRName(HWND__* p0, uint p1, char* p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetWindowLevelBounds(HWND__* p0, int p1, int p2, int p3, int p4, int p5, int p6);
+	internal static unsafe partial int L_DispContainerSetWindowLevelBounds(HWND__* p0, int p1, int p2, int p3, int p4, int p5, int p6);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -733,12 +657,10 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerIsSlabEnabled(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int IsDerivedFromBaseCell(HWND__* p0, uint p1);
+	internal static unsafe partial int IsDerivedFromBaseCell(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -757,8 +679,7 @@ internal partial class Module1
 	internal static extern unsafe int CopyRect(tagRECT* p0, tagRECT* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int SubCellVisible(HWND__* p0, int p1);
+	internal static unsafe partial int SubCellVisible(HWND__* p0, int p1);
 
 	/// <summary>
 	/// p3 is a pointer to a pointer, so the native side can write back which array it chose; that
@@ -769,21 +690,17 @@ internal partial class Module1
 	internal static extern unsafe int FindBestAligned(HWND__* p0, int p1, D3DXVECTOR3* p2, double** p3, int p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void APISetOrientationAndMeasurement(HWND__* p0, int p1, uint p2, uint p3, uint p4, uint p5, uint p6, uint p7, float p8);
+	internal static unsafe partial void APISetOrientationAndMeasurement(HWND__* p0, int p1, uint p2, uint p3, uint p4, uint p5, uint p6, uint p7, float p8);
 
 	/// <summary>
 	/// Rounds toward positive infinity: 2.1 gives 3.0 and -2.1 gives -2.0. Cdecl, as for every
 	/// runtime-library export here.
 	/// </summary>
-	[DllImport("MSVCR100.dll", SetLastError = true, CallingConvention = CallingConvention.Cdecl)]
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged)]
-	internal static extern double ceil(double p0);
+	internal static partial double ceil(double p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe float GetBitmapDisplayRatio(HWND__* p0);
+	internal static unsafe partial float GetBitmapDisplayRatio(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -794,28 +711,23 @@ internal partial class Module1
 	internal static extern unsafe uint GetCurrentPressedMouseButton(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void RepaintSubCell(HWND__* p0, int p1);
+	internal static unsafe partial void RepaintSubCell(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int CanUpdateView(HWND__* p0);
+	internal static unsafe partial int CanUpdateView(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetRulerUnit(HWND__* p0, uint* p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2);
+	internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerEndUpdate(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerEndUpdate(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerBeginUpdate(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerBeginUpdate(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -826,12 +738,10 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetKeyboardAction(HWND__* p0, int p1, int p2, uint* p3, uint* p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetKeyboardAction(HWND__* p0, int p1, int p2, uint p3, uint p4);
+	internal static unsafe partial int L_DispContainerSetKeyboardAction(HWND__* p0, int p1, int p2, uint p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4);
+	internal static unsafe partial int L_DispContainerGetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4);
 
 	/// <summary>
 	/// The nothrow form returns null when allocation fails instead of throwing, so its result must
@@ -842,32 +752,25 @@ internal partial class Module1
 	internal static extern unsafe void* @new(uint p0, std.nothrow_t* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsButtonValid(HWND__* p0, int p1, int p2, uint p3);
+	internal static unsafe partial int L_DispContainerIsButtonValid(HWND__* p0, int p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsActionActive(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerIsActionActive(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetAction(HWND__* p0, int p1, int p2, uint p3);
+	internal static unsafe partial int L_DispContainerSetAction(HWND__* p0, int p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerAddAction(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerAddAction(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRemoveAction(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerRemoveAction(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern int NumberOfCells();
+	internal static partial int NumberOfCells();
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -878,28 +781,22 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerIsEnableExploded(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsDerivative(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerIsDerivative(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4);
+	internal static unsafe partial int DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_IntDispContainerStopAnimation(HWND__* p0, uint p1);
+	internal static unsafe partial int L_IntDispContainerStopAnimation(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerStopAnimation(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerStopAnimation(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4);
+	internal static unsafe partial int L_DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsCellAnimated(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerIsCellAnimated(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -931,8 +828,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerSetScaleMinMaxValue(HWND__* p0, int p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void SetSynchronizationID(HWND__* p0, char* p1);
+	internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -943,8 +839,7 @@ internal partial class Module1
 	internal static extern unsafe void GetImageWidthHeight(HWND__* p0, int p1, int* p2, int* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsCellFrozen(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerIsCellFrozen(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -955,8 +850,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerSetCellTag(HWND__* p0, uint p1, uint p2, uint p3, char* p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4);
+	internal static unsafe partial int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -967,8 +861,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerSaveRegion(HWND__* p0, char* p1, int p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void UpdateNetAnnotation(HWND__* p0);
+	internal static unsafe partial void UpdateNetAnnotation(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -979,16 +872,14 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetCellScaleMode(HWND__* p0, int p1, uint* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3);
+	internal static unsafe partial int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetCellScale(HWND__* p0, int p1, double* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellScale(HWND__* p0, int p1, double p2, uint p3);
+	internal static unsafe partial int L_DispContainerSetCellScale(HWND__* p0, int p1, double p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -999,12 +890,10 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerEditCellTag(HWND__* p0, uint p1, uint p2, tagDISPCELLTAGINFO* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3);
+	internal static unsafe partial int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerDeleteSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4);
+	internal static unsafe partial int L_DispContainerDeleteSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1035,52 +924,41 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerCheckTitlebarIcon(HWND__* p0, int p1, int p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsTitlebarIconChecked(HWND__* p0, int p1, int p2, uint p3);
+	internal static unsafe partial int L_DispContainerIsTitlebarIconChecked(HWND__* p0, int p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsSubCellFrozen(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerIsSubCellFrozen(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerFreezeSubCell(HWND__* p0, int p1, int p2, uint p3);
+	internal static unsafe partial int L_DispContainerFreezeSubCell(HWND__* p0, int p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerRectToRgn(HWND__* p0, int p1, uint p2, int p3, int p4, _ANNRECT* p5, double p6, double p7, uint p8);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6);
+	internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_ReverseLabels(HWND__* p0);
+	internal static unsafe partial int L_ReverseLabels(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_FlipLabels(HWND__* p0);
+	internal static unsafe partial int L_FlipLabels(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void RepaintCell(HWND__* p0, int p1);
+	internal static unsafe partial void RepaintCell(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_RotateLabels(HWND__* p0);
+	internal static unsafe partial int L_RotateLabels(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRepaintCell(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerRepaintCell(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void SetRulerMeasurment(HWND__* p0, int p1, float p2, float p3);
+	internal static unsafe partial void SetRulerMeasurment(HWND__* p0, int p1, float p2, float p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerInsertCellForDotNetVersion(HWND__* p0, void* p1, int p2, uint p3, int p4, int p5, uint p6);
+	internal static unsafe partial int L_DispContainerInsertCellForDotNetVersion(HWND__* p0, void* p1, int p2, uint p3, int p4, int p5, uint p6);
 
 	/// <summary>
 	/// The D3DXVECTOR3 arguments are passed by value as struct copies. Their layout must match the
@@ -1112,8 +990,7 @@ internal partial class Module1
 	internal static extern unsafe int APIInit(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern int TestAvailabeGDIMemory();
+	internal static partial int TestAvailabeGDIMemory();
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1136,24 +1013,21 @@ internal partial class Module1
 	internal static extern unsafe HBITMAP__* L_DispContainerPrintCell(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerResetWindowLevelValues(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerResetWindowLevelValues(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetDefaultWindowLevelValues(HWND__* p0, int p1, int* p2, int* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetDefaultWindowLevelValues(HWND__* p0, int p1, int p2, int p3, uint p4);
+	internal static unsafe partial int L_DispContainerSetDefaultWindowLevelValues(HWND__* p0, int p1, int p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerIsBitmapInverted(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1164,28 +1038,24 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerIsBitmapReversed(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetRotateBitmapPerspectiveAngle(HWND__* p0, int p1, int* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3);
+	internal static unsafe partial int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetCellWidthCenter(HWND__* p0, int p1, int* p2, int* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellWidthCenter(HWND__* p0, int p1, int p2, int p3);
+	internal static unsafe partial int L_DispContainerSetCellWidthCenter(HWND__* p0, int p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1196,12 +1066,10 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetCellOffset(HWND__* p0, int p1, double* p2, double* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3);
+	internal static unsafe partial int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int UpdateCellData(HWND__* p0, int p1, int p2, int p3);
+	internal static unsafe partial int UpdateCellData(HWND__* p0, int p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1248,16 +1116,13 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void SetActiveSubCellIndex(HWND__* p0, int p1, int p2, int p3, int p4);
+	internal static unsafe partial void SetActiveSubCellIndex(HWND__* p0, int p1, int p2, int p3, int p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int UpdateViewPerspectiveData(HWND__* p0, int p1);
+	internal static unsafe partial int UpdateViewPerspectiveData(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerUpdateCellView(HWND__* p0, uint p1);
+	internal static unsafe partial int L_DispContainerUpdateCellView(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1300,24 +1165,19 @@ internal partial class Module1
 	internal static extern unsafe void SetSubCellInfo(HWND__* p0, int p1, int p2, int p3, int p4, int p5);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRotateOrientation(HWND__* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerRotateOrientation(HWND__* p0, int p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerReverseOrientation(HWND__* p0, int p1);
+	internal static unsafe partial int L_DispContainerReverseOrientation(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerFlipOrientation(HWND__* p0, int p1);
+	internal static unsafe partial int L_DispContainerFlipOrientation(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsFrameLoaded(HWND__* p0, int p1);
+	internal static unsafe partial int L_DispContainerIsFrameLoaded(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1332,8 +1192,7 @@ internal partial class Module1
 	internal static extern unsafe int GetCellIndex(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void RecalcalculateRegionCount(HWND__* p0);
+	internal static unsafe partial void RecalcalculateRegionCount(HWND__* p0);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1352,8 +1211,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetCellBitmapList(HWND__* p0, HBITMAPLIST__** p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int IsRegionExist(HWND__* p0, int p1);
+	internal static unsafe partial int IsRegionExist(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]

@@ -14,6 +14,9 @@ using Leadtools.ImageProcessing.Core;
 using LeadAnnCodecs = Leadtools.Annotations.Engine.AnnCodecs;
 using LeadAnnContainer = Leadtools.Annotations.Engine.AnnContainer;
 using LeadAnnCodecsFormat = Leadtools.Annotations.Engine.AnnFormat;
+using User32 = Module1;
+using ThemeConverter = Module1;
+using TopLeftThemeConverter = Module1;
 
 namespace Leadtools.MedicalViewer
 {
@@ -78,7 +81,7 @@ namespace Leadtools.MedicalViewer
                   MedicalViewerBaseCell next = list[index];
                   // SWP_NOSIZE and SWP_NOMOVE limit the call to z-order, leaving size and position
                   // untouched.
-                  ThemeConverter.SetWindowPos(current.Handle.ToPointer(), next.Handle.ToPointer(), 0, 0, 0, 0, PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE);
+                  ThemeConverter.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)next.Handle.ToPointer(), 0, 0, 0, 0, (uint)(PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE));
                }
             }
          }
@@ -385,10 +388,10 @@ namespace Leadtools.MedicalViewer
          bool IsSelected = false;
          // The count comes from the native container while the cells are indexed in _cells, so
          // both must hold the same number of cells.
-         int cellCount = User32.L_DispContainerGetCellCount(hContainer.ToPointer(), ReturnedMapFlags.DONTMAP);
+         int cellCount = User32.L_DispContainerGetCellCount(hContainer.ToPointer(), (uint)ReturnedMapFlags.DONTMAP);
          for (int cellIndex = 0; ((cellIndex < cellCount) && (IsSelected == false)); cellIndex++)
          {
-            if (User32.L_DispContainerIsCellSelected(this._cells[cellIndex].Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
+            if (User32.L_DispContainerIsCellSelected((HWND__*)this._cells[cellIndex].Handle.ToPointer(), (uint)ReturnedMapFlags.DONTMAP) != 0)
                IsSelected = true;
             else
                returnvalue++;
@@ -777,9 +780,9 @@ namespace Leadtools.MedicalViewer
       public unsafe void ThemeChanged()
       {
          if (_gridMode)
-            TopLeftThemeConverter.TopLeftGridThemeChanged(Handle.ToPointer());
+            TopLeftThemeConverter.TopLeftGridThemeChanged((HWND__*)Handle.ToPointer());
          else
-            TopLeftThemeConverter.TopLeftExplodeThemeChanged(Handle.ToPointer());
+            TopLeftThemeConverter.TopLeftExplodeThemeChanged((HWND__*)Handle.ToPointer());
       }
 
       /// <summary>
@@ -883,7 +886,7 @@ namespace Leadtools.MedicalViewer
             // never added drives it below zero and the native callback is then never cleared.
             if (--_selectedCellsChangedSubClassed == 0)
             {
-               User32.L_DispContainerSetSelectedCellsCallBack(hContainer.ToPointer(), null, 0);
+               User32.L_DispContainerSetSelectedCellsCallBack(hContainer.ToPointer(), 0, 0);
             }
          }
          #endregion Add / Remove
@@ -936,7 +939,7 @@ namespace Leadtools.MedicalViewer
 
             if (_viewerScrollSubclassed == 0)
             {
-               User32.L_DispContainerSetScrollCallBack(hContainer.ToPointer(), null, 0);
+               User32.L_DispContainerSetScrollCallBack(hContainer.ToPointer(), 0, 0);
             }
 
          }
@@ -999,7 +1002,7 @@ namespace Leadtools.MedicalViewer
       {
          try
          {
-            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerBeginUpdate(Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
+            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerBeginUpdate((HWND__*)Handle.ToPointer(), (uint)ReturnedMapFlags.DONTMAP));
          }
          finally
          {
@@ -1012,7 +1015,7 @@ namespace Leadtools.MedicalViewer
       {
          try
          {
-            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerEndUpdate(Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
+            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), (uint)ReturnedMapFlags.DONTMAP));
          }
          finally
          {
@@ -1033,7 +1036,7 @@ namespace Leadtools.MedicalViewer
                // The native call comes first; CheckTheReturnValueForErrors is given its result
                // before the cached value is updated, so a failed call leaves _visibleRow
                // unchanged.
-               PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerSetFirstVisibleRow(hContainer.ToPointer(), (uint)value, ReturnedMapFlags.DONTMAP));
+               PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerSetFirstVisibleRow(hContainer.ToPointer(), (uint)value, (uint)ReturnedMapFlags.DONTMAP));
                _visibleRow = value;
             }
             finally
@@ -1335,7 +1338,7 @@ namespace Leadtools.MedicalViewer
             cellIndex = Cells.IndexOf(medicalviewerCell);
             // The sub-cell lookup receives the original screen coordinates, not the client point
             // used by GetCell.
-            subCell = User32.GetSubCell(medicalviewerCell.Handle.ToPointer(), args.X, args.Y);
+            subCell = User32.GetSubCell((HWND__*)medicalviewerCell.Handle.ToPointer(), args.X, args.Y);
          }
          // Create the event
          return new MedicalViewerDragEventArgs(medicalviewerCell, cellIndex, subCell, args.Data, args.KeyState, args.X, args.Y, args.AllowedEffect, args.Effect);
@@ -1462,7 +1465,7 @@ namespace Leadtools.MedicalViewer
                int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1, so a failed explode
                // leaves the property unchanged.
-               if (User32.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
+               if (User32.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, (uint)ReturnedMapFlags.DONTMAP) == 1)
                   _exploded = value;
             }
          }
@@ -1487,7 +1490,7 @@ namespace Leadtools.MedicalViewer
             {
                int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1.
-               if (User32.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
+               if (User32.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, (uint)ReturnedMapFlags.DONTMAP) == 1)
                   _fullExplode = value;
             }
          }

@@ -182,6 +182,7 @@ namespace Leadtools.MedicalViewer
 
       #region Events
 
+      EventHandler wc;
       private event EventHandler _automationSizeChanged
       {
          // The accessors are synchronized, so adding and removing handlers on this instance lock
@@ -202,6 +203,7 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      EventHandler<AnnPointerEventArgs> wd;
       private event EventHandler<AnnPointerEventArgs> _automationPointerDown
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -218,6 +220,7 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      EventHandler<AnnPointerEventArgs> we;
       private event EventHandler<AnnPointerEventArgs> _automationPointerMove
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -234,6 +237,7 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      EventHandler<AnnPointerEventArgs> wf;
       private event EventHandler<AnnPointerEventArgs> _automationPointerUp
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -250,6 +254,7 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      EventHandler wg;
       private event EventHandler _automationUseDpiChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -266,6 +271,7 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      EventHandler wh;
       private event EventHandler _automationTransformChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]

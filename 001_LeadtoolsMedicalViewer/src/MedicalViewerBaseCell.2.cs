@@ -69,7 +69,7 @@ namespace Leadtools.MedicalViewer
                // The distance from the cursor to the segment is half the cut's length, because the
                // cut extends equally on both sides of the polygon line. That is why it is doubled
                // below.
-               double distance = Module1.GetDistanceFromTwoPoints(Handle.ToPointer(), _subCellIndex, point.X, point.Y, point1.X, point1.Y, point2.X, point2.Y);
+               double distance = Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, point.X, point.Y, point1.X, point1.Y, point2.X, point2.Y);
 
                for (int i = 0; i < polygon.ParaxialCuts.Count; i++)
                {
@@ -97,7 +97,7 @@ namespace Leadtools.MedicalViewer
                   {
                      unsafe
                      {
-                        double newDistance = Module1.GetDistanceFromTwoPoints(Handle.ToPointer(), _subCellIndex,
+                        double newDistance = Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
                            point.X, point.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
                         // The distance to the base cut line is split evenly over the grabbed
                         // line's index. Example: 30 units away while holding line 3 gives a
@@ -182,7 +182,7 @@ namespace Leadtools.MedicalViewer
          {
             // The click is left unhandled when the native side reports that the cursor is over
             // another element, so no tool starts on top of it.
-            if (Module1.CheckIfMouseOverOtherStuff(Handle.ToPointer(), _subCellIndex, (short)lParam, (short)(lParam >> 0x10)) != 0)
+            if (Module1.CheckIfMouseOverOtherStuff((HWND__*)Handle.ToPointer(), _subCellIndex, (short)lParam, (short)(lParam >> 0x10)) != 0)
             {
                return false;
             }
@@ -260,7 +260,7 @@ namespace Leadtools.MedicalViewer
          {
             if (_actionStarted == MedicalViewerCurrentAction.Create)
             {
-               Module1.ClipCursor(0);
+               Module1.ClipCursor(null);
 
                PolygonCreated();
 
@@ -546,7 +546,7 @@ namespace Leadtools.MedicalViewer
             case MedicalViewerCurrentAction.Modify:
                unsafe
                {
-                  Module1.ClipCursor(0);
+                  Module1.ClipCursor(null);
                }
 
                // Once a thickness or vertex drag ends, the host is asked once to create or refresh
@@ -711,7 +711,7 @@ namespace Leadtools.MedicalViewer
                   _imagePoint1 = PointToImageF((int)(imageList1[0].X + 0.5), (int)(imageList1[0].Y + 0.5), _subCellIndex);
                   _imagePoint2 = PointToImageF((int)(imageList2[0].X + 0.5), (int)(imageList2[0].Y + 0.5), _subCellIndex);
 
-                  double distance = Module1.GetDistanceFromTwoPoints(Handle.ToPointer(), _subCellIndex,
+                  double distance = Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
                      ptt.X, ptt.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
 
                   // The distance from the base cut is rounded to the nearest whole spacing.
@@ -726,7 +726,7 @@ namespace Leadtools.MedicalViewer
 
                      PointF pt00 = PointToImageF((int)(imageList2[actualIndex].X + 0.5), (int)(imageList2[actualIndex].Y + 0.5), _subCellIndex);
 
-                     if (Module1.GetDistanceFromTwoPoints(Handle.ToPointer(), _subCellIndex, ptt.X, ptt.Y, pt0.X, pt0.Y, pt00.X, pt00.Y) < 4)
+                     if (Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, ptt.X, ptt.Y, pt0.X, pt0.Y, pt00.X, pt00.Y) < 4)
                      {
                         if (WithinLineBoundaries(ptt, pt0, pt00))
                         {
@@ -903,7 +903,7 @@ namespace Leadtools.MedicalViewer
                {
                   unsafe
                   {
-                     Module1.FreeEveryThingAndRequestNewFrames(_polygons[args.index].ParaxialCuts[i].Handle.ToPointer());
+                     Module1.FreeEveryThingAndRequestNewFrames((HWND__*)_polygons[args.index].ParaxialCuts[i].Handle.ToPointer());
                   }
                }
             }
@@ -917,7 +917,7 @@ namespace Leadtools.MedicalViewer
                {
                   unsafe
                   {
-                     Module1.FreeEveryThingAndRequestNewFrames(paraxialCell.Handle.ToPointer());
+                     Module1.FreeEveryThingAndRequestNewFrames((HWND__*)paraxialCell.Handle.ToPointer());
                   }
                }
             }
@@ -948,7 +948,7 @@ namespace Leadtools.MedicalViewer
                   {
                      unsafe
                      {
-                        Module1.FreeEveryThingAndRequestNewFrames(polygon.ParaxialCuts[i].Handle.ToPointer());
+                        Module1.FreeEveryThingAndRequestNewFrames((HWND__*)polygon.ParaxialCuts[i].Handle.ToPointer());
                      }
                   }
 
@@ -970,7 +970,7 @@ namespace Leadtools.MedicalViewer
                   {
                      unsafe
                      {
-                        Module1.FreeEveryThingAndRequestNewFrames(paraxialCell.Handle.ToPointer());
+                        Module1.FreeEveryThingAndRequestNewFrames((HWND__*)paraxialCell.Handle.ToPointer());
                      }
                   }
                }

@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
+using NativeMethods = Module1;
 
 using Leadtools;
 using Leadtools.Annotations.Designers;
@@ -59,7 +60,7 @@ namespace Leadtools.MedicalViewer
          short y = (short)((lParam >> 16) & 0xffff);
          // A point outside every sub-cell returns false and leaves the cursor to the default
          // handling.
-         if (NativeMethods.GetSubCellIndex(HWND.CreateFromHandle(Handle).ToPointer(), x, y) == -1)
+         if (NativeMethods.GetSubCellIndex((HWND__*)Handle.ToPointer(), x, y) == -1)
          {
             return false;
          }
@@ -137,7 +138,7 @@ namespace Leadtools.MedicalViewer
                fMouseDown = (fMouseDown == 0 ? 1 : 0);
             }
             Cursor = Cursors.Cross;
-            NativeMethods.API_ZoomOnClick(HWND.CreateFromHandle(Handle).ToPointer(), lParam, fMouseDown, 0);
+            NativeMethods.API_ZoomOnClick((HWND__*)Handle.ToPointer(), lParam, fMouseDown, 0);
 
          }
          return bContinue;
@@ -196,7 +197,7 @@ namespace Leadtools.MedicalViewer
             SetCursorFromAPI(61);
             // The sub-cell is taken from the last stored pointer position and the cursor is
             // clipped to it, which keeps the rectangle within one sub-cell.
-            iCell = NativeMethods.GetSubCellIndex(HWND.CreateFromHandle(Handle).ToPointer(), _currentX, _currentY);
+            iCell = NativeMethods.GetSubCellIndex((HWND__*)Handle.ToPointer(), _currentX, _currentY);
             _subCellIndex = iCell;
             ClipCellCursor(iCell);
          }
@@ -227,11 +228,11 @@ namespace Leadtools.MedicalViewer
             _startSelection = false;
             // The cursor clip is released before the zoom, so a failing native zoom call still
             // leaves the mouse free.
-            NativeMethods.ClipCursor(System.IntPtr.Zero.ToPointer());
+            NativeMethods.ClipCursor((tagRECT*)System.IntPtr.Zero.ToPointer());
             // The cursor from SetCursorFromAPI is disposed here; the Arrow cursor is set first so
             // the control never holds a disposed cursor.
             EndSetCursorFromAPI();
-            NativeMethods.API_ZoomToRectangle(HWND.CreateFromHandle(Handle).ToPointer(), _xSelection1, _xSelection2, _ySelection1, _ySelection2);
+            NativeMethods.API_ZoomToRectangle((HWND__*)Handle.ToPointer(), _xSelection1, _xSelection2, _ySelection1, _ySelection2);
 
          }
          return bContinue;
@@ -247,9 +248,9 @@ namespace Leadtools.MedicalViewer
 
       private unsafe void SetCursorFromAPI(uint uAction)
       {
-         HICON* hIcon;
+         HICON__* hIcon;
          // get cursor of transform action from the native code
-         hIcon = NativeMethods.API_GetActionCursor(HWND.CreateFromHandle(Handle).ToPointer(), uAction);
+         hIcon = NativeMethods.API_GetActionCursor((HWND__*)Handle.ToPointer(), uAction);
          // A null icon from the native side leaves the current cursor unchanged.
          if (hIcon != System.IntPtr.Zero.ToPointer())
          {
@@ -317,7 +318,7 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe void SubCell_SetWindowLevel(int subCellIndex, int width, int center)
       {
-         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetCellWidthCenter(HWND.CreateFromHandle(Handle).ToPointer(), subCellIndex, width, center));
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetCellWidthCenter((HWND__*)Handle.ToPointer(), subCellIndex, width, center));
       }
 
       public virtual int GetWindowLevelWidth()
@@ -328,6 +329,20 @@ namespace Leadtools.MedicalViewer
       public virtual int GetWindowLevelCenter()
       {
          return SubCell_GetWindowLevelCenter(Base_ActiveSubCell);
+      }
+
+      internal unsafe int SubCell_GetWindowLevelWidth(int subCellIndex)
+      {
+         int width, center;
+         NativeMethods.L_DispContainerGetCellWidthCenter((HWND__*)Handle.ToPointer(), subCellIndex, &width, &center);
+         return width;
+      }
+
+      internal unsafe int SubCell_GetWindowLevelCenter(int subCellIndex)
+      {
+         int width, center;
+         NativeMethods.L_DispContainerGetCellWidthCenter((HWND__*)Handle.ToPointer(), subCellIndex, &width, &center);
+         return center;
       }
 
       /* Sets the offset of the image */
@@ -345,7 +360,14 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe void SubCell_SetOffset(int subCellIndex, double x, double y)
       {
-         NativeMethods.L_DispContainerSetCellOffset(HWND.CreateFromHandle(Handle).ToPointer(), subCellIndex, x, y);
+         NativeMethods.L_DispContainerSetCellOffset((HWND__*)Handle.ToPointer(), subCellIndex, x, y);
+      }
+
+      internal unsafe Point2D SubCell_GetOffset(int subCellIndex)
+      {
+         double x, y;
+         NativeMethods.L_DispContainerGetCellOffset((HWND__*)Handle.ToPointer(), subCellIndex, &x, &y);
+         return new Point2D(x, y);
       }
 
       private static void DisposeAndResetSpyGlassData()
@@ -378,13 +400,19 @@ namespace Leadtools.MedicalViewer
       internal unsafe void Base_BeginUpdate()
       {
          _beginUpdate = true;
-         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerBeginUpdate(HWND.CreateFromHandle(Handle).ToPointer(), 0));
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerBeginUpdate((HWND__*)Handle.ToPointer(), 0));
       }
 
       internal unsafe void Base_EndUpdate()
       {
          _beginUpdate = false;
-         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerEndUpdate(HWND.CreateFromHandle(Handle).ToPointer(), 0));
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), 0));
+      }
+
+      internal void AddActiveSubCellChanged(EventHandler<MedicalViewerActiveSubCellChangedEventArgs> value)
+      {
+         _activeSubCellChanged += value;
+         _activeSubCellSubclassed++;
       }
 
       internal unsafe void RemoveActiveSubCellChanged(EventHandler<MedicalViewerActiveSubCellChangedEventArgs> value)
@@ -399,7 +427,7 @@ namespace Leadtools.MedicalViewer
          }
          if (_activeSubCellSubclassed == 0)
          {
-            NativeMethods.L_DispContainerSetActiveSubCellChangedCallBack(HWND.CreateFromHandle(Handle).ToPointer(), 0, 0);
+            NativeMethods.L_DispContainerSetActiveSubCellChangedCallBack((HWND__*)Handle.ToPointer(), 0, 0);
          }
       }
 
@@ -411,14 +439,14 @@ namespace Leadtools.MedicalViewer
          RasterImage oldImage;
          // With no frames in the native cell the image is set as a whole, and this is done only
          // for a MedicalViewerCell that is not in low memory mode.
-         if (NativeMethods.GetFramesCount(HWND.CreateFromHandle(Handle).ToPointer(), (uint)0) == 0)
+         if (NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0) == 0)
          {
             if (!_lowMemoryEnabled)
             {
                if (this is MedicalViewerCell)
                {
                   ((MedicalViewerCell)this).Image = image;
-                  NativeMethods.ApplyWindowLevelEffect(HWND.CreateFromHandle(Handle).ToPointer());
+                  NativeMethods.ApplyWindowLevelEffect((HWND__*)Handle.ToPointer());
                }
             }
          }
@@ -427,7 +455,7 @@ namespace Leadtools.MedicalViewer
             oldImage = _image;
             if (_lowMemoryEnabled)
             {
-               numberOfCacheFrames = NativeMethods.GetFramesCount(HWND.CreateFromHandle(Handle).ToPointer(), (uint)0);
+               numberOfCacheFrames = NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
                numberOfImageFrames = newCount;
                // A positive difference means frames were added and a negative one means frames
                // were removed; e.g. 10 cached frames and newCount 14 give 4 added, starting at
@@ -443,7 +471,7 @@ namespace Leadtools.MedicalViewer
             }
             if (_lowMemoryEnabled)
             {
-               NativeMethods.AddCellNewImageData_LowMemory(HWND.CreateFromHandle(Handle).ToPointer(), numberOfImageFrames);
+               NativeMethods.AddCellNewImageData_LowMemory((HWND__*)Handle.ToPointer(), numberOfImageFrames);
             }
             if (numberOfNewFrames != 0)
             {
@@ -463,9 +491,9 @@ namespace Leadtools.MedicalViewer
                // The bitmap list of the new image is passed to the native cell before the old
                // image is disposed below, so the native side never points at freed frames.
                IntPtr handle = image.BitmapList;
-               NativeMethods.AddCellNewImageData(HWND.CreateFromHandle(Handle).ToPointer(), (HBITMAPLIST*)handle.ToPointer());
-               NativeMethods.ApplyWindowLevelEffect(HWND.CreateFromHandle(Handle).ToPointer());
-               NativeMethods.RecalculateCellImageDimensions(HWND.CreateFromHandle(Handle).ToPointer());
+               NativeMethods.AddCellNewImageData((HWND__*)Handle.ToPointer(), (HBITMAPLIST__*)handle.ToPointer());
+               NativeMethods.ApplyWindowLevelEffect((HWND__*)Handle.ToPointer());
+               NativeMethods.RecalculateCellImageDimensions((HWND__*)Handle.ToPointer());
             }
 
             // dispose the old image
@@ -483,13 +511,13 @@ namespace Leadtools.MedicalViewer
          if (_lowMemoryEnabled)
          {
             // In low memory mode the frame count is reset to zero before an empty image is added.
-            NativeMethods.AddCellNewImageData_LowMemory(HWND.CreateFromHandle(Handle).ToPointer(), 0);
-            NativeMethods.AddEmptyImage(HWND.CreateFromHandle(Handle).ToPointer());
+            NativeMethods.AddCellNewImageData_LowMemory((HWND__*)Handle.ToPointer(), 0);
+            NativeMethods.AddEmptyImage((HWND__*)Handle.ToPointer());
          }
          else
          {
             // The native bitmap list is detached before the managed image is disposed.
-            NativeMethods.L_DispContainerSetCellBitmapList(HWND.CreateFromHandle(Handle).ToPointer(), 0, IntPtr.Zero.ToPointer(), (uint)0);
+            NativeMethods.L_DispContainerSetCellBitmapList((HWND__*)Handle.ToPointer(), (HBITMAPLIST__*)IntPtr.Zero.ToPointer(), 0, (uint)0);
             RasterImage image = _image;
             if (image != null)
             {
@@ -643,7 +671,7 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe void SetOrientationAndMeasurement(int subCellIndex, uint uR1, uint uR2, uint uR3, uint uC1, uint uC2, uint uC3, float pixelSpacing)
       {
-         NativeMethods.APISetOrientationAndMeasurement(HWND.CreateFromHandle(Handle).ToPointer(), subCellIndex, uR1, uR2, uR3, uC1, uC2, uC3, pixelSpacing);
+         NativeMethods.APISetOrientationAndMeasurement((HWND__*)Handle.ToPointer(), subCellIndex, uR1, uR2, uR3, uC1, uC2, uC3, pixelSpacing);
       }
 
       private void SendAnnotationClickedEvent(MouseEventArgs e)
@@ -691,16 +719,16 @@ namespace Leadtools.MedicalViewer
 
       public unsafe void RefreshAnnotation(int subCellIndex)
       {
-         NativeMethods.RepaintSubCell(HWND.CreateFromHandle(Handle).ToPointer(), subCellIndex);
+         NativeMethods.RepaintSubCell((HWND__*)Handle.ToPointer(), subCellIndex);
       }
 
       public unsafe void RefreshAnnotation()
       {
          // Invalidation happens only while the native view allows updates, such as outside a
          // begin/end update block.
-         if (NativeMethods.CanUpdateView(HWND.CreateFromHandle(Handle).ToPointer()) != 0)
+         if (NativeMethods.CanUpdateView((HWND__*)Handle.ToPointer()) != 0)
          {
-            NativeMethods.InvalidateRect(HWND.CreateFromHandle(Handle).ToPointer(), null, (uint)0);
+            NativeMethods.InvalidateRect((HWND__*)Handle.ToPointer(), null, 0);
          }
       }
 
@@ -776,7 +804,7 @@ namespace Leadtools.MedicalViewer
          AnnContainer container;
          int subCellIndex;
 
-         int index = NativeMethods.GetSubCellIndex(HWND.CreateFromHandle(Handle).ToPointer(), _currentX, _currentY);
+         int index = NativeMethods.GetSubCellIndex((HWND__*)Handle.ToPointer(), _currentX, _currentY);
          _subCellIndex = index;
          MedicalViewerCollection<MedicalViewerSubCell> subCells = _subCells;
          if (subCells == null)
@@ -910,7 +938,7 @@ namespace Leadtools.MedicalViewer
       public unsafe int GetCellRulerLength(int horizontal)
       {
          int eRulerLength = (horizontal == 0) ? 0 : 1;
-         return NativeMethods.L_DispContainerGetRulerLength(HWND.CreateFromHandle(Handle).ToPointer(), eRulerLength);
+         return NativeMethods.L_DispContainerGetRulerLength((HWND__*)Handle.ToPointer(), eRulerLength);
       }
 
       [Description("Ruler style"), Category("Cell ruler properties")]
@@ -926,7 +954,7 @@ namespace Leadtools.MedicalViewer
          {
             _showRulerLength = value;
             int val = value == false ? 0 : 1;
-            NativeMethods.L_DispContainerSetShowCellRulerLength(HWND.CreateFromHandle(Handle).ToPointer(), val);
+            NativeMethods.L_DispContainerSetShowCellRulerLength((HWND__*)Handle.ToPointer(), val);
          }
       }
 

@@ -482,10 +482,16 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe int Base_ActiveSubCell
       {
+         get
+         {
+            int index = 0;
+            Module1.L_DispContainerGetActiveSubCell((HWND__*)Handle.ToPointer(), &index, 0);
+            return index;
+         }
          set
          {
             IntPtr thisPtr2 = this.Handle;
-            Module1.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, InflateDirectionEnum.None, 1, 1);
+            Module1.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, (int)InflateDirectionEnum.None, 1, 1);
          }
       }
 
@@ -636,7 +642,7 @@ namespace Leadtools.MedicalViewer
       private unsafe void EndDrawDesigner()
       {
          // The cursor clip is released even when no draw designer is active.
-         Module1.ClipCursor(0);
+         Module1.ClipCursor(null);
 
          if (_drawDesigner != null)
          {

@@ -183,7 +183,7 @@ namespace Leadtools.MedicalViewer
                             while (j < _parentViewer.Cells.Count)
                             {
                                 // Make sure that the cell is valid
-                                if (PrivateUtilities.IsDerivedFromBaseCell(_parentViewer.Cells[j].Handle) != 0)
+                                if (Module1.IsDerivedFromBaseCell((HWND__*)_parentViewer.Cells[j].Handle.ToPointer(), 0) != 0)
                                 {
                                     MedicalViewerBaseCell childCell = _parentViewer.Cells[j];
 
@@ -482,7 +482,7 @@ namespace Leadtools.MedicalViewer
         {
             IntPtr intPtr = Handle;
             // The native call signals success with 1; any other value is reported as an exception.
-            if (PrivateUtilities.L_DispContainerResetWindowLevelValues(intPtr, -1, 0) != 1)
+            if (Module1.L_DispContainerResetWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, 0) != 1)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -490,7 +490,7 @@ namespace Leadtools.MedicalViewer
         {
             IntPtr intPtr = Handle;
 
-            if (PrivateUtilities.L_DispContainerSetDefaultWindowLevelValues(intPtr, -1, width, center, 0) != 1)
+            if (Module1.L_DispContainerSetDefaultWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, width, center, 0) != 1)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -559,7 +559,7 @@ namespace Leadtools.MedicalViewer
             try
             {
                 IntPtr intPtr = Handle;
-                PrivateUtilities.L_DispContainerRepaintCell(intPtr, 0);
+                Module1.L_DispContainerRepaintCell((HWND__*)intPtr.ToPointer(), 0);
             }
             finally
             {
@@ -600,12 +600,12 @@ namespace Leadtools.MedicalViewer
             for (; i < iteration; i++)
             {
                 IntPtr intPtr = Handle;
-                PrivateUtilities.L_RotateLabels(intPtr);
+                Module1.L_RotateLabels((HWND__*)intPtr.ToPointer());
             }
 
             IntPtr intPtr2 = Handle;
             // Repaint once after all steps instead of after each quarter turn.
-            PrivateUtilities.RepaintCell(intPtr2, -1);
+            Module1.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
         }
 
         /// <summary>
@@ -619,9 +619,9 @@ namespace Leadtools.MedicalViewer
         public unsafe void FlipLabels()
         {
             IntPtr intPtr = Handle;
-            PrivateUtilities.L_FlipLabels(intPtr);
+            Module1.L_FlipLabels((HWND__*)intPtr.ToPointer());
             IntPtr intPtr2 = Handle;
-            PrivateUtilities.RepaintCell(intPtr2, -1);
+            Module1.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
         }
 
         /// <summary>
@@ -635,9 +635,9 @@ namespace Leadtools.MedicalViewer
         public unsafe void ReverseLabels()
         {
             IntPtr intPtr = Handle;
-            PrivateUtilities.L_ReverseLabels(intPtr);
+            Module1.L_ReverseLabels((HWND__*)intPtr.ToPointer());
             IntPtr intPtr2 = Handle;
-            PrivateUtilities.RepaintCell(intPtr2, -1);
+            Module1.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
         }
 
         public void DeclareActionAsAnnotation(MedicalViewerActionType action, Type annotationObjectType)
@@ -670,7 +670,7 @@ namespace Leadtools.MedicalViewer
             {
                 // The GDI check runs before the handle is requested, so a low-resource system
                 // fails with a clear message instead of at window creation.
-                if (PrivateUtilities.TestAvailabeGDIMemory() == 0)
+                if (Module1.TestAvailabeGDIMemory() == 0)
                 {
                     throw new System.Exception("Not enough GDI handles to allocate this cell");
                 }
@@ -711,7 +711,7 @@ namespace Leadtools.MedicalViewer
 
             try
             {
-                if (PrivateUtilities.TestAvailabeGDIMemory() == 0)
+                if (Module1.TestAvailabeGDIMemory() == 0)
                 {
                     throw new System.Exception("Not enough GDI handles to allocate this cell");
                 }
@@ -766,19 +766,19 @@ namespace Leadtools.MedicalViewer
         unsafe public void FlipOrientation()
         {
             IntPtr intPtr = Handle;
-            Module1.L_DispContainerFlipOrientation(intPtr, -1);
+            Module1.L_DispContainerFlipOrientation((HWND__*)intPtr.ToPointer(), -1);
         }
 
         unsafe public void ReverseOrientation()
         {
             IntPtr intPtr = Handle;
-            Module1.L_DispContainerReverseOrientation(intPtr, -1);
+            Module1.L_DispContainerReverseOrientation((HWND__*)intPtr.ToPointer(), -1);
         }
 
         unsafe public void RotateOrientation(int angle)
         {
             IntPtr intPtr = Handle;
-            Module1.L_DispContainerRotateOrientation(intPtr, -1, angle);
+            Module1.L_DispContainerRotateOrientation((HWND__*)intPtr.ToPointer(), -1, angle);
         }
 
         public unsafe MedicalViewer ParentViewer
@@ -800,7 +800,7 @@ namespace Leadtools.MedicalViewer
         public virtual unsafe void RemoveAction(MedicalViewerActionType actionType)
         {
             IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerRemoveAction(intPtr, (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerRemoveAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
         }
 
 
@@ -823,7 +823,7 @@ namespace Leadtools.MedicalViewer
         public virtual unsafe void AddAction(MedicalViewerActionType actionType)
         {
             IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerAddAction(intPtr, (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerAddAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
         }
 
         /// <summary>
@@ -849,7 +849,7 @@ namespace Leadtools.MedicalViewer
             {
                 IntPtr intPtr = Handle;
                 PrivateUtilities.CheckTheReturnValueForErrors(
-                    Module1.L_DispContainerSetAction(intPtr, (int)actionType, (int)mouseButton, (uint)applyingOperation));
+                    Module1.L_DispContainerSetAction((HWND__*)intPtr.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
 
                 if (IsAnnotationAction((uint)actionType))
                 {

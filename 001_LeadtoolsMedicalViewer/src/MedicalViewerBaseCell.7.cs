@@ -8,6 +8,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
+using MedicalViewerMethods = Module1;
 
 using Leadtools;
 using Leadtools.Drawing;
@@ -158,7 +159,7 @@ namespace Leadtools.MedicalViewer
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
-      private bool CanExecuteActionForDerivative(MedicalViewerActionType actionType)
+      internal bool CanExecuteActionForDerivative(MedicalViewerActionType actionType)
       {
          switch (actionType)
          {
@@ -488,39 +489,39 @@ namespace Leadtools.MedicalViewer
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyRuler);
          }
-         else if (selectedObject.IsCrossProductObject())
+         else if (Module1.IsCrossProductObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationCrossProduct);
          }
-         else if (selectedObject.IsRedactionObject())
+         else if (Module1.IsRedactionObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRedaction);
          }
-         else if (selectedObject.IsEncryptObject())
+         else if (Module1.IsEncryptObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationEncrypt);
          }
-         else if (selectedObject.IsAudioObject())
+         else if (Module1.IsAudioObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationAudio);
          }
-         else if (selectedObject.IsTextObject())
+         else if (Module1.IsTextObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationText);
          }
-         else if (selectedObject.IsLineObject())
+         else if (Module1.IsPolylineObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationLine);
          }
-         else if (selectedObject.IsLineObject())
+         else if (Module1.IsPolylineObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyline);
          }
-         else if (selectedObject.IsRubberStampObject())
+         else if (Module1.IsRubberStampObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationArrow);
          }
-         else if (selectedObject.IsPolyLineObject())
+         else if (Module1.IsPolylineObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
          }
@@ -685,6 +686,7 @@ namespace Leadtools.MedicalViewer
       #region Internal
       #region Cell
 
+      EventHandler<MedicalViewerUserTagEventArgs> vh;
       private event EventHandler<MedicalViewerUserTagEventArgs> _userTag
       {
          // The synchronized accessors lock on the instance, so concurrent subscribe and
@@ -729,6 +731,7 @@ namespace Leadtools.MedicalViewer
          return (int)MedicalViewerRetCode.SUCCESS;
       }
 
+      EventHandler<MedicalViewerActiveSubCellChangedEventArgs> vi;
       internal event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]

@@ -120,7 +120,7 @@ namespace Leadtools.MedicalViewer
 					// creation.
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native callback for this window.
-					Module1.L_DispContainerSetBuiltInTagCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					Module1.L_DispContainerSetBuiltInTagCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
 				}
 			}
 		}
@@ -157,7 +157,7 @@ namespace Leadtools.MedicalViewer
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native selection-change callback once no
 					// subscribers remain.
-					Module1.L_DispContainerSetSelectedSubCellChangedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					Module1.L_DispContainerSetSelectedSubCellChangedCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
 				}
 			}
 		}
@@ -200,6 +200,7 @@ namespace Leadtools.MedicalViewer
 			this.raise__startDrawingAnnotation(sender, e);
 		}
 
+		EventHandler<MedicalViewerActiveSubCellChangedEventArgs> vp;
 		internal event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _selectedSubCellChanged
 		{
 			// Synchronized accessors lock on this instance, so concurrent add and remove calls do
@@ -219,6 +220,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerMPRPolygonEventsArgs> vr;
 		internal event EventHandler<MedicalViewerMPRPolygonEventsArgs> _MPRPolygonCreated
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -234,6 +236,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> vs;
 		internal event EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> _MPRPolygonClicked
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -357,7 +360,7 @@ namespace Leadtools.MedicalViewer
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native magnifier callback once no
 					// subscribers remain.
-					Module1.L_DispContainerSetSpyGlassStartedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					Module1.L_DispContainerSetSpyGlassStartedCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
 				}
 			}
 		}
@@ -396,6 +399,7 @@ namespace Leadtools.MedicalViewer
 			}
 		}
 
+		EventHandler<MedicalViewerDeleteEventArgs> vj;
 		private event EventHandler<MedicalViewerDeleteEventArgs> _deleteAnnotation
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -411,6 +415,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerAnnotationClickedEventArgs> vl;
 		private event EventHandler<MedicalViewerAnnotationClickedEventArgs> _annotationClicked
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -426,6 +431,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerAnnotationChangedEventArgs> vm;
 		private event EventHandler<MedicalViewerAnnotationChangedEventArgs> _annotationChanged
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -441,6 +447,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerAnnotationCreatedEventArgs> vn;
 		private event EventHandler<MedicalViewerAnnotationCreatedEventArgs> _annotationCreated
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -456,6 +463,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerBuiltInTagEventArgs> vo;
 		private event EventHandler<MedicalViewerBuiltInTagEventArgs> _builtInTag
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -471,6 +479,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerProbeToolTextChangedEventArgs> vq;
 		private event EventHandler<MedicalViewerProbeToolTextChangedEventArgs> _probeToolTextChanged
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -486,6 +495,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerDesignerCreatedEventArgs> vt;
 		private event EventHandler<MedicalViewerDesignerCreatedEventArgs> _designerCreated
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -501,6 +511,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerDrawingAnnotationsEventArgs> vu;
 		private event EventHandler<MedicalViewerDrawingAnnotationsEventArgs> _startDrawingAnnotation
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -516,6 +527,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerDragEventArgs> vv;
 		private event EventHandler<MedicalViewerDragEventArgs> _cellDragDrop
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -531,6 +543,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerDragEventArgs> vw;
 		private event EventHandler<MedicalViewerDragEventArgs> _cellDragOver
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -546,6 +559,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerSpyGlassStartedEventArgs> vx;
 		private event EventHandler<MedicalViewerSpyGlassStartedEventArgs> _spyGlassStarted
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -561,6 +575,7 @@ namespace Leadtools.MedicalViewer
 				handler(sender, e);
 		}
 
+		EventHandler<MedicalViewerChangingWindowLevelEventArgs> vy;
 		private event EventHandler<MedicalViewerChangingWindowLevelEventArgs> _changingWindowLevel
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
@@ -598,7 +613,7 @@ namespace Leadtools.MedicalViewer
 				{
 					IntPtr hwnd = this.Handle;
 
-					Module1.L_DispContainerSetChangingWindowLevelCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					Module1.L_DispContainerSetChangingWindowLevelCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
 				}
 			}
 		}
@@ -608,6 +623,7 @@ namespace Leadtools.MedicalViewer
 			this.raise__changingWindowLevel(sender, e);
 		}
 
+		EventHandler<MedicalViewerCustomAnnotationArgs> vz;
 		private event EventHandler<MedicalViewerCustomAnnotationArgs> _customAnnotationDataRequested
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]

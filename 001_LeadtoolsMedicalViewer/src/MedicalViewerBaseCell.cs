@@ -18,7 +18,6 @@ namespace Leadtools.MedicalViewer
       internal int _rows, _columns;
       internal bool _applyActionOnMove;
       internal bool _applyOnIndividualSubCell;
-      internal bool _fitImageToCell;
       internal bool _added;
       internal bool _exploded;
       internal bool _enableExplodeMode;
@@ -144,57 +143,35 @@ namespace Leadtools.MedicalViewer
       int _overlapPriority;
 
       int _userTagSubclassed;
-      event EventHandler<MedicalViewerUserTagEventArgs> _userTag;
       internal int _activeSubCellSubclassed;
-      event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChanged;
       int _deleteAnnotationSubClassed;
       event EventHandler<MedicalViewerDeleteEventArgs> _deleteAnnotationRequest;
       int _annotationClickedSubclassed;
-      event EventHandler<MedicalViewerAnnotationClickedEventArgs> _annotationClicked;
       int _annotationCreatedSubClassed;
-      event EventHandler<MedicalViewerAnnotationChangedEventArgs> _annotationChanged;
-      event EventHandler<MedicalViewerAnnotationCreatedEventArgs> _annotationCreated;
-      event EventHandler<MedicalViewerBuiltInTagEventArgs> _builtInTag;
       int _builtInTagSubclassed;
       internal int _selectedSubCellChangedSubclassed;
-      event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _selectedSubCellChanged;
-      event EventHandler<MedicalViewerProbeToolTextChangedEventArgs> _probeToolTextChanged;
-      event EventHandler<MedicalViewerMPRPolygonEventsArgs> _MPRPolygonCreated;
       internal int _MPRPolygonCreatedSubClassed;
-      event EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> _MPRPolygonClicked;
       internal int _MPRPolygonClickedSubClassed;
       int _designerCreatedSubClassed;
-      event EventHandler<MedicalViewerDesignerCreatedEventArgs> _designerCreated;
       int _startDrawingAnnotationSubClassed;
-      event EventHandler<MedicalViewerDrawingAnnotationsEventArgs> _startDrawingAnnotation;
       event EventHandler<EventArgs> _cellParentChanged;
       int _cellDragDropSubClassed;
-      event EventHandler<MedicalViewerDragEventArgs> _cellDragDrop;
       int _cellDragOverSubClassed;
-      event EventHandler<MedicalViewerDragEventArgs> _cellDragOver;
       int _spyGlassStartedSubclassed;
-      event EventHandler<MedicalViewerSpyGlassStartedEventArgs> _spyGlassStarted;
       int _changingWindowLevelSubClassed;
-      event EventHandler<MedicalViewerChangingWindowLevelEventArgs> _changingWindowLevel;
       int _customAnnotationDataRequestedSubClassed;
-      event EventHandler<MedicalViewerCustomAnnotationArgs> _customAnnotationDataRequested;
       internal AnnStreamRedirects _streamRedirects;
       internal int _data3DRequestedSubclassed;
-      event EventHandler<MedicalViewerData3DRequestedEventArgs> _data3DRequested;
       #region Events that Public for Automation
       event EventHandler<Leadtools.Annotations.Engine.AnnPointerEventArgs> _automationDoubleClick;
       event EventHandler _automationEnabledChanged;
       event EventHandler _automationGotFocus;
       event EventHandler _automationLostFocus;
       event EventHandler _automationTap;
-      event EventHandler<Leadtools.Annotations.Engine.AnnPointerEventArgs> _automationPointerDown;
-      event EventHandler<Leadtools.Annotations.Engine.AnnPointerEventArgs> _automationPointerMove;
-      event EventHandler<Leadtools.Annotations.Engine.AnnPointerEventArgs> _automationPointerUp;
       event EventHandler _automationVisibilityChanged;
       event EventHandler _automationInputEnabled;
       #endregion
 
-      public event PropertyChangedEventHandler PropertyChanged;
       System.Drawing.Size ImageExtraPixelSize;
       internal static Leadtools.Annotations.Rendering.AnnWinFormsRenderingEngine _renderingEngine;
       private Leadtools.Annotations.Engine.AnnDataProvider _dataProvider;
@@ -221,7 +198,7 @@ namespace Leadtools.MedicalViewer
             {
                // The native call takes an int flag instead of a bool.
                int val = value ? 1 : 0;
-               Module1.L_DispContainerSetCellScrollAlignLeft(Handle.ToPointer(), val);
+               Module1.L_DispContainerSetCellScrollAlignLeft((HWND__*)Handle.ToPointer(), val);
             }
          }
       }
@@ -439,7 +416,7 @@ namespace Leadtools.MedicalViewer
          int cCount;
          // Only derivative containers get a real resolution. Otherwise w and h stay at -1, and the
          // loop below resets and restores each transform without remapping.
-         if (Module1.L_DispContainerIsDerivative(Handle.ToPointer(), 0) != 0)
+         if (Module1.L_DispContainerIsDerivative((HWND__*)Handle.ToPointer(), 0) != 0)
          {
             MedicalViewerCell cell = (MedicalViewerCell)this;
             // Pixel spacing is in millimetres and an inch is 25.4 mm, so this gives pixels per
@@ -687,7 +664,7 @@ namespace Leadtools.MedicalViewer
             }
 
 
-            float imageRatio = Module1.GetBitmapDisplayRatio(Handle.ToPointer());
+            float imageRatio = Module1.GetBitmapDisplayRatio((HWND__*)Handle.ToPointer());
 
             // Labeled lines begin a quarter of the way down the cell. Unlabeled lines start a
             // further 1/20 of the height lower, so they look shorter.
@@ -799,7 +776,7 @@ namespace Leadtools.MedicalViewer
       {
          // The scale is read from frame 0 of the source cell and applied to every frame of this
          // cell. Actions other than Scale are ignored.
-         int framesCount = Module1.GetFramesCount(Handle.ToPointer(), 0);
+         int framesCount = Module1.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          if (action == MedicalViewerActionType.Scale)
          {
             MedicalViewerScale scale = (MedicalViewerScale)sourceCell.GetCellActionProperties(MedicalViewerActionType.Scale, 0);

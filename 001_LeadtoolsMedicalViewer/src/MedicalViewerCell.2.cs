@@ -25,6 +25,7 @@ namespace Leadtools.MedicalViewer
   public partial class MedicalViewerCell : MedicalViewerBaseCell
   {
     #region Events
+    EventHandler<MedicalViewerRequestedFramesInformationEventArgs> wp;
     private event EventHandler<MedicalViewerRequestedFramesInformationEventArgs> _framesRequested
     {
       // Synchronized accessors lock on this instance while subscribing, so concurrent adds and
@@ -44,6 +45,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerFramesLoadedEventArgs> wq;
     private event EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoaded
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -59,6 +61,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerAnimationInformationEventArgs> wr;
     private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStarted
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -74,6 +77,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerAnimationInformationEventArgs> ws;
     private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStopped
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -89,6 +93,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerPlaneCutLineEventArgs> wt;
     private event EventHandler<MedicalViewerPlaneCutLineEventArgs> _planeCutLineClicked
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -104,6 +109,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerUIChangedEventArgs> wu;
     private event EventHandler<MedicalViewerUIChangedEventArgs> _UIChanged
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -119,6 +125,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerMouseEventArgs> wv;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseMove
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -134,6 +141,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerMouseEventArgs> ww;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseUp
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -149,6 +157,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerMouseEventArgs> wx;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseDown
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -164,6 +173,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerMouseEventArgs> wy;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseWheel
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -179,6 +189,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerKeyEventArgs> wz;
     private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyUp
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -194,6 +205,7 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    EventHandler<MedicalViewerKeyEventArgs> xa;
     private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyDown
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
@@ -328,13 +340,13 @@ namespace Leadtools.MedicalViewer
 
             if (!bSkipAnnotations)
             {
-              RenderShutter((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
-              AnnotationPostPaint((Module1.tagDISPCONTAINERCELLINFO*)pStruct, 0);
+              RenderShutter((tagDISPCONTAINERCELLINFO*)pStruct);
+              AnnotationPostPaint((tagDISPCONTAINERCELLINFO*)pStruct, 0);
 
-              ApplyCobbAngle((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
+              ApplyCobbAngle((tagDISPCONTAINERCELLINFO*)pStruct);
             }
-            DrawPanoramicPolygon((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
-            DrawOverPanoramicImage((Module1.tagDISPCONTAINERCELLINFO*)pStruct);
+            DrawPanoramicPolygon((tagDISPCONTAINERCELLINFO*)pStruct);
+            DrawOverPanoramicImage((tagDISPCONTAINERCELLINFO*)pStruct);
           }
           break;
         case ANNECB.ANNECB_SETZOOM:
@@ -466,7 +478,7 @@ namespace Leadtools.MedicalViewer
               // Each container's visibility and enabled state follow the native sub-cell
               // visibility. The active sub-cell's container becomes the automation's active
               // container even when it is hidden.
-              bool bValue = Module1.SubCellVisible(m_hWnd, i) != 0 ? true : false;
+              bool bValue = Module1.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0 ? true : false;
 
               container.IsVisible = bValue;
               container.IsEnabled = bValue;
@@ -661,7 +673,7 @@ namespace Leadtools.MedicalViewer
     /// A null region handle still goes through AddRegionToRegion with a null Region, and then the
     /// page's region is emptied. Clearing the selection leaves the page with no region.
     /// </summary>
-    unsafe internal int DotNetCallBack(HRGN hRgn, Module1.tagRGNXFORM* pRgnXForm, int nCellIndex, int nSubCellIndex,
+    unsafe internal int DotNetCallBack(HRGN hRgn, _RGNXFORM* pRgnXForm, int nCellIndex, int nSubCellIndex,
                                        void* pUserData)
     {
       Region Region = null;
@@ -696,7 +708,7 @@ namespace Leadtools.MedicalViewer
     #endregion
 
     #region ExternalDataRequestCallBacks
-    internal unsafe int Request3DFrameCallback(Module1.tagDATA3DINFORMATION* pInfo3D, void* pRequest3DDataUserData)
+    internal unsafe int Request3DFrameCallback(tagDATA3DINFORMATION* pInfo3D, void* pRequest3DDataUserData)
     {
       MedicalViewerData3DRequestedEventArgs Event3D = new MedicalViewerData3DRequestedEventArgs(this, (MedicalViewer3DRequestedInformationType)((*pInfo3D).Type));
       Event3D._createdInternally = true;
@@ -799,7 +811,7 @@ namespace Leadtools.MedicalViewer
     }
 
 
-    internal unsafe int Request3DDataCallback(Module1.tagDATA3DINFORMATION* pInfo3D, void* pRequest3DDataUserData)
+    internal unsafe int Request3DDataCallback(tagDATA3DINFORMATION* pInfo3D, void* pRequest3DDataUserData)
     {
       MedicalViewerData3DRequestedEventArgs Event3D = new MedicalViewerData3DRequestedEventArgs(this, (MedicalViewer3DRequestedInformationType)((*pInfo3D).Type));
       Event3D._createdInternally = true;

@@ -5,6 +5,7 @@ using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Leadtools.Annotations.Engine;
+using NativeMethods = Module1;
 
 #pragma warning disable 1591 // Missing XML comment for publicly visible type or member
 
@@ -71,7 +72,7 @@ namespace Leadtools.MedicalViewer
             IntPtr BSTRAxialName = Marshal.StringToCoTaskMemAuto(value);
             IntPtr thisViewerHWND;
             thisViewerHWND = Handle;
-            NativeMethods.SetMPRName(thisViewerHWND.ToPointer(), 0, BSTRAxialName.ToPointer());
+            NativeMethods.SetMPRName((HWND__*)thisViewerHWND.ToPointer(), 0, (char*)BSTRAxialName.ToPointer());
          }
       }
 
@@ -85,7 +86,7 @@ namespace Leadtools.MedicalViewer
             IntPtr BSTRSagittalName = Marshal.StringToCoTaskMemAuto(value);
             IntPtr thisViewerHWND;
             thisViewerHWND = Handle;
-            NativeMethods.SetMPRName(thisViewerHWND.ToPointer(), 1, BSTRSagittalName.ToPointer());
+            NativeMethods.SetMPRName((HWND__*)thisViewerHWND.ToPointer(), 1, (char*)BSTRSagittalName.ToPointer());
          }
       }
 
@@ -99,7 +100,7 @@ namespace Leadtools.MedicalViewer
             IntPtr BSTRCoronalName = Marshal.StringToCoTaskMemAuto(value);
             IntPtr thisViewerHWND;
             thisViewerHWND = Handle;
-            NativeMethods.SetMPRName(thisViewerHWND.ToPointer(), 2, BSTRCoronalName.ToPointer());
+            NativeMethods.SetMPRName((HWND__*)thisViewerHWND.ToPointer(), 2, (char*)BSTRCoronalName.ToPointer());
          }
       }
 
@@ -160,7 +161,7 @@ namespace Leadtools.MedicalViewer
             IntPtr cell_thisviewerHWND;
             cell_thisviewerHWND = this.Handle;
             cell_thiscell = cell.Handle;
-            NativeMethods.AlignCellWithThis(cell_thiscell.ToPointer(), cell_thisviewerHWND.ToPointer());
+            NativeMethods.AlignCellWithThis((HWND__*)cell_thiscell.ToPointer(), (HWND__*)cell_thisviewerHWND.ToPointer());
          }
       }
 
@@ -181,12 +182,13 @@ namespace Leadtools.MedicalViewer
             //get the native HWND from the control
             thisViewerHWND = this.Handle;
             //Send message to native viewer
-            NativeMethods.L_DispContainerSetSnapRuler(thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
+            NativeMethods.L_DispContainerSetSnapRuler((HWND__*)thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
          }
       }
 
       #region PrePaint
       //PrePaint
+      EventHandler<MedicalViewerPaintInformationEventArgs> wl;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _prePaint
       {
          // Synchronized accessors lock on the instance, so concurrent subscriptions to the backing
@@ -245,6 +247,7 @@ namespace Leadtools.MedicalViewer
 
       #region PostPaint
       //PostPaint
+      EventHandler<MedicalViewerPaintInformationEventArgs> wm;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _postPaint
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -297,6 +300,7 @@ namespace Leadtools.MedicalViewer
 
       #region RegisterPaintImageCallback
 
+      EventHandler<MedicalViewerPaintInformationEventArgs> wn;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _paintImage
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -350,6 +354,7 @@ namespace Leadtools.MedicalViewer
       #endregion
 
       #region RegisterPanoramicDataRequestCallback
+      EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> wo;
       private event EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> _panoramicDataRequested
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
@@ -432,7 +437,7 @@ namespace Leadtools.MedicalViewer
             thisViewerHWND = this.Handle;
 
             //Send message to native viewer
-            NativeMethods.L_DispContainerDrawReferenceLineBoundaries(thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
+            NativeMethods.L_DispContainerDrawReferenceLineBoundaries((HWND__*)thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
          }
       }
 
@@ -448,7 +453,7 @@ namespace Leadtools.MedicalViewer
             //get the native HWND from the control
             thisViewerHWND = this.Handle;
             //Send message to native viewer
-            NativeMethods.L_DispContainerAlwaysInterplate(thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
+            NativeMethods.L_DispContainerAlwaysInterplate((HWND__*)thisViewerHWND.ToPointer(), value ? 1 : 0, 0);
 
          }
       }
@@ -467,7 +472,7 @@ namespace Leadtools.MedicalViewer
             IntPtr BSTRSynchronizationID = Marshal.StringToCoTaskMemAuto(value);
             IntPtr thisViewerHWND;
             thisViewerHWND = Handle;
-            NativeMethods.SetSynchronizationID(thisViewerHWND.ToPointer(), BSTRSynchronizationID.ToPointer());
+            NativeMethods.SetSynchronizationID((HWND__*)thisViewerHWND.ToPointer(), (char*)BSTRSynchronizationID.ToPointer());
          }
       }
 
@@ -488,7 +493,7 @@ namespace Leadtools.MedicalViewer
          thisViewerHWND = Handle;
 
          //Send message to native viewer
-         int result = NativeMethods.L_DispContainerRemoveBitmapRegion(thisViewerHWND.ToPointer(), -1, 0);
+         int result = NativeMethods.L_DispContainerRemoveBitmapRegion((HWND__*)thisViewerHWND.ToPointer(), -1, 0);
 
          //If there is an error then throw an exception
          if (result != 1)
@@ -532,7 +537,7 @@ namespace Leadtools.MedicalViewer
          thisViewerHWND = this.Handle;
 
          //Send message to native viewer
-         int result = NativeMethods.L_DispContainerRotateBitmapPerspective(thisViewerHWND.ToPointer(), activeSubCell, angle, 0);
+         int result = NativeMethods.L_DispContainerRotateBitmapPerspective((HWND__*)thisViewerHWND.ToPointer(), activeSubCell, angle, 0);
 
          //If there is an error then throw an exception
          if (result != 1)
@@ -552,7 +557,7 @@ namespace Leadtools.MedicalViewer
          int activeSubCell = this.Derivative ? 0 : -1;
 
          //Send the flip message to the native viewer from which the mouse does not move over it
-         result = NativeMethods.L_DispContainerFlipBitmap(thisViewerHWND.ToPointer(), activeSubCell, 0);
+         result = NativeMethods.L_DispContainerFlipBitmap((HWND__*)thisViewerHWND.ToPointer(), activeSubCell, 0);
 
          //If there is an error, throw an exception
          if (result != 1)
@@ -572,7 +577,7 @@ namespace Leadtools.MedicalViewer
          int activeSubCell = this.Derivative ? 0 : -1;
 
          //Send the reverse message to the native viewer from which the mouse does not move over it
-         result = NativeMethods.L_DispContainerReverseBitmap(thisViewerHWND.ToPointer(), activeSubCell, 0);
+         result = NativeMethods.L_DispContainerReverseBitmap((HWND__*)thisViewerHWND.ToPointer(), activeSubCell, 0);
 
          //If there is an error, throw an exception
          if (result != 1)
@@ -589,7 +594,7 @@ namespace Leadtools.MedicalViewer
          IntPtr thisViewerHWND = Handle;
 
          //Send the invert message to the native viewer from which the mouse does not move over it
-         int result = NativeMethods.L_DispContainerInvertBitmap(thisViewerHWND.ToPointer(), -1, 0);
+         int result = NativeMethods.L_DispContainerInvertBitmap((HWND__*)thisViewerHWND.ToPointer(), -1, 0);
 
          //If there is an error, throw an exception
          if (result != 1)
@@ -622,7 +627,7 @@ namespace Leadtools.MedicalViewer
          //get the native HWND from the control
          thisViewerHWND = Handle;
 
-         NativeMethods.L_DispContainerUpdateCellView(thisViewerHWND.ToPointer(), 0);
+         NativeMethods.L_DispContainerUpdateCellView((HWND__*)thisViewerHWND.ToPointer(), 0);
       }
 
       /// <summary>
@@ -672,20 +677,20 @@ namespace Leadtools.MedicalViewer
          // Repaint is suspended while the thumbnails are set one by one, then restored with the
          // saved lock state. The cell is repainted once at the end. An exception inside the loop
          // leaves repaint disabled.
-         int thisLockPaint = NativeMethods.DisableRepaint(thisViewerHWND.ToPointer());
+         int thisLockPaint = NativeMethods.DisableRepaint((HWND__*)thisViewerHWND.ToPointer());
 
          for (int i = 0; i != heightArray.Length; i++)
          {
             SetRequestedImageThumbnail(image, indexes[i], widthArray[i], heightArray[i]);
          }
 
-         NativeMethods.RenableRepaint(thisViewerHWND.ToPointer(), thisLockPaint);
+         NativeMethods.RenableRepaint((HWND__*)thisViewerHWND.ToPointer(), thisLockPaint);
 
          IntPtr thisViewerCellHWND;  // declare IntPtr to hold the native HWND
          //get the native HWND from the control
          thisViewerCellHWND = Handle;
 
-         NativeMethods.RepaintCell(thisViewerCellHWND.ToPointer(), -1);
+         NativeMethods.RepaintCell((HWND__*)thisViewerCellHWND.ToPointer(), -1);
       }
 
       /// <summary>
@@ -698,7 +703,7 @@ namespace Leadtools.MedicalViewer
 
          //get the native HWND from the control
          thisViewerHWND = Handle;
-         if (NativeMethods.L_DispContainerSetCellScale(thisViewerHWND.ToPointer(), -1, scale, 0) != 1)
+         if (NativeMethods.L_DispContainerSetCellScale((HWND__*)thisViewerHWND.ToPointer(), -1, scale, 0) != 1)
          {
             throw new System.Exception("Invalid parameter passed");
          }
@@ -715,7 +720,7 @@ namespace Leadtools.MedicalViewer
          //get the native HWND from the control
          thisViewerHWND = Handle;
 
-         int res = NativeMethods.L_DispContainerSetCellScaleMode(thisViewerHWND.ToPointer(), -1, (uint)scaleMode, 0);
+         int res = NativeMethods.L_DispContainerSetCellScaleMode((HWND__*)thisViewerHWND.ToPointer(), -1, (uint)scaleMode, 0);
          // A native result of 0 is read as FitImageToCell still being on. Any other result except
          // 1 counts as a bad parameter.
          if (res == 0)
@@ -817,13 +822,13 @@ namespace Leadtools.MedicalViewer
             {
                IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
                thisViewerHWND = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND.ToPointer(), (int)actionType, 1,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND.ToPointer(), (int)actionType, 1,
                                                    unchecked((uint)keyClass.MouseDown),
                                                    unchecked((uint)keyClass.Modifiers));
 
                IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
                thisViewerHWND2 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND2.ToPointer(), (int)actionType, 0,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND2.ToPointer(), (int)actionType, 0,
                                                    unchecked((uint)keyClass.MouseUp),
                                                    unchecked((uint)keyClass.Modifiers));
             }
@@ -831,13 +836,13 @@ namespace Leadtools.MedicalViewer
             {
                IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
                thisViewerHWND2 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND2.ToPointer(), (int)actionType,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND2.ToPointer(), (int)actionType,
                                                 1,
                                                 unchecked((uint)keyClass.MouseDown),
                                                 unchecked((uint)keyClass.Modifiers));
                IntPtr thisViewerHWND3;  // declare IntPtr to hold the native HWND
                thisViewerHWND3 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND3.ToPointer(), (int)actionType,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND3.ToPointer(), (int)actionType,
                                                 0,
                                                 unchecked((uint)keyClass.MouseUp),
                                                 unchecked((uint)keyClass.Modifiers));
@@ -853,13 +858,13 @@ namespace Leadtools.MedicalViewer
                case MedicalViewerActionType.Alpha:
                   IntPtr thisViewerHWND4;  // declare IntPtr to hold the native HWND
                   thisViewerHWND4 = Handle;
-                  NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND4.ToPointer(), (int)actionType,
+                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND4.ToPointer(), (int)actionType,
                                                    2,
                                                    unchecked((uint)keyClass.MouseLeft),
                                                    unchecked((uint)keyClass.Modifiers));
                   IntPtr thisViewerHWND5;  // declare IntPtr to hold the native HWND
                   thisViewerHWND5 = Handle;
-                  NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND5.ToPointer(), (int)actionType,
+                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND5.ToPointer(), (int)actionType,
                                                    3,
                                                    unchecked((uint)keyClass.MouseRight),
                                                    unchecked((uint)keyClass.Modifiers));
@@ -870,14 +875,14 @@ namespace Leadtools.MedicalViewer
                   {
                      IntPtr thisViewerHWND6;  // declare IntPtr to hold the native HWND
                      thisViewerHWND6 = Handle;
-                     NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND6.ToPointer(), (int)actionType,
+                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND6.ToPointer(), (int)actionType,
                                                       2,
                                                       unchecked((uint)keyClass.MouseLeft),
                                                       unchecked((uint)keyClass.Modifiers));
 
                      IntPtr thisViewerHWND7;  // declare IntPtr to hold the native HWND
                      thisViewerHWND7 = Handle;
-                     NativeMethods.L_DispContainerSetKeyboardAction(thisViewerHWND7.ToPointer(), (int)actionType,
+                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND7.ToPointer(), (int)actionType,
                                                       3,
                                                       unchecked((uint)keyClass.MouseRight),
                                                       unchecked((uint)keyClass.Modifiers));
@@ -898,7 +903,7 @@ namespace Leadtools.MedicalViewer
       {
          IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
          thisViewerHWND = Handle;
-         if (NativeMethods.L_DispContainerFreezeSubCell(thisViewerHWND.ToPointer(), subCellIndex, frozen ? 1 : 0, 0) != 1)
+         if (NativeMethods.L_DispContainerFreezeSubCell((HWND__*)thisViewerHWND.ToPointer(), subCellIndex, frozen ? 1 : 0, 0) != 1)
             throw new System.Exception("Invalid paramter");
       }
 
@@ -909,7 +914,7 @@ namespace Leadtools.MedicalViewer
          thisViewerHWND = Handle;
          // Any nonzero native value means frozen, so the result does not depend on the exact true
          // value.
-         frozen = NativeMethods.L_DispContainerIsSubCellFrozen(thisViewerHWND.ToPointer(), subCellIndex, 0) != 0;
+         frozen = NativeMethods.L_DispContainerIsSubCellFrozen((HWND__*)thisViewerHWND.ToPointer(), subCellIndex, 0) != 0;
 
          return frozen;
       }
@@ -920,7 +925,7 @@ namespace Leadtools.MedicalViewer
          IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
          thisViewerHWND = Handle;
          // Any nonzero native state is mapped to Checked.
-         iconState = NativeMethods.L_DispContainerIsTitlebarIconChecked(thisViewerHWND.ToPointer(), subCellIndex, iconIndex, 0) == 0 ? MedicalViewerIconStatus.Unchecked : MedicalViewerIconStatus.Checked;
+         iconState = NativeMethods.L_DispContainerIsTitlebarIconChecked((HWND__*)thisViewerHWND.ToPointer(), subCellIndex, iconIndex, 0) == 0 ? MedicalViewerIconStatus.Unchecked : MedicalViewerIconStatus.Checked;
          return iconState;
       }
       #endregion

@@ -58,7 +58,6 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Gets/sets the CircularMouseMove value to be used with the adjust contrast action.
       /// </summary>
-      [MarshalAs(UnmanagedType.Bool)]
       public bool CircularMouseMove
       {
          get { return _circularMouseMove; }

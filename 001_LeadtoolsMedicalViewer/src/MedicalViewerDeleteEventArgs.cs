@@ -34,7 +34,6 @@ namespace Leadtools.MedicalViewer
          get { return _cellIndexes; }
       }
 
-      [MarshalAs(UnmanagedType.Bool)]
       public bool Delete
       {
          get { return _delete; }

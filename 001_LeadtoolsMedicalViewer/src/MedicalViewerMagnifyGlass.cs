@@ -28,7 +28,39 @@ namespace Leadtools.MedicalViewer
       internal int _zoom = 0;
       #endregion Data Members
 
+      /// <summary>
+      /// Constructor.
+      /// </summary>
+      public MedicalViewerMagnifyGlass()
+      {
+      }
+
+      /// <summary>
+      /// Constructor.
+      /// </summary>
+      public MedicalViewerMagnifyGlass(int width, int height, int zoom, Color penColor, bool elliptical, int borderSize, bool border3d, MedicalViewerCrosshairStyle crosshair)
+      {
+         ActionApplyingLevel = MedicalViewerApplyingLevel.CellLevel;
+         SetMagProperties(width, height, zoom, penColor, elliptical, borderSize, border3d, crosshair);
+      }
+
       #region Internal
+
+      internal virtual void UpdateParameters()
+      {
+         UpdateParameters(GetZoom());
+      }
+
+      /// <summary>
+      /// Marks the settings as cell level and re-applies them to the owning cell, if any.
+      /// </summary>
+      internal void UpdateParameters(int zoom)
+      {
+         ActionApplyingLevel |= MedicalViewerApplyingLevel.CellLevel;
+         _zoom = zoom;
+         if (_parent != null)
+            _parent.SetActionProperties(this is MedicalViewerSpyGlass ? MedicalViewerActionType.SpyGlass : MedicalViewerActionType.MagnifyGlass, this);
+      }
 
       /// <summary>
       /// Virtual so that derived types can supply the zoom. The Zoom getter always goes through
@@ -116,7 +148,6 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Get/Set if the magnify glass is elliptical
       /// </summary>
-      [MarshalAs(UnmanagedType.Bool)]
       public bool Elliptical
       {
          get { return _elliptical; }
@@ -143,7 +174,6 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Get/Set if the magnify glass is 3d
       /// </summary>
-      [MarshalAs(UnmanagedType.Bool)]
       public bool Border3D
       {
          get { return _3d; }

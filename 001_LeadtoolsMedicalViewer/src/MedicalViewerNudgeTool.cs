@@ -22,7 +22,6 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Plain stored settings. Setting them does not touch ActionApplyingLevel.
       /// </summary>
-      [MarshalAs(UnmanagedType.Bool)]
       public bool AutoDetect
       {
          get { return _autoDetect; }

@@ -57,7 +57,6 @@ namespace Leadtools.MedicalViewer
          get { return _imageRectangle; }
       }
 
-      [MarshalAs(UnmanagedType.Bool)]
       public bool Draw
       {
          get { return _draw; }

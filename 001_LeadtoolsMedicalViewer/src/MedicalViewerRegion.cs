@@ -21,7 +21,6 @@ namespace Leadtools.MedicalViewer
       /// Unlike the setters in MedicalViewerCommonActions, these setters do not mark
       /// ActionApplyingLevel.
       /// </summary>
-      [MarshalAs(UnmanagedType.Bool)]
       public bool CreateFromCenter
       {
          get { return _createFromCenter; }

@@ -92,7 +92,7 @@ namespace Leadtools.MedicalViewer
          // The native update is skipped while a batch update is open (_beginUpdate). The
          // annotations are still refreshed below.
          if (!_beginUpdate)
-            Module1.UpdateNetAnnotation(Handle.ToPointer());
+            Module1.UpdateNetAnnotation((HWND__*)Handle.ToPointer());
          RefreshAnnotation();
       }
 
@@ -252,9 +252,9 @@ namespace Leadtools.MedicalViewer
       {
          // After the native calibration, the rulers of every frame are redrawn for the calibrated
          // axis only.
-         Module1.L_DispContainerCalibrateCell(Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         Module1.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
 
-         int framesCount = Module1.GetFramesCount(Handle.ToPointer(), 0);
+         int framesCount = Module1.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          for (int frameIndex = 0; frameIndex < framesCount; frameIndex++)
             UpdateRulers(frameIndex, axis);
       }
@@ -268,9 +268,9 @@ namespace Leadtools.MedicalViewer
       {
          // The native call receives 0 as the axis value here, and each frame's rulers are redrawn
          // for both axes.
-         Module1.L_DispContainerCalibrateCell(Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, 0);
+         Module1.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, 0);
 
-         int framesCount = Module1.GetFramesCount(Handle.ToPointer(), 0);
+         int framesCount = Module1.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          for (int frameIndex = 0; frameIndex < framesCount; frameIndex++)
             UpdateRulers(frameIndex, MedicalViewerCalibrationAxis.Both);
       }
@@ -289,7 +289,7 @@ namespace Leadtools.MedicalViewer
          {
             // The getter reads the native selection state and updates the cached field with it, so
             // the field follows changes made natively.
-            bool result = (Module1.L_DispContainerIsCellSelected(Handle.ToPointer(), 0) == 0 ? false : true);
+            bool result = (Module1.L_DispContainerIsCellSelected((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
             _selected = result;
             return result;
          }
@@ -300,7 +300,7 @@ namespace Leadtools.MedicalViewer
             _selected = value;
             // The native state is set first, and then the cell information is sent with the new
             // selection.
-            Module1.L_DispContainerSelectCell(Handle.ToPointer(), (_selected == true ? 1 : 0), 0);
+            Module1.L_DispContainerSelectCell((HWND__*)Handle.ToPointer(), (_selected == true ? 1 : 0), 0);
             SendCellInformation();
          }
       }
@@ -328,7 +328,7 @@ namespace Leadtools.MedicalViewer
          get
          {
             // The getter reads the native freeze state and updates the cached field with it.
-            bool result = (Module1.L_DispContainerIsCellFrozen(Handle.ToPointer(), 0) == 0 ? false : true);
+            bool result = (Module1.L_DispContainerIsCellFrozen((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
             _frozen = result;
             return result;
          }
@@ -337,7 +337,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             _frozen = value;
-            Module1.L_DispContainerFreezeCell(Handle.ToPointer(), (_frozen == true ? 1 : 0), 0);
+            Module1.L_DispContainerFreezeCell((HWND__*)Handle.ToPointer(), (_frozen == true ? 1 : 0), 0);
          }
       }
 
@@ -448,11 +448,12 @@ namespace Leadtools.MedicalViewer
       [Description("The ruler measurement unit")]
       public unsafe MedicalViewerMeasurementUnit MeasurementUnit
       {
+         get { return _measurementUnit; }
          set
          {
             // The native return value is checked before the cached unit changes. The annotations
             // and cell information are then updated to match.
-            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerSetRulerUnit(Handle.ToPointer(), (uint)value, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerSetRulerUnit((HWND__*)Handle.ToPointer(), (uint)value, 0));
             _measurementUnit = value;
             UpdateAnnotationMeasurementUnit();
             SendCellInformation();
@@ -657,7 +658,7 @@ namespace Leadtools.MedicalViewer
             float emSize = value == null ? 0f : value.Size;
 
             // -1 applies the font to the tags of all subcells.
-            Module1.UpdateAllTagsFont(Handle.ToPointer(), -1, fontNameArray, (int)operations, emSize);
+            Module1.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), -1, (char*)fontNameArray, (int)operations, emSize);
          }
       }
 
@@ -886,7 +887,7 @@ namespace Leadtools.MedicalViewer
             _scaleTagType = value;
             // The cached value is stored before the native call, so the getter returns it whatever
             // the native side does.
-            Module1.L_DispContainerSetScaleTagType(Handle.ToPointer(), (uint)_scaleTagType);
+            Module1.L_DispContainerSetScaleTagType((HWND__*)Handle.ToPointer(), (uint)_scaleTagType);
          }
       }
 

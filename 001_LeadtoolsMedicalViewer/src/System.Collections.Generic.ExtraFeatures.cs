@@ -631,7 +631,7 @@ namespace Leadtools.MedicalViewer
 				MedicalViewerCell parentCell = this._parentCell;
 				// Thickness is sent only for cut-plane lines attached to a cell; otherwise the
 				// value is dropped, since there is no getter.
-				if (parentCell != null && this._type == MedicalViewerModelReferenceLineType.CutPlane)
+				if (parentCell != null && this._type == MedicalViewerReferenceLineType.Cut)
 				{
 					int GeneratorIndexInAPI;
 					int index;
@@ -651,7 +651,7 @@ namespace Leadtools.MedicalViewer
 			{
 				global::HWND__* h;
 				MedicalViewerCell parentCell = this._parentCell;
-				if (parentCell != null && this._type == MedicalViewerModelReferenceLineType.CutPlane)
+				if (parentCell != null && this._type == MedicalViewerReferenceLineType.Cut)
 				{
 					int GeneratorIndexInAPI;
 					int index;

@@ -8,6 +8,21 @@ using System.Diagnostics.CodeAnalysis;
 namespace Leadtools.MedicalViewer
 {
     /****************************************************************/
+    /* MedicalViewer Classes                                        */
+    /****************************************************************/
+
+
+    [StructLayout(LayoutKind.Sequential)]
+    public unsafe struct MedicalViewerThunk
+    {
+        /// <summary>
+        /// GCHandle of the managed viewer, kept as a raw pointer so the engine can carry it as the
+        /// user data of the viewer callbacks.
+        /// </summary>
+        public void* receiver;
+    }
+
+    /****************************************************************/
     /* AnnStreamRedirect Classes                                    */
     /****************************************************************/
 

@@ -19,46 +19,45 @@ namespace Leadtools.Annotations.Designers
       private const double Unit = 5.0 / 3600.0;
       private Leadtools.Annotations.Engine.AnnSnapToGridOptions _snapToGridOptions;
       /// <summary>
-      /// Always true here, so callers that check it never skip the snapping path.
+      /// True when snap options are set and enabled; otherwise points are not snapped.
       /// </summary>
       internal bool EnableSnapToGrid
       {
          get
          {
-            return true;
+            return _snapToGridOptions != null && _snapToGridOptions.EnableSnap;
          }
       }
 
       /// <summary>
-      /// The getter always returns true and the setter drops its value, so a caller cannot clear
-      /// this flag through the property.
+      /// Set by the pointer handlers while the left button is down.
       /// </summary>
       public bool IsMouseLeftButtonDown
       {
          get
          {
-            return true;
+            return _isMouseLeftButtonDown;
          }
 
          set
          {
+            _isMouseLeftButtonDown = value;
          }
       }
 
       /// <summary>
-      /// Always null, and assignments are ignored; code that sets a target and reads it back gets
-      /// null.
+      /// The object this designer draws, edits or runs.
       /// </summary>
       public Leadtools.Annotations.Engine.AnnObject TargetObject
       {
          get
          {
-
-            return null;
+            return _targetObject;
          }
 
          set
          {
+            _targetObject = value;
          }
       }
       
@@ -72,8 +71,7 @@ namespace Leadtools.Annotations.Designers
       {
          get
          {
-
-            return null;
+            return _targetObject;
          }
       }
 
@@ -81,42 +79,47 @@ namespace Leadtools.Annotations.Designers
       {
          get
          {
-            return null;
+            return _container;
          }
       }
 
       /// <summary>
-      /// Reads true whatever was last assigned, because the setter discards the value.
+      /// When true (the default), points are kept inside the container.
       /// </summary>
       public virtual bool RestrictDesigners
       {
          get
          {
-            return true;
+            return _restrictDesigners;
          }
          set
          {
+            _restrictDesigners = value;
          }
       }
 
 
+      /// <summary>
+      /// The container's area in container coordinates; empty when designers are not restricted.
+      /// </summary>
       protected virtual LeadRectD ClipRectangle
       {
          get
          {
-
-            return default(LeadRectD);
+            if (!_restrictDesigners || _container == null)
+               return default(LeadRectD);
+            return LeadRectD.Create(0, 0, _container.Size.Width, _container.Size.Height);
          }
       }
 
       /// <summary>
-      /// Returns the default point whatever the input, so a caller that clips a pointer position
-      /// receives the origin, not a point inside clipRect.
+      /// Moves the point to the nearest point inside clipRect; an empty clipRect leaves it as is.
       /// </summary>
       protected virtual LeadPointD ClipPoint(LeadPointD point, LeadRectD clipRect)
       {
-
-         return default(LeadPointD);
+         if (clipRect.Width <= 0 || clipRect.Height <= 0)
+            return point;
+         return LeadPointD.Create(System.Math.Min(System.Math.Max(point.X, clipRect.Left), clipRect.Right), System.Math.Min(System.Math.Max(point.Y, clipRect.Top), clipRect.Bottom));
       }
       
       /// <summary>
@@ -129,118 +132,156 @@ namespace Leadtools.Annotations.Designers
 
       protected AnnDesigner(Leadtools.Annotations.Engine.IAnnAutomationControl automationControl, Leadtools.Annotations.Engine.AnnContainer container, Leadtools.Annotations.Engine.AnnObject annObject)
       {
+         _automationControl = automationControl;
+         _container = container;
+         _targetObject = annObject;
+         _restrictDesigners = true;
       }
 
+      /// <summary>
+      /// The renderer the control's rendering engine uses for the target object, or null.
+      /// </summary>
       [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1024:UsePropertiesWhereAppropriate")]
       public Leadtools.Annotations.Engine.IAnnObjectRenderer GetRenderer()
       {
-
-         return null;
+         if (_automationControl == null || _automationControl.RenderingEngine == null || _targetObject == null)
+            return null;
+         return _automationControl.RenderingEngine.GetObjectRenderer(_targetObject);
       }
       
       public Leadtools.Annotations.Engine.IAnnAutomationControl AutomationControl
       {
          get
          {
-            return null;
+            return _automationControl;
+         }
+      }
+
+      /// <summary>
+      /// The automation attached to the control, if any.
+      /// </summary>
+      internal Leadtools.Annotations.Automation.AnnAutomation Automation
+      {
+         get
+         {
+            return _automationControl != null ? _automationControl.AutomationObject as Leadtools.Annotations.Automation.AnnAutomation : null;
          }
       }
 
       public virtual void Invalidate(LeadRectD rc)
       {
+         if (_automationControl != null)
+            _automationControl.AutomationInvalidate(rc);
       }
 
       public virtual bool HasStarted
       {
          get
          {
-            return true;
+            return _hasStarted;
          }
       }
 
+      /// <summary>
+      /// Starts the designer; it becomes the current designer of the control's automation, which
+      /// then sends it the pointer events.
+      /// </summary>
       public virtual void Start()
       {
+         _hasStarted = true;
+         if (Automation != null)
+            Automation.CurrentDesigner = this;
       }
 
       [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Naming", "CA1716:IdentifiersShouldNotMatchKeywords", MessageId = "End")]
       public virtual void End()
       {
+         _hasStarted = false;
+         _isMouseLeftButtonDown = false;
+         if (Automation != null && Automation.CurrentDesigner == this)
+            Automation.CurrentDesigner = null;
       }
 
       /// <summary>
-      /// Pointer handlers return true here whatever the event; overrides decide their own result.
+      /// The base handlers only track the left button and return false (not handled); overrides
+      /// decide their own result.
       /// </summary>
       public virtual bool OnPointerDoubleClick(Leadtools.Annotations.Engine.AnnContainer sender, Leadtools.Annotations.Engine.AnnPointerEventArgs e)
       {
-
-         return true;
+         return false;
       }
 
       [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
       public virtual bool OnPointerDown(Leadtools.Annotations.Engine.AnnContainer sender, Leadtools.Annotations.Engine.AnnPointerEventArgs e)
       {
-
-         return true;
+         if (e.Button == Leadtools.Annotations.Engine.AnnMouseButton.Left)
+            _isMouseLeftButtonDown = true;
+         return false;
       }
 
       [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
       public virtual bool OnPointerUp(Leadtools.Annotations.Engine.AnnContainer sender, Leadtools.Annotations.Engine.AnnPointerEventArgs e)
       {
-
-         return true;
+         if (e.Button == Leadtools.Annotations.Engine.AnnMouseButton.Left)
+            _isMouseLeftButtonDown = false;
+         return false;
       }
 
       public virtual bool OnPointerMove(Leadtools.Annotations.Engine.AnnContainer sender, Leadtools.Annotations.Engine.AnnPointerEventArgs e)
       {
-
-         return true;
+         return false;
       }
 
       /// <summary>
-      /// Returns 0 for any matrix, so rotation-aware snapping sees no rotation.
+      /// The rotation of the matrix in degrees.
       /// </summary>
       internal double GetRotationAngle(LeadMatrix matrix)
       {
-         return default(double);
-
+         return System.Math.Atan2(matrix.M12, matrix.M11) * 180.0 / System.Math.PI;
       }
 
       /// <summary>
-      /// Gives the default point, so a snapped position collapses to the origin unless an override
-      /// supplies its own.
+      /// A pointer position (control pixels) in container coordinates, snapped to the grid when
+      /// snapping is on, and kept inside the container when clipToContainer is set.
       /// </summary>
       public virtual LeadPointD SnapPointToGrid(LeadPointD position, bool clipToContainer)
       {
+         LeadPointD point = _container != null ? _container.Mapper.PointToContainerCoordinates(position) : position;
+         if (EnableSnapToGrid)
+         {
+            LeadSizeD unit = GetSnapUnit();
+            point = LeadPointD.Create(SnapToUnit(point.X, unit.Width), SnapToUnit(point.Y, unit.Height));
+         }
 
-         return default(LeadPointD);
-
+         return clipToContainer ? ClipPoint(point, ClipRectangle) : point;
       }
 
       private LeadSizeD GetSnapUnit()
       {
-
-         return default(LeadSizeD);
+         return LeadSizeD.Create(_snapToGridOptions.GridLength, _snapToGridOptions.GridLength);
       }
 
       private double SnapToUnit(double value, double unit)
       {
-         return default(double);
-
+         // A grid finer than one snap step leaves the value as it is.
+         if (unit < Unit)
+            return value;
+         return System.Math.Round(value / unit) * unit;
       }
 
       /// <summary>
-      /// Always null on read, and the setter discards the value, so callers must allow for missing
-      /// options.
+      /// Null (the default) means no snapping.
       /// </summary>
       public virtual Leadtools.Annotations.Engine.AnnSnapToGridOptions SnapToGridOptions
       {
          get
          {
-            return null;
+            return _snapToGridOptions;
          }
          
          set
          {
+            _snapToGridOptions = value;
          }
       }
    }

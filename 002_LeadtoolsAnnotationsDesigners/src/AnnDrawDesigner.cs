@@ -13,13 +13,13 @@ namespace Leadtools.Annotations.Designers
       private bool _extendedMode;
       private Leadtools.Annotations.Engine.AnnKeys _extendedModeModifierKey;
       /// <summary>
-      /// Always the default enum value, whatever stage the drawing has reached.
+      /// The stage the drawing has reached: Start, Working, End or Canceled.
       /// </summary>
       public Leadtools.Annotations.Engine.AnnDesignerOperationStatus OperationStatus
       {
          get
          {
-            return default(Leadtools.Annotations.Engine.AnnDesignerOperationStatus);
+            return _operationStatus;
          }
 
       }
@@ -31,75 +31,121 @@ namespace Leadtools.Annotations.Designers
       {
          add
          {
+            _draw += value;
          }
          remove
          {
+            _draw -= value;
          }
       }
 
       protected AnnDrawDesigner(Leadtools.Annotations.Engine.IAnnAutomationControl automationControl, Leadtools.Annotations.Engine.AnnContainer container, Leadtools.Annotations.Engine.AnnObject annObject)
-         
+         : base(automationControl, container, annObject)
       {
       }
 
       public override void Start()
       {
+         base.Start();
       }
 
+      /// <summary>
+      /// Ending a drawing that has not finished cancels it.
+      /// </summary>
       public override void End()
       {
+         if (HasStarted && _isTargetObjectAdded && _operationStatus != Leadtools.Annotations.Engine.AnnDesignerOperationStatus.End)
+            Cancel();
+         base.End();
       }
 
       [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
       protected virtual void OnDraw(Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs e)
       {
+         System.EventHandler<Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs> handler = _draw;
+         if (handler != null)
+            handler(this, e);
       }
 
       /// <summary>
-      /// Always true, even before anything has been added to the container.
+      /// True once StartWorking has added the target object to the container.
       /// </summary>
       public virtual bool IsTargetObjectAdded
       {
          get
          {
-            return true;
+            return _isTargetObjectAdded;
          }
       }
 
       /// <summary>
-      /// StartWorking, Working and EndWorking each return true unconditionally; overrides replace
-      /// them to drive the draw stages.
+      /// StartWorking adds the target object to the container, Working redraws it, and EndWorking
+      /// ends the designer; each raises Draw with its stage and returns false when a handler set
+      /// Cancel. Derived designers call them from the pointer handlers once they have set the
+      /// object's points.
       /// </summary>
       protected virtual bool StartWorking()
       {
-         return true;
+         if (!_isTargetObjectAdded)
+         {
+            if (Automation != null)
+               Automation.SaveUndo(Container);
+            Container.Children.Add(TargetObject);
+            _isTargetObjectAdded = true;
+         }
+         return Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Start, TargetObject);
       }
 
       protected virtual bool Working()
       {
-         return true;
+         return Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Working, TargetObject);
       }
 
+      /// <summary>
+      /// Takes the target object out of the container again and raises Draw with Canceled.
+      /// </summary>
       public override void Cancel()
       {
+         if (_isTargetObjectAdded)
+         {
+            Container.Children.Remove(TargetObject);
+            _isTargetObjectAdded = false;
+         }
+         Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Canceled, TargetObject);
+         base.End();
       }
 
       protected virtual bool EndWorking()
       {
+         Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.End, FinalTargetObject);
+         base.End();
          return true;
       }
+
+      private bool Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus status, Leadtools.Annotations.Engine.AnnObject annObject)
+      {
+         _operationStatus = status;
+         if (annObject != null)
+            _invalidateRect = annObject.Bounds;
+         Invalidate(_invalidateRect);
+         Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs e = new Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs(annObject, status);
+         OnDraw(e);
+         return !e.Cancel;
+      }
+
       /// <summary>
-      /// The setter drops its value and the getter stays true, so extended mode cannot be turned
-      /// off through this property.
+      /// In extended mode a multi-point object gets a point for every click, and a double click
+      /// ends it.
       /// </summary>
       public virtual bool ExtendedMode
       {
          get
          {
-            return true;
+            return _extendedMode;
          }
          set
          {
+            _extendedMode = value;
          }
       }
 
@@ -107,24 +153,23 @@ namespace Leadtools.Annotations.Designers
       {
          get
          {
-
-            return default(Leadtools.Annotations.Engine.AnnKeys);
+            return _extendedModeModifierKey;
          }
          
          set
          {
+            _extendedModeModifierKey = value;
          }
       }
 
       /// <summary>
-      /// Always true, no matter which modifier key is pressed.
+      /// True in extended mode, or while the extended-mode modifier key is held down.
       /// </summary>
       protected virtual bool IsExtendedMode
       {
          get
          {
-
-            return true;
+            return _extendedMode || (_extendedModeModifierKey != Leadtools.Annotations.Engine.AnnKeys.None && ((int)System.Windows.Forms.Control.ModifierKeys & (int)_extendedModeModifierKey) == (int)_extendedModeModifierKey);
          }
       }
    }

@@ -9,12 +9,21 @@ namespace Leadtools.Annotations.Designers
       /// </summary>
       private static Leadtools.Annotations.Engine.AnnPolylineObject _dummyFreehand;
 
+      /// <summary>
+      /// Once drawing ends: a rectangle around the objects inside the lasso, or null when it holds
+      /// none.
+      /// </summary>
       public override Leadtools.Annotations.Engine.AnnObject FinalTargetObject
       {
          get
          {
-            return null;
+            return _annRectSelectionObject;
          }
+      }
+
+      public AnnFreeHandSelectionDrawDesigner(Leadtools.Annotations.Engine.IAnnAutomationControl automationControl, Leadtools.Annotations.Engine.AnnContainer container)
+         : base(automationControl, container, _dummyFreehand)
+      {
       }
 
       static AnnFreeHandSelectionDrawDesigner()
@@ -33,20 +42,61 @@ namespace Leadtools.Annotations.Designers
 
       protected override bool StartWorking()
       {
-         return true;
+         _annRectSelectionObject = null;
+         return base.StartWorking();
       }
+      /// <summary>
+      /// Takes the lasso out of the container and builds the selection rectangle before Draw is
+      /// raised with End.
+      /// </summary>
       protected override bool EndWorking()
       {
-
-         return true;
+         Container.Children.Remove(_dummyFreehand);
+         Leadtools.Annotations.Engine.AnnObjectCollection inside = GetObjectsInsidePolyline(_dummyFreehand, Container.Children);
+         if (inside.Count > 0)
+         {
+            double left = double.MaxValue, top = double.MaxValue, right = double.MinValue, bottom = double.MinValue;
+            foreach (Leadtools.Annotations.Engine.AnnObject annObject in inside)
+            {
+               LeadRectD bounds = annObject.Bounds;
+               left = System.Math.Min(left, bounds.Left);
+               top = System.Math.Min(top, bounds.Top);
+               right = System.Math.Max(right, bounds.Right);
+               bottom = System.Math.Max(bottom, bounds.Bottom);
+            }
+            _annRectSelectionObject = new Leadtools.Annotations.Engine.AnnRectangleObject();
+            _annRectSelectionObject.Rect = LeadRectD.Create(left, top, right - left, bottom - top);
+         }
+         return base.EndWorking();
       }
 
       /// <summary>
-      /// Always returns null, so callers have to handle a null collection instead of an empty one.
+      /// The objects of coll whose bounds lie wholly inside the polyline, closed from its last
+      /// point back to its first; an empty collection when there are none.
       /// </summary>
       private Leadtools.Annotations.Engine.AnnObjectCollection GetObjectsInsidePolyline(Leadtools.Annotations.Engine.AnnPolylineObject polyline, Leadtools.Annotations.Engine.AnnObjectCollection coll)
       {
-         return null;
+         Leadtools.Annotations.Engine.AnnObjectCollection inside = new Leadtools.Annotations.Engine.AnnObjectCollection();
+         foreach (Leadtools.Annotations.Engine.AnnObject annObject in coll)
+         {
+            LeadRectD r = annObject.Bounds;
+            if (annObject != polyline && IsInside(polyline, r.Left, r.Top) && IsInside(polyline, r.Right, r.Top) && IsInside(polyline, r.Right, r.Bottom) && IsInside(polyline, r.Left, r.Bottom))
+               inside.Add(annObject);
+         }
+         return inside;
+      }
+
+      // Even-odd rule: a ray from the point crosses the outline an odd number of times.
+      private static bool IsInside(Leadtools.Annotations.Engine.AnnPolylineObject polyline, double x, double y)
+      {
+         bool inside = false;
+         for (int i = 0, j = polyline.Points.Count - 1; i < polyline.Points.Count; j = i++)
+         {
+            LeadPointD a = polyline.Points[i], b = polyline.Points[j];
+            if ((a.Y > y) != (b.Y > y) && x < (b.X - a.X) * (y - a.Y) / (b.Y - a.Y) + a.X)
+               inside = !inside;
+         }
+         return inside;
       }
 
    }

@@ -35,7 +35,7 @@ namespace Leadtools.Annotations.Designers {
       /// <param name="automationControl">Automation control</param>
       /// <param name="container">Container</param>
       /// <param name="annObject">Annotation object instance</param>
-      public AnnRunDesigner(IAnnAutomationControl automationControl, AnnContainer container, AnnObject annObject) : base()
+      public AnnRunDesigner(IAnnAutomationControl automationControl, AnnContainer container, AnnObject annObject) : base(automationControl, container, annObject)
       {
       }
 
@@ -52,20 +52,31 @@ namespace Leadtools.Annotations.Designers {
          _hitTestBuffer = value;
       }
       }
+     /// <summary>
+     /// Drops a run in progress; Run is raised with Canceled.
+     /// </summary>
      public override void Cancel()
      {
+      if (IsMouseLeftButtonDown)
+      {
+         IsMouseLeftButtonDown = false;
+         OnRun(new AnnRunDesignerEventArgs(TargetObject, AnnDesignerOperationStatus.Canceled));
+      }
       }
 
      /// <summary>
-     /// First step of the start, work and end sequence; true lets the sequence go on.
+     /// First step of the start, work and end sequence; each step raises Run with its stage, and
+     /// true lets the sequence go on.
      /// </summary>
      protected virtual bool StartWorking()
      {
+      OnRun(new AnnRunDesignerEventArgs(TargetObject, AnnDesignerOperationStatus.Start));
       return true;
      }
 
      protected virtual bool Working()
      {
+      OnRun(new AnnRunDesignerEventArgs(TargetObject, AnnDesignerOperationStatus.Working));
       return true;
      }
 
@@ -74,36 +85,64 @@ namespace Leadtools.Annotations.Designers {
      /// </summary>
      protected virtual bool EndWorking()
      {
+      OnRun(new AnnRunDesignerEventArgs(TargetObject, AnnDesignerOperationStatus.End));
       return true;
      }
 
      /// <summary>
-     /// Hook for subclasses; this base version does nothing with the event arguments.
+     /// Raises Run; subclasses act on the object and call this base version.
      /// </summary>
      protected virtual void OnRun(AnnRunDesignerEventArgs e)
      {
+      EventHandler<AnnRunDesignerEventArgs> handler = Run;
+      if (handler != null)
+         handler(this, e);
       }
 
+     /// <summary>
+     /// True when the pointer (control pixels) is on the target object or within HitTestBuffer
+     /// pixels of it.
+     /// </summary>
+     private bool HitTestTarget(LeadPointD location)
+     {
+      double buffer = Container.Mapper.SizeToContainerCoordinates(LeadSizeD.Create(_hitTestBuffer, _hitTestBuffer)).Width;
+      return TargetObject != null && TargetObject.HitTestPoint(Container.Mapper.PointToContainerCoordinates(location), buffer);
+     }
+
+     /// <summary>
+     /// A left press on the target starts a run, a release on it ends the run, and a release
+     /// elsewhere cancels it; other input is left unhandled.
+     /// </summary>
      [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "1")]
       public override bool OnPointerDown(AnnContainer sender, AnnPointerEventArgs e)
       {
-      // Returning true reports the pointer input as handled by this designer.
-      return true;
+      if (e.Button != AnnMouseButton.Left || !HitTestTarget(e.Location))
+         return false;
+      base.OnPointerDown(sender, e);
+      return StartWorking();
       }
 
      public override bool OnPointerMove(AnnContainer sender, AnnPointerEventArgs e)
      {
-      return true;
+      return IsMouseLeftButtonDown && Working();
      }
 
      public override bool OnPointerUp(AnnContainer sender, AnnPointerEventArgs e)
      {
-      return true;
+      if (!IsMouseLeftButtonDown || e.Button != AnnMouseButton.Left)
+         return false;
+      if (!HitTestTarget(e.Location))
+      {
+         Cancel();
+         return true;
+      }
+      base.OnPointerUp(sender, e);
+      return EndWorking();
      }
 
      public override bool OnPointerDoubleClick(AnnContainer sender, AnnPointerEventArgs e)
      {
-      return true;
+      return false;
      }
 
    }

@@ -13,12 +13,19 @@ namespace Leadtools.Annotations.Designers {
    /// </summary>
    public partial class AnnTextRollupRunDesigner : AnnRunDesigner {
 
+      public AnnTextRollupRunDesigner(IAnnAutomationControl automationControl, AnnContainer container, AnnTextRollupObject annObject) : base(automationControl, container, annObject)
+      {
+      }
+
       /// <summary>
-      /// Overrides the run hook for text roll-up runs; this version does nothing with the
-      /// arguments.
+      /// Overrides the run hook for text roll-up runs: a finished run redraws the object, then
+      /// Run is raised.
       /// </summary>
       [SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
       protected override void OnRun(AnnRunDesignerEventArgs e){
+         if (e.Object != null && e.OperationStatus == AnnDesignerOperationStatus.End)
+            Invalidate(e.Object.Bounds);
+         base.OnRun(e);
       }
    }
 }
