@@ -693,8 +693,7 @@ internal partial class Module1
 	internal static unsafe partial void APISetOrientationAndMeasurement(HWND__* p0, int p1, uint p2, uint p3, uint p4, uint p5, uint p6, uint p7, float p8);
 
 	/// <summary>
-	/// Rounds toward positive infinity: 2.1 gives 3.0 and -2.1 gives -2.0. Cdecl, as for every
-	/// runtime-library export here.
+	/// Rounds toward positive infinity: 2.1 gives 3.0 and -2.1 gives -2.0.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	internal static partial double ceil(double p0);
@@ -1051,8 +1050,7 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetCellWidthCenter(HWND__* p0, int p1, int* p2, int* p3);
+	internal static unsafe partial int L_DispContainerGetCellWidthCenter(HWND__* p0, int p1, int* p2, int* p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetCellWidthCenter(HWND__* p0, int p1, int p2, int p3);
@@ -1062,8 +1060,7 @@ internal partial class Module1
 	internal static extern unsafe int EnableCellWindowLevelBoundaries(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetCellOffset(HWND__* p0, int p1, double* p2, double* p3);
+	internal static unsafe partial int L_DispContainerGetCellOffset(HWND__* p0, int p1, double* p2, double* p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3);
@@ -1092,8 +1089,7 @@ internal partial class Module1
 	internal static extern unsafe int APISetCellImageOrientation(HWND__* p0, float p1, float p2, float p3, float p4, float p5, float p6);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_GetPixelSpacing(HWND__* p0, double* p1, double* p2);
+	internal static unsafe partial int L_GetPixelSpacing(HWND__* p0, double* p1, double* p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1112,8 +1108,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetDisplayRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2);
+	internal static unsafe partial int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial void SetActiveSubCellIndex(HWND__* p0, int p1, int p2, int p3, int p4);
@@ -1378,4 +1373,63 @@ internal partial class Module1
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
+
+	/// <summary>
+	/// Registers callback p1 (the name of its Module1 thunk) of window p0, a cell or the container
+	/// handle: where the engine raises that callback it calls the function pointer p2 with the user
+	/// data p3. A null p2 removes it.
+	/// </summary>
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetCallBack(void* p0, string p1, void* p2, void* p3);
+
+	/// <summary>
+	/// Switches the registered callback of window p0 on (p1 nonzero) or off; p2 is unused.
+	/// </summary>
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetActiveSubCellChangedCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetAnnotationCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetAnnotationCreatedCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetBuiltInTagCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetChangingWindowLevelCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetPaintImageCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetPostPaintCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetPrePaintCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetRequest3DDataCallback(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetScrollCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetSelectedCellsCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetSelectedSubCellChangedCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetSpyGlassStartedCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial int L_DispContainerSetTagCallBack(void* p0, int p1, int p2);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial void TopLeftGridThemeChanged(HWND__* p0);
+
+	[SuppressUnmanagedCodeSecurity]
+	internal static unsafe partial void TopLeftExplodeThemeChanged(HWND__* p0);
 }

@@ -8,8 +8,6 @@ using System.IO;
 using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 
-using Leadtools.ImageProcessing;
-using Leadtools.ImageProcessing.Core;
 
 using LeadAnnCodecs = Leadtools.Annotations.Engine.AnnCodecs;
 using LeadAnnContainer = Leadtools.Annotations.Engine.AnnContainer;
@@ -130,6 +128,43 @@ namespace Leadtools.MedicalViewer
          IntPtr handle = Handle;
       }
       #endregion Constructors
+
+      // The only construction work: the collections and defaults the viewer holds, the container
+      // handle of its window, and the viewer callbacks registered with the engine through the
+      // thunk record that carries the viewer as user data.
+      private unsafe void InitializeProperties(int rows, int columns)
+      {
+         _rows = rows;
+         _columns = columns;
+         _emptyCellBackgroundColor = Color.Black;
+         _defaultCursor = Cursors.Default;
+         _resizeVerticalCursor = Cursors.HSplit;
+         _resizeHorizontalCursor = Cursors.VSplit;
+         _resizeBoth = Cursors.SizeAll;
+         _layoutOptions = new MedicalViewerLayoutOptions();
+         _cells = new MedicalViewerCellCollection<MedicalViewerBaseCell>();
+         _rowSplitters = new MedicalViewerSplitterCollection<MedicalViewerSplitter>(this, true);
+         _columnSplitters = new MedicalViewerSplitterCollection<MedicalViewerSplitter>(this, false);
+
+         hContainer = (IntPtr)Module1.L_IntDispContainerGetHandle((HWND__*)Handle.ToPointer());
+         _cells.SetCellsCollectionParent(this);
+         AdjustRows(rows);
+         AdjustColumns(columns);
+
+         _thunk = Module1.MedicalViewerThunk_Wrap((MedicalViewerThunk*)Module1.@new((uint)sizeof(MedicalViewerThunk)), this);
+         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_ViewerScrollCallBack), (delegate*<void*, int, void*, int>)&Module1.MedicalViewer_ViewerScrollCallBack, _thunk);
+         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_SelectedCellsChangedCallBack), (delegate*<int, int*, int, void*, int>)&Module1.MedicalViewer_SelectedCellsChangedCallBack, _thunk);
+         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_GenericCallBack), (delegate*<void*, uint, void*, int>)&Module1.MedicalViewer_GenericCallBack, _thunk);
+      }
+
+      // The engine forgets the viewer callbacks and the thunk lets the viewer go.
+      private unsafe void ReleaseCallBackInstances(MedicalViewerThunk* thunk)
+      {
+         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_ViewerScrollCallBack), null, null);
+         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_SelectedCellsChangedCallBack), null, null);
+         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_GenericCallBack), null, null);
+         Module1.MedicalViewerThunk_Destroy(thunk);
+      }
 
       #region Public Methods
       /// <summary>

@@ -9,7 +9,6 @@ using Leadtools.Annotations.Engine;
 using Leadtools.Annotations.Rendering;
 using Leadtools.Annotations.Automation;
 using System.Runtime.Remoting.Messaging;
-using Leadtools.ImageProcessing.Core;
 using Leadtools.Annotations;
 
 namespace Leadtools.MedicalViewer
@@ -238,7 +237,7 @@ namespace Leadtools.MedicalViewer
          _actionStarted = actionStarted;
       }
 
-      private bool HandleMouseDoubleClick(int lParam, uint wParam)
+      private unsafe bool HandleMouseDoubleClick(int lParam, uint wParam)
       {
          bool ret = false;
 

@@ -10,7 +10,6 @@ using NativeMethods = Module1;
 using Leadtools;
 using Leadtools.Annotations.Designers;
 using Leadtools.Annotations.Engine;
-using Leadtools.Annotations.Rendering.WinForms;
 
 namespace Leadtools.MedicalViewer
 {

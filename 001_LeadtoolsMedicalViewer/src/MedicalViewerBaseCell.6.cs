@@ -288,6 +288,112 @@ namespace Leadtools.MedicalViewer
             }
         }
 
+        // Only the actions read back by UnmanagedToManaged have a native property block; every
+        // block is as large as the largest of them and starts zeroed.
+        internal unsafe void* AllocStructure(int actionType)
+        {
+            switch ((MedicalViewerActionType)actionType)
+            {
+                case MedicalViewerActionType.WindowLevel:
+                case MedicalViewerActionType.Scale:
+                case MedicalViewerActionType.Offset:
+                case MedicalViewerActionType.Stack:
+                case MedicalViewerActionType.MagnifyGlass:
+                case MedicalViewerActionType.Alpha:
+                    break;
+                default:
+                    if (actionType < 14 || actionType > 23)
+                        return null;
+                    break;
+            }
+            byte* structure = (byte*)Module1.@new((uint)Module1.ActionBlockSize);
+            for (int i = 0; i < Module1.ActionBlockSize; i++)
+                structure[i] = 0;
+            return structure;
+        }
+
+        // Writes the action's properties at the offsets UnmanagedToManaged reads them from.
+        internal unsafe void* ManagedToUnmanaged(MedicalViewerActionType actionType, MedicalViewerBaseAction action)
+        {
+            byte* structure = (byte*)AllocStructure((int)actionType);
+            if (structure == null)
+                return null;
+
+            MedicalViewerCommonActions common = action as MedicalViewerCommonActions;
+            if (common != null)
+            {
+                *(int*)(structure + 4) = (int)Tools.ConvertCursor(common.ActionCursor);
+                *(int*)(structure + 8) = common.Sensitivity;
+                *(int*)(structure + 12) = common.CircularMouseMove ? 1 : 0;
+            }
+            switch (actionType)
+            {
+                case MedicalViewerActionType.WindowLevel:
+                    {
+                        MedicalViewerWindowLevel windowLevel = (MedicalViewerWindowLevel)action;
+                        structure[16] = windowLevel.StartColor.R; structure[17] = windowLevel.StartColor.G; structure[18] = windowLevel.StartColor.B;
+                        structure[20] = windowLevel.EndColor.R; structure[21] = windowLevel.EndColor.G; structure[22] = windowLevel.EndColor.B;
+                        *(int*)(structure + 24) = windowLevel.Width;
+                        *(int*)(structure + 28) = windowLevel.Center;
+                        *(uint*)(structure + 32) = (uint)windowLevel.LookupTableType << 4;
+                        *(int*)(structure + 36) = windowLevel.RelativeSensitivity ? 1 : 0;
+                        break;
+                    }
+                case MedicalViewerActionType.Scale:
+                    *(int*)(structure + 20) = ((MedicalViewerScale)action).Scale;
+                    break;
+                case MedicalViewerActionType.Offset:
+                    *(int*)(structure + 16) = ((MedicalViewerOffset)action).X;
+                    *(int*)(structure + 20) = ((MedicalViewerOffset)action).Y;
+                    break;
+                case MedicalViewerActionType.Stack:
+                    *(int*)(structure + 16) = ((MedicalViewerStack)action).ScrollValue;
+                    *(int*)(structure + 20) = ((MedicalViewerStack)action).ActiveSubCell;
+                    break;
+                case MedicalViewerActionType.MagnifyGlass:
+                    {
+                        MedicalViewerMagnifyGlass magnifyGlass = (MedicalViewerMagnifyGlass)action;
+                        *(int*)(structure + 16) = magnifyGlass.Width;
+                        *(int*)(structure + 20) = magnifyGlass.Height;
+                        *(int*)(structure + 24) = magnifyGlass.Zoom;
+                        structure[28] = magnifyGlass.PenColor.R; structure[29] = magnifyGlass.PenColor.G; structure[30] = magnifyGlass.PenColor.B;
+                        *(int*)(structure + 32) = magnifyGlass.Elliptical ? 1 : 0;
+                        *(int*)(structure + 36) = magnifyGlass.BorderSize;
+                        *(int*)(structure + 40) = magnifyGlass.Border3D ? 1 : 0;
+                        *(int*)(structure + 44) = (int)magnifyGlass.Crosshair;
+                        break;
+                    }
+                case MedicalViewerActionType.Alpha:
+                    *(int*)(structure + 16) = ((MedicalViewerAlpha)action).Alpha;
+                    break;
+                default:
+                    {
+                        MedicalViewerRegion region = action as MedicalViewerRegion;
+                        MedicalViewerNudgeTool nudgeTool = action as MedicalViewerNudgeTool;
+                        if (region != null)
+                        {
+                            *(int*)structure = region.CreateFromCenter ? 1 : 0;
+                            *(int*)(structure + 4) = (int)region.Operation;
+                        }
+                        else if (nudgeTool != null)
+                        {
+                            *(int*)(structure + 4) = nudgeTool.Height;
+                            *(int*)(structure + 8) = nudgeTool.Width;
+                            *(int*)(structure + 12) = (int)nudgeTool.Shape;
+                            *(int*)(structure + 16) = nudgeTool.AutoDetect ? 1 : 0;
+                        }
+                        break;
+                    }
+            }
+            return structure;
+        }
+
+        // The engine keeps its own copy of a block, so the block is freed whatever the level.
+        internal unsafe void FreeStructure(MedicalViewerActionType actionType, void* structure, int level)
+        {
+            Module1.delete(structure);
+        }
+
         // Converts the unmanaged action structure of the given action type into its managed action object.
         internal unsafe MedicalViewerBaseAction UnmanagedToManaged(MedicalViewerActionType actionType, void* pStructurePointer)
         {
@@ -301,7 +407,7 @@ namespace Leadtools.MedicalViewer
                 case MedicalViewerActionType.WindowLevel:
                     {
                         MedicalViewerWindowLevel windowLevel = new MedicalViewerWindowLevel();
-                        windowLevel.ActionCursor = Tools.ConvertCursor(*(int*)(structure + 4));
+                        windowLevel.ActionCursor = Tools.ConvertCursor((HICON__*)*(int*)(structure + 4));
                         windowLevel.Center = *(int*)(structure + 28);
                         windowLevel.CircularMouseMove = *(int*)(structure + 12) != 0;
                         // Only the first three bytes of the stored color are read and the alpha is
@@ -319,7 +425,7 @@ namespace Leadtools.MedicalViewer
                 case MedicalViewerActionType.Scale:
                     {
                         MedicalViewerScale scale = new MedicalViewerScale();
-                        scale.ActionCursor = Tools.ConvertCursor(*(int*)(structure + 4));
+                        scale.ActionCursor = Tools.ConvertCursor((HICON__*)*(int*)(structure + 4));
                         scale.CircularMouseMove = *(int*)(structure + 12) != 0;
                         scale.Sensitivity = *(int*)(structure + 8);
                         scale.Scale = *(int*)(structure + 20);
@@ -328,7 +434,7 @@ namespace Leadtools.MedicalViewer
                 case MedicalViewerActionType.Offset:
                     {
                         MedicalViewerOffset offset = new MedicalViewerOffset();
-                        offset.ActionCursor = Tools.ConvertCursor(*(int*)(structure + 4));
+                        offset.ActionCursor = Tools.ConvertCursor((HICON__*)*(int*)(structure + 4));
                         offset.CircularMouseMove = *(int*)(structure + 12) != 0;
                         offset.Sensitivity = *(int*)(structure + 8);
                         offset.X = *(int*)(structure + 16);
@@ -338,7 +444,7 @@ namespace Leadtools.MedicalViewer
                 case MedicalViewerActionType.Stack:
                     {
                         MedicalViewerStack stack = new MedicalViewerStack();
-                        stack.ActionCursor = Tools.ConvertCursor(*(int*)(structure + 4));
+                        stack.ActionCursor = Tools.ConvertCursor((HICON__*)*(int*)(structure + 4));
                         stack.CircularMouseMove = *(int*)(structure + 12) != 0;
                         stack.Sensitivity = *(int*)(structure + 8);
                         stack.ScrollValue = *(int*)(structure + 16);
@@ -361,7 +467,7 @@ namespace Leadtools.MedicalViewer
                 case MedicalViewerActionType.Alpha:
                     {
                         MedicalViewerAlpha alpha = new MedicalViewerAlpha();
-                        alpha.ActionCursor = Tools.ConvertCursor(*(int*)(structure + 4));
+                        alpha.ActionCursor = Tools.ConvertCursor((HICON__*)*(int*)(structure + 4));
                         alpha.CircularMouseMove = *(int*)(structure + 12) != 0;
                         alpha.Sensitivity = *(int*)(structure + 8);
                         alpha.Alpha = *(int*)(structure + 16);

@@ -12,7 +12,6 @@ using MedicalViewerMethods = Module1;
 
 using Leadtools;
 using Leadtools.Drawing;
-using Leadtools.ImageProcessing;
 
 using Leadtools.Annotations.Engine;
 using Leadtools.Annotations.Automation;

@@ -10,7 +10,6 @@ namespace Leadtools.MedicalViewer
 	using Leadtools.Annotations.Automation;
 	using Leadtools.Annotations.Engine;
 	using Leadtools.Drawing;
-	using Leadtools.ImageProcessing;
 	using System.Collections.Generic;
 	using System.ComponentModel;
 	using Leadtools.Annotations.Rendering;

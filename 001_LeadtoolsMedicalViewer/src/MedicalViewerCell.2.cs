@@ -45,6 +45,15 @@ namespace Leadtools.MedicalViewer
         handler(sender, e);
     }
 
+    /// <summary>
+    /// Occurs in low memory mode when the engine needs frames that are not loaded.
+    /// </summary>
+    public event EventHandler<MedicalViewerRequestedFramesInformationEventArgs> FramesRequested
+    {
+      add { _framesRequested += value; }
+      remove { _framesRequested -= value; }
+    }
+
     EventHandler<MedicalViewerFramesLoadedEventArgs> wq;
     private event EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoaded
     {
@@ -341,7 +350,7 @@ namespace Leadtools.MedicalViewer
             if (!bSkipAnnotations)
             {
               RenderShutter((tagDISPCONTAINERCELLINFO*)pStruct);
-              AnnotationPostPaint((tagDISPCONTAINERCELLINFO*)pStruct, 0);
+              AnnotationPostPaint((tagDISPCONTAINERCELLINFO*)pStruct, null);
 
               ApplyCobbAngle((tagDISPCONTAINERCELLINFO*)pStruct);
             }

@@ -4,6 +4,7 @@ using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
 using System.Drawing;
 using System.Drawing.Drawing2D;
+using System.Windows.Forms;
 using Leadtools.Annotations.Engine;
 using NativeMethods = Module1;
 
@@ -13,6 +14,14 @@ namespace Leadtools.MedicalViewer
 {
    public unsafe partial class MedicalViewerCell : MedicalViewerBaseCell
    {
+      string _axialName, _sagittalName, _coronalName, _synchronizationID;
+      bool _snapRulers, _showViewerBoundaries, _alwaysInterplate, _interactiveInterpolation;
+      Color _regionBorderColor1, _regionBorderColor2;
+      int _prePaintSubclassed, _postPaintSubclassed, _paintImageSubclassed, _panoramicDataRequestedSubclassed;
+      MedicalViewerReferenceLineProperties _referenceLine;
+      MedicalViewerCell _generatorCell;
+      bool _autoCutLineDataDelete = true, _autoDisposeInternalData = true;
+
       #region Events
 
       #region Data 3D Requested
@@ -53,6 +62,53 @@ namespace Leadtools.MedicalViewer
       {
          raise__data3DRequested(sender, e);
       }
+
+      EventHandler<MedicalViewer3DFrameRequestedEventArgs> _data3DFrameRequested;
+      int _data3DFrameRequestedSubclassed;
+
+      /// <summary>
+      /// Asks for the slices of a volume; the volume build fails (-2001) while nothing is
+      /// subscribed.
+      /// </summary>
+      public event EventHandler<MedicalViewer3DFrameRequestedEventArgs> Data3DFrameRequested
+      {
+         add
+         {
+            _data3DFrameRequested += value;
+            _data3DFrameRequestedSubclassed = _data3DFrameRequestedSubclassed + 1;
+         }
+         remove
+         {
+            _data3DFrameRequested -= value;
+            _data3DFrameRequestedSubclassed = _data3DFrameRequestedSubclassed - 1;
+            if (_data3DFrameRequestedSubclassed < 0)
+               _data3DFrameRequestedSubclassed = 0;
+         }
+      }
+
+      public void raise_Data3DFrameRequested(System.Object sender, MedicalViewer3DFrameRequestedEventArgs e)
+      {
+         EventHandler<MedicalViewer3DFrameRequestedEventArgs> handler = _data3DFrameRequested;
+         if (handler != null)
+            handler(sender, e);
+      }
+
+      /// <summary>
+      /// Occurs when the engine resizes the cell.
+      /// </summary>
+      public event EventHandler<EventArgs> Resized;
+
+      public void raise_Resized(System.Object sender, EventArgs e)
+      {
+         EventHandler<EventArgs> handler = Resized;
+         if (handler != null)
+            handler(sender, e);
+      }
+
+      /// <summary>
+      /// Occurs when the engine creates or changes a region on a sub-cell.
+      /// </summary>
+      public event EventHandler<MedicalViewerRegionCreatedEventArgs> RegionCreated;
 
       #endregion
 
@@ -650,6 +706,19 @@ namespace Leadtools.MedicalViewer
       }
 
       /// <summary>
+      /// Sets the requested images in the cell: page i + 1 of the image becomes frame indexes[i]
+      /// </summary>
+      public unsafe void SetRequestedImage(RasterImage image, int[] indexes, MedicalViewerSetImageOptions options)
+      {
+         // Each bitmap handle is 216 bytes, as PrivateUtilities.GetBitmapHandle writes it.
+         byte* bitmaps = stackalloc byte[216 * indexes.Length];
+         for (int i = 0; i < indexes.Length; i++)
+            PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)(bitmaps + 216 * i), image, i + 1);
+         fixed (int* pIndexes = indexes)
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetRequestedImage((HWND__*)Handle.ToPointer(), (_BITMAPHANDLE*)bitmaps, pIndexes, indexes.Length, (uint)options));
+      }
+
+      /// <summary>
       /// Sets the requested image array in the cell
       /// </summary>
       /// <param name="image">The RasterImage to be processed</param>
@@ -691,6 +760,14 @@ namespace Leadtools.MedicalViewer
          thisViewerCellHWND = Handle;
 
          NativeMethods.RepaintCell((HWND__*)thisViewerCellHWND.ToPointer(), -1);
+      }
+
+      // Page index + 1 of the image becomes the thumbnail of frame index, at the given size.
+      internal unsafe void SetRequestedImageThumbnail(RasterImage image, int index, int width, int height)
+      {
+         byte* bitmap = stackalloc byte[216];
+         PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)bitmap, image, index + 1);
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.SetRequestedFrameThumbnail((HWND__*)Handle.ToPointer(), (_BITMAPHANDLE*)bitmap, index, width, height));
       }
 
       /// <summary>
@@ -765,6 +842,103 @@ namespace Leadtools.MedicalViewer
       public MedicalViewerCollection<MedicalViewerVirtualImage> VirtualImage
       {
          get { return _virtualImage; }
+      }
+
+      /// <summary>
+      /// Gets or sets the image shown in the cell. Each page is a frame with its own sub-cell and
+      /// annotation container; null leaves the cell empty.
+      /// </summary>
+      public RasterImage Image
+      {
+         get { return _image; }
+         set
+         {
+            if (_image != null)
+               DisableImageChanged();
+            UpdateAdvancedAnnotationData(0, _subCells.Count, RasterImagePagesChangedAction.Removed);
+            _image = value;
+            NativeMethods.L_DispContainerSetCellBitmapList((HWND__*)Handle.ToPointer(), value == null ? null : (HBITMAPLIST__*)value.BitmapList.ToPointer(), 0, 0);
+            if (value != null)
+            {
+               EnableImageChanged();
+               UpdateAdvancedAnnotationData(value.PageCount);
+            }
+            else
+               UpdateAdvancedAnnotationData(true);
+         }
+      }
+
+      /// <summary>
+      /// Gets the reference line properties of the cell, with its cut lines.
+      /// </summary>
+      public MedicalViewerReferenceLineProperties ReferenceLine
+      {
+         get
+         {
+            if (_referenceLine == null)
+               _referenceLine = new MedicalViewerReferenceLineProperties(this);
+            return _referenceLine;
+         }
+      }
+
+      /// <summary>
+      /// Indicates whether the cell shows a cut plane generated from another cell.
+      /// </summary>
+      public bool Derivative
+      {
+         get { return _generatorCell != null; }
+      }
+
+      /// <summary>
+      /// Gets the cell whose cut line generates this derivative cell, or null.
+      /// </summary>
+      public MedicalViewerCell GeneratorCell
+      {
+         get { return _generatorCell; }
+      }
+
+      internal MedicalViewerCell DerivativeSource
+      {
+         set { _generatorCell = value; }
+      }
+
+      /// <summary>
+      /// Gets or sets whether the cut-plane data is freed when the last cut line is removed.
+      /// </summary>
+      public bool AutoCutLineDataDelete
+      {
+         get { return _autoCutLineDataDelete; }
+         set { _autoCutLineDataDelete = value; }
+      }
+
+      /// <summary>
+      /// Gets or sets whether the internal 3D data is freed when the last MPR polygon is removed.
+      /// </summary>
+      public bool AutoDisposeInternalData
+      {
+         get { return _autoDisposeInternalData; }
+         set { _autoDisposeInternalData = value; }
+      }
+
+      /// <summary>
+      /// Gets the pixel spacing of the cell image, in millimetres.
+      /// </summary>
+      public Point2D PixelSpacing
+      {
+         get
+         {
+            double x = 0, y = 0;
+            NativeMethods.L_GetPixelSpacing((HWND__*)Handle.ToPointer(), &x, &y);
+            return new Point2D(x, y);
+         }
+      }
+
+      /// <summary>
+      /// Gets the MPR polygons drawn on the cell.
+      /// </summary>
+      public MedicalViewerCollection<MedicalViewerMPRPolygon> Polygons
+      {
+         get { return _polygons; }
       }
       #endregion
 
@@ -927,6 +1101,123 @@ namespace Leadtools.MedicalViewer
          // Any nonzero native state is mapped to Checked.
          iconState = NativeMethods.L_DispContainerIsTitlebarIconChecked((HWND__*)thisViewerHWND.ToPointer(), subCellIndex, iconIndex, 0) == 0 ? MedicalViewerIconStatus.Unchecked : MedicalViewerIconStatus.Checked;
          return iconState;
+      }
+
+      internal unsafe bool SubCell_IsImageReversed(int subCellIndex)
+      {
+         return NativeMethods.L_DispContainerIsBitmapReversed((HWND__*)Handle.ToPointer(), subCellIndex, 0) != 0;
+      }
+
+      internal unsafe bool SubCell_IsImageFlipped(int subCellIndex)
+      {
+         return NativeMethods.L_DispContainerIsBitmapFlipped((HWND__*)Handle.ToPointer(), subCellIndex, 0) != 0;
+      }
+
+      internal unsafe bool SubCell_IsImageInverted(int subCellIndex)
+      {
+         return NativeMethods.L_DispContainerIsBitmapInverted((HWND__*)Handle.ToPointer(), subCellIndex, 0) != 0;
+      }
+
+      internal unsafe double SubCell_GetScale(int subCellIndex)
+      {
+         double scale = 0;
+         NativeMethods.L_DispContainerGetCellScale((HWND__*)Handle.ToPointer(), subCellIndex, &scale, 0);
+         return scale;
+      }
+
+      internal unsafe void SubCell_SetNoImageText(int subCellIndex, string text)
+      {
+         char* pText = PrivateUtilities.StringToCharArray(text);
+         NativeMethods.L_DispContainerSetErrorText((HWND__*)Handle.ToPointer(), subCellIndex, pText, 0);
+         Marshal.FreeCoTaskMem(new IntPtr(pText));
+      }
+
+      // The engine renders the whole cell (exploded) or one sub-cell into a GDI bitmap, which is
+      // copied into a managed image and then deleted; null when the engine fails.
+      internal unsafe Image SubCell_GetCellImage(int subCellIndex, bool exploded, MedicalViewerCellImageFeatures features)
+      {
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.AllSubCells && !exploded)
+            subCellIndex = Base_ActiveSubCell;
+         HBITMAP__* hBitmap = exploded ? NativeMethods.L_DispContainerPrintCell((HWND__*)Handle.ToPointer(), (uint)features)
+                                       : NativeMethods.L_DispContainerPrintSubCell((HWND__*)Handle.ToPointer(), subCellIndex, (uint)features);
+         if (hBitmap == null)
+            return null;
+         Image image = System.Drawing.Image.FromHbitmap(new IntPtr(hBitmap));
+         Module1.L_WinDeleteObject(hBitmap, 0, null);
+         return image;
+      }
+
+      // Converts a point in image pixels of the sub-cell to client coordinates of the cell.
+      internal unsafe Point SubCell_PointToClient(int subCellIndex, Point point)
+      {
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+            subCellIndex = Base_ActiveSubCell;
+         tagPOINT source, client;
+         source.x = point.X;
+         source.y = point.Y;
+         client.x = client.y = 0;
+         NativeMethods.L_DispContainerGetClientPixel((HWND__*)Handle.ToPointer(), subCellIndex, &source, &client, 0);
+         return new Point(client.x, client.y);
+      }
+
+      // The outlines of the sub-cell's annotation objects are combined into the region of its
+      // image page, and the objects are removed when deleteAnnotation is set.
+      internal unsafe void SubCell_ConvertAnnotationToRegion(int subCellIndex, RasterRegionCombineMode combineMode, bool deleteAnnotation)
+      {
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+            subCellIndex = Base_ActiveSubCell;
+         AnnContainer container = _subCells[subCellIndex]._container;
+         int page = _image.Page;
+         _image.Page = subCellIndex + 1;
+         RasterRegionXForm xform = new RasterRegionXForm();
+         xform.ViewPerspective = RasterViewPerspective.TopLeft;
+         // With an identity transform the mapper gives image pixels instead of display points.
+         LeadMatrix transform = container.Mapper.Transform;
+         container.Mapper.UpdateTransform(LeadMatrix.Identity);
+         foreach (AnnObject annObject in container.Children)
+         {
+            PointF[] points = new PointF[annObject.Points.Count];
+            for (int i = 0; i < points.Length; i++)
+            {
+               LeadPointD point = container.Mapper.PointFromContainerCoordinates(annObject.Points[i], AnnFixedStateOperations.None);
+               points[i] = new PointF((float)point.X, (float)point.Y);
+            }
+            if (points.Length < 3)
+               continue;
+            using (GraphicsPath path = new GraphicsPath())
+            {
+               path.AddPolygon(points);
+               using (Region region = new Region(path))
+                  Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(_image, xform, region, combineMode);
+            }
+            // Each later object is added to the region the earlier ones made.
+            combineMode = RasterRegionCombineMode.Or;
+         }
+         container.Mapper.UpdateTransform(transform);
+         _image.Page = page;
+         if (deleteAnnotation)
+            container.Children.Clear();
+         NativeMethods.RecalcalculateRegionCount((HWND__*)Handle.ToPointer());
+         RefreshAnnotation(subCellIndex);
+      }
+
+      // The 3D data built from Data3DRequested is released; the next request builds it again.
+      internal void DisposeInternalData()
+      {
+         PrivateUtilities.CallDispose(_source as IDisposable);
+         _source = null;
+      }
+
+      // Cut planes are cut from the cell's 3D data, so that data is what goes.
+      internal void DisposeCutPlanesData()
+      {
+         DisposeInternalData();
+      }
+
+      // Unlinks a derivative cell from the cell that generated it.
+      internal void CleanDerivativeInformation()
+      {
+         _generatorCell = null;
       }
       #endregion
 
@@ -1187,6 +1478,179 @@ namespace Leadtools.MedicalViewer
             PrivateUtilities.CallDispose(graphics);
          }
       }
+      #endregion
+
+      #region Engine Notifications
+
+      unsafe internal int UIChangedCallBack(int nAction, int nCellIndex, int nSubCellIndex, int nX, int nY, uint uState, void* pUserData)
+      {
+         raise__UIChanged(this, new MedicalViewerUIChangedEventArgs((MedicalViewerActionType)nAction, nCellIndex, nSubCellIndex, nX, nY, (MedicalViewerActionStatus)uState));
+         return 1;
+      }
+
+      /// <summary>
+      /// Before the engine makes a derivative (cut-plane) cell for a generator line, a new cell
+      /// linked to this one is added to the viewer and its window handed back in phWnd.
+      /// </summary>
+      unsafe internal int GenerateCellCallBack(int nCellIndex, int nGeneratorIndex, void* pUserData, HWND__** phWnd, int bAfter, uint uType)
+      {
+         if (bAfter == 0 && _parentViewer != null)
+         {
+            MedicalViewerCell cell = new MedicalViewerCell();
+            cell.DerivativeSource = this;
+            _parentViewer.Cells.Add(cell);
+            *phWnd = (HWND__*)cell.Handle.ToPointer();
+         }
+         return 1;
+      }
+
+      // A new generator line is shown at once.
+      unsafe internal int GeneratorCreatedCallBack(int nCellIndex, int nReferenceLineIndex, tagGENERATORREFERENCELINE* pReferenceLineProperties, void* pUserData, uint uFlags)
+      {
+         Invalidate();
+         return 1;
+      }
+
+      unsafe internal int GeneratorClickedCallBack(int nCellIndex, int nX, int nY, int nSubCellIndex, int nGeneratorIndex, void* pUserData)
+      {
+         // The engine's generator index is turned into the index of the cut line in ReferenceLine.
+         int cutLineIndex = NativeMethods.GetNETGeneratorIndex((HWND__*)Handle.ToPointer(), nGeneratorIndex, 0);
+         MouseButtons buttons = Control.MouseButtons;
+         MedicalViewerMouseButtons button = (buttons & MouseButtons.Right) != 0 ? MedicalViewerMouseButtons.Right : (buttons & MouseButtons.Middle) != 0 ? MedicalViewerMouseButtons.Middle : MedicalViewerMouseButtons.Left;
+         raise__planeCutLineClicked(this, new MedicalViewerPlaneCutLineEventArgs(nCellIndex, cutLineIndex, nX, nY, button));
+         return 1;
+      }
+
+      unsafe internal int AnimationStartedCallBack(int nCellIndex, void* pAnimationStartedUserData)
+      {
+         raise__animationStarted(this, new MedicalViewerAnimationInformationEventArgs(nCellIndex));
+         return 1;
+      }
+
+      unsafe internal int AnimationStoppedCallBack(int nCellIndex, void* pAnimationStoppedUserData)
+      {
+         raise__animationStopped(this, new MedicalViewerAnimationInformationEventArgs(nCellIndex));
+         return 1;
+      }
+
+      // In low memory mode the engine asks for the frames it is about to show.
+      unsafe internal int LowMemoryUsageCallBack(int nCellIndex, uint* puFramesRequested, uint uLength, void* pUserData)
+      {
+         int[] frames = new int[uLength];
+         for (int i = 0; i < frames.Length; i++)
+            frames[i] = (int)puFramesRequested[i];
+         raise__framesRequested(this, new MedicalViewerRequestedFramesInformationEventArgs(nCellIndex, frames));
+         return 1;
+      }
+
+      unsafe internal int FramesLoadedCallBack(int nCellIndex, uint* puFramesLoaded, uint uLength, void* pUserData)
+      {
+         int[] frames = new int[uLength];
+         for (int i = 0; i < frames.Length; i++)
+            frames[i] = (int)puFramesLoaded[i];
+         raise__framesLoaded(this, new MedicalViewerFramesLoadedEventArgs(nCellIndex, frames));
+         return 1;
+      }
+
+      /// <summary>
+      /// A user-defined action (above 100) gets the mouse and key messages of the cell, with one
+      /// image for each bitmap list the engine hands over.
+      /// </summary>
+      unsafe internal int UserActionCallback(HBITMAPLIST__** phBitmapList, uint uCount, int nAction, uint uMessage, uint wParam, tagPOINT* ptMousePos, void* pUserData)
+      {
+         RasterImage[] images = new RasterImage[uCount];
+         byte* bitmap = stackalloc byte[216];
+         for (int i = 0; i < images.Length; i++)
+         {
+            Leadtools.Internal.LtKrnExports.L_GetBitmapListItem(phBitmapList[i], 0, (_BITMAPHANDLE*)bitmap, 216u);
+            images[i] = RasterImage.CreateFromBitmapHandle(new IntPtr(bitmap), true);
+         }
+         int x = ptMousePos != null ? ptMousePos->x : 0;
+         int y = ptMousePos != null ? ptMousePos->y : 0;
+         MouseButtons button = (wParam & 1) != 0 ? MouseButtons.Left : (wParam & 2) != 0 ? MouseButtons.Right : (wParam & 0x10) != 0 ? MouseButtons.Middle : MouseButtons.None;
+         switch (uMessage)
+         {
+            case 0x0100: // WM_KEYDOWN
+            case 0x0101: // WM_KEYUP
+               MedicalViewerKeyEventArgs key = new MedicalViewerKeyEventArgs(_parentViewer != null ? _parentViewer.Cells.IndexOf(this) : 0, images, nAction, (Keys)wParam | Control.ModifierKeys);
+               if (uMessage == 0x0100)
+                  raise__userActionKeyDown(this, key);
+               else
+                  raise__userActionKeyUp(this, key);
+               break;
+            case 0x0200: // WM_MOUSEMOVE
+               raise__userActionMouseMove(this, new MedicalViewerMouseEventArgs(images, nAction, button, 0, x, y, 0));
+               break;
+            case 0x0201: // WM_LBUTTONDOWN
+            case 0x0204: // WM_RBUTTONDOWN
+            case 0x0207: // WM_MBUTTONDOWN
+               raise__userActionMouseDown(this, new MedicalViewerMouseEventArgs(images, nAction, button, 1, x, y, 0));
+               break;
+            case 0x0202: // WM_LBUTTONUP
+               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, MouseButtons.Left, 1, x, y, 0));
+               break;
+            case 0x0205: // WM_RBUTTONUP
+               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, MouseButtons.Right, 1, x, y, 0));
+               break;
+            case 0x0208: // WM_MBUTTONUP
+               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, MouseButtons.Middle, 1, x, y, 0));
+               break;
+            case 0x020A: // WM_MOUSEWHEEL, the delta is the high word of wParam
+               raise__userActionMouseWheel(this, new MedicalViewerMouseEventArgs(images, nAction, button, 0, x, y, (short)(wParam >> 16)));
+               break;
+         }
+         return 1;
+      }
+
+      unsafe internal int RegionCreatedCallback(HRGN__* hRgn, int nCellIndex, int nSubCellIndex, uint uOperation, void* pUserData)
+      {
+         Region region = hRgn != null ? Region.FromHrgn(new IntPtr(hRgn)) : null;
+         EventHandler<MedicalViewerRegionCreatedEventArgs> handler = RegionCreated;
+         if (handler != null)
+            handler(this, new MedicalViewerRegionCreatedEventArgs(region, nCellIndex, nSubCellIndex, (MedicalViewerRegionState)uOperation));
+         return 1;
+      }
+
+      /// <summary>
+      /// The engine's cell window takes the mouse; its messages come back here and are raised as
+      /// the control's own mouse events, with the cell and image rectangles.
+      /// </summary>
+      unsafe internal int MouseCallBack(uint uMessage, tagDISPCONTAINERCELLINFO* pCellInfo, void* pUserData)
+      {
+         Point point = base.PointToClient(Control.MousePosition);
+         MouseButtons button = uMessage == 0x0201 || uMessage == 0x0202 || uMessage == 0x0203 ? MouseButtons.Left :
+                               uMessage == 0x0204 || uMessage == 0x0205 || uMessage == 0x0206 ? MouseButtons.Right :
+                               uMessage == 0x0207 || uMessage == 0x0208 || uMessage == 0x0209 ? MouseButtons.Middle : Control.MouseButtons;
+         MedicalViewerCellMouseEventArgs e = new MedicalViewerCellMouseEventArgs((int)pCellInfo->uCellIndex, pCellInfo->uSubCellIndex, Tools.ConvertRect(&pCellInfo->rcCell),
+             Tools.ConvertRect(&pCellInfo->rcBitmapBounds), button, uMessage == 0x0203 || uMessage == 0x0206 || uMessage == 0x0209 ? 2 : 1, point.X, point.Y, 0);
+         switch (uMessage)
+         {
+            case 0x0200: OnMouseMove(e); break;
+            case 0x0201: case 0x0204: case 0x0207: OnMouseDown(e); break;
+            case 0x0202: case 0x0205: case 0x0208: OnMouseUp(e); break;
+            case 0x0203: case 0x0206: case 0x0209: OnMouseDoubleClick(e); break;
+         }
+         return 1;
+      }
+
+      // Lets the control's Paint handlers draw on the engine's memory DC of a cell or sub-cell.
+      unsafe internal int CustomPaintCallback(HDC__* hMemDC, tagRECT* lpRect, int nCellIndex, int nSubCellIndex, void* pUserData)
+      {
+         Graphics graphics = null;
+         try
+         {
+            graphics = Graphics.FromHdc(new IntPtr(hMemDC));
+            Rectangle rect = Tools.ConvertRect(lpRect);
+            graphics.SetClip(rect);
+            OnPaint(new MedicalViewerPaintEventArgs(graphics, rect, nCellIndex, nSubCellIndex));
+         }
+         finally
+         {
+            PrivateUtilities.CallDispose(graphics);
+         }
+         return 1;
+      }
+
       #endregion
 
       #endregion

@@ -26,6 +26,21 @@ namespace Leadtools.MedicalViewer
       internal IntPtr hContainer;
       internal MedicalViewer _parent;
 
+      /// <summary>
+      /// The cell window becomes a child of the viewer, at the index it has in this collection
+      /// both among the viewer's controls and in the native container.
+      /// </summary>
+      internal void AttachToParent(MedicalViewer parent, MedicalViewerBaseCell cell)
+      {
+         int index = base.IndexOf(cell);
+         cell._parentViewer = parent;
+         parent.Controls.Add(cell);
+         parent.Controls.SetChildIndex(cell, index);
+         unsafe
+         {
+            Module1.L_DispContainerInsertCellForDotNetVersion((HWND__*)cell.Handle.ToPointer(), parent.hContainer.ToPointer(), index, 0U, cell._rows, cell._columns, 0U);
+         }
+      }
       internal void DeAttachFromParent(MedicalViewerBaseCell control)
       {
          if (control.ParentViewer == null)

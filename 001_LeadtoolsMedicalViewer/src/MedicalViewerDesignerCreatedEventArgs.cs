@@ -4,8 +4,6 @@ using Leadtools;
 using Leadtools.Annotations.Automation;
 using Leadtools.Annotations.Designers;
 using Leadtools.Annotations.Engine;
-using Leadtools.Medical;
-using Leadtools.Medical.Winforms;
 
 namespace Leadtools.MedicalViewer
 {

@@ -2,11 +2,8 @@ using System;
 #if !LEADTOOLS_V20_OR_LATER
 #endif // !LEADTOOLS_V20_OR_LATER
 using Leadtools;
-using Leadtools.Medical;
-using Leadtools.Medical.Winforms;
 
 using Leadtools.Annotations.Engine;
-using Leadtools.Annotations.Rendering.WinForms;
 
 
 namespace Leadtools.MedicalViewer

@@ -3,7 +3,6 @@ using System.Windows.Forms;
 #if !LEADTOOLS_V20_OR_LATER
 #endif // !LEADTOOLS_V20_OR_LATER
 using Leadtools;
-using Leadtools.Medical;
 
 namespace Leadtools.MedicalViewer
 {

@@ -1,6 +1,5 @@
 using System;
 using Leadtools;
-using Leadtools.Medical;
 
 namespace Leadtools.MedicalViewer
 {

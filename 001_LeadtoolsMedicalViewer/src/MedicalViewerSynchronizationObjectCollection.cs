@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Leadtools;
-using Leadtools.Medical;
 
 namespace Leadtools.MedicalViewer
 {

@@ -1,7 +1,5 @@
 using System;
 using Leadtools;
-using Leadtools.Medical;
-using Leadtools.Medical.Winforms;
 using System.Drawing;
 
 namespace Leadtools.MedicalViewer

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 #endif // !LEADTOOLS_V20_OR_LATER
 
 using Leadtools;
-using Leadtools.Medical;
 namespace Leadtools.MedicalViewer
 {
     /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerUIChangedEventArgs"]/*' />

@@ -557,6 +557,70 @@ namespace Leadtools.MedicalViewer
          Initialize();
       }      
 
+      // Creates what the cell holds (once), then registers the cell's callbacks with the engine
+      // for its window, each with the thunk record that carries the cell as user data.
+      private unsafe void Initialize()
+      {
+         if (_thunk == null)
+         {
+            _subCells = new MedicalViewerCollection<MedicalViewerSubCell>();
+            _polygons = new MedicalViewerCollection<MedicalViewerMPRPolygon>();
+            _polygons.ItemAdded += OnMPRPolygonItemAdded;
+            _polygons.ItemRemoved += OnMPRPolygonItemRemoved;
+            _virtualImage = new MedicalViewerCollection<MedicalViewerVirtualImage>();
+            _customAnnotation = new MedicalViewerCollection<MedicalViewerCustomAnnotationData>();
+            _streamRedirects = new AnnStreamRedirects();
+            _titlebar = new MedicalViewerTitlebar();
+            _titlebar._parent = this;
+            _animation = new MedicalViewerAnimation();
+            _animation._parentCell = this;
+            _defaultCursor = Cursors.Default;
+            _rulerInColor = Color.White;
+            _rulerOutColor = Color.Black;
+            _automationObject = new Leadtools.Annotations.Automation.AnnAutomation(this);
+            InitAnnotationUI();
+            InitPropUI();
+            _thunk = Module1.MedicalViewerBaseCellThunk_Wrap((MedicalViewerBaseCellThunk*)Module1.@new((uint)sizeof(MedicalViewerBaseCellThunk)), this);
+         }
+
+         void* hWnd = Handle.ToPointer();
+         void* user = _thunk;
+         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_UserTagCallback), (delegate*<HWND__*, int, HDC__*, tagRECT*, void*, int>)&Module1.MedicalViewerBaseCell_UserTagCallback, user);
+         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_AnnotationClickedCallback), (delegate*<HWND__*, uint, int, int, int, int, void*, int>)&Module1.MedicalViewerBaseCell_AnnotationClickedCallback, user);
+         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_ChangingWindowLevelCallBack), (delegate*<int, int, int, int, int, void*, int>)&Module1.MedicalViewerBaseCell_ChangingWindowLevelCallBack, user);
+         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_AnnotationCreatedCallback), (delegate*<int, int, uint, void*, int>)&Module1.MedicalViewerBaseCell_AnnotationCreatedCallback, user);
+         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_BuiltInTagCallBack), (delegate*<HWND__*, int, uint, char*, void*, char*>)&Module1.MedicalViewerBaseCell_BuiltInTagCallBack, user);
+         if (this is MedicalViewerCell)
+         {
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_Request3DFrameCallback), (delegate*<tagDATA3DINFORMATION*, void*, int>)&Module1.MedicalViewerCell_Request3DFrameCallback, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_Request3DDataCallback), (delegate*<tagDATA3DINFORMATION*, void*, int>)&Module1.MedicalViewerCell_Request3DDataCallback, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_PrePaintCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_PrePaintCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_PostPaintCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_PostPaintCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_PaintImageCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_PaintImageCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_DotNetCallBack), (delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)&Module1.MedicalViewerCell_DotNetCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_WindowLevelDotNetCallBack), (delegate*<int, int, int, int, uint, uint, int, int, int, int, int, uint, void*, int, double, double, int>)&Module1.MedicalViewerCell_WindowLevelDotNetCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_AnnotationDotNetCallBack), (delegate*<int, void*, uint, void*, int>)&Module1.MedicalViewerCell_AnnotationDotNetCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_UIChangedCallBack), (delegate*<int, int, int, int, int, uint, void*, int>)&Module1.MedicalViewerCell_UIChangedCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_GenerateCellCallBack), (delegate*<int, int, void*, HWND__**, int, uint, int>)&Module1.MedicalViewerCell_GenerateCellCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_GeneratorCreatedCallBack), (delegate*<int, int, tagGENERATORREFERENCELINE*, void*, uint, int>)&Module1.MedicalViewerCell_GeneratorCreatedCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_GeneratorClickedCallBack), (delegate*<int, int, int, int, int, void*, int>)&Module1.MedicalViewerCell_GeneratorClickedCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_AnimationStartedCallBack), (delegate*<HWND__*, int, void*, int>)&Module1.MedicalViewerCell_AnimationStartedCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_AnimationStoppedCallBack), (delegate*<HWND__*, int, void*, int>)&Module1.MedicalViewerCell_AnimationStoppedCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_LowMemoryUsageCallBack), (delegate*<int, uint*, uint, void*, int>)&Module1.MedicalViewerCell_LowMemoryUsageCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_FramesLoadedCallBack), (delegate*<int, uint*, uint, void*, int>)&Module1.MedicalViewerCell_FramesLoadedCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_UserActionCallback), (delegate*<HBITMAPLIST__**, uint, int, uint, uint, tagPOINT*, void*, int>)&Module1.MedicalViewerCell_UserActionCallback, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_RegionCreatedCallback), (delegate*<HWND__*, HRGN__*, int, int, uint, void*, int>)&Module1.MedicalViewerCell_RegionCreatedCallback, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_MouseCallBack), (delegate*<HWND__*, uint, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_MouseCallBack, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_CustomPaintCallback), (delegate*<HWND__*, HDC__*, tagRECT*, int, int, void*, int>)&Module1.MedicalViewerCell_CustomPaintCallback, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_SelectedSubCellChangedCallback), (delegate*<HWND__*, int, int, int, void*, int>)&Module1.MedicalViewerCell_SelectedSubCellChangedCallback, user);
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_SpyGlassStartedCallback), (delegate*<HWND__*, int, int, _BITMAPHANDLE*, _BITMAPHANDLE*, void*, _BITMAPHANDLE*>)&Module1.MedicalViewerCell_SpyGlassStartedCallback, user);
+         }
+         if (this is MedicalViewerMultiCell)
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerMultiCell_ActiveSubCellChangedCallback), (delegate*<HWND__*, int, int, int, void*, int>)&Module1.MedicalViewerMultiCell_ActiveSubCellChangedCallback, user);
+         if (this is MedicalViewerMPRCell)
+            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerMPRCell_MPRDataRequestedCallBack), (delegate*<uint, void*, int>)&Module1.MedicalViewerMPRCell_MPRDataRequestedCallBack, user);
+      }
+
       // Gets the inner color of the ruler
       /// <summary>Gets the inner color of the ruler if the <see cref='ShowCellRulerBorder'/> property is set to true.</summary>
       /// <returns><see cref='Color'/>Inner color of the ruler</returns>
@@ -638,7 +702,7 @@ namespace Leadtools.MedicalViewer
 
             // A null font is sent to the native side as an empty name, regular style and size 0.
             string fontName = value == null ? "" : value.FontFamily.Name;
-            sbyte* fontNameArray = PrivateUtilities.StringToCharArray(fontName);
+            char* fontNameArray = PrivateUtilities.StringToCharArray(fontName);
 
             FontStyle fontStyle = value == null ? FontStyle.Regular : value.Style;
 
@@ -658,7 +722,7 @@ namespace Leadtools.MedicalViewer
             float emSize = value == null ? 0f : value.Size;
 
             // -1 applies the font to the tags of all subcells.
-            Module1.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), -1, (char*)fontNameArray, (int)operations, emSize);
+            Module1.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), -1, fontNameArray, (int)operations, emSize);
          }
       }
 

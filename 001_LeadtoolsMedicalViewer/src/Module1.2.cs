@@ -10,11 +10,6 @@ using Leadtools.Internal;
 using Leadtools.Kernel.Annotations;
 
 internal partial class Module1 {
-        [DllImport("msvcrt.dll", EntryPoint = "ceil", CallingConvention = CallingConvention.Cdecl, SetLastError = true)]
-        [SuppressUnmanagedCodeSecurity]
-        [MethodImpl(MethodImplOptions.Unmanaged)]
-        internal static extern double ceil(double p0);
-
         [SecurityCriticalAttribute()]
         [DebuggerStepThroughAttribute()]
         internal static unsafe void FreeCellRoot(an* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; e.Free(); *(int*)(c) = 0; }

@@ -10,7 +10,6 @@ using Leadtools;
 using Leadtools.Annotations.Engine;
 using Leadtools.Annotations.Rendering;
 using Leadtools.Annotations.Designers;
-using Leadtools.ImageProcessing;
 using Leadtools.Drawing;
 using Leadtools.MedicalViewer;
 
@@ -342,6 +341,12 @@ internal partial class Module1
     /* Type Checks                                                  */
     /****************************************************************/
 
+    // The selection object that groups the selected annotations is never picked itself.
+    internal static bool mw(AnnObject u)
+    {
+        return (u as AnnSelectionObject) != null;
+    }
+
     internal static bool IsGroupObject(AnnObject u)
     {
         // Uses the 'as' cast, so a null argument gives false rather than throwing.
@@ -550,6 +555,20 @@ internal partial class Module1
         MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
     }
 
+    [SecuritySafeCritical]
+    internal static unsafe MedicalViewerBaseCell MedicalViewerBaseCell_MarshalFromNative(MedicalViewerBaseCell_Wrapper* c)
+    {
+        // The receiver holds the GCHandle of the cell that registered the callback.
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        return (MedicalViewerBaseCell)(handle.Target);
+    }
+
+    // The thunk's destructor: the handle is freed while the memory stays for delete.
+    internal static unsafe void MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(MedicalViewerBaseCellThunk* c)
+    {
+        MedicalViewerBaseCellThunk_Destroy(c);
+    }
+
     /****************************************************************/
     /* MedicalViewerCell Classes                                    */
     /****************************************************************/
@@ -619,7 +638,7 @@ internal partial class Module1
     int nSubCellIndex,
     void* pUserData)
     {
-        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).DotNetCallBack(hRgn, pRgnXForm, nCellIndex, nSubCellIndex, pUserData);
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).DotNetCallBack(new IntPtr(hRgn), pRgnXForm, nCellIndex, nSubCellIndex, pUserData);
     }
 
 
@@ -820,6 +839,22 @@ internal partial class Module1
         MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
     }
 
+    [SecuritySafeCritical]
+    internal static unsafe MedicalViewerCell MedicalViewerCell_MarshalFromNative(MedicalViewerCell_Wrapper* c)
+    {
+        // The cast throws if the cell behind the handle is not a MedicalViewerCell.
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        return (MedicalViewerCell)(handle.Target);
+    }
+
+    [SecurityCritical]
+    internal static unsafe void MedicalViewerCellPlusCallbacks_FreeNativeData(MedicalViewerCell_Wrapper* c)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        handle.Free();
+        c->receiver = null;
+    }
+
     /****************************************************************/
     /* MedicalViewerMultiCell Classes                               */
     /****************************************************************/
@@ -852,6 +887,21 @@ internal partial class Module1
         MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
     }
 
+    [SecuritySafeCritical]
+    internal static unsafe MedicalViewerMultiCell MedicalViewerMultiCell_MarshalFromNative(MedicalViewerMultiCell_Wrapper* c)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        return (MedicalViewerMultiCell)(handle.Target);
+    }
+
+    [SecurityCritical]
+    internal static unsafe void MedicalViewerMultiCellPlusCallbacks_FreeNativeData(MedicalViewerMultiCell_Wrapper* c)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        handle.Free();
+        c->receiver = null;
+    }
+
     /****************************************************************/
     /* MedicalViewerMPRCell Classes                                 */
     /****************************************************************/
@@ -866,6 +916,21 @@ internal partial class Module1
     internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMPRCellPlusCallbacks* c)
     {
         MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+    }
+
+    [SecuritySafeCritical]
+    internal static unsafe MedicalViewerMPRCell MedicalViewerMPRCell_MarshalFromNative(MedicalViewerMPRCell_Wrapper* c)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        return (MedicalViewerMPRCell)(handle.Target);
+    }
+
+    [SecurityCritical]
+    internal static unsafe void MedicalViewerMPRCellPlusCallbacks_FreeNativeData(MedicalViewerMPRCell_Wrapper* c)
+    {
+        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        handle.Free();
+        c->receiver = null;
     }
 
     internal static bool IsDerivedCell(MedicalViewerCell cell)

@@ -67,7 +67,7 @@ public struct tagDATA3DINFORMATION
     public uint uSizeStruct;
     public uint Type;
     public int nReferenceLinesIndex;
-    public uint uMPR;
+    public int uMPR;
     public int PrintMode;
     public int nSlices;
     public int ReferenceLineExistence;

@@ -1,10 +1,10 @@
 // Replacement written for this project for an outside annotation library that cannot be had here:
 // the engine that draws a container's objects onto a GDI+ Graphics.
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Globalization;
+using System.Linq;
 using Leadtools.Annotations.Engine;
 
 namespace Leadtools.Annotations.Rendering
@@ -70,7 +70,7 @@ namespace Leadtools.Annotations.Rendering
          public void Render(AnnContainerMapper mapper, AnnObject annObject)
          {
             Graphics g = _engine.Context;
-            PointF[] pts = Array.ConvertAll(new List<LeadPointD>(annObject.Points).ToArray(), p => ToScreen(mapper, p));
+            PointF[] pts = annObject.Points.Select(p => ToScreen(mapper, p)).ToArray();
             double scale = mapper.ScaleFactor;
             using (Pen pen = CreatePen(annObject, scale))
             {
@@ -81,13 +81,16 @@ namespace Leadtools.Annotations.Rendering
                }
                else if (annObject is AnnSelectionObject)
                {
+                  if (((AnnSelectionObject)annObject).SelectedObjects.Count == 0)
+                     return;
                   LeadRectD r = mapper.RectFromContainerCoordinates(annObject.Bounds, AnnFixedStateOperations.None);
                   using (Pen dash = new Pen(Color.Black) { DashStyle = DashStyle.Dash })
                      g.DrawRectangle(dash, (float)r.X, (float)r.Y, (float)r.Width, (float)r.Height);
                }
                else if (annObject is AnnPointObject)
                {
-                  g.FillEllipse(pen.Brush, pts[0].X - 4, pts[0].Y - 4, 8, 8);
+                  if (pts.Length > 0)
+                     g.FillEllipse(pen.Brush, pts[0].X - 4, pts[0].Y - 4, 8, 8);
                }
                else if (annObject is AnnCrossProductObject)
                {

@@ -1,0 +1,99 @@
+// Plain stand-in for the native display engine, written for this project: the actions of a cell,
+// their mouse buttons, keys and property blocks.
+using System;
+using System.Runtime.InteropServices;
+
+internal partial class Module1
+{
+    // The largest property block, the magnify glass's, ends at byte 48.
+    internal const int ActionBlockSize = 48;
+
+    internal static unsafe partial int L_DispContainerAddAction(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).Actions.Add(p1) ? 1 : -1539;
+
+    internal static unsafe partial int L_DispContainerRemoveAction(HWND__* p0, int p1, uint p2)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        if (!cell.Actions.Remove(p1))
+            return -1538;
+        foreach (int button in new System.Collections.Generic.List<int>(cell.Buttons.Keys))
+            if (cell.Buttons[button].Action == p1)
+                cell.Buttons.Remove(button);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerIsActionActive(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).Actions.Contains(p1) ? 1 : 0;
+
+    // A mouse button carries one action at a time.
+    internal static unsafe partial int L_DispContainerSetAction(HWND__* p0, int p1, int p2, uint p3)
+    {
+        EngineCellOf(p0).Buttons[p2] = (p1, p3);
+        return 1;
+    }
+
+    // A button or flags of 0 leave that part out of the check.
+    internal static unsafe partial int L_DispContainerIsButtonValid(HWND__* p0, int p1, int p2, uint p3)
+    {
+        foreach (var button in EngineCellOf(p0).Buttons)
+            if (button.Value.Action == p1 && (p2 == 0 || button.Key == p2) && (p3 == 0 || button.Value.Flags == p3))
+                return 1;
+        return 0;
+    }
+
+    // p2 is the key slot: 0 mouse up, 1 mouse down, 2 left, 3 right.
+    internal static unsafe partial int L_DispContainerSetKeyboardAction(HWND__* p0, int p1, int p2, uint p3, uint p4)
+    {
+        EngineCellOf(p0).Keys[(p1, p2)] = (p3, p4);
+        return 1;
+    }
+
+    // The block of (action, sub-cell, level) is kept as given; -1 stores it for every sub-cell.
+    internal static unsafe partial int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        byte[] block = new byte[ActionBlockSize];
+        Marshal.Copy((IntPtr)p3, block, 0, ActionBlockSize);
+        if (p2 == -1)
+            foreach (var key in new System.Collections.Generic.List<(int, int, uint)>(cell.ActionProperties.Keys))
+                if (key.Item1 == p1 && key.Item3 == p4)
+                    cell.ActionProperties.Remove(key);
+        cell.ActionProperties[(p1, p2, p4)] = block;
+        return 1;
+    }
+
+    // A sub-cell without a block of its own reads the block stored for every sub-cell; with none
+    // stored the caller's block stays as it is.
+    internal static unsafe partial int L_DispContainerGetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        byte[] block;
+        if (cell.ActionProperties.TryGetValue((p1, p2 < -1 ? cell.ActiveSubCell : p2, p4), out block) || cell.ActionProperties.TryGetValue((p1, -1, p4), out block))
+            Marshal.Copy(block, 0, (IntPtr)p3, ActionBlockSize);
+        return 1;
+    }
+
+    internal static partial int IsMultipleClickAction(int p0) => 0;
+
+    internal static unsafe partial int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3) => 0;
+
+    // The engine has no cursors of its own; the cell keeps its cursor.
+    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => null;
+
+    // Distance of the point (p2, p3) from the segment (p4, p5)-(p6, p7).
+    internal static unsafe partial double GetDistanceFromTwoPoints(HWND__* p0, int p1, float p2, float p3, float p4, float p5, float p6, float p7)
+    {
+        double dx = p6 - p4, dy = p7 - p5, length = dx * dx + dy * dy;
+        double t = length == 0 ? 0 : Math.Max(0, Math.Min(1, ((p2 - p4) * dx + (p3 - p5) * dy) / length));
+        double x = p4 + t * dx - p2, y = p5 + t * dy - p3;
+        return Math.Sqrt(x * x + y * y);
+    }
+
+    internal static unsafe partial int API_ShowMangnifyGlass(HWND__* p0, int p1) => 1;
+
+    internal static unsafe partial int API_MoveMangnifyGlass(HWND__* p0, int p1) => 1;
+
+    internal static unsafe partial int API_StopMangnifyGlass(HWND__* p0, int p1)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+}

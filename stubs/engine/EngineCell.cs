@@ -1,0 +1,481 @@
+// Plain stand-in for the native display engine, written for this project: the cell functions.
+// Setters store what the getters read back; drawing the stored state is left to the painting code.
+using System;
+using System.Drawing;
+using Leadtools;
+using Leadtools.MedicalViewer;
+
+internal partial class Module1
+{
+    /****************************************************************/
+    /* Image Frames                                                 */
+    /****************************************************************/
+
+    // The frames of a bitmap list are the pages of the cell's image, which holds that list.
+    static unsafe int EngineFramesOf(HWND__* hWnd, HBITMAPLIST__* hList)
+    {
+        MedicalViewerBaseCell cell = EngineCellControl(hWnd);
+        return hList == null || cell == null || cell._image == null ? 0 : cell._image.PageCount;
+    }
+
+    internal static unsafe partial void AddCellNewImageData(HWND__* p0, HBITMAPLIST__* p1)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        cell.BitmapList = (IntPtr)p1;
+        cell.FrameCount = EngineFramesOf(p0, p1);
+    }
+
+    internal static unsafe partial int L_DispContainerSetCellBitmapList(HWND__* p0, HBITMAPLIST__* p1, int p2, uint p3)
+    {
+        AddCellNewImageData(p0, p1);
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial void UpdateImage(HWND__* p0, int p1, HBITMAPLIST__* p2) => AddCellNewImageData(p0, p2);
+
+    internal static unsafe partial void AddCellNewImageData_LowMemory(HWND__* p0, int p1) => EngineCellOf(p0).FrameCount = p1;
+
+    internal static unsafe partial void AddEmptyImage(HWND__* p0)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        cell.BitmapList = IntPtr.Zero;
+        cell.FrameCount = 0;
+    }
+
+    internal static unsafe partial int GetFramesCount(HWND__* p0, int p1) => EngineCellOf(p0).FrameCount;
+
+    // p1 is the pages-changed action of the image, p3 the number of pages it concerns.
+    internal static unsafe partial int UpdateCellData(HWND__* p0, int p1, int p2, int p3)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        if (p1 == (int)RasterImagePagesChangedAction.Added)
+            cell.FrameCount += p3;
+        else if (p1 == (int)RasterImagePagesChangedAction.Removed)
+            cell.FrameCount = Math.Max(0, cell.FrameCount - p3);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerIsFrameLoaded(HWND__* p0, int p1) => p1 >= 0 && p1 < EngineCellOf(p0).FrameCount ? 1 : 0;
+
+    internal static unsafe partial int SubCellVisible(HWND__* p0, int p1) => p1 >= 0 && p1 < Math.Max(1, EngineCellOf(p0).FrameCount) ? 1 : 0;
+
+    internal static unsafe partial int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2)
+    {
+        *p1 = EngineCellOf(p0).ActiveSubCell;
+        return 1;
+    }
+
+    internal static unsafe partial void SetActiveSubCellIndex(HWND__* p0, int p1, int p2, int p3, int p4)
+    {
+        EngineCellOf(p0).ActiveSubCell = p1;
+        EngineInvalidate(p0);
+    }
+
+    internal static unsafe partial void RecalculateCellImageDimensions(HWND__* p0) => EngineInvalidate(p0);
+
+    internal static unsafe partial void FreeEveryThingAndRequestNewFrames(HWND__* p0) => EngineCellOf(p0).FrameCount = 0;
+
+    internal static unsafe partial int UpdateViewPerspectiveData(HWND__* p0, int p1) => 1;
+
+    /****************************************************************/
+    /* Repaint                                                      */
+    /****************************************************************/
+
+    internal static unsafe partial void RepaintCell(HWND__* p0, int p1) => EngineInvalidate(p0);
+
+    internal static unsafe partial void RepaintSubCell(HWND__* p0, int p1) => EngineInvalidate(p0);
+
+    internal static unsafe partial int L_DispContainerRepaintCell(HWND__* p0, uint p1)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerUpdateCellView(HWND__* p0, uint p1)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    // Returns the lock it replaces, so RenableRepaint can put it back.
+    internal static unsafe partial int DisableRepaint(HWND__* p0)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        int previous = cell.RepaintLock;
+        cell.RepaintLock = 1;
+        return previous;
+    }
+
+    internal static unsafe partial int RenableRepaint(HWND__* p0, int p1)
+    {
+        EngineCellOf(p0).RepaintLock = p1;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    /****************************************************************/
+    /* Window Level                                                 */
+    /****************************************************************/
+
+    static void EngineSetWindowLevel(EngineSubCell subCell, int width, int center)
+    {
+        if (subCell.BoundsEnabled != 0)
+        {
+            width = Math.Min(Math.Max(width, subCell.MinimumWidth), subCell.MaximumWidth);
+            center = Math.Min(Math.Max(center, subCell.MinimumCenter), subCell.MaximumCenter);
+        }
+        subCell.Width = width;
+        subCell.Center = center;
+    }
+
+    internal static unsafe partial int L_DispContainerSetCellWidthCenter(HWND__* p0, int p1, int p2, int p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            EngineSetWindowLevel(subCell, p2, p3);
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerGetCellWidthCenter(HWND__* p0, int p1, int* p2, int* p3)
+    {
+        EngineSubCell subCell = EngineCellOf(p0).SubCell(p1);
+        *p2 = subCell.Width;
+        *p3 = subCell.Center;
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetDefaultWindowLevelValues(HWND__* p0, int p1, int p2, int p3, uint p4)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+        {
+            subCell.DefaultWidth = p2;
+            subCell.DefaultCenter = p3;
+        }
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerResetWindowLevelValues(HWND__* p0, int p1, uint p2)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            EngineSetWindowLevel(subCell, subCell.DefaultWidth, subCell.DefaultCenter);
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    // p2 switches the bounds on (1) or off (0).
+    internal static unsafe partial int L_DispContainerSetWindowLevelBounds(HWND__* p0, int p1, int p2, int p3, int p4, int p5, int p6)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+        {
+            subCell.BoundsEnabled = p2;
+            subCell.MinimumCenter = p3;
+            subCell.MaximumCenter = p4;
+            subCell.MinimumWidth = p5;
+            subCell.MaximumWidth = p6;
+            if (p2 != 0)
+                EngineSetWindowLevel(subCell, subCell.Width, subCell.Center);
+        }
+        return 1;
+    }
+
+    internal static unsafe partial void ApplyWindowLevelEffect(HWND__* p0) => EngineInvalidate(p0);
+
+    internal static unsafe partial void RepaintCellAndApplyWindowLevel(HWND__* p0, int p1) => EngineInvalidate(p0);
+
+    /****************************************************************/
+    /* Scale, Offset, Rulers, Calibration                           */
+    /****************************************************************/
+
+    internal static unsafe partial int L_DispContainerSetCellScale(HWND__* p0, int p1, double p2, uint p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.Scale = p2;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.ScaleMode = p2;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+        {
+            subCell.OffsetX = p2;
+            subCell.OffsetY = p3;
+        }
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerGetCellOffset(HWND__* p0, int p1, double* p2, double* p3)
+    {
+        EngineSubCell subCell = EngineCellOf(p0).SubCell(p1);
+        *p2 = subCell.OffsetX;
+        *p3 = subCell.OffsetY;
+        return 1;
+    }
+
+    internal static unsafe partial double GetImageScale(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).Scale;
+
+    internal static unsafe partial float GetBitmapDisplayRatio(HWND__* p0) => (float)EngineCellOf(p0).SubCell(-2).Scale;
+
+    internal static unsafe partial void SetRulerMeasurment(HWND__* p0, int p1, float p2, float p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+        {
+            subCell.DpiX = p2;
+            subCell.DpiY = p3;
+        }
+    }
+
+    internal static unsafe partial void GetRulerMeasurment(HWND__* p0, int p1, float* p2, float* p3)
+    {
+        EngineSubCell subCell = EngineCellOf(p0).SubCell(p1);
+        *p2 = subCell.DpiX;
+        *p3 = subCell.DpiY;
+    }
+
+    // The ruler runs along the cell: 0 the vertical ruler, 1 the horizontal one, in pixels.
+    internal static unsafe partial int L_DispContainerGetRulerLength(HWND__* p0, int p1)
+    {
+        MedicalViewerBaseCell cell = EngineCellControl(p0);
+        return cell == null ? 0 : p1 == 0 ? cell.ClientSize.Height : cell.ClientSize.Width;
+    }
+
+    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
+    {
+        EngineCellOf(p0).RulerUnit = p1;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1)
+    {
+        EngineCellOf(p0).ScaleTagType = p1;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    // The calibration maps the measured source distance onto the target distance.
+    internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.CalibrationScale = p2 != 0 ? p4 / p2 : 1.0;
+        return 1;
+    }
+
+    internal static unsafe partial int API_ZoomToRectangle(HWND__* p0, int p1, int p2, int p3, int p4) => 1;
+
+    internal static unsafe partial int API_ZoomOnClick(HWND__* p0, int p1, int p2, int p3) => 1;
+
+    /****************************************************************/
+    /* Flip, Reverse, Invert, Rotate                                */
+    /****************************************************************/
+
+    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.Flipped = !subCell.Flipped;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.Reversed = !subCell.Reversed;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.Inverted = !subCell.Inverted;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.Rotation = ((subCell.Rotation + p2) % 360 + 360) % 360;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    // The orientation labels follow the image; they are drawn with it.
+    internal static unsafe partial int L_FlipLabels(HWND__* p0) => 1;
+
+    internal static unsafe partial int L_ReverseLabels(HWND__* p0) => 1;
+
+    internal static unsafe partial int L_RotateLabels(HWND__* p0) => 1;
+
+    internal static unsafe partial int L_DispContainerFlipOrientation(HWND__* p0, int p1) => 1;
+
+    internal static unsafe partial int L_DispContainerReverseOrientation(HWND__* p0, int p1) => 1;
+
+    internal static unsafe partial int L_DispContainerRotateOrientation(HWND__* p0, int p1, int p2) => 1;
+
+    // p8 is the pixel spacing of the image, which L_GetPixelSpacing gives back for both axes.
+    internal static unsafe partial void APISetOrientationAndMeasurement(HWND__* p0, int p1, uint p2, uint p3, uint p4, uint p5, uint p6, uint p7, float p8) => EngineCellOf(p0).PixelSpacing = p8;
+
+    internal static unsafe partial int L_GetPixelSpacing(HWND__* p0, double* p1, double* p2)
+    {
+        *p1 = *p2 = EngineCellOf(p0).PixelSpacing;
+        return 1;
+    }
+
+    /****************************************************************/
+    /* Sub-cells, Regions, Titlebar                                 */
+    /****************************************************************/
+
+    internal static unsafe partial int L_DispContainerFreezeSubCell(HWND__* p0, int p1, int p2, uint p3)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.Frozen = p2 != 0;
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerIsSubCellFrozen(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Frozen ? 1 : 0;
+
+    internal static unsafe partial int IsRegionExist(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).HasRegion ? 1 : 0;
+
+    internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2)
+    {
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+            subCell.HasRegion = false;
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial void RecalcalculateRegionCount(HWND__* p0) { }
+
+    // The sub-cells fill the cell in a rows x columns grid; -1 is outside the cell.
+    internal static unsafe partial int GetSubCellIndex(HWND__* p0, int p1, int p2)
+    {
+        MedicalViewerBaseCell cell = EngineCellControl(p0);
+        if (cell == null || !cell.ClientRectangle.Contains(p1, p2))
+            return -1;
+        int rows = Math.Max(1, cell._rows), columns = Math.Max(1, cell._columns);
+        return p2 * rows / cell.ClientSize.Height * columns + p1 * columns / cell.ClientSize.Width;
+    }
+
+    internal static unsafe partial int GetSubCell(HWND__* p0, int p1, int p2) => GetSubCellIndex(p0, p1, p2);
+
+    internal static unsafe partial int L_DispContainerIsTitlebarIconChecked(HWND__* p0, int p1, int p2, uint p3) => 0;
+
+    internal static unsafe partial int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerIsDerivative(HWND__* p0, uint p1) => 0;
+
+    /****************************************************************/
+    /* Animation                                                    */
+    /****************************************************************/
+
+    internal static unsafe partial int L_DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        cell.Animated = true;
+        cell.AnimationStart = p1;
+        cell.AnimationCount = p2;
+        cell.AnimateAllSubCells = p3;
+        return 1;
+    }
+
+    internal static unsafe partial int DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4) => L_DispContainerStartAnimation(p0, p1, p2, p3, p4);
+
+    internal static unsafe partial int L_DispContainerStopAnimation(HWND__* p0, uint p1)
+    {
+        EngineCellOf(p0).Animated = false;
+        return 1;
+    }
+
+    internal static unsafe partial int L_IntDispContainerStopAnimation(HWND__* p0, uint p1) => L_DispContainerStopAnimation(p0, p1);
+
+    internal static unsafe partial int L_DispContainerIsCellAnimated(HWND__* p0, uint p1) => EngineCellOf(p0).Animated ? 1 : 0;
+
+    /****************************************************************/
+    /* Tags, Fonts, Annotations                                     */
+    /****************************************************************/
+
+    internal static unsafe partial int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerDeleteSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial void UpdateNetAnnotation(HWND__* p0) => EngineInvalidate(p0);
+
+    internal static unsafe partial int L_DispContainerSetCellScrollAlignLeft(HWND__* p0, int p1) => 1;
+
+    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2) => 1;
+
+    internal static unsafe partial int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1) { }
+
+    internal static unsafe partial void AlignCellWithThis(HWND__* p0, HWND__* p1) { }
+
+    /****************************************************************/
+    /* Reference Lines                                              */
+    /****************************************************************/
+
+    internal static unsafe partial void SetMPRName(HWND__* p0, uint p1, char* p2) => EngineInvalidate(p0);
+
+    internal static unsafe partial int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2)
+    {
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerRemoveCutPlaneLines(HWND__* p0, int p1, uint p2) => 1;
+
+    internal static unsafe partial void L_SetReferenceLineThickness(HWND__* p0, int p1, double p2) => EngineInvalidate(p0);
+
+    internal static unsafe partial void L_DispContainerMoveReferenceBy(HWND__* p0, int p1, double p2, double p3) => EngineInvalidate(p0);
+
+    // The engine numbers the generators the same way as the managed cut line lists.
+    internal static unsafe partial int GetGeneratorIndexInAPI(HWND__* p0, int p1, uint p2, int p3) => p1;
+
+    internal static unsafe partial void APIEnabledReferenceLine(HWND__* p0, int p1) => EngineInvalidate(p0);
+
+    internal static unsafe partial void APISetReferenceColor(HWND__* p0, uint p1) => EngineInvalidate(p0);
+
+    internal static unsafe partial int L_APISetReferenceLineMovable(HWND__* p0, int p1) => 1;
+
+    internal static unsafe partial void L_SetFirstAndLastFlag(HWND__* p0, int p1) => EngineInvalidate(p0);
+}

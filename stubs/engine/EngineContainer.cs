@@ -1,0 +1,145 @@
+// Plain stand-in for the native display engine, written for this project: the container (viewer)
+// functions, the cell list, selection, freezing and update batching.
+using System;
+using System.Collections.Generic;
+
+internal partial class Module1
+{
+    // The void* container handle the other calls take is the viewer's window handle itself.
+    internal static unsafe partial void* L_IntDispContainerGetHandle(HWND__* p0) => p0;
+
+    // p0 the cell window, p1 the container, p2 the index (past the end or -1 appends).
+    internal static unsafe partial int L_DispContainerInsertCellForDotNetVersion(HWND__* p0, void* p1, int p2, uint p3, int p4, int p5, uint p6)
+    {
+        List<IntPtr> cells = EngineContainerOf(p1).Cells;
+        cells.Remove((IntPtr)p0);
+        cells.Insert(p2 < 0 || p2 > cells.Count ? cells.Count : p2, (IntPtr)p0);
+        EngineCellOf(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerRemoveCell(void* p0, int p1, uint p2)
+    {
+        List<IntPtr> cells = EngineContainerOf(p0).Cells;
+        if (p1 >= 0 && p1 < cells.Count)
+        {
+            _engineCells.Remove(cells[p1]);
+            cells.RemoveAt(p1);
+        }
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerGetCellCount(void* p0, uint p1) => EngineContainerOf(p0).Cells.Count;
+
+    internal static partial int NumberOfCells()
+    {
+        int count = 0;
+        foreach (EngineContainer container in _engineContainers.Values)
+            count += container.Cells.Count;
+        return count;
+    }
+
+    internal static unsafe partial int L_DispContainerExplodeViewer(void* p0, int p1, uint p2)
+    {
+        EngineContainerOf(p0).Exploded = p1;
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetFullExploded(void* p0, int p1, uint p2)
+    {
+        EngineContainerOf(p0).FullExploded = p1;
+        return 1;
+    }
+
+    internal static unsafe partial void L_DispContainerSetPosition(void* p0, int p1, int p2, double p3) => EngineContainerOf(p0).SplitterPositions[(p1, p2)] = p3;
+
+    internal static unsafe partial int L_DispContainerSetFirstVisibleRow(void* p0, uint p1, uint p2)
+    {
+        EngineContainerOf(p0).FirstVisibleRow = p1;
+        return 1;
+    }
+
+    internal static unsafe partial void SetAllowMultipleSelection(void* p0, int p1) => EngineContainerOf(p0).AllowMultipleSelection = p1;
+
+    internal static unsafe partial void SetSynchronizationFlag(void* p0, uint p1) => EngineContainerOf(p0).SynchronizationFlags = p1;
+
+    internal static unsafe partial int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1)
+    {
+        EngineContainerOf(p0).ScrollAlignLeft = p1;
+        return 1;
+    }
+
+    internal static unsafe partial int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1)
+    {
+        EngineContainerOf(p0).ShowSelectedReferenceLine = p1;
+        return 1;
+    }
+
+    internal static unsafe partial int APIUpdateAllCells(void* p0, int p1)
+    {
+        EngineContainerOf(p0).LowMemoryUsage = p1;
+        return 1;
+    }
+
+    // uFlags 0x10000000 addresses every cell of the container, 0x20000000 its selected cells.
+    static unsafe List<IntPtr> EngineAddressed(HWND__* hWnd, uint uFlags)
+    {
+        if ((uFlags & 0x30000000u) == 0)
+            return new List<IntPtr> { (IntPtr)hWnd };
+        List<IntPtr> cells = new List<IntPtr>();
+        foreach (IntPtr cell in EngineSiblingsOf(hWnd))
+            if ((uFlags & 0x10000000u) != 0 || EngineCellOf((HWND__*)cell).Selected)
+                cells.Add(cell);
+        return cells;
+    }
+
+    internal static unsafe partial int L_DispContainerSelectCell(HWND__* p0, int p1, uint p2)
+    {
+        foreach (IntPtr cell in EngineAddressed(p0, p2))
+        {
+            EngineCellOf((HWND__*)cell).Selected = p1 != 0;
+            EngineInvalidate((HWND__*)cell);
+        }
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerIsCellSelected(HWND__* p0, uint p1) => EngineCellOf(p0).Selected ? 1 : 0;
+
+    internal static unsafe partial int L_DispContainerFreezeCell(HWND__* p0, int p1, uint p2)
+    {
+        foreach (IntPtr cell in EngineAddressed(p0, p2))
+            EngineCellOf((HWND__*)cell).Frozen = p1 != 0;
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerIsCellFrozen(HWND__* p0, uint p1) => EngineCellOf(p0).Frozen ? 1 : 0;
+
+    // Update batching takes the viewer window or a cell window.
+    internal static unsafe partial int L_DispContainerBeginUpdate(HWND__* p0, uint p1)
+    {
+        int count;
+        _engineUpdateCounts.TryGetValue((IntPtr)p0, out count);
+        _engineUpdateCounts[(IntPtr)p0] = count + 1;
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerEndUpdate(HWND__* p0, uint p1)
+    {
+        int count;
+        _engineUpdateCounts.TryGetValue((IntPtr)p0, out count);
+        _engineUpdateCounts[(IntPtr)p0] = count > 0 ? count - 1 : 0;
+        if (count <= 1)
+            EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int CanUpdateView(HWND__* p0) => EngineCanUpdate(p0) ? 1 : 0;
+
+    internal static unsafe partial int IsDerivedFromBaseCell(HWND__* p0, uint p1) => EngineCellControl(p0) != null ? 1 : 0;
+
+    internal static partial int TestAvailabeGDIMemory() => 1;
+
+    internal static unsafe partial int GetPotentialNumberOfHandles(HWND__* p0) => 0;
+
+    internal static unsafe partial int IsThereEnoughUserObjects(HWND__* p0, int p1) => 1;
+}

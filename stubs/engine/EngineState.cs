@@ -1,0 +1,131 @@
+// Plain stand-in for the native display engine, written for this project: the engine's state,
+// kept per viewer (container) and per cell, keyed by window handle and created on first use.
+using System;
+using System.Collections.Generic;
+using System.Windows.Forms;
+using Leadtools.MedicalViewer;
+
+internal partial class Module1
+{
+    // A registered callback: the Module1 thunk's function pointer and its user data record.
+    internal sealed class EngineCallBack
+    {
+        public IntPtr Function;
+        public IntPtr UserData;
+        public bool Enabled;
+    }
+
+    internal sealed class EngineContainer
+    {
+        public readonly List<IntPtr> Cells = new List<IntPtr>();
+        public int AllowMultipleSelection, Exploded, FullExploded, ShowSelectedReferenceLine, LowMemoryUsage, ScrollAlignLeft;
+        public uint SynchronizationFlags, FirstVisibleRow;
+        public readonly Dictionary<(int, int), double> SplitterPositions = new Dictionary<(int, int), double>();
+    }
+
+    internal sealed class EngineSubCell
+    {
+        public int Width, Center, DefaultWidth, DefaultCenter, Rotation;
+        public int BoundsEnabled, MinimumCenter, MaximumCenter, MinimumWidth, MaximumWidth;
+        public double OffsetX, OffsetY, Scale = 1.0;
+        public uint ScaleMode;
+        public bool Flipped, Reversed, Inverted, Frozen, HasRegion;
+        public float DpiX, DpiY;
+        public double CalibrationScale = 1.0;
+
+        public EngineSubCell Clone() => (EngineSubCell)MemberwiseClone();
+    }
+
+    internal sealed class EngineCell
+    {
+        public bool Selected, Frozen, Animated;
+        public int AnimationStart, AnimationCount, AnimateAllSubCells;
+        public int FrameCount, RepaintLock, ActiveSubCell;
+        public IntPtr BitmapList;
+        public uint RulerUnit, ScaleTagType;
+        public double PixelSpacing;
+        public readonly HashSet<int> Actions = new HashSet<int>();
+        public readonly Dictionary<int, (int Action, uint Flags)> Buttons = new Dictionary<int, (int, uint)>();
+        public readonly Dictionary<(int, int), (uint Key, uint Modifiers)> Keys = new Dictionary<(int, int), (uint, uint)>();
+        public readonly Dictionary<(int, int, uint), byte[]> ActionProperties = new Dictionary<(int, int, uint), byte[]>();
+        // Key -1 holds the values for all sub-cells; a sub-cell gets a copy of it on first use.
+        public readonly Dictionary<int, EngineSubCell> SubCells = new Dictionary<int, EngineSubCell> { { -1, new EngineSubCell() } };
+
+        public EngineSubCell SubCell(int index)
+        {
+            if (index < -1)
+                index = ActiveSubCell;
+            EngineSubCell subCell;
+            if (!SubCells.TryGetValue(index, out subCell))
+                SubCells[index] = subCell = SubCells[-1].Clone();
+            return subCell;
+        }
+
+        // -1 addresses every sub-cell, and the values given to sub-cells that appear later.
+        public IEnumerable<EngineSubCell> Targets(int index)
+        {
+            return index == -1 ? new List<EngineSubCell>(SubCells.Values) : new List<EngineSubCell> { SubCell(index) };
+        }
+    }
+
+    static readonly Dictionary<IntPtr, EngineContainer> _engineContainers = new Dictionary<IntPtr, EngineContainer>();
+    static readonly Dictionary<IntPtr, EngineCell> _engineCells = new Dictionary<IntPtr, EngineCell>();
+    static readonly Dictionary<IntPtr, int> _engineUpdateCounts = new Dictionary<IntPtr, int>();
+    static readonly Dictionary<(IntPtr, string), EngineCallBack> _engineCallBacks = new Dictionary<(IntPtr, string), EngineCallBack>();
+
+    // The container handle is the viewer's window handle (L_IntDispContainerGetHandle).
+    internal static unsafe EngineContainer EngineContainerOf(void* hContainer)
+    {
+        EngineContainer container;
+        if (!_engineContainers.TryGetValue((IntPtr)hContainer, out container))
+            _engineContainers[(IntPtr)hContainer] = container = new EngineContainer();
+        return container;
+    }
+
+    internal static unsafe EngineCell EngineCellOf(HWND__* hWnd)
+    {
+        EngineCell cell;
+        if (!_engineCells.TryGetValue((IntPtr)hWnd, out cell))
+            _engineCells[(IntPtr)hWnd] = cell = new EngineCell();
+        return cell;
+    }
+
+    // The cells of the container that holds the given cell (only the cell itself when it is in none).
+    internal static unsafe List<IntPtr> EngineSiblingsOf(HWND__* hWnd)
+    {
+        foreach (EngineContainer container in _engineContainers.Values)
+            if (container.Cells.Contains((IntPtr)hWnd))
+                return container.Cells;
+        return new List<IntPtr> { (IntPtr)hWnd };
+    }
+
+    internal static unsafe MedicalViewerBaseCell EngineCellControl(HWND__* hWnd)
+    {
+        return Control.FromHandle((IntPtr)hWnd) as MedicalViewerBaseCell;
+    }
+
+    // Where the engine raises a callback it calls this: the registered pair, or null when the
+    // callback is not registered or is switched off.
+    internal static EngineCallBack EngineCallBackOf(IntPtr hWnd, string name)
+    {
+        EngineCallBack callBack;
+        return _engineCallBacks.TryGetValue((hWnd, name), out callBack) && callBack.Enabled && callBack.Function != IntPtr.Zero ? callBack : null;
+    }
+
+    // A window repaints only when neither it nor its viewer is inside BeginUpdate/EndUpdate.
+    internal static unsafe bool EngineCanUpdate(HWND__* hWnd)
+    {
+        int count;
+        if (_engineUpdateCounts.TryGetValue((IntPtr)hWnd, out count) && count > 0)
+            return false;
+        Control control = Control.FromHandle((IntPtr)hWnd);
+        return control == null || control.Parent == null || !_engineUpdateCounts.TryGetValue(control.Parent.Handle, out count) || count <= 0;
+    }
+
+    internal static unsafe void EngineInvalidate(HWND__* hWnd)
+    {
+        Control control = Control.FromHandle((IntPtr)hWnd);
+        if (control != null && EngineCanUpdate(hWnd) && (!_engineCells.ContainsKey((IntPtr)hWnd) || _engineCells[(IntPtr)hWnd].RepaintLock == 0))
+            control.Invalidate(true);
+    }
+}
