@@ -806,6 +806,29 @@ namespace Leadtools.MedicalViewer
          BurnTag(image, row, alignment, text, null, height, width);
       }
 
+      /// <summary>
+      /// Burns the text into the current page of the image as a tag in the given row and
+      /// alignment. A null font uses Microsoft Sans Serif; a height and width of 0 keep the font's
+      /// own size.
+      /// </summary>
+      private static unsafe void BurnTag(RasterImage image, int row, MedicalViewerTagAlignment alignment, string text, System.Drawing.Font font, int height, int width)
+      {
+         if (image == null)
+            throw new ArgumentNullException("image");
+         if (row < 0)
+            throw new ArgumentOutOfRangeException("row");
+
+         byte* bitmap = stackalloc byte[216];
+         PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)bitmap, image, image.Page);
+         char* pText = PrivateUtilities.StringToCharArray(text);
+         char* pFontName = PrivateUtilities.StringToCharArray(font == null ? "Microsoft Sans Serif" : font.FontFamily.Name);
+         int ret = Module1.L_DispContainerBurnTag((_BITMAPHANDLE*)bitmap, (uint)row, (uint)alignment, pText, pFontName, font == null ? 0 : Module1.FontStyleToFlags(font.Style),
+                                                  font == null ? 8.25f : font.Size, height, width, 0, 0);
+         Marshal.FreeCoTaskMem(new IntPtr(pText));
+         Marshal.FreeCoTaskMem(new IntPtr(pFontName));
+         PrivateUtilities.CheckTheReturnValueForErrors(ret);
+      }
+
       #endregion
 
       #region query methods
@@ -1237,6 +1260,43 @@ namespace Leadtools.MedicalViewer
               _synchronizationType = value;
               ThemeConverter.SetSynchronizationFlag(hContainer.ToPointer(), (uint)value);
           }
+      }
+
+      /// <summary>
+      /// Gets the number of rows of the grid.
+      /// </summary>
+      public int Rows
+      {
+         get { return _rows; }
+      }
+
+      /// <summary>
+      /// Gets the number of columns of the grid.
+      /// </summary>
+      public int Columns
+      {
+         get { return _columns; }
+      }
+
+      /// <summary>
+      /// Indicates whether the viewer is in grid mode (true) or explode mode (false).
+      /// </summary>
+      [Browsable(false)]
+      public bool GridMode
+      {
+         get { return _gridMode; }
+      }
+
+      // Reads the positions of the splitters back from the container.
+      private unsafe void FillSplittersValues(MedicalViewerSplitterCollection<MedicalViewerSplitter> list)
+      {
+         if (list.Count == 0)
+            return;
+         double[] positions = new double[list.Count];
+         fixed (double* pPositions = positions)
+            Module1.L_DispContainerFillSplitterArray(hContainer.ToPointer(), pPositions, list.Horizontal ? 1 : 0, list.Count);
+         for (int i = 0; i < list.Count; i++)
+            list[i]._splitterPosition = positions[i];
       }
 
       /// <summary>

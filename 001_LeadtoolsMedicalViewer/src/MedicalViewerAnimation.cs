@@ -197,6 +197,14 @@ namespace Leadtools.MedicalViewer
 
 
       /// <summary>
+      /// Gets the animation options.
+      /// </summary>
+      public MedicalViewerAnimationFlags Flags
+      {
+         get { return _flags; }
+      }
+
+      /// <summary>
       /// Gets animation interval type.
       /// </summary>
       public MedicalViewerAnimationIntervalType IntervalType

@@ -148,6 +148,18 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Allows derived classes to release object resources
       /// </summary>
+      // Explicit dispose: annotations, cell data, then the native thunk and 3D source.
+      private void OnAutomationControlDispose()
+      {
+         ReleaseCell();
+      }
+
+      // Finalizer: managed objects may be gone, so only the native thunk and the source go.
+      private void OnAutomationControlFinalize()
+      {
+         ReleaseThunkAndSource();
+      }
+
       [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
       protected override void Dispose(bool disposing)
       {

@@ -46,6 +46,72 @@ namespace Leadtools.MedicalViewer
          return fDistance;
       }
 
+      // Client coordinates of the cell to image coordinates of the sub-cell.
+      internal unsafe PointF PointToImageF(int x, int y, int subCellIndex)
+      {
+         tagPOINT client;
+         client.x = x;
+         client.y = y;
+         _ANNPOINT image;
+         image.x = image.y = 0;
+         Module1.GetBitmapPointF((HWND__*)Handle.ToPointer(), subCellIndex, &client, &image);
+         return new PointF((float)image.x, (float)image.y);
+      }
+
+      // Image coordinates of the sub-cell to client coordinates of the cell.
+      internal unsafe PointF ImageToClientF(PointF point, int subCellIndex)
+      {
+         tagPOINT client;
+         client.x = client.y = 0;
+         Module1.GetClientCorr((HWND__*)Handle.ToPointer(), subCellIndex, point.X, point.Y, &client);
+         return new PointF(client.x, client.y);
+      }
+
+      /// <summary>
+      /// Hit-tests the handles: the polygon vertices, then the two ends of the first paraxial cut
+      /// line of each segment. A hit within 4 pixels sets the polygon and point (segment) index;
+      /// paraxialHandle tells a cut end from a vertex.
+      /// </summary>
+      private bool OverPanoramicPolygon(int x, int y, ref int polygonIndex, ref int pointIndex, ref bool paraxialHandle)
+      {
+         if (_polygons == null)
+            return false;
+         for (int j = 0; j < _polygons.Count; j++)
+         {
+            MedicalViewerMPRPolygon polygon = _polygons[j];
+            for (int i = 0; i < polygon.Points.Count; i++)
+            {
+               PointF point = ImageToClientF(polygon.Points[i], _subCellIndex);
+               if (Math.Abs(point.X - x) <= 4 && Math.Abs(point.Y - y) <= 4)
+               {
+                  polygonIndex = j;
+                  pointIndex = i;
+                  paraxialHandle = false;
+                  return true;
+               }
+            }
+            List<PointF> ends1 = new List<PointF>();
+            List<PointF> ends2 = new List<PointF>();
+            for (int i = 0; i < polygon.ParaxialCuts.Count; i++)
+            {
+               int lineIndex = polygon.ParaxialCuts[i].PolygonLineIndex;
+               ends1.Clear();
+               ends2.Clear();
+               CreateLineList(polygon, ends1, ends2, lineIndex);
+               if (ends1.Count == 0)
+                  continue;
+               if ((Math.Abs(ends1[0].X - x) <= 4 && Math.Abs(ends1[0].Y - y) <= 4) || (Math.Abs(ends2[0].X - x) <= 4 && Math.Abs(ends2[0].Y - y) <= 4))
+               {
+                  polygonIndex = j;
+                  pointIndex = lineIndex;
+                  paraxialHandle = true;
+                  return true;
+               }
+            }
+         }
+         return false;
+      }
+
       /// <summary>
       /// Applies a drag to whichever handle the hit test selected. The paraxial-handle mode sets a
       /// cut's length, the paraxial-line mode sets cut spacing, and otherwise a polygon vertex
@@ -503,6 +569,34 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      // Shows the probe window over this cell at the pointer, or hides it.
+      internal void EnablePropTool(bool enable)
+      {
+         if (enable)
+         {
+            UpdatePropControl(this, _currentX, _currentY);
+            StaticPropControl.Show();
+         }
+         else
+         {
+            StaticPropControl.Hide();
+         }
+      }
+
+      // Moves the probe window next to the pointer and shows the pixel under it.
+      internal unsafe void UpdatePropControl(MedicalViewerBaseCell cell, int x, int y)
+      {
+         MedicalViewerProbeTool probe = StaticPropControl;
+         probe.Parent = cell;
+         int subCellIndex = Module1.GetSubCellIndex((HWND__*)cell.Handle.ToPointer(), x, y);
+         PointF point = subCellIndex == -1 ? PointF.Empty : cell.PointToImageF(x, y, subCellIndex);
+         bool inside = subCellIndex != -1 && cell._image != null && point.X >= 0 && point.Y >= 0 && point.X < cell._image.Width && point.Y < cell._image.Height;
+         int value = inside ? Module1.GetGrayBitmapPixelColor((HWND__*)cell.Handle.ToPointer(), subCellIndex, (int)point.X, (int)point.Y) : 0;
+         cell.UpdatePropText(point, subCellIndex, value, inside ? 1 : 0);
+         probe.CheckTextSize();
+         probe.Location = cell.PointToScreen(new Point(x + 16, y + 16));
+      }
+
       private bool HandleProbeToolMouseUp(uint uMessage, int lParam, uint uAction)
       {
          bool ret = false;
@@ -518,6 +612,50 @@ namespace Leadtools.MedicalViewer
          }
 
          return ret;
+      }
+
+      /// <summary>
+      /// A press on a handle or on a polygon starts dragging it (handles win over the body). With
+      /// the add-polygon action the first press starts a new polygon and each press adds a point;
+      /// a double click ends it.
+      /// </summary>
+      private bool HandlePanoramicPolygonMouseDown(uint uMessage, int lParam, uint uAction)
+      {
+         _currentX = (short)lParam;
+         _currentY = (short)(lParam >> 16);
+         _xSelection1 = _currentX;
+         _ySelection1 = _currentY;
+         if (_polygons == null)
+            return false;
+
+         if (_actionStarted != MedicalViewerCurrentAction.Create)
+         {
+            _paraxialLines = false;
+            if (OverPanoramicPolygon(_currentX, _currentY, ref _polygonIndex, ref _pointIndex, ref _paraxialHandles))
+            {
+               _handleClicked = true;
+               SetActionStarted(MedicalViewerCurrentAction.Modify);
+            }
+            else if (CheckIfOverPolygonBody(_currentX, _currentY, false, MouseButtons.None))
+            {
+               SetActionStarted(_paraxialLines ? MedicalViewerCurrentAction.Modify : MedicalViewerCurrentAction.ModifyThickness);
+            }
+            else if (uAction == (uint)MedicalViewerAction.AddPolygon && this is MedicalViewerCell)
+            {
+               _polygons.Add(new MedicalViewerMPRPolygon((MedicalViewerCell)this));
+               SetActionStarted(MedicalViewerCurrentAction.Create);
+            }
+            else
+               return false;
+            // The move and up handlers act only while the polygon action is current.
+            _currentAction = (int)MedicalViewerAction.AddPolygon;
+            ClipCellCursor(_subCellIndex);
+         }
+
+         if (_actionStarted == MedicalViewerCurrentAction.Create)
+            AddPoint();
+         RefreshAnnotation();
+         return true;
       }
 
       private bool HandlePanoramicPolygonMouseUp(uint uMessage, int lParam, uint uAction)

@@ -44,6 +44,51 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      /// <summary>
+      /// Adds the paraxial cut lines of one polygon segment: one every ParaxialDistance along it,
+      /// ParaxialLength long across it, as their two ends in client coordinates.
+      /// </summary>
+      internal void CreateLineList(MedicalViewerMPRPolygon polygon, List<PointF> ptPoint1, List<PointF> ptPoint2, int lineIndex)
+      {
+         if (lineIndex < 0 || lineIndex + 1 >= polygon.Points.Count)
+            return;
+         MedicalViewerParaxialCutCell cut = null;
+         for (int i = 0; i < polygon.ParaxialCuts.Count && cut == null; i++)
+         {
+            if (polygon.ParaxialCuts[i].PolygonLineIndex == lineIndex)
+               cut = polygon.ParaxialCuts[i];
+         }
+         PointF p0 = polygon.Points[lineIndex];
+         PointF p1 = polygon.Points[lineIndex + 1];
+         double length = Math.Sqrt((p1.X - p0.X) * (p1.X - p0.X) + (p1.Y - p0.Y) * (p1.Y - p0.Y));
+         if (cut == null || length == 0)
+            return;
+         double dx = (p1.X - p0.X) / length;
+         double dy = (p1.Y - p0.Y) / length;
+         double half = cut.ParaxialLength / 2;
+         for (int j = 0; j < polygon._numberOfSlices[lineIndex]; j++)
+         {
+            double x = p0.X + dx * j * cut.ParaxialDistance;
+            double y = p0.Y + dy * j * cut.ParaxialDistance;
+            ptPoint1.Add(ImageToClientF(new PointF((float)(x + dy * half), (float)(y - dx * half)), _subCellIndex));
+            ptPoint2.Add(ImageToClientF(new PointF((float)(x - dy * half), (float)(y + dx * half)), _subCellIndex));
+         }
+      }
+
+      // Confines the mouse to the sub-cell until the drag that called this ends.
+      private unsafe void ClipCellCursor(int subCellIndex)
+      {
+         tagRECT rect;
+         rect.left = rect.top = rect.right = rect.bottom = 0;
+         NativeMethods.L_DispContainerGetRectangle((HWND__*)Handle.ToPointer(), subCellIndex, &rect, 0);
+         Rectangle screen = RectangleToScreen(Tools.ConvertRect(&rect));
+         rect.left = screen.Left;
+         rect.top = screen.Top;
+         rect.right = screen.Right;
+         rect.bottom = screen.Bottom;
+         NativeMethods.ClipCursor(&rect);
+      }
+
       private unsafe bool UpdateActionCursor(int lParam)
       {
          // While any action is in progress the cursor chosen when it started is kept, so this
@@ -779,7 +824,17 @@ namespace Leadtools.MedicalViewer
 
       private AnnEditDesigner CreateEditDesigner(AnnObject annObject)
       {
-         return null;
+         // Nothing to edit gives no designer. A custom annotation brings its own designer, and
+         // text objects get the text designer.
+         if (annObject == null)
+            return null;
+         AnnEditDesigner designer = GetCustomEditDesigner(annObject);
+         if (designer != null)
+            return designer;
+         AnnContainer container = _subCells[_subCellIndex].AnnotationContainer;
+         if (annObject is AnnTextObject)
+            return new AnnTextEditDesigner(this, container, (AnnTextObject)annObject);
+         return new AnnEditDesigner(this, container, annObject);
       }
 
       private void InitAnnotationUI()
@@ -1026,7 +1081,9 @@ namespace Leadtools.MedicalViewer
 
       internal void UnHidePropTool()
       {
-
+         // The probe of this cell comes back while its window-level drag is still going on.
+         if (StaticPropControl.Parent == this && _currentAction == (int)MedicalViewerAction.WindowLevel && !StaticPropControl.Visible)
+            StaticPropControl.Show();
       }
 
    } //class

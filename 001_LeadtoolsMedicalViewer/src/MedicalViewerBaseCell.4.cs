@@ -117,9 +117,11 @@ namespace Leadtools.MedicalViewer
 
         private AnnRunDesigner CreateRunDesigner(AnnObject hitTestObject)
         {
-            AnnRunDesigner runDesigner = null;
-
-            return runDesigner;
+            // Text rollups open and close when run; any other object gets the plain run designer.
+            AnnContainer container = _subCells[_subCellIndex].AnnotationContainer;
+            if (hitTestObject is AnnTextRollupObject)
+                return new AnnTextRollupRunDesigner(this, container, (AnnTextRollupObject)hitTestObject);
+            return new AnnRunDesigner(this, container, hitTestObject);
         }
 
         /// <summary>
@@ -410,8 +412,62 @@ namespace Leadtools.MedicalViewer
             return yAllowed;
         }
 
+        // Gives the sub-cell's annotation container the resolution on the allowed axes, which is
+        // what its rulers measure with.
         private void GoThroughRulersSetDPI(int subCellIndex, float fDpiX, float fDpiY, MedicalViewerCalibrationAxis axis)
         {
+            AnnContainerMapper mapper = _subCells[subCellIndex]._container.Mapper;
+            mapper.MapResolutions(AllowedX(axis) ? fDpiX : mapper.SourceDpiX, AllowedY(axis) ? fDpiY : mapper.SourceDpiY, mapper.TargetDpiX, mapper.TargetDpiY);
+        }
+
+        /// <summary>
+        /// Calibrates the sub-cell (all of them for -1) so that a ruler rulerLength units long
+        /// measures distance in the unit, and makes every poly ruler show that unit.
+        /// </summary>
+        private void GoThroughRulersAndUpdateDPI(int index, float rulerLength, float distance, MedicalViewerCalibrationAxis axis, AnnUnit measurementUnit)
+        {
+            double unitsPerInch = 1;
+            switch (measurementUnit)
+            {
+                case AnnUnit.Feet: unitsPerInch = 1.0 / 12; break;
+                case AnnUnit.Micrometer: unitsPerInch = 25400; break;
+                case AnnUnit.Millimeter: unitsPerInch = 25.4; break;
+                case AnnUnit.Centimeter: unitsPerInch = 2.54; break;
+                case AnnUnit.Meter: unitsPerInch = 0.0254; break;
+            }
+            float dpi = (float)(rulerLength * unitsPerInch / distance);
+            for (int i = 0; i < _subCells.Count; i++)
+            {
+                if (index != -1 && i != index)
+                    continue;
+                GoThroughRulersSetDPI(i, dpi, dpi, axis);
+                foreach (AnnObject annObject in _subCells[i]._container.Children)
+                {
+                    if (annObject is AnnPolyRulerObject)
+                        ((AnnPolyRulerObject)annObject).MeasurementUnit = measurementUnit;
+                }
+            }
+        }
+
+        // After the engine is calibrated, its resolution for the sub-cell (all of them for -1) goes
+        // to the annotation rulers on the calibrated axes.
+        internal unsafe void UpdateRulers(int subCellIndex, MedicalViewerCalibrationAxis axis)
+        {
+            for (int i = 0; i < _subCells.Count; i++)
+            {
+                float dpiX = 0, dpiY = 0;
+                if (subCellIndex != -1 && i != subCellIndex)
+                    continue;
+                GetDPI(&dpiX, &dpiY, i);
+                if (dpiX > 0 && dpiY > 0)
+                    GoThroughRulersSetDPI(i, dpiX, dpiY, axis);
+            }
+            RefreshAnnotation();
+        }
+
+        internal void CalibrateUsingAdvancedAnnotation(double distance, AnnUnit measurementUnit, int index, MedicalViewerCalibrationAxis axis)
+        {
+            SubCell_CalibrateUsingAdvancedAnnotation(distance, measurementUnit, index, axis, true);
         }
 
         private unsafe void GetDPI(float* fDpiX, float* fDpiY, int nSubCellIndex)

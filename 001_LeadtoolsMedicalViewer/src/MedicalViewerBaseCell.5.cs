@@ -655,11 +655,34 @@ namespace Leadtools.MedicalViewer
 
       private AnnDrawDesigner CreateDrawDesigner(AnnObject annObject, bool FreeHand)
       {
-         return null;
+         // A custom annotation brings its own designer. Rectangle-based objects are dragged out,
+         // polylines traced freehand when asked, and the rest placed point by point.
+         AnnDrawDesigner designer = GetCustomDrawDesigner(annObject);
+         AnnContainer container = _subCells[_subCellIndex].AnnotationContainer;
+         if (designer == null)
+         {
+            if (FreeHand && annObject is AnnPolylineObject)
+               designer = new AnnFreehandDrawDesigner(this, container, (AnnPolylineObject)annObject);
+            else if (annObject is AnnRectangleObject)
+               designer = new AnnRectangleDrawDesigner(this, container, (AnnRectangleObject)annObject);
+            else
+               designer = new AnnPolylineDrawDesigner(this, container, annObject);
+         }
+         designer.Draw += new EventHandler<AnnDrawDesignerEventArgs>(AnnotationDraw);
+         return designer;
       }
 
       private void OnAdvancedAnnotationCollectionChanged(object sender, AnnNotifyCollectionChangedEventArgs e)
       {
+         // Objects added to a sub cell follow the cell's fixed-state settings, and the sub cell is
+         // repainted for any change.
+         foreach (AnnObject annObject in e.NewItems)
+            annObject.FixedStateOperations = GetFixedState(annObject);
+         for (int i = 0; i < _subCells.Count; i++)
+         {
+            if (_subCells[i]._container.Children == sender)
+               RefreshAnnotation(i);
+         }
       }
 
       private bool IsEditableObject(AnnObject annObject)
@@ -710,6 +733,18 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      // Fixed text size keeps the font size and a maintained thickness keeps the stroke width
+      // whatever the zoom.
+      private AnnFixedStateOperations GetFixedState()
+      {
+         AnnFixedStateOperations fixedState = AnnFixedStateOperations.None;
+         if (_fixedTextSize)
+            fixedState |= AnnFixedStateOperations.FontSize;
+         if (_maintainAnnotationThickness)
+            fixedState |= AnnFixedStateOperations.StrokeWidth;
+         return fixedState;
+      }
+
       private AnnFixedStateOperations GetFixedState(AnnObject annObject)
       {
          AnnFixedStateOperations fixedState = GetFixedState();
@@ -737,6 +772,40 @@ namespace Leadtools.MedicalViewer
             FreeNetAnnotation();
 
          UpdateAdvancedAnnotationData(newCount);
+      }
+
+      // One sub cell with its annotation container is added for each new frame, after the
+      // placeholder of an empty cell is gone.
+      internal void UpdateAdvancedAnnotationData(int newCount)
+      {
+         RemoveEmptyAnnotationContainer();
+         UpdateAdvancedAnnotationData(_subCells.Count, newCount, RasterImagePagesChangedAction.Added);
+      }
+
+      /// <summary>
+      /// Keeps one sub cell per frame: count sub cells are inserted or removed at startIndex. A new
+      /// container takes the size of the image, or of the cell while there is no image.
+      /// </summary>
+      internal void UpdateAdvancedAnnotationData(int startIndex, int count, RasterImagePagesChangedAction action)
+      {
+         for (int i = 0; i < count; i++)
+         {
+            if (action == RasterImagePagesChangedAction.Removed)
+            {
+               // The next sub cell moves into startIndex, so the same index is removed each time.
+               MedicalViewerSubCell subCell = _subCells[startIndex];
+               if (subCell.EditDesigner != null)
+                  EndEditDesigner(startIndex);
+               _automationObject.Containers.Remove(subCell._container);
+               _subCells.RemoveAt(startIndex);
+               subCell.Dispose();
+            }
+            else
+            {
+               Rectangle bounds = _image != null ? new Rectangle(0, 0, _image.Width, _image.Height) : ClientRectangle;
+               _subCells.Insert(startIndex + i, new MedicalViewerSubCell(this, bounds));
+            }
+         }
       }
 
       private void RemoveEmptyAnnotationContainer()

@@ -94,14 +94,31 @@ namespace Leadtools.MedicalViewer
             EndEditDesigner(true);
         }
 
+        // Ends the edit designer of the current sub-cell; cancelUndo drops the changes instead of
+        // keeping them.
         internal void EndEditDesigner([MarshalAs(UnmanagedType.U1)] bool cancelUndo)
         {
+            MedicalViewerSubCell subCell = _subCells[_subCellIndex];
+            AnnEditDesigner designer = subCell.EditDesigner;
+            if (designer == null)
+                return;
+            subCell.EditDesigner = null;
+            if (cancelUndo)
+                designer.Cancel();
+            else
+                designer.End();
+            _editOpened = false;
+            RefreshAnnotation(_subCellIndex);
         }
 
+        // Picks the cursor for the pointer position packed in lParam, finding the sub-cell under
+        // it again when asked.
         [return: MarshalAs(UnmanagedType.U1)]
-        private bool UpdateCursor(int lParam, [MarshalAs(UnmanagedType.U1)] bool calculateSubCellIndexAgain)
+        private unsafe bool UpdateCursor(int lParam, [MarshalAs(UnmanagedType.U1)] bool calculateSubCellIndexAgain)
         {
-            return true;
+            if (calculateSubCellIndexAgain)
+                _subCellIndex = Module1.GetSubCellIndex((HWND__*)Handle.ToPointer(), (short)(lParam & 0xffff), (short)((lParam >> 16) & 0xffff));
+            return UpdateActionCursor(lParam);
         }
 
         [return: MarshalAs(UnmanagedType.U1)]
@@ -767,6 +784,44 @@ namespace Leadtools.MedicalViewer
         public MedicalViewerCollection<MedicalViewerSubCell> SubCells
         {
             get { return _subCells; }
+        }
+
+        /// <summary>
+        /// Gets or sets the position of the cell in explode mode, in parts of the viewer.
+        /// </summary>
+        public MedicalViewerLayoutPosition LayoutPosition
+        {
+            get
+            {
+                // A cell made without a position gets an empty one, which callers then fill.
+                if (_layoutPosition == null)
+                    _layoutPosition = new MedicalViewerLayoutPosition();
+                return _layoutPosition;
+            }
+            set { _layoutPosition = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the image is fitted to the cell in explode mode.
+        /// </summary>
+        public bool FitImageToCell
+        {
+            get { return _fitImageToCell; }
+            set { _fitImageToCell = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the stacking priority of overlapping cells; the viewer is restacked by it.
+        /// </summary>
+        public int OverlapPriority
+        {
+            get { return _overlapPriority; }
+            set
+            {
+                _overlapPriority = value;
+                if (_parentViewer != null)
+                    MedicalViewer.SortByPriority(_parentViewer.Cells);
+            }
         }
 
         public MedicalViewerBaseCell(MedicalViewerLayoutPosition location)

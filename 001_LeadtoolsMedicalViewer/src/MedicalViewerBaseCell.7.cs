@@ -556,6 +556,30 @@ namespace Leadtools.MedicalViewer
             throw new Exception("Invalid paramter passed");
          }
       }
+      // The part of the cell where the sub-cell's image shows, in client coordinates.
+      internal unsafe System.Drawing.Rectangle SubCell_GetDisplayedClippedImageRectangle(int subCellIndex)
+      {
+         tagRECT rect;
+         rect.left = rect.top = rect.right = rect.bottom = 0;
+         Module1.L_DispContainerGetDisplayRectangle((HWND__*)Handle.ToPointer(), subCellIndex, &rect, 0);
+         return Tools.ConvertRect(&rect);
+      }
+
+      // The sub-cell keeps its own container, which the automation holds; the objects of the
+      // given container are copied into it.
+      internal void SubCell_SetAnnotationContainer(AnnContainer annContainer, int subCellIndex)
+      {
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
+            subCellIndex = Base_ActiveSubCell;
+         if (_subCells[subCellIndex].EditDesigner != null)
+            EndEditDesigner(subCellIndex);
+         AnnContainer container = _subCells[subCellIndex]._container;
+         container.Children.Clear();
+         foreach (AnnObject annObject in annContainer.Children)
+            container.Children.Add(annObject.Clone());
+         RefreshAnnotation(subCellIndex);
+      }
+
       internal AnnContainer SubCell_GetAnnotationContainer(int subCellIndex)
       {
          // A null sub-cell list and an empty one raise different exceptions.

@@ -96,6 +96,18 @@ namespace Leadtools.MedicalViewer
 			return null;
 		}
 
+		/// <summary>
+		/// Native callback for a built-in tag about to be drawn; handlers may change its text. A
+		/// changed text goes back as a new native string, an unchanged one as null.
+		/// </summary>
+		internal char* BuiltInTagCallBack(int nSubCellIndex, uint uTagType, char* pString, void* pUserData)
+		{
+			string text = new string(pString);
+			MedicalViewerBuiltInTagEventArgs e = new MedicalViewerBuiltInTagEventArgs(nSubCellIndex, (MedicalViewerTagType)uTagType, text);
+			this.raise__builtInTag(this, e);
+			return e.Text == text ? null : PrivateUtilities.StringToCharArray(e.Text);
+		}
+
 		#region Events
 		public event EventHandler<MedicalViewerBuiltInTagEventArgs> BuiltInTag
 		{

@@ -518,8 +518,22 @@ namespace Leadtools.MedicalViewer
       {
       }
 
+      // A quarter turn of the image swaps the width and height of the sub-cell's container; a half
+      // turn turns every object about the centre of the displayed image.
       internal void MoveContainersToCenter(Int32 subCellIndex, Double angle)
       {
+         Leadtools.Annotations.Engine.AnnContainer container = _subCells[subCellIndex]._container;
+         if (angle == 90 || angle == 270)
+         {
+            container.Size = new LeadSizeD(container.Size.Height, container.Size.Width);
+         }
+         else if (angle == 180)
+         {
+            Rectangle displayRect = SubCell_GetDisplayedClippedImageRectangle(subCellIndex);
+            LeadPointD center = container.Mapper.PointToContainerCoordinates(new LeadPointD((displayRect.Left + displayRect.Right) / 2, (displayRect.Top + displayRect.Bottom) / 2));
+            foreach (Leadtools.Annotations.Engine.AnnObject annObject in container.Children)
+               annObject.Rotate(180, center);
+         }
       }
 
       private void AddPoint()

@@ -542,6 +542,151 @@ namespace Leadtools.MedicalViewer
     }
     #endregion
 
+    #region Annotation Callback Handlers
+    // The rest of the sub-cell outside the shutter rectangles is darkened by the shutter's
+    // transparency.
+    internal unsafe void RenderShutter(tagDISPCONTAINERCELLINFO* pCellInfo)
+    {
+      MedicalViewerSubCell subCell = _subCells[pCellInfo->uSubCellIndex];
+      if (subCell.Shutter.Objects.Count == 0)
+        return;
+      Rectangle cellRect = Tools.ConvertRect(&pCellInfo->rcCell);
+      using (Graphics graphics = Graphics.FromHdc(new IntPtr(pCellInfo->hDC)))
+      using (Region region = new Region(cellRect))
+      using (SolidBrush brush = new SolidBrush(Color.FromArgb((int)(subCell.Shutter.Transparency * 255), Color.Black)))
+      {
+        foreach (AnnRectangleObject shutter in subCell.Shutter.Objects)
+        {
+          LeadRectD rect = subCell._container.Mapper.RectFromContainerCoordinates(shutter.Bounds, AnnFixedStateOperations.None);
+          region.Exclude(new RectangleF((float)rect.X, (float)rect.Y, (float)rect.Width, (float)rect.Height));
+        }
+        graphics.SetClip(cellRect);
+        graphics.FillRegion(brush, region);
+      }
+    }
+
+    // Each MPR polygon is drawn with its vertex handles, and the paraxial cut lines of its
+    // segments, the active one of each cut highlighted.
+    internal unsafe void DrawPanoramicPolygon(tagDISPCONTAINERCELLINFO* pCellInfo)
+    {
+      if (_polygons == null || _polygons.Count == 0)
+        return;
+      using (Graphics graphics = Graphics.FromHdc(new IntPtr(pCellInfo->hDC)))
+      {
+        graphics.SetClip(Tools.ConvertRect(&pCellInfo->rcCell));
+        foreach (MedicalViewerMPRPolygon polygon in _polygons)
+        {
+          PointF[] points = new PointF[polygon.Points.Count];
+          for (int i = 0; i < points.Length; i++)
+            points[i] = ImageToClientF(polygon.Points[i], pCellInfo->uSubCellIndex);
+          using (Pen pen = new Pen(polygon.Color))
+          {
+            if (points.Length > 1)
+              graphics.DrawLines(pen, points);
+            foreach (PointF point in points)
+              graphics.DrawRectangle(pen, point.X - 3, point.Y - 3, 6, 6);
+          }
+          foreach (MedicalViewerParaxialCutCell cut in polygon.ParaxialCuts)
+          {
+            System.Collections.Generic.List<PointF> ends1 = new System.Collections.Generic.List<PointF>();
+            System.Collections.Generic.List<PointF> ends2 = new System.Collections.Generic.List<PointF>();
+            CreateLineList(polygon, ends1, ends2, cut.PolygonLineIndex);
+            using (Pen pen = new Pen(cut.LinesColor))
+            using (Pen activePen = new Pen(cut.ActiveLineColor, 2))
+            {
+              for (int j = 0; j < ends1.Count && cut.ShowLines; j++)
+                graphics.DrawLine(j == cut.ActiveSubCell ? activePen : pen, ends1[j], ends2[j]);
+            }
+          }
+        }
+      }
+    }
+
+    // The engine built a lookup table of its own; the palette of the sub-cell is added to it.
+    internal unsafe void API_AddGradientToLookupTable(Module1.tagUPDATEIMAGESTRUCT* pStruct)
+    {
+      RasterColor* pLookupTable = (RasterColor*)pStruct->pLookupTable;
+      RasterColor[] lut = new RasterColor[pStruct->nLookupTableSize];
+      for (int i = 0; i < lut.Length; i++)
+        lut[i] = pLookupTable[i];
+      AddGradientToLookupTable(lut, _subCells[pStruct->nSubCellIndex].PaletteType);
+      for (int i = 0; i < lut.Length; i++)
+        pLookupTable[i] = lut[i];
+    }
+
+    /// <summary>
+    /// Colours a grey lookup table with a palette: the grey level of each entry picks the RGB
+    /// entry of the palette's 256-entry gradient. The grey palette (0), or a gradient that is not
+    /// loaded, leaves the table as it is.
+    /// </summary>
+    internal static void AddGradientToLookupTable(RasterColor[] lut, MedicalViewerPaletteType paletteType)
+    {
+      byte[][] gradients = { coolGradient, cyanHotGradient, fireGradient, iCA2Gradient, iceGradient, orangeHotGradient, rainbowRGBGradient, redHotGradient, spectrumGradient };
+      int index = (int)paletteType - 1;
+      byte[] gradient = index >= 0 && index < gradients.Length ? gradients[index] : null;
+      if (gradient == null)
+        return;
+      for (int i = 0; i < lut.Length; i++)
+      {
+        int level = (lut[i].R + lut[i].G + lut[i].B) / 3;
+        lut[i] = new RasterColor(gradient[level * 3], gradient[level * 3 + 1], gradient[level * 3 + 2]);
+      }
+    }
+
+    // Before the engine blends the fused images of a sub-cell, each gets its working copy.
+    internal unsafe void RenderFusedImages(Module1.tagANNOTATIONSTRUCT* pStruct)
+    {
+      foreach (MedicalViewerFusion fusion in _subCells[pStruct->CellIndex].Fusion)
+      {
+        if (fusion.FusedCopy == null && fusion.FusedImage != null)
+          fusion.FusedCopy = fusion.FusedImage.Clone();
+      }
+    }
+
+    // The engine is done with the fused images of a sub-cell; their working copies go.
+    internal unsafe void FreeFusedImage(Module1.tagANNOTATIONSTRUCT* pStruct)
+    {
+      foreach (MedicalViewerFusion fusion in _subCells[pStruct->CellIndex].Fusion)
+      {
+        PrivateUtilities.CallDispose(fusion.FusedCopy);
+        fusion.FusedCopy = null;
+      }
+    }
+
+    // Shows a text window above (top) or below the spy glass, made on first use.
+    internal unsafe void ShowSpyGlassText(ref MedicalViewerSpyGlassAccessories accessory, bool top, Module1.tagANNOTATIONSTRUCT* pStruct)
+    {
+      if (accessory == null)
+        accessory = new MedicalViewerSpyGlassAccessories(top);
+      accessory.Parent = this;
+      UpdateSpyGlassText(accessory, pStruct);
+      accessory.Show();
+    }
+
+    // Moves the text with the glass: the zoom above it, the image position under it below.
+    internal unsafe void UpdateSpyGlassText(MedicalViewerSpyGlassAccessories accessory, Module1.tagANNOTATIONSTRUCT* pStruct)
+    {
+      if (accessory == null)
+        return;
+      accessory.X = pStruct->x;
+      accessory.Y = pStruct->y;
+      accessory.MagWidth = (int)pStruct->Width;
+      accessory.MagHeight = (int)pStruct->Height;
+      PointF point = PointToImageF(pStruct->x, pStruct->y, pStruct->CellIndex);
+      accessory.SetText(accessory.IsTop ? string.Format("Zoom {0}%", pStruct->StretchSize) : string.Format("X = {0}, Y = {1}", (int)point.X, (int)point.Y));
+    }
+
+    // The container of a sub-cell takes the new size of its image, measured without the zoom.
+    internal void UpdateContainer(AnnContainer container, int subCellIndex, int width, int height, float heightFactor, float widthFactor)
+    {
+      LeadMatrix transform = container.Mapper.Transform;
+      container.Mapper.UpdateTransform(LeadMatrix.Identity);
+      container.Size = container.Mapper.SizeToContainerCoordinates(new LeadSizeD(width, height));
+      container.Mapper.UpdateTransform(transform);
+      UpdateFixedText(subCellIndex, false);
+    }
+    #endregion
+
     #region DrawAnnotationOverMagnifyGlass
     internal unsafe int DrawAnnotationOverMagnifyGlass(Module1.tagANNOTATIONSTRUCT* pStructs)
     {

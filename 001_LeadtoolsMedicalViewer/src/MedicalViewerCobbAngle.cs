@@ -173,6 +173,32 @@ namespace Leadtools.MedicalViewer
       }
 
       /// <summary>
+      /// Paints the angle on the cell: both lines are extended towards each other, and the angle
+      /// is written in a framed box at the end of the first extension.
+      /// </summary>
+      internal unsafe void Draw(tagDISPCONTAINERCELLINFO* pCellInfo, MedicalViewerBaseCell cell)
+      {
+         LeadPointD extension2 = GetPointExtension(_point2, PrivateUtilities.GetLineAngle(_startPoint2, _endPoint2), 40, _factor2);
+         string text = string.Format("{0:0.0}\u00B0", _resultAngle);
+         using (Graphics graphics = Graphics.FromHdc(new IntPtr(pCellInfo->hDC)))
+         using (Pen pen = new Pen(_borderColor))
+         using (SolidBrush background = new SolidBrush(_backgroundColor))
+         using (SolidBrush foreground = new SolidBrush(_borderColor))
+         {
+            graphics.SetClip(Tools.ConvertRect(&pCellInfo->rcCell));
+            pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
+            graphics.DrawLine(pen, (float)_point1.X, (float)_point1.Y, (float)_intersectionPoint.X, (float)_intersectionPoint.Y);
+            graphics.DrawLine(pen, (float)_point2.X, (float)_point2.Y, (float)extension2.X, (float)extension2.Y);
+            SizeF size = graphics.MeasureString(text, cell.Font);
+            RectangleF box = new RectangleF((float)_intersectionPoint.X + 4, (float)_intersectionPoint.Y + 4, size.Width, size.Height);
+            graphics.FillRectangle(background, box);
+            pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Solid;
+            graphics.DrawRectangle(pen, box.X, box.Y, box.Width, box.Height);
+            graphics.DrawString(text, cell.Font, foreground, box.Location);
+         }
+      }
+
+      /// <summary>
       /// Calculates the resulting Cobb angle.
       /// </summary>
       /// <returns>0 if the Cobb angle is not attached to a subcell, otherwise 1.</returns>

@@ -16,6 +16,25 @@ namespace Leadtools.MedicalViewer
       #endregion Private Data
 
       /// <summary>
+      /// Constructs the common action properties with no settings.
+      /// </summary>
+      public MedicalViewerCommonActions()
+      {
+      }
+
+      /// <summary>
+      /// Constructs the common action properties with the mouse settings, which apply at viewer
+      /// level.
+      /// </summary>
+      public MedicalViewerCommonActions(int sensitivity, bool circularMouseMove, Cursor cursor)
+      {
+         ActionApplyingLevel = MedicalViewerApplyingLevel.ViewerLevel;
+         _sensitivity = sensitivity;
+         _circularMouseMove = circularMouseMove;
+         _actionCursor = cursor;
+      }
+
+      /// <summary>
       /// Destroys the native cursor handle behind the managed Cursor when one is set.
       /// </summary>
       private unsafe void ReleaseActionCursor()

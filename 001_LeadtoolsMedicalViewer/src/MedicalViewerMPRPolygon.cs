@@ -284,6 +284,29 @@ namespace Leadtools.MedicalViewer
       {
          this._parent._polygons.Remove(this);
       }
+      /// <summary>
+      /// Per point: the path length up to it with the length of its segment, and the step to the
+      /// next point; per segment, how many paraxial slices of its cut fit along it.
+      /// </summary>
+      internal void RecalculateDistance()
+      {
+         float total = 0;
+         for (int i = 0; i < _points.Count; i++)
+         {
+            PointF step = i + 1 < _points.Count ? new PointF(_points[i + 1].X - _points[i].X, _points[i + 1].Y - _points[i].Y) : PointF.Empty;
+            float length = (float)Math.Sqrt(step.X * step.X + step.Y * step.Y);
+            _distance[i] = new PointF(total, length);
+            _lineDifference[i] = step;
+            _numberOfSlices[i] = 0;
+            for (int j = 0; j < _paraxialCuts.Count; j++)
+            {
+               if (_paraxialCuts[j].PolygonLineIndex == i && _paraxialCuts[j].ParaxialDistance > 0)
+                  _numberOfSlices[i] = (int)(length / _paraxialCuts[j].ParaxialDistance) + 1;
+            }
+            total += length;
+         }
+      }
+
       internal void RefreshAll()
       {
          MedicalViewerPanoramicCell pan = _panoramicRepresentation;

@@ -30,6 +30,7 @@ namespace Leadtools.MedicalViewer
       
       public double Position
       {
+         get { return _splitterPosition; }
          set
          {
             unsafe

@@ -187,6 +187,23 @@ namespace Leadtools.MedicalViewer
         {
             PrivateUtilities.CallDispose(TransparentTextBitmap);
         }
+
+        /// <summary>
+        /// Draws the text, white over a black shadow, into the bitmap that becomes the form's
+        /// picture; the back colour is the transparency key, so only the text shows.
+        /// </summary>
+        private void DisplayTransparentText(String text, Font font)
+        {
+            using (Graphics g = Graphics.FromImage(TransparentTextBitmap))
+            {
+                g.Clear(BackColor);
+                g.DrawString(text, font, Brushes.Black, 6, 4);
+                g.DrawString(text, font, Brushes.White, 5, 3);
+            }
+            TransparencyKey = BackColor;
+            BackgroundImage = TransparentTextBitmap;
+            Invalidate();
+        }
     }
 
     internal class MedicalViewerSpyGlassAccessories : MedicalViewerTransparentText

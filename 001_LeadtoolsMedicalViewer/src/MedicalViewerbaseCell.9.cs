@@ -44,7 +44,7 @@ namespace Leadtools.MedicalViewer
             for (int i = container.Children.Count - 1; i >= 0; i--)
                container.Children.RemoveAt(i);
 
-            ((MedicalViewerMultiCell)this).SetAnnotationContainer(codecs.Load(fileName, startPage), startPage);
+            ((MedicalViewerMultiCell)this).SetAnnotationContainer(codecs.Load(fileName, startPage), subCellIndex);
          }
          else
          {
@@ -1267,6 +1267,7 @@ namespace Leadtools.MedicalViewer
       /// </remarks>
       public virtual double AutomationRotateAngle
       {
+         // The annotations are drawn unrotated over the image.
          get { return 0; }
       }
 
@@ -1278,7 +1279,8 @@ namespace Leadtools.MedicalViewer
       /// </remarks>
       public virtual double AutomationScaleFactor
       {
-         get { return 0; }
+         // The scale of the active container's mapper; 1 when there is none.
+         get { return _container != null ? _container.Mapper.Transform.M11 : 1; }
       }
 
       /// <summary>

@@ -36,7 +36,6 @@ namespace Leadtools.Annotations.Engine
       public static AnnPointerEventArgs Create(AnnMouseButton button, LeadPointD location) { return new AnnPointerEventArgs(button, location); }
       public AnnMouseButton Button { get; private set; }
       public LeadPointD Location { get; private set; }
-      public bool IsHandled { get; set; }
    }
 
    public class AnnDrawDesignerEventArgs : EventArgs
@@ -135,7 +134,6 @@ namespace Leadtools.Annotations.Engine
    /// <summary>Draws one annotation object with the engine it belongs to.</summary>
    public interface IAnnObjectRenderer
    {
-      AnnRenderingEngine RenderingEngine { get; }
       void Render(AnnContainerMapper mapper, AnnObject annObject);
    }
 

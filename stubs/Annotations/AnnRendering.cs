@@ -65,7 +65,6 @@ namespace Leadtools.Annotations.Rendering
       {
          readonly AnnWinFormsRenderingEngine _engine;
          public ObjectRenderer(AnnWinFormsRenderingEngine engine) { _engine = engine; }
-         public AnnRenderingEngine RenderingEngine { get { return _engine; } }
 
          public void Render(AnnContainerMapper mapper, AnnObject annObject)
          {

@@ -1,0 +1,64 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Leadtools;
+using Leadtools.MedicalViewer;
+using MedicalViewerControl = Leadtools.MedicalViewer.MedicalViewer;
+
+// WinForms under Mono wants one thread at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MedicalViewer.Tests
+{
+   /// <summary>A shown Form holding a viewer; cells show generated images. Dispose closes the form.</summary>
+   public sealed class ViewerForm : IDisposable
+   {
+      public readonly Form Form;
+      public readonly MedicalViewerControl Viewer;
+
+      public ViewerForm(MedicalViewerControl viewer)
+      {
+         Form = new Form { Width = 600, Height = 600 };
+         Viewer = viewer;
+         viewer.Dock = DockStyle.Fill;
+         Form.Controls.Add(viewer);
+         Form.Show();
+      }
+
+      /// <summary>A cell not yet in the viewer, whose image has the given number of frames.</summary>
+      public static MedicalViewerMultiCell NewCell(int frames = 1)
+      {
+         return new MedicalViewerMultiCell(MakeImage(frames));
+      }
+
+      public MedicalViewerMultiCell AddCell(int frames = 1)
+      {
+         MedicalViewerMultiCell cell = NewCell(frames);
+         Viewer.Cells.Add(cell);
+         return cell;
+      }
+
+      /// <summary>An 8-bit grayscale 64 x 64 image, a gradient that differs per frame.</summary>
+      public static RasterImage MakeImage(int frames)
+      {
+         RasterImage image = null;
+         for (int frame = 0; frame < frames; frame++)
+         {
+            byte[] data = new byte[64 * 64];
+            for (int i = 0; i < data.Length; i++)
+               data[i] = (byte)(i % 64 * 4 + frame * 16);
+            RasterImage page = new RasterImage(64, 64, 8, data);
+            if (image == null)
+               image = page;
+            else
+               image.AddPage(page);
+         }
+         return image;
+      }
+
+      public void Dispose()
+      {
+         Form.Dispose();
+      }
+   }
+}
