@@ -188,6 +188,20 @@ namespace MedicalViewer.Tests
          }
       }
 
+      [Theory]
+      [InlineData(MedicalViewerActionType.AnnotationLine)]
+      [InlineData(MedicalViewerActionType.CutPlane)]
+      [InlineData(MedicalViewerActionType.SpyGlass)]
+      public void GetActionProperties_IsNullForActionsWithoutProperties(MedicalViewerActionType type)
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         {
+            MedicalViewerMultiCell cell = f.AddCell();
+            cell.AddAction(type);
+            Assert.Null(cell.GetActionProperties(type));
+         }
+      }
+
       [Fact]
       public void AddAndRemoveAction_ReportAnActionAddedTwiceOrNeverAdded()
       {

@@ -151,8 +151,7 @@ internal partial class Module1
 	/// must point at valid, pinned storage.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetClientPixel(HWND__* p0, int p1, tagPOINT* p2, tagPOINT* p3, uint p4);
+	internal static unsafe partial int L_DispContainerGetClientPixel(HWND__* p0, int p1, tagPOINT* p2, tagPOINT* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2);
@@ -419,8 +418,7 @@ internal partial class Module1
 	internal static extern unsafe int API_EnableAutomaticMangifyGlass(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetGrayBitmapPixelColor(HWND__* p0, int p1, int p2, int p3);
+	internal static unsafe partial int GetGrayBitmapPixelColor(HWND__* p0, int p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -491,12 +489,10 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerRequestOnScroll(HWND__* p0, int p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void GetClientCorr(HWND__* p0, int p1, double p2, double p3, tagPOINT* p4);
+	internal static unsafe partial void GetClientCorr(HWND__* p0, int p1, double p2, double p3, tagPOINT* p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void GetBitmapPointF(HWND__* p0, int p1, tagPOINT* p2, _ANNPOINT* p3);
+	internal static unsafe partial void GetBitmapPointF(HWND__* p0, int p1, tagPOINT* p2, _ANNPOINT* p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1);
@@ -524,8 +520,7 @@ internal partial class Module1
 	/// writes for p2 and p3, or memory past its end is overwritten.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe void L_DispContainerFillSplitterArray(void* p0, double* p1, int p2, int p3);
+	internal static unsafe partial void L_DispContainerFillSplitterArray(void* p0, double* p1, int p2, int p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial double GetImageScale(HWND__* p0, int p1);
@@ -599,8 +594,7 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int SetRequestedFrameThumbnail(HWND__* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4);
+	internal static unsafe partial int SetRequestedFrameThumbnail(HWND__* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int RenableRepaint(HWND__* p0, int p1);
@@ -663,8 +657,7 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int GetNETGeneratorIndex(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int GetNETGeneratorIndex(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -874,8 +867,7 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetCellScale(HWND__* p0, int p1, double* p2, uint p3);
+	internal static unsafe partial int L_DispContainerGetCellScale(HWND__* p0, int p1, double* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetCellScale(HWND__* p0, int p1, double p2, uint p3);
@@ -911,8 +903,7 @@ internal partial class Module1
 	/// on screen.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerBurnTag(_BITMAPHANDLE* p0, uint p1, uint p2, char* p3, char* p4, int p5, float p6, int p7, int p8, int p9, uint p10);
+	internal static unsafe partial int L_DispContainerBurnTag(_BITMAPHANDLE* p0, uint p1, uint p2, char* p3, char* p4, int p5, float p6, int p7, int p8, int p9, uint p10);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1004,12 +995,10 @@ internal partial class Module1
 	/// used.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe HBITMAP__* L_DispContainerPrintSubCell(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial HBITMAP__* L_DispContainerPrintSubCell(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe HBITMAP__* L_DispContainerPrintCell(HWND__* p0, uint p1);
+	internal static unsafe partial HBITMAP__* L_DispContainerPrintCell(HWND__* p0, uint p1);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerResetWindowLevelValues(HWND__* p0, int p1, uint p2);
@@ -1022,19 +1011,16 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerSetDefaultWindowLevelValues(HWND__* p0, int p1, int p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsBitmapInverted(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerIsBitmapInverted(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsBitmapFlipped(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerIsBitmapFlipped(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerIsBitmapReversed(HWND__* p0, int p1, uint p2);
+	internal static unsafe partial int L_DispContainerIsBitmapReversed(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2);
@@ -1096,16 +1082,14 @@ internal partial class Module1
 	internal static extern unsafe int APISetCellFrameOfReference(HWND__* p0, char* p1);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3);
+	internal static unsafe partial int L_DispContainerGetRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetImageRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetDisplayRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3);
+	internal static unsafe partial int L_DispContainerGetDisplayRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2);
@@ -1124,16 +1108,14 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetActionButton(HWND__* p0, int p1, int* p2, uint* p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetRequestedImage(HWND__* p0, _BITMAPHANDLE* p1, int* p2, int p3, uint p4);
+	internal static unsafe partial int L_DispContainerSetRequestedImage(HWND__* p0, _BITMAPHANDLE* p1, int* p2, int p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerGetErrorText(HWND__* p0, int p1, char* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetErrorText(HWND__* p0, int p1, char* p2, uint p3);
+	internal static unsafe partial int L_DispContainerSetErrorText(HWND__* p0, int p1, char* p2, uint p3);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -1144,8 +1126,7 @@ internal partial class Module1
 	internal static extern unsafe void ReAttachEveryCellsBasedOnFrameOfReference(tagCONTAINER* p0);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerEnableCellLowMemoryUsage(HWND__* p0, int p1, int p2, tagDISPCONTAINERBITMAPINFO* p3, uint p4);
+	internal static unsafe partial int L_DispContainerEnableCellLowMemoryUsage(HWND__* p0, int p1, int p2, tagDISPCONTAINERBITMAPINFO* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]

@@ -237,7 +237,7 @@ namespace Leadtools.MedicalViewer
       /// chain. Panoramic polygons come first, so they win over translucency, the probe, click zoom
       /// and zoom rectangle.
       /// </summary>
-      private bool HandleMouseDown(uint uMessage, int lParam, uint uAction)
+      internal bool HandleMouseDown(uint uMessage, int lParam, uint uAction)
       {
          // Check multiple click flag
          if (Module1.IsMultipleClickAction(_currentAction) == 0 && _actionStarted != MedicalViewerCurrentAction.None)
@@ -303,7 +303,7 @@ namespace Leadtools.MedicalViewer
          _actionStarted = actionStarted;
       }
 
-      private unsafe bool HandleMouseDoubleClick(int lParam, uint wParam)
+      internal unsafe bool HandleMouseDoubleClick(int lParam, uint wParam)
       {
          bool ret = false;
 
@@ -340,7 +340,7 @@ namespace Leadtools.MedicalViewer
       }
 
 
-      private bool HandleMouseMove(uint uMessage, int lParam)
+      internal bool HandleMouseMove(uint uMessage, int lParam)
       {
          bool ret = HandlePanoramicPolygonMouseMove(uMessage, lParam);
 
@@ -542,7 +542,7 @@ namespace Leadtools.MedicalViewer
          return ret;
       }
 
-      private bool HandleMouseUp(uint uMessage, int lParam, uint uAction)
+      internal bool HandleMouseUp(uint uMessage, int lParam, uint uAction)
       {
          bool ret = HandlePanoramicPolygonMouseUp(uMessage, lParam, uAction);
 

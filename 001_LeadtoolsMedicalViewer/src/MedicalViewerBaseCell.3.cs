@@ -604,7 +604,7 @@ namespace Leadtools.MedicalViewer
                RemovePolygonDependencies(_polygons[i]);
             } //for
          }
-         PrivateUtilities.CallDispose(_panoramicObject);
+         PrivateUtilities.CallDispose(_panoramicObject as IDisposable);
          _panoramicObject = null;
          if (Synchronization != null && Synchronization.Objects != null)
          {
@@ -850,7 +850,7 @@ namespace Leadtools.MedicalViewer
       }
 
 
-      private unsafe bool HandleAnnotationMouseDoubleClick(int lParam, uint wParam)
+      internal unsafe bool HandleAnnotationMouseDoubleClick(int lParam, uint wParam)
       {
          _currentX = (short)(lParam & 0xffff);
          _currentY = (short)((lParam >> 16) & 0xffff);
@@ -897,6 +897,61 @@ namespace Leadtools.MedicalViewer
             }
          }
          return false;
+      }
+
+      // The engine hands the mouse of an annotation action here. A press on an object of the
+      // sub-cell edits it; elsewhere it starts drawing an object of the action's type. The
+      // designers then follow the pointer through the automation events.
+      internal unsafe bool HandleAnnotationMouseDown(int lParam, uint uAction)
+      {
+         _currentX = (short)(lParam & 0xffff);
+         _currentY = (short)((lParam >> 16) & 0xffff);
+         int index = NativeMethods.GetSubCellIndex((HWND__*)Handle.ToPointer(), _currentX, _currentY);
+         if (index == -1 || _subCells == null || index >= _subCells.Count)
+            return false;
+         _subCellIndex = index;
+         AnnContainer container = _subCells[index].AnnotationContainer;
+         Automation.ActiveContainer = container;
+         LeadPointD point = LeadPointD.Create(_currentX, _currentY);
+         AnnObject[] hitTest = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(point));
+         if (hitTest.Length != 0)
+         {
+            if (_subCells[index].EditDesigner == null || _subCells[index].EditDesigner.TargetObject != hitTest[0])
+               StartEditing(null, hitTest[0], null);
+         }
+         else
+         {
+            Leadtools.Annotations.Automation.AnnAutomationObject automationObject = AutomationManager.FindObjectById(GetCurrentObjectId(uAction));
+            if (automationObject == null)
+               return false;
+            EndEditDesigner(false);
+            AnnObject annObject = automationObject.ObjectTemplate.Clone();
+            _annotationType = (MedicalViewerActionType)uAction;
+            _LocationX = _currentX;
+            _LocationY = _currentY;
+            _drawDesigner = CreateDrawDesigner(annObject, uAction == (uint)MedicalViewerActionType.AnnotationFreeHand);
+            SendStartDrawingAnnotation(_annotationType, index, annObject, container);
+            _drawDesigner.Start();
+            _annotationActionStarted = true;
+            _draw = true;
+            _currentAction = (int)uAction;
+         }
+         OnAutomationPointerDown(AnnPointerEventArgs.Create(AnnMouseButton.Left, point));
+         return true;
+      }
+
+      internal bool HandleAnnotationMouseMove(int lParam)
+      {
+         OnAutomationPointerMove(AnnPointerEventArgs.Create(AnnMouseButton.Left, LeadPointD.Create((short)(lParam & 0xffff), (short)((lParam >> 16) & 0xffff))));
+         RefreshAnnotation();
+         return true;
+      }
+
+      internal bool HandleAnnotationMouseUp(int lParam)
+      {
+         OnAutomationPointerUp(AnnPointerEventArgs.Create(AnnMouseButton.Left, LeadPointD.Create((short)(lParam & 0xffff), (short)((lParam >> 16) & 0xffff))));
+         RefreshAnnotation();
+         return true;
       }
 
       private AnnObject[] OverRotatePoint(AnnContainer container, LeadPointD cursor)

@@ -99,7 +99,7 @@ namespace Leadtools.MedicalViewer
         internal void EndEditDesigner([MarshalAs(UnmanagedType.U1)] bool cancelUndo)
         {
             MedicalViewerSubCell subCell = _subCells[_subCellIndex];
-            AnnEditDesigner designer = subCell.EditDesigner;
+            Leadtools.Annotations.Designers.AnnEditDesigner designer = subCell.EditDesigner;
             if (designer == null)
                 return;
             subCell.EditDesigner = null;

@@ -1142,7 +1142,7 @@ namespace Leadtools.MedicalViewer
                                        : NativeMethods.L_DispContainerPrintSubCell((HWND__*)Handle.ToPointer(), subCellIndex, (uint)features);
          if (hBitmap == null)
             return null;
-         Image image = System.Drawing.Image.FromHbitmap(new IntPtr(hBitmap));
+         Image image = (Image)((Image)GCHandle.FromIntPtr(new IntPtr(hBitmap)).Target).Clone();
          Module1.L_WinDeleteObject(hBitmap, 0, null);
          return image;
       }
@@ -1199,6 +1199,50 @@ namespace Leadtools.MedicalViewer
             container.Children.Clear();
          NativeMethods.RecalcalculateRegionCount((HWND__*)Handle.ToPointer());
          RefreshAnnotation(subCellIndex);
+      }
+
+      /// <summary>
+      /// Gets or sets the sub-cell that is active, the one the cell's actions apply to.
+      /// </summary>
+      public int ActiveSubCell
+      {
+         get { return Base_ActiveSubCell; }
+         set { Base_ActiveSubCell = value; }
+      }
+
+      /// <summary>
+      /// Turns low memory mode on: the cell holds framesCount frames but keeps only those it shows,
+      /// and asks for the others through FramesRequested. imagesInformation, when given, holds the
+      /// resolution and size of each frame from startIndex on.
+      /// </summary>
+      public unsafe void EnableLowMemoryUsage(int startIndex, int framesCount, MedicalViewerImageInformation[] imagesInformation)
+      {
+         int count = imagesInformation == null ? 0 : imagesInformation.Length;
+         int* information = stackalloc int[4 * count + 1];
+         for (int i = 0; i < count; i++)
+         {
+            information[4 * i] = imagesInformation[i].XResolution;
+            information[4 * i + 1] = imagesInformation[i].YResolution;
+            information[4 * i + 2] = imagesInformation[i].ImageWidth;
+            information[4 * i + 3] = imagesInformation[i].ImageHeight;
+         }
+         _lowMemoryEnabled = true;
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerEnableCellLowMemoryUsage((HWND__*)Handle.ToPointer(), startIndex, framesCount,
+                                                       count == 0 ? null : (tagDISPCONTAINERBITMAPINFO*)information, 0));
+         UpdateAdvancedAnnotationData(framesCount, true);
+      }
+
+      // Leaving low memory mode, the frames that were never loaded are dropped from the cell.
+      internal unsafe void RemoveAllExceptTheLoadedImages()
+      {
+         for (int i = _subCells.Count - 1; i >= 0; i--)
+         {
+            if (NativeMethods.L_DispContainerIsFrameLoaded((HWND__*)Handle.ToPointer(), i) == 0)
+            {
+               UpdateAdvancedAnnotationData(i, 1, RasterImagePagesChangedAction.Removed);
+               NativeMethods.UpdateCellData((HWND__*)Handle.ToPointer(), (int)RasterImagePagesChangedAction.Removed, i, 1);
+            }
+         }
       }
 
       // The 3D data built from Data3DRequested is released; the next request builds it again.

@@ -578,6 +578,12 @@ namespace Leadtools.MedicalViewer
             _rulerInColor = Color.White;
             _rulerOutColor = Color.Black;
             _automationObject = new Leadtools.Annotations.Automation.AnnAutomation(this);
+            // The cells paint their annotations with the one shared rendering engine.
+            if (_renderingEngine == null)
+               _renderingEngine = new Leadtools.Annotations.Rendering.AnnWinFormsRenderingEngine();
+            // One annotation object id per mouse button value (None to Xbutton2).
+            _annotationMap = new int[(int)MedicalViewerMouseButtons.Xbutton2 + 1];
+            InitSynchronization();
             InitAnnotationUI();
             InitPropUI();
             _thunk = Module1.MedicalViewerBaseCellThunk_Wrap((MedicalViewerBaseCellThunk*)Module1.@new((uint)sizeof(MedicalViewerBaseCellThunk)), this);

@@ -90,12 +90,12 @@ public struct D3DXFLOAT16
 }
 
 // Only passed by pointer through signatures; no field is read.
-public struct tagPOINT { }
+public struct tagPOINT { public int x; public int y; }
 public struct tagSIZE { }
 public struct tagMSG { }
 public struct tagMYPOINTF { }
 public struct _BLENDFUNCTION { }
-public struct _ANNPOINT { }
+public struct _ANNPOINT { public double x; public double y; }
 public struct _RGNXFORM { }
 public struct tagRULERATTRIBS { }
 public struct tagSPYGLASSSTRUCT { }
@@ -235,5 +235,10 @@ internal partial class Module1
         public uint uViewPerspective;
     }
 
-    internal struct tagUPDATEIMAGESTRUCT { }
+    internal unsafe struct tagUPDATEIMAGESTRUCT
+    {
+        public void* pLookupTable;
+        public int nLookupTableSize;
+        public int nSubCellIndex;
+    }
 }

@@ -87,12 +87,19 @@ internal partial class Module1
         return Math.Sqrt(x * x + y * y);
     }
 
-    internal static unsafe partial int API_ShowMangnifyGlass(HWND__* p0, int p1) => 1;
+    // The magnify glass is drawn over the point in p1 (lParam form) until it stops.
+    internal static unsafe partial int API_ShowMangnifyGlass(HWND__* p0, int p1)
+    {
+        EngineCellOf(p0).Magnifier = new System.Drawing.Point((short)p1, (short)(p1 >> 16));
+        EngineInvalidate(p0);
+        return 1;
+    }
 
-    internal static unsafe partial int API_MoveMangnifyGlass(HWND__* p0, int p1) => 1;
+    internal static unsafe partial int API_MoveMangnifyGlass(HWND__* p0, int p1) => API_ShowMangnifyGlass(p0, p1);
 
     internal static unsafe partial int API_StopMangnifyGlass(HWND__* p0, int p1)
     {
+        EngineCellOf(p0).Magnifier = null;
         EngineInvalidate(p0);
         return 1;
     }

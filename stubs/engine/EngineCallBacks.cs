@@ -10,7 +10,10 @@ internal partial class Module1
         if (p2 == null)
             _engineCallBacks.Remove(((IntPtr)p0, p1));
         else
+        {
             _engineCallBacks[((IntPtr)p0, p1)] = new EngineCallBack { Function = (IntPtr)p2, UserData = (IntPtr)p3, Enabled = true };
+            EngineHook((IntPtr)p0);
+        }
         return 1;
     }
 

@@ -1,5 +1,5 @@
 // Plain stand-in for the native display engine, written for this project: the cell functions.
-// Setters store what the getters read back; drawing the stored state is left to the painting code.
+// Setters store what the getters read back; EnginePaint.cs draws the stored state.
 using System;
 using System.Drawing;
 using Leadtools;
@@ -18,11 +18,25 @@ internal partial class Module1
         return hList == null || cell == null || cell._image == null ? 0 : cell._image.PageCount;
     }
 
+    // A new image starts at its first frame with the window level over the whole range of its
+    // values; the engine has not levelled any of its frames yet.
     internal static unsafe partial void AddCellNewImageData(HWND__* p0, HBITMAPLIST__* p1)
     {
         EngineCell cell = EngineCellOf(p0);
+        bool added = cell.BitmapList != (IntPtr)p1;
         cell.BitmapList = (IntPtr)p1;
         cell.FrameCount = EngineFramesOf(p0, p1);
+        byte* bitmap = stackalloc byte[216];
+        if (!added || !EngineFrameBitmap(cell, 0, bitmap))
+            return;
+        cell.Originals.Clear();
+        cell.FirstFrame = cell.ActiveSubCell = 0;
+        int range = 1 << Math.Min(((int*)bitmap)[3], 16);
+        foreach (EngineSubCell subCell in cell.SubCells.Values)
+        {
+            subCell.Width = subCell.DefaultWidth = range;
+            subCell.Center = subCell.DefaultCenter = range / 2;
+        }
     }
 
     internal static unsafe partial int L_DispContainerSetCellBitmapList(HWND__* p0, HBITMAPLIST__* p1, int p2, uint p3)
@@ -56,9 +70,71 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial int L_DispContainerIsFrameLoaded(HWND__* p0, int p1) => p1 >= 0 && p1 < EngineCellOf(p0).FrameCount ? 1 : 0;
+    internal static unsafe partial int L_DispContainerIsFrameLoaded(HWND__* p0, int p1)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        return p1 >= 0 && p1 < cell.FrameCount && (cell.Loaded == null || cell.Loaded.Contains(p1)) ? 1 : 0;
+    }
 
-    internal static unsafe partial int SubCellVisible(HWND__* p0, int p1) => p1 >= 0 && p1 < Math.Max(1, EngineCellOf(p0).FrameCount) ? 1 : 0;
+    // Low memory usage: the cell has p2 frames and holds none of them; the frames it shows are
+    // asked for through the low memory callback and arrive through SetRequestedImage.
+    internal static unsafe partial int L_DispContainerEnableCellLowMemoryUsage(HWND__* p0, int p1, int p2, tagDISPCONTAINERBITMAPINFO* p3, uint p4)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        cell.FrameCount = p2;
+        cell.Loaded = new System.Collections.Generic.HashSet<int>();
+        cell.Requested = new System.Collections.Generic.HashSet<int>();
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int L_DispContainerSetRequestedImage(HWND__* p0, _BITMAPHANDLE* p1, int* p2, int p3, uint p4)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        for (int i = 0; i < p3; i++)
+            cell.Loaded?.Add(p2[i]);
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    internal static unsafe partial int SetRequestedFrameThumbnail(HWND__* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4) => L_DispContainerSetRequestedImage(p0, p1, &p2, 1, 0);
+
+    // The text shown where a sub-cell has no image.
+    internal static unsafe partial int L_DispContainerSetErrorText(HWND__* p0, int p1, char* p2, uint p3)
+    {
+        EngineCellOf(p0).NoImageText = p2 == null ? null : new string(p2);
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    // The value of pixel (p2, p3) of the sub-cell's frame as it was before the engine levelled it
+    // (a colour pixel as 0x00BBGGRR).
+    internal static unsafe partial int GetGrayBitmapPixelColor(HWND__* p0, int p1, int p2, int p3)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        int frame = p1 < 0 ? cell.ActiveSubCell : p1;
+        byte* bitmap = stackalloc byte[216];
+        int* f = (int*)bitmap;
+        if (!EngineFrameBitmap(cell, frame, bitmap) || p2 < 0 || p3 < 0 || p2 >= f[1] || p3 >= f[2])
+            return 0;
+        int bytes = (f[3] + 7) / 8, offset = p3 * f[4] + p2 * bytes;
+        byte[] original;
+        byte[] pixel = new byte[bytes];
+        if (cell.Originals.TryGetValue(frame, out original))
+            Array.Copy(original, offset, pixel, 0, bytes);
+        else
+            System.Runtime.InteropServices.Marshal.Copy(*(IntPtr*)(bitmap + 32) + offset, pixel, 0, bytes);
+        return bytes == 1 ? pixel[0] : bytes == 2 ? pixel[0] | pixel[1] << 8 : pixel[2] | pixel[1] << 8 | pixel[0] << 16;
+    }
+
+    // The sub-cells in view are the frames from the first shown one, one a slot.
+    internal static unsafe partial int SubCellVisible(HWND__* p0, int p1)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        MedicalViewerBaseCell control = EngineCellControl(p0);
+        int slots = control == null ? 1 : Math.Max(1, control._rows) * Math.Max(1, control._columns);
+        return p1 >= cell.FirstFrame && p1 < cell.FirstFrame + slots && p1 < Math.Max(1, cell.FrameCount) ? 1 : 0;
+    }
 
     internal static unsafe partial int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2)
     {
@@ -66,11 +142,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial void SetActiveSubCellIndex(HWND__* p0, int p1, int p2, int p3, int p4)
-    {
-        EngineCellOf(p0).ActiveSubCell = p1;
-        EngineInvalidate(p0);
-    }
+    internal static unsafe partial void SetActiveSubCellIndex(HWND__* p0, int p1, int p2, int p3, int p4) => EngineSetActiveSubCell(p0, p1);
 
     internal static unsafe partial void RecalculateCellImageDimensions(HWND__* p0) => EngineInvalidate(p0);
 
@@ -133,6 +205,7 @@ internal partial class Module1
     {
         foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
             EngineSetWindowLevel(subCell, p2, p3);
+        EngineApplyWindowLevel(p0, p1);
         EngineInvalidate(p0);
         return 1;
     }
@@ -159,6 +232,7 @@ internal partial class Module1
     {
         foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
             EngineSetWindowLevel(subCell, subCell.DefaultWidth, subCell.DefaultCenter);
+        EngineApplyWindowLevel(p0, p1);
         EngineInvalidate(p0);
         return 1;
     }
@@ -195,8 +269,12 @@ internal partial class Module1
         return 1;
     }
 
+    // A cell whose image is fitted to it takes no scale mode (0).
     internal static unsafe partial int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3)
     {
+        MedicalViewerBaseCell control = EngineCellControl(p0);
+        if (control != null && control.FitImageToCell)
+            return 0;
         foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
             subCell.ScaleMode = p2;
         EngineInvalidate(p0);
@@ -223,6 +301,23 @@ internal partial class Module1
     }
 
     internal static unsafe partial double GetImageScale(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).Scale;
+
+    internal static unsafe partial int L_DispContainerGetCellScale(HWND__* p0, int p1, double* p2, uint p3)
+    {
+        *p2 = EngineCellOf(p0).SubCell(p1).Scale;
+        return 1;
+    }
+
+    // The client rectangle the frame of a sub-cell covers (empty when it is not shown).
+    internal static unsafe partial int L_DispContainerGetDisplayRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        MedicalViewerBaseCell control = EngineCellControl(p0);
+        int frame = p1 < 0 ? cell.ActiveSubCell : p1;
+        using (System.Drawing.Drawing2D.Matrix matrix = control == null ? null : EngineViewMatrix(control, cell, frame))
+            *p2 = EngineRect(EngineImageBounds(cell, frame, matrix));
+        return 1;
+    }
 
     internal static unsafe partial float GetBitmapDisplayRatio(HWND__* p0) => (float)EngineCellOf(p0).SubCell(-2).Scale;
 
@@ -271,9 +366,39 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial int API_ZoomToRectangle(HWND__* p0, int p1, int p2, int p3, int p4) => 1;
+    // Zooms the sub-cells by factor about the client point (x, y), moving that point to (toX, toY).
+    static unsafe void EngineZoom(HWND__* hWnd, double factor, int x, int y, int toX, int toY)
+    {
+        EngineCell cell = EngineCellOf(hWnd);
+        MedicalViewerBaseCell control = EngineCellControl(hWnd);
+        int frame = GetSubCellIndex(hWnd, x, y);
+        if (control == null || frame == -1)
+            return;
+        Rectangle slot = EngineSlot(control, frame - cell.FirstFrame);
+        EngineSubCell subCell = cell.SubCell(frame);
+        double centerX = slot.X + slot.Width / 2.0, centerY = slot.Y + slot.Height / 2.0;
+        L_DispContainerSetCellScale(hWnd, -1, subCell.Scale * factor, 0);
+        L_DispContainerSetCellOffset(hWnd, -1, toX - centerX - factor * (x - centerX - subCell.OffsetX), toY - centerY - factor * (y - centerY - subCell.OffsetY));
+    }
 
-    internal static unsafe partial int API_ZoomOnClick(HWND__* p0, int p1, int p2, int p3) => 1;
+    // The rectangle (p1, p3)-(p2, p4) fills its sub-cell.
+    internal static unsafe partial int API_ZoomToRectangle(HWND__* p0, int p1, int p2, int p3, int p4)
+    {
+        MedicalViewerBaseCell control = EngineCellControl(p0);
+        int x = (p1 + p2) / 2, y = (p3 + p4) / 2, frame = GetSubCellIndex(p0, x, y);
+        if (control == null || frame == -1 || p1 == p2 || p3 == p4)
+            return 1;
+        Rectangle slot = EngineSlot(control, frame - EngineCellOf(p0).FirstFrame);
+        EngineZoom(p0, Math.Min(slot.Width / (double)Math.Abs(p2 - p1), slot.Height / (double)Math.Abs(p4 - p3)), x, y, slot.X + slot.Width / 2, slot.Y + slot.Height / 2);
+        return 1;
+    }
+
+    // A click zooms in twice (p2 1) or out by half (p2 0) about the point in p1 (lParam form).
+    internal static unsafe partial int API_ZoomOnClick(HWND__* p0, int p1, int p2, int p3)
+    {
+        EngineZoom(p0, p2 != 0 ? 2.0 : 0.5, (short)p1, (short)(p1 >> 16), (short)p1, (short)(p1 >> 16));
+        return 1;
+    }
 
     /****************************************************************/
     /* Flip, Reverse, Invert, Rotate                                */
@@ -302,6 +427,12 @@ internal partial class Module1
         EngineInvalidate(p0);
         return 1;
     }
+
+    internal static unsafe partial int L_DispContainerIsBitmapFlipped(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Flipped ? 1 : 0;
+
+    internal static unsafe partial int L_DispContainerIsBitmapReversed(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Reversed ? 1 : 0;
+
+    internal static unsafe partial int L_DispContainerIsBitmapInverted(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Inverted ? 1 : 0;
 
     internal static unsafe partial int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3)
     {
@@ -358,14 +489,17 @@ internal partial class Module1
 
     internal static unsafe partial void RecalcalculateRegionCount(HWND__* p0) { }
 
-    // The sub-cells fill the cell in a rows x columns grid; -1 is outside the cell.
+    // The sub-cells fill the cell in a rows x columns grid, each showing the frame of its slot;
+    // -1 is outside the cell or a slot past the last frame.
     internal static unsafe partial int GetSubCellIndex(HWND__* p0, int p1, int p2)
     {
         MedicalViewerBaseCell cell = EngineCellControl(p0);
         if (cell == null || !cell.ClientRectangle.Contains(p1, p2))
             return -1;
         int rows = Math.Max(1, cell._rows), columns = Math.Max(1, cell._columns);
-        return p2 * rows / cell.ClientSize.Height * columns + p1 * columns / cell.ClientSize.Width;
+        EngineCell state = EngineCellOf(p0);
+        int frame = state.FirstFrame + p2 * rows / cell.ClientSize.Height * columns + p1 * columns / cell.ClientSize.Width;
+        return state.FrameCount > 0 && frame >= state.FrameCount ? -1 : frame;
     }
 
     internal static unsafe partial int GetSubCell(HWND__* p0, int p1, int p2) => GetSubCellIndex(p0, p1, p2);
@@ -448,7 +582,13 @@ internal partial class Module1
 
     internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1) { }
 
-    internal static unsafe partial void AlignCellWithThis(HWND__* p0, HWND__* p1) { }
+    // p0 shows the frame p1 shows, as far as it has frames.
+    internal static unsafe partial void AlignCellWithThis(HWND__* p0, HWND__* p1)
+    {
+        int frames = EngineCellOf(p0).FrameCount;
+        if (frames > 0)
+            EngineSetActiveSubCell(p0, Math.Min(frames - 1, EngineCellOf(p1).ActiveSubCell));
+    }
 
     /****************************************************************/
     /* Reference Lines                                              */
@@ -470,6 +610,8 @@ internal partial class Module1
 
     // The engine numbers the generators the same way as the managed cut line lists.
     internal static unsafe partial int GetGeneratorIndexInAPI(HWND__* p0, int p1, uint p2, int p3) => p1;
+
+    internal static unsafe partial int GetNETGeneratorIndex(HWND__* p0, int p1, uint p2) => p1;
 
     internal static unsafe partial void APIEnabledReferenceLine(HWND__* p0, int p1) => EngineInvalidate(p0);
 

@@ -2,6 +2,7 @@
 // functions, the cell list, selection, freezing and update batching.
 using System;
 using System.Collections.Generic;
+using Leadtools.MedicalViewer;
 
 internal partial class Module1
 {
@@ -15,6 +16,9 @@ internal partial class Module1
         cells.Remove((IntPtr)p0);
         cells.Insert(p2 < 0 || p2 > cells.Count ? cells.Count : p2, (IntPtr)p0);
         EngineCellOf(p0);
+        EngineHook((IntPtr)p0);
+        EngineHook((IntPtr)p1);
+        EngineGridChanged(p1);
         return 1;
     }
 
@@ -25,6 +29,7 @@ internal partial class Module1
         {
             _engineCells.Remove(cells[p1]);
             cells.RemoveAt(p1);
+            EngineGridChanged(p0);
         }
         return 1;
     }
@@ -42,20 +47,34 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerExplodeViewer(void* p0, int p1, uint p2)
     {
         EngineContainerOf(p0).Exploded = p1;
+        EngineGridChanged(p0);
         return 1;
     }
 
     internal static unsafe partial int L_DispContainerSetFullExploded(void* p0, int p1, uint p2)
     {
         EngineContainerOf(p0).FullExploded = p1;
+        EngineGridChanged(p0);
         return 1;
     }
 
-    internal static unsafe partial void L_DispContainerSetPosition(void* p0, int p1, int p2, double p3) => EngineContainerOf(p0).SplitterPositions[(p1, p2)] = p3;
+    internal static unsafe partial void L_DispContainerSetPosition(void* p0, int p1, int p2, double p3)
+    {
+        EngineContainerOf(p0).SplitterPositions[(p1, p2)] = p3;
+        EngineGridChanged(p0);
+    }
 
     internal static unsafe partial int L_DispContainerSetFirstVisibleRow(void* p0, uint p1, uint p2)
     {
-        EngineContainerOf(p0).FirstVisibleRow = p1;
+        EngineContainer container = EngineContainerOf(p0);
+        if (container.FirstVisibleRow == p1)
+            return 1;
+        container.FirstVisibleRow = p1;
+        EngineGridChanged(p0);
+        // The rows scroll as the engine's scroll bar would move them.
+        EngineCallBack callBack = EngineCallBackOf((IntPtr)p0, nameof(MedicalViewer_ViewerScrollCallBack));
+        if (callBack != null)
+            ((delegate*<void*, int, void*, int>)callBack.Function)(p0, (int)p1, (void*)callBack.UserData);
         return 1;
     }
 
@@ -95,12 +114,44 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerSelectCell(HWND__* p0, int p1, uint p2)
     {
+        bool changed = false;
         foreach (IntPtr cell in EngineAddressed(p0, p2))
-        {
-            EngineCellOf((HWND__*)cell).Selected = p1 != 0;
-            EngineInvalidate((HWND__*)cell);
-        }
+            changed |= EngineSetSelected((HWND__*)cell, p1 != 0);
+        if (changed)
+            EngineSelectionChanged(p0);
         return 1;
+    }
+
+    static unsafe bool EngineSetSelected(HWND__* hWnd, bool selected)
+    {
+        EngineCell cell = EngineCellOf(hWnd);
+        if (cell.Selected == selected)
+            return false;
+        cell.Selected = selected;
+        EngineInvalidate(hWnd);
+        return true;
+    }
+
+    // The viewer hears of a new selection with the index of the cell that changed and the indexes
+    // of all selected cells; an exploded viewer shows the new selection.
+    static unsafe void EngineSelectionChanged(HWND__* hWnd)
+    {
+        MedicalViewerBaseCell control = EngineCellControl(hWnd);
+        MedicalViewer viewer = control?.Parent as MedicalViewer;
+        if (viewer == null)
+            return;
+        List<IntPtr> cells = EngineContainerOf(viewer.Handle.ToPointer()).Cells;
+        List<int> selected = new List<int>();
+        for (int i = 0; i < cells.Count; i++)
+            if (EngineCellOf((HWND__*)cells[i]).Selected)
+                selected.Add(i);
+        if (EngineContainerOf(viewer.Handle.ToPointer()).Exploded != 0)
+            EngineLayout(viewer);
+        EngineCallBack callBack = EngineCallBackOf(viewer.Handle, nameof(MedicalViewer_SelectedCellsChangedCallBack));
+        int[] indexes = selected.ToArray();
+        if (callBack != null)
+            fixed (int* pIndexes = indexes)
+                ((delegate*<int, int*, int, void*, int>)callBack.Function)(cells.IndexOf((IntPtr)hWnd), pIndexes, indexes.Length, (void*)callBack.UserData);
     }
 
     internal static unsafe partial int L_DispContainerIsCellSelected(HWND__* p0, uint p1) => EngineCellOf(p0).Selected ? 1 : 0;

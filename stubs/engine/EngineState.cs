@@ -2,6 +2,7 @@
 // kept per viewer (container) and per cell, keyed by window handle and created on first use.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Windows.Forms;
 using Leadtools.MedicalViewer;
 
@@ -32,6 +33,11 @@ internal partial class Module1
         public bool Flipped, Reversed, Inverted, Frozen, HasRegion;
         public float DpiX, DpiY;
         public double CalibrationScale = 1.0;
+        public int Alpha = 255;
+        // What the annotation container was last told: the image size and the zoom and offset.
+        public Size AnnotationSize;
+        public PointF AnnotationOffset;
+        public double AnnotationScale;
 
         public EngineSubCell Clone() => (EngineSubCell)MemberwiseClone();
     }
@@ -40,7 +46,13 @@ internal partial class Module1
     {
         public bool Selected, Frozen, Animated;
         public int AnimationStart, AnimationCount, AnimateAllSubCells;
-        public int FrameCount, RepaintLock, ActiveSubCell;
+        public int FrameCount, RepaintLock, ActiveSubCell, FirstFrame;
+        public Point? Magnifier;
+        public string NoImageText;
+        // Low memory usage: the frames the cell holds and those asked for (null otherwise).
+        public HashSet<int> Loaded, Requested;
+        // The values of each frame before the engine first levelled it through the cell.
+        public readonly Dictionary<int, byte[]> Originals = new Dictionary<int, byte[]>();
         public IntPtr BitmapList;
         public uint RulerUnit, ScaleTagType;
         public double PixelSpacing;

@@ -1,0 +1,127 @@
+// Plain stand-in for the native display engine, written for this project: the engine's windows.
+// The engine drew and drove the viewer and cell windows itself; here it hooks their WinForms
+// events, places the cells of a viewer in its rows x columns grid (explode mode: by each cell's
+// LayoutPosition) and places them again when the viewer is resized.
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Leadtools.MedicalViewer;
+
+internal partial class Module1
+{
+    static readonly HashSet<Control> _engineHooked = new HashSet<Control>();
+
+    // A window becomes the engine's when it registers its callbacks or joins a container.
+    static void EngineHook(IntPtr hWnd)
+    {
+        Control control = Control.FromHandle(hWnd);
+        if (control == null || !_engineHooked.Add(control))
+            return;
+        control.Disposed += (sender, e) => _engineHooked.Remove(control);
+        MedicalViewer viewer = control as MedicalViewer;
+        if (viewer != null)
+        {
+            viewer.ClientSizeChanged += (sender, e) => EngineLayout(viewer);
+            viewer.ControlAdded += (sender, e) => EngineLayout(viewer);
+            viewer.ControlRemoved += (sender, e) => EngineLayout(viewer);
+            return;
+        }
+        MedicalViewerBaseCell cell = control as MedicalViewerBaseCell;
+        if (cell == null)
+            return;
+        cell.Paint += EnginePaint;
+        cell.MouseDown += EngineMouseDown;
+        cell.MouseMove += EngineMouseMove;
+        cell.MouseUp += EngineMouseUp;
+        cell.MouseDoubleClick += EngineMouseDoubleClick;
+        cell.PreviewKeyDown += EngineKeyDown;
+        cell.ClientSizeChanged += (sender, e) => EngineCellResized(cell);
+    }
+
+    // The splitters of a grid side: count - 1 positions in parts of the viewer, evenly spaced
+    // unless set.
+    static unsafe double[] EngineSplitters(void* hContainer, int horizontal, int count)
+    {
+        EngineContainer container = EngineContainerOf(hContainer);
+        double[] positions = new double[Math.Max(0, count - 1)];
+        for (int i = 0; i < positions.Length; i++)
+            if (!container.SplitterPositions.TryGetValue((horizontal, i), out positions[i]))
+                positions[i] = (i + 1) / (double)count;
+        return positions;
+    }
+
+    // p2 1 for the row splitters, 0 for the column splitters; p3 of them.
+    internal static unsafe partial void L_DispContainerFillSplitterArray(void* p0, double* p1, int p2, int p3)
+    {
+        double[] positions = EngineSplitters(p0, p2, p3 + 1);
+        for (int i = 0; i < p3; i++)
+            p1[i] = positions[i];
+    }
+
+    // Grid mode: cell i sits at row i / columns (less the first visible row) and column
+    // i % columns, between the splitters; cells outside the visible rows are hidden. An exploded
+    // viewer shows its first selected cell over the whole viewer. Explode mode places each cell by
+    // its LayoutPosition, in parts of the viewer.
+    internal static unsafe void EngineLayout(MedicalViewer viewer)
+    {
+        void* hContainer = viewer.Handle.ToPointer();
+        EngineContainer container = EngineContainerOf(hContainer);
+        Size size = viewer.ClientSize;
+        int rows = Math.Max(1, viewer.Rows), columns = Math.Max(1, viewer.Columns);
+        double[] rowSplitters = EngineSplitters(hContainer, 1, rows), columnSplitters = EngineSplitters(hContainer, 0, columns);
+        IntPtr exploded = IntPtr.Zero;
+        if (viewer.GridMode && container.Exploded != 0)
+            foreach (IntPtr hCell in container.Cells)
+                if (exploded == IntPtr.Zero && EngineCellOf((HWND__*)hCell).Selected)
+                    exploded = hCell;
+        for (int i = 0; i < container.Cells.Count; i++)
+        {
+            MedicalViewerBaseCell cell = EngineCellControl((HWND__*)container.Cells[i]);
+            if (cell == null)
+                continue;
+            Rectangle bounds;
+            bool visible = true;
+            if (!viewer.GridMode)
+            {
+                MedicalViewerLayoutPosition position = cell.LayoutPosition;
+                bounds = position.RightBottom.X > position.LeftTop.X && position.RightBottom.Y > position.LeftTop.Y
+                    ? Rectangle.FromLTRB((int)(position.LeftTop.X * size.Width), (int)(position.LeftTop.Y * size.Height), (int)(position.RightBottom.X * size.Width), (int)(position.RightBottom.Y * size.Height))
+                    : new Rectangle(Point.Empty, size);
+            }
+            else if (exploded != IntPtr.Zero)
+            {
+                bounds = new Rectangle(Point.Empty, size);
+                visible = container.Cells[i] == exploded;
+            }
+            else
+            {
+                int row = i / columns - (int)container.FirstVisibleRow, column = i % columns;
+                visible = row >= 0 && row < rows;
+                bounds = visible ? Rectangle.FromLTRB(EngineEdge(columnSplitters, column, size.Width), EngineEdge(rowSplitters, row, size.Height),
+                                                      EngineEdge(columnSplitters, column + 1, size.Width), EngineEdge(rowSplitters, row + 1, size.Height)) : Rectangle.Empty;
+            }
+            if (visible)
+                cell.Bounds = bounds;
+            cell.Visible = visible;
+        }
+    }
+
+    // Edge index of a side cut by splitters: 0 is the start, splitters.Length + 1 the end.
+    static int EngineEdge(double[] splitters, int index, int length)
+    {
+        return index <= 0 ? 0 : index > splitters.Length ? length : (int)(splitters[index - 1] * length);
+    }
+
+    // A grid change (splitters, explode, first row) is laid out and reported to the viewer.
+    static unsafe void EngineGridChanged(void* hContainer)
+    {
+        MedicalViewer viewer = Control.FromHandle((IntPtr)hContainer) as MedicalViewer;
+        if (viewer == null)
+            return;
+        EngineLayout(viewer);
+        EngineCallBack callBack = EngineCallBackOf((IntPtr)hContainer, nameof(MedicalViewer_GenericCallBack));
+        if (callBack != null)
+            ((delegate*<void*, uint, void*, int>)callBack.Function)(null, 1u, (void*)callBack.UserData);
+    }
+}

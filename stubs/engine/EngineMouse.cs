@@ -1,0 +1,232 @@
+// Plain stand-in for the native display engine, written for this project: the mouse and the
+// keyboard on a cell. A press selects the cell and makes the sub-cell under it active, then the
+// action bound to the button (SetAction) follows the drag: annotation, zoom, probe, polygon and
+// translucency actions through the cell's managed handlers; window level, scale, offset, stack,
+// magnify glass and alpha by the engine's own state, with a repaint and the matching callback.
+// Keys bound to an action (SetActionKeys) move it as a short drag would.
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+using Leadtools;
+using Leadtools.Annotations.Engine;
+using Leadtools.MedicalViewer;
+
+internal partial class Module1
+{
+    sealed class EngineDrag
+    {
+        public MedicalViewerBaseCell Cell;
+        public int Action, Handler, Stack;
+        public uint Up;
+        public Point Last;
+        public bool OverAnnotation;
+    }
+
+    static EngineDrag _engineDrag;
+
+    // Handlers: 0 the engine, 1 the cell's mouse handlers, 2 the cell's annotation handlers.
+    static int EngineHandlerOf(MedicalViewerBaseCell control, int action)
+    {
+        if (action != 0 && control.IsAnnotationAction((uint)action))
+            return 2;
+        switch ((MedicalViewerActionType)action)
+        {
+            case MedicalViewerActionType.PanoramicPolygon:
+            case MedicalViewerActionType.ProbeTool:
+            case MedicalViewerActionType.ClickZoomIn:
+            case MedicalViewerActionType.ClickZoomOut:
+            case MedicalViewerActionType.ZoomToRectangle:
+            case MedicalViewerActionType.FusionTranslucency:
+                return 1;
+        }
+        return 0;
+    }
+
+    static int EngineLParam(int x, int y) => (y << 16) | (x & 0xFFFF);
+
+    // The engine's button numbers and the messages of a press (the release is the next message).
+    static int EngineButton(MouseButtons button) => button == MouseButtons.Left ? 1 : button == MouseButtons.Right ? 2 : button == MouseButtons.Middle ? 3 : button == MouseButtons.XButton1 ? 5 : button == MouseButtons.XButton2 ? 6 : 0;
+
+    static uint EngineDownMessage(MouseButtons button) => button == MouseButtons.Right ? 0x204u : button == MouseButtons.Middle ? 0x207u : button == MouseButtons.XButton1 || button == MouseButtons.XButton2 ? 0x20Bu : 0x201u;
+
+    static unsafe void EngineMouseDown(object sender, MouseEventArgs e)
+    {
+        MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
+        HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
+        EngineCell cell = EngineCellOf(hWnd);
+        control.Focus();
+        MedicalViewer viewer = control.Parent as MedicalViewer;
+        bool toggle = viewer != null && EngineContainerOf(viewer.Handle.ToPointer()).AllowMultipleSelection != 0 && (Control.ModifierKeys & Keys.Control) != 0;
+        bool changed = false;
+        foreach (IntPtr hCell in EngineSiblingsOf(hWnd))
+            changed |= EngineSetSelected((HWND__*)hCell, hCell == (IntPtr)hWnd ? !toggle || !EngineCellOf((HWND__*)hCell).Selected : toggle && EngineCellOf((HWND__*)hCell).Selected);
+        if (changed)
+            EngineSelectionChanged(hWnd);
+        int frame = GetSubCellIndex(hWnd, e.X, e.Y);
+        if (frame != -1)
+            EngineSetActiveSubCell(hWnd, frame);
+        (int Action, uint Flags) binding;
+        if (!cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
+            return;
+        int lParam = EngineLParam(e.X, e.Y);
+        uint down = EngineDownMessage(e.Button);
+        EngineDrag drag = new EngineDrag { Cell = control, Action = binding.Action, Handler = EngineHandlerOf(control, binding.Action), Up = down + 1, Last = e.Location };
+        for (int i = 0; control.SubCells != null && i < control.SubCells.Count; i++)
+            EngineAnnotationView(control, cell, i);
+        if (frame != -1 && control.SubCells != null && frame < control.SubCells.Count)
+        {
+            AnnContainer container = control.SubCells[frame].AnnotationContainer;
+            drag.OverAnnotation = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(LeadPointD.Create(e.X, e.Y))).Length != 0;
+        }
+        _engineDrag = drag;
+        if (drag.Handler == 2)
+            control.HandleAnnotationMouseDown(lParam, (uint)drag.Action);
+        else if (drag.Handler == 1)
+            control.HandleMouseDown(down, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
+        else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass)
+            API_ShowMangnifyGlass(hWnd, lParam);
+    }
+
+    static unsafe void EngineMouseMove(object sender, MouseEventArgs e)
+    {
+        EngineDrag drag = _engineDrag;
+        if (drag == null || drag.Cell != sender)
+            return;
+        int lParam = EngineLParam(e.X, e.Y);
+        if (drag.Handler == 2)
+            drag.Cell.HandleAnnotationMouseMove(lParam);
+        else if (drag.Handler == 1)
+            drag.Cell.HandleMouseMove(0x200u, lParam);
+        else
+            EngineAct(drag, e.X - drag.Last.X, e.Y - drag.Last.Y, lParam);
+        drag.Last = e.Location;
+    }
+
+    static unsafe void EngineMouseUp(object sender, MouseEventArgs e)
+    {
+        EngineDrag drag = _engineDrag;
+        if (drag == null || drag.Cell != sender)
+            return;
+        _engineDrag = null;
+        MedicalViewerBaseCell control = drag.Cell;
+        HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
+        int lParam = EngineLParam(e.X, e.Y);
+        if (drag.Handler == 2)
+            control.HandleAnnotationMouseUp(lParam);
+        else if (drag.Handler == 1)
+            control.HandleMouseUp(drag.Up, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
+        else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass)
+            API_StopMangnifyGlass(hWnd, lParam);
+        EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_AnnotationClickedCallback));
+        if (drag.OverAnnotation && callBack != null)
+            ((delegate*<HWND__*, uint, int, int, int, int, void*, int>)callBack.Function)(hWnd, drag.Up, e.X, e.Y, EngineCellIndex(control), EngineCellOf(hWnd).ActiveSubCell, (void*)callBack.UserData);
+    }
+
+    static unsafe void EngineMouseDoubleClick(object sender, MouseEventArgs e)
+    {
+        MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
+        if (!control.HandleAnnotationMouseDoubleClick(EngineLParam(e.X, e.Y), 0))
+            control.HandleMouseDoubleClick(EngineLParam(e.X, e.Y), 0);
+    }
+
+    // Key slots: 0 up, 1 down, 2 left, 3 right; each press moves the action by 8 pixels.
+    static unsafe void EngineKeyDown(object sender, PreviewKeyDownEventArgs e)
+    {
+        MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
+        EngineCell cell = EngineCellOf((HWND__*)control.Handle.ToPointer());
+        foreach (var key in cell.Keys)
+        {
+            if (key.Value.Key != (uint)e.KeyCode || !cell.Actions.Contains(key.Key.Item1) || EngineHandlerOf(control, key.Key.Item1) != 0)
+                continue;
+            int slot = key.Key.Item2;
+            EngineDrag drag = new EngineDrag { Cell = control, Action = key.Key.Item1 };
+            EngineAct(drag, slot == 2 ? -8 : slot == 3 ? 8 : 0, slot == 0 ? -8 : slot == 1 ? 8 : 0, EngineLParam(control.Width / 2, control.Height / 2));
+        }
+    }
+
+    // One step of an engine action by the pointer's move (dx, dy). Window level: 1/256 of the
+    // value range a pixel, right widens, down raises the center. Scale: up zooms in. Offset: the
+    // image follows. Stack: a frame every 8 pixels. Alpha: right makes the image more opaque.
+    static unsafe void EngineAct(EngineDrag drag, int dx, int dy, int lParam)
+    {
+        MedicalViewerBaseCell control = drag.Cell;
+        HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
+        EngineCell cell = EngineCellOf(hWnd);
+        int active = cell.ActiveSubCell, target = control._applyOnIndividualSubCell ? active : -1;
+        EngineSubCell subCell = cell.SubCell(active);
+        switch ((MedicalViewerActionType)drag.Action)
+        {
+            case MedicalViewerActionType.WindowLevel:
+                if (dx == 0 && dy == 0)
+                    break;
+                byte* bitmap = stackalloc byte[216];
+                int step = EngineFrameBitmap(cell, active, bitmap) ? Math.Max(1, (1 << ((int*)bitmap)[3]) / 256) : 1;
+                int width = Math.Max(1, subCell.Width + dx * step), center = subCell.Center + dy * step;
+                EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_ChangingWindowLevelCallBack));
+                if (callBack != null)
+                    ((delegate*<int, int, int, int, int, void*, int>)callBack.Function)(active, subCell.Width, subCell.Center, width, center, (void*)callBack.UserData);
+                L_DispContainerSetCellWidthCenter(hWnd, target, width, center);
+                break;
+            case MedicalViewerActionType.Scale:
+                if (dy != 0)
+                    L_DispContainerSetCellScale(hWnd, target, Math.Max(0.01, subCell.Scale * Math.Exp(-dy / 200.0)), 0);
+                break;
+            case MedicalViewerActionType.Offset:
+                if (dx != 0 || dy != 0)
+                    L_DispContainerSetCellOffset(hWnd, target, subCell.OffsetX + dx, subCell.OffsetY + dy);
+                break;
+            case MedicalViewerActionType.Stack:
+                drag.Stack += dy;
+                if (Math.Abs(drag.Stack) >= 8 && cell.FrameCount > 0)
+                {
+                    int frame = Math.Min(cell.FrameCount - 1, Math.Max(0, active + drag.Stack / 8));
+                    drag.Stack %= 8;
+                    if (frame != active)
+                    {
+                        cell.FirstFrame = Math.Max(0, cell.FirstFrame + frame - active);
+                        EngineSetActiveSubCell(hWnd, frame);
+                    }
+                }
+                break;
+            case MedicalViewerActionType.MagnifyGlass:
+                API_MoveMangnifyGlass(hWnd, lParam);
+                break;
+            case MedicalViewerActionType.Alpha:
+                foreach (EngineSubCell each in cell.Targets(target))
+                    each.Alpha = Math.Min(255, Math.Max(0, each.Alpha + dx));
+                EngineInvalidate(hWnd);
+                break;
+        }
+    }
+
+    // The active sub-cell changes: it is brought into view, and the cell's sub-cell callbacks
+    // hear of it.
+    internal static unsafe void EngineSetActiveSubCell(HWND__* hWnd, int frame)
+    {
+        EngineCell cell = EngineCellOf(hWnd);
+        MedicalViewerBaseCell control = EngineCellControl(hWnd);
+        int previous = cell.ActiveSubCell, slots = control == null ? 1 : Math.Max(1, control._rows) * Math.Max(1, control._columns);
+        if (frame < cell.FirstFrame || frame >= cell.FirstFrame + slots)
+            cell.FirstFrame = frame < cell.FirstFrame ? frame : frame - slots + 1;
+        cell.ActiveSubCell = frame;
+        EngineInvalidate(hWnd);
+        if (frame == previous)
+            return;
+        int index = EngineCellIndex(control);
+        foreach (string name in new[] { nameof(MedicalViewerCell_SelectedSubCellChangedCallback), nameof(MedicalViewerMultiCell_ActiveSubCellChangedCallback) })
+        {
+            EngineCallBack callBack = EngineCallBackOf((IntPtr)hWnd, name);
+            if (callBack != null)
+                ((delegate*<HWND__*, int, int, int, void*, int>)callBack.Function)(hWnd, index, frame, previous, (void*)callBack.UserData);
+        }
+    }
+
+    // A resized cell keeps its frames fitted; the annotations follow at the next paint.
+    static unsafe void EngineCellResized(MedicalViewerBaseCell control)
+    {
+        EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_AnnotationDotNetCallBack));
+        if (callBack != null)
+            ((delegate*<int, void*, uint, void*, int>)callBack.Function)(EngineCellIndex(control), null, ANNECB.ANNECB_SIZE, (void*)callBack.UserData);
+        control.Invalidate();
+    }
+}
