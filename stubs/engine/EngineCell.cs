@@ -482,7 +482,10 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2)
     {
         foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+        {
             subCell.HasRegion = false;
+            subCell.RegionPath = null;
+        }
         EngineInvalidate(p0);
         return 1;
     }
@@ -518,6 +521,7 @@ internal partial class Module1
     /* Animation                                                    */
     /****************************************************************/
 
+    // Cine: a timer shows the frames from p1, p2 of them (0 to the last one), one every 100 ms.
     internal static unsafe partial int L_DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
@@ -525,14 +529,45 @@ internal partial class Module1
         cell.AnimationStart = p1;
         cell.AnimationCount = p2;
         cell.AnimateAllSubCells = p3;
+        if (cell.Timer == null)
+        {
+            IntPtr hWnd = (IntPtr)p0;
+            cell.Timer = new System.Windows.Forms.Timer { Interval = 100 };
+            cell.Timer.Tick += (sender, e) => EngineAnimate(hWnd);
+        }
+        cell.Timer.Start();
+        EngineAnimationCallBack(p0, nameof(MedicalViewerCell_AnimationStartedCallBack));
         return 1;
+    }
+
+    static unsafe void EngineAnimate(IntPtr hWnd)
+    {
+        EngineCell cell = EngineCellOf((HWND__*)hWnd);
+        int count = cell.AnimationCount > 0 ? Math.Min(cell.AnimationCount, cell.FrameCount - cell.AnimationStart) : cell.FrameCount - cell.AnimationStart;
+        if (EngineCellControl((HWND__*)hWnd) == null)
+            cell.Timer.Stop();
+        else if (count > 0)
+            EngineSetActiveSubCell((HWND__*)hWnd, cell.AnimationStart + ((cell.ActiveSubCell - cell.AnimationStart + 1) % count + count) % count);
+    }
+
+    static unsafe void EngineAnimationCallBack(HWND__* hWnd, string name)
+    {
+        EngineCallBack callBack = EngineCallBackOf((IntPtr)hWnd, name);
+        if (callBack != null)
+            ((delegate*<HWND__*, int, void*, int>)callBack.Function)(hWnd, EngineCellIndex(EngineCellControl(hWnd)), (void*)callBack.UserData);
     }
 
     internal static unsafe partial int DispContainerStartAnimation(HWND__* p0, int p1, int p2, int p3, uint p4) => L_DispContainerStartAnimation(p0, p1, p2, p3, p4);
 
     internal static unsafe partial int L_DispContainerStopAnimation(HWND__* p0, uint p1)
     {
-        EngineCellOf(p0).Animated = false;
+        EngineCell cell = EngineCellOf(p0);
+        cell.Timer?.Stop();
+        if (cell.Animated)
+        {
+            cell.Animated = false;
+            EngineAnimationCallBack(p0, nameof(MedicalViewerCell_AnimationStoppedCallBack));
+        }
         return 1;
     }
 

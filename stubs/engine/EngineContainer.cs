@@ -117,6 +117,12 @@ internal partial class Module1
         bool changed = false;
         foreach (IntPtr cell in EngineAddressed(p0, p2))
             changed |= EngineSetSelected((HWND__*)cell, p1 != 0);
+        // Without multiple selection a cell selected on its own is the only selected one.
+        MedicalViewer viewer = EngineCellControl(p0)?.Parent as MedicalViewer;
+        if (p1 != 0 && (p2 & 0x30000000u) == 0 && viewer != null && EngineContainerOf(viewer.Handle.ToPointer()).AllowMultipleSelection == 0)
+            foreach (IntPtr cell in EngineSiblingsOf(p0))
+                if (cell != (IntPtr)p0)
+                    changed |= EngineSetSelected((HWND__*)cell, false);
         if (changed)
             EngineSelectionChanged(p0);
         return 1;

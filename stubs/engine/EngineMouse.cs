@@ -6,6 +6,7 @@
 // Keys bound to an action (SetActionKeys) move it as a short drag would.
 using System;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Leadtools;
 using Leadtools.Annotations.Engine;
@@ -18,7 +19,7 @@ internal partial class Module1
         public MedicalViewerBaseCell Cell;
         public int Action, Handler, Stack;
         public uint Up;
-        public Point Last;
+        public Point Start, Last;
         public bool OverAnnotation;
     }
 
@@ -70,7 +71,7 @@ internal partial class Module1
             return;
         int lParam = EngineLParam(e.X, e.Y);
         uint down = EngineDownMessage(e.Button);
-        EngineDrag drag = new EngineDrag { Cell = control, Action = binding.Action, Handler = EngineHandlerOf(control, binding.Action), Up = down + 1, Last = e.Location };
+        EngineDrag drag = new EngineDrag { Cell = control, Action = binding.Action, Handler = EngineHandlerOf(control, binding.Action), Up = down + 1, Start = e.Location, Last = e.Location };
         for (int i = 0; control.SubCells != null && i < control.SubCells.Count; i++)
             EngineAnnotationView(control, cell, i);
         if (frame != -1 && control.SubCells != null && frame < control.SubCells.Count)
@@ -117,6 +118,8 @@ internal partial class Module1
             control.HandleMouseUp(drag.Up, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
         else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass)
             API_StopMangnifyGlass(hWnd, lParam);
+        else
+            EngineRegion(drag, e.Location);
         EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_AnnotationClickedCallback));
         if (drag.OverAnnotation && callBack != null)
             ((delegate*<HWND__*, uint, int, int, int, int, void*, int>)callBack.Function)(hWnd, drag.Up, e.X, e.Y, EngineCellIndex(control), EngineCellOf(hWnd).ActiveSubCell, (void*)callBack.UserData);
@@ -228,5 +231,44 @@ internal partial class Module1
         if (callBack != null)
             ((delegate*<int, void*, uint, void*, int>)callBack.Function)(EngineCellIndex(control), null, ANNECB.ANNECB_SIZE, (void*)callBack.UserData);
         control.Invalidate();
+    }
+
+    // The rectangle, square, ellipse and circle region actions: the dragged shape, in image
+    // pixels, becomes the region of the frame through the cell's region callback.
+    static unsafe void EngineRegion(EngineDrag drag, Point end)
+    {
+        MedicalViewerActionType action = (MedicalViewerActionType)drag.Action;
+        if (action != MedicalViewerActionType.RectangleRegion && action != MedicalViewerActionType.SquareRegion && action != MedicalViewerActionType.EllipseRegion && action != MedicalViewerActionType.CircleRegion)
+            return;
+        HWND__* hWnd = (HWND__*)drag.Cell.Handle.ToPointer();
+        int frame = GetSubCellIndex(hWnd, drag.Start.X, drag.Start.Y);
+        EngineCallBack callBack = EngineCallBackOf(drag.Cell.Handle, nameof(MedicalViewerCell_DotNetCallBack));
+        if (frame == -1 || callBack == null)
+            return;
+        PointF start = EngineMap(hWnd, frame, drag.Start, true), stop = EngineMap(hWnd, frame, end, true);
+        float width = Math.Abs(stop.X - start.X), height = Math.Abs(stop.Y - start.Y);
+        if (action == MedicalViewerActionType.SquareRegion || action == MedicalViewerActionType.CircleRegion)
+            width = height = Math.Min(width, height);
+        RectangleF shape = new RectangleF(stop.X < start.X ? start.X - width : start.X, stop.Y < start.Y ? start.Y - height : start.Y, width, height);
+        if (width < 1 || height < 1)
+            return;
+        GraphicsPath path = new GraphicsPath();
+        if (action == MedicalViewerActionType.RectangleRegion || action == MedicalViewerActionType.SquareRegion)
+            path.AddRectangle(shape);
+        else
+            path.AddEllipse(shape);
+        using (Bitmap bitmap = new Bitmap(1, 1))
+        using (Graphics graphics = Graphics.FromImage(bitmap))
+        using (Region region = new Region(path))
+        {
+            IntPtr hRgn = region.GetHrgn(graphics);
+            ((delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)callBack.Function)((HRGN__*)hRgn, null, EngineCellIndex(drag.Cell), frame, (void*)callBack.UserData);
+            region.ReleaseHrgn(hRgn);
+        }
+        EngineSubCell subCell = EngineCellOf(hWnd).SubCell(frame);
+        subCell.HasRegion = true;
+        subCell.RegionPath?.Dispose();
+        subCell.RegionPath = path;
+        EngineInvalidate(hWnd);
     }
 }

@@ -234,6 +234,12 @@ internal partial class Module1
                     && EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PaintImageCallBack), info) != 0 && image != null)
                 {
                     EngineDrawImage(graphics, image, matrix, rect);
+                    if (cell.SubCell(frame).RegionPath != null)
+                        using (GraphicsPath outline = (GraphicsPath)cell.SubCell(frame).RegionPath.Clone())
+                        {
+                            outline.Transform(matrix);
+                            graphics.DrawPath(Pens.Yellow, outline);
+                        }
                     if (cell.Magnifier.HasValue && rect.Contains(cell.Magnifier.Value))
                         EngineDrawMagnifier(graphics, image, matrix, cell.Magnifier.Value);
                 }

@@ -34,6 +34,8 @@ internal partial class Module1
         public float DpiX, DpiY;
         public double CalibrationScale = 1.0;
         public int Alpha = 255;
+        // The outline of the frame's region, in image pixels.
+        public System.Drawing.Drawing2D.GraphicsPath RegionPath;
         // What the annotation container was last told: the image size and the zoom and offset.
         public Size AnnotationSize;
         public PointF AnnotationOffset;
@@ -49,6 +51,7 @@ internal partial class Module1
         public int FrameCount, RepaintLock, ActiveSubCell, FirstFrame;
         public Point? Magnifier;
         public string NoImageText;
+        public Timer Timer;
         // Low memory usage: the frames the cell holds and those asked for (null otherwise).
         public HashSet<int> Loaded, Requested;
         // The values of each frame before the engine first levelled it through the cell.
