@@ -182,7 +182,10 @@ namespace MedicalViewer.Tests
             MedicalViewerActionType type = (MedicalViewerActionType)action;
             Assert.Equal(supported, cell.CanExecuteAction(type));
             if (supported)
+            {
+               cell.AddAction(type);
                cell.SetAction(type, MedicalViewerMouseButtons.Right, 0);
+            }
             else
                Assert.Equal("Action Not Supported", Assert.Throws<Exception>(() => cell.SetAction(type, MedicalViewerMouseButtons.Right, 0)).Message);
          }

@@ -453,10 +453,12 @@ namespace Leadtools.MedicalViewer
          PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), 0));
       }
 
-      internal void AddActiveSubCellChanged(EventHandler<MedicalViewerActiveSubCellChangedEventArgs> value)
+      // The first subscriber turns the native callback on again, as the last one turned it off.
+      internal unsafe void AddActiveSubCellChanged(EventHandler<MedicalViewerActiveSubCellChangedEventArgs> value)
       {
          _activeSubCellChanged += value;
-         _activeSubCellSubclassed++;
+         if (++_activeSubCellSubclassed == 1)
+            NativeMethods.L_DispContainerSetActiveSubCellChangedCallBack((HWND__*)Handle.ToPointer(), 1, 0);
       }
 
       internal unsafe void RemoveActiveSubCellChanged(EventHandler<MedicalViewerActiveSubCellChangedEventArgs> value)

@@ -798,12 +798,14 @@ namespace Leadtools.MedicalViewer
                   EndEditDesigner(startIndex);
                _automationObject.Containers.Remove(subCell._container);
                _subCells.RemoveAt(startIndex);
+               _virtualImage.RemoveAt(startIndex);
                subCell.Dispose();
             }
             else
             {
                Rectangle bounds = _image != null ? new Rectangle(0, 0, _image.Width, _image.Height) : ClientRectangle;
                _subCells.Insert(startIndex + i, new MedicalViewerSubCell(this, bounds));
+               _virtualImage.Insert(startIndex + i, new MedicalViewerVirtualImage(this as MedicalViewerCell));
             }
          }
       }
@@ -822,6 +824,7 @@ namespace Leadtools.MedicalViewer
                   EndEditDesigner(0);
 
                _subCells.RemoveAt(0);
+               _virtualImage.RemoveAt(0);
                // All automation containers are cleared, not only the one for the removed sub cell.
                _automationObject.Containers.Clear();
             }

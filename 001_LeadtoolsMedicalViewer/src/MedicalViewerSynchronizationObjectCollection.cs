@@ -96,6 +96,7 @@ namespace Leadtools.MedicalViewer
             if (_parent != null)
             {
                 item.Cells.NoEventAdd(_parent);
+                item.Parent = _parent;
             }
 
             return true;

@@ -2,6 +2,7 @@
 // their mouse buttons, keys and property blocks.
 using System;
 using System.Runtime.InteropServices;
+using Leadtools.MedicalViewer;
 
 internal partial class Module1
 {
@@ -23,10 +24,13 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerIsActionActive(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).Actions.Contains(p1) ? 1 : 0;
 
-    // A mouse button carries one action at a time.
+    // A mouse button carries one action at a time, one that was added (or none, 0).
     internal static unsafe partial int L_DispContainerSetAction(HWND__* p0, int p1, int p2, uint p3)
     {
-        EngineCellOf(p0).Buttons[p2] = (p1, p3);
+        EngineCell cell = EngineCellOf(p0);
+        if (p1 != 0 && !cell.Actions.Contains(p1))
+            return -1538;
+        cell.Buttons[p2] = (p1, p3);
         return 1;
     }
 
@@ -46,7 +50,9 @@ internal partial class Module1
         return 1;
     }
 
-    // The block of (action, sub-cell, level) is kept as given; -1 stores it for every sub-cell.
+    // The block of (action, sub-cell, level) is kept as given; -1 stores it for every sub-cell. A
+    // cell level (1) block also sets the values it carries: the window level, the scale in
+    // percent, the offset and the stack's active sub-cell.
     internal static unsafe partial int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
@@ -57,21 +63,61 @@ internal partial class Module1
                 if (key.Item1 == p1 && key.Item3 == p4)
                     cell.ActionProperties.Remove(key);
         cell.ActionProperties[(p1, p2, p4)] = block;
+        int* values = (int*)p3;
+        if (p4 == 1)
+            switch ((MedicalViewerActionType)p1)
+            {
+                case MedicalViewerActionType.WindowLevel:
+                    L_DispContainerSetCellWidthCenter(p0, p2, values[6], values[7]);
+                    break;
+                case MedicalViewerActionType.Scale:
+                    if (values[5] > 0)
+                        L_DispContainerSetCellScale(p0, p2, values[5] / 100.0, 0);
+                    break;
+                case MedicalViewerActionType.Offset:
+                    L_DispContainerSetCellOffset(p0, p2, values[4], values[5]);
+                    break;
+                case MedicalViewerActionType.Stack:
+                    if (values[5] >= 0 && values[5] < cell.FrameCount)
+                        EngineSetActiveSubCell(p0, values[5]);
+                    break;
+            }
         return 1;
     }
 
     // A sub-cell without a block of its own reads the block stored for every sub-cell; with none
-    // stored the caller's block stays as it is.
+    // stored the caller's block stays as it is. The cell level carries the sub-cell's current values.
     internal static unsafe partial int L_DispContainerGetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
         byte[] block;
         if (cell.ActionProperties.TryGetValue((p1, p2 < -1 ? cell.ActiveSubCell : p2, p4), out block) || cell.ActionProperties.TryGetValue((p1, -1, p4), out block))
             Marshal.Copy(block, 0, (IntPtr)p3, ActionBlockSize);
+        EngineSubCell subCell = cell.SubCell(p2);
+        int* values = (int*)p3;
+        if (p4 == 1)
+            switch ((MedicalViewerActionType)p1)
+            {
+                case MedicalViewerActionType.WindowLevel:
+                    values[6] = subCell.Width;
+                    values[7] = subCell.Center;
+                    break;
+                case MedicalViewerActionType.Scale:
+                    values[5] = (int)Math.Round(subCell.Scale * 100);
+                    break;
+                case MedicalViewerActionType.Offset:
+                    values[4] = (int)subCell.OffsetX;
+                    values[5] = (int)subCell.OffsetY;
+                    break;
+                case MedicalViewerActionType.Stack:
+                    values[5] = cell.ActiveSubCell;
+                    break;
+            }
         return 1;
     }
 
-    internal static partial int IsMultipleClickAction(int p0) => 0;
+    // A panoramic polygon is traced by one click a point.
+    internal static partial int IsMultipleClickAction(int p0) => p0 == (int)Leadtools.MedicalViewer.MedicalViewerActionType.PanoramicPolygon ? 1 : 0;
 
     internal static unsafe partial int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3) => 0;
 

@@ -88,16 +88,45 @@ internal partial class Module1
         return 1;
     }
 
+    // p1 holds p3 bitmap structs of 216 bytes, the frames p2[i].
     internal static unsafe partial int L_DispContainerSetRequestedImage(HWND__* p0, _BITMAPHANDLE* p1, int* p2, int p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
         for (int i = 0; i < p3; i++)
+        {
+            EngineKeepSentFrame(cell, p2[i], (byte*)p1 + 216 * i);
             cell.Loaded?.Add(p2[i]);
+        }
         EngineInvalidate(p0);
         return 1;
     }
 
-    internal static unsafe partial int SetRequestedFrameThumbnail(HWND__* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4) => L_DispContainerSetRequestedImage(p0, p1, &p2, 1, 0);
+    // A thumbnail stands for its frame until the frame itself arrives; the frame is still not loaded.
+    internal static unsafe partial int SetRequestedFrameThumbnail(HWND__* p0, _BITMAPHANDLE* p1, int p2, int p3, int p4)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        if (cell.Loaded == null || !cell.Loaded.Contains(p2))
+            EngineKeepSentFrame(cell, p2, (byte*)p1);
+        EngineInvalidate(p0);
+        return 1;
+    }
+
+    // The engine keeps a copy of a sent frame. A cell that has no window level yet takes the whole
+    // range of the frame's values.
+    static unsafe void EngineKeepSentFrame(EngineCell cell, int frame, byte* bitmap)
+    {
+        Leadtools.RasterImage previous;
+        if (cell.Sent.TryGetValue(frame, out previous))
+            previous.Dispose();
+        cell.Sent[frame] = RasterImage.CreateFromBitmapHandle((IntPtr)bitmap, false);
+        int range = 1 << Math.Min(((int*)bitmap)[3], 16);
+        foreach (EngineSubCell subCell in cell.SubCells.Values)
+            if (subCell.Width == 0)
+            {
+                subCell.Width = subCell.DefaultWidth = range;
+                subCell.Center = subCell.DefaultCenter = range / 2;
+            }
+    }
 
     // The text shown where a sub-cell has no image.
     internal static unsafe partial int L_DispContainerSetErrorText(HWND__* p0, int p1, char* p2, uint p3)
@@ -146,7 +175,17 @@ internal partial class Module1
 
     internal static unsafe partial void RecalculateCellImageDimensions(HWND__* p0) => EngineInvalidate(p0);
 
-    internal static unsafe partial void FreeEveryThingAndRequestNewFrames(HWND__* p0) => EngineCellOf(p0).FrameCount = 0;
+    // Low memory usage: the cell drops the frames it was sent and asks again for those it shows.
+    internal static unsafe partial void FreeEveryThingAndRequestNewFrames(HWND__* p0)
+    {
+        EngineCell cell = EngineCellOf(p0);
+        foreach (Leadtools.RasterImage frame in cell.Sent.Values)
+            frame.Dispose();
+        cell.Sent.Clear();
+        cell.Loaded?.Clear();
+        cell.Requested?.Clear();
+        EngineInvalidate(p0);
+    }
 
     internal static unsafe partial int UpdateViewPerspectiveData(HWND__* p0, int p1) => 1;
 

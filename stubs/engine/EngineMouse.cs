@@ -84,8 +84,12 @@ internal partial class Module1
             control.HandleAnnotationMouseDown(lParam, (uint)drag.Action);
         else if (drag.Handler == 1)
             control.HandleMouseDown(down, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
-        else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass)
+        else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass || drag.Action == (int)MedicalViewerActionType.SpyGlass)
+        {
+            if (drag.Action == (int)MedicalViewerActionType.SpyGlass && frame != -1)
+                EngineSpyGlassStarted(control, cell, frame);
             API_ShowMangnifyGlass(hWnd, lParam);
+        }
     }
 
     static unsafe void EngineMouseMove(object sender, MouseEventArgs e)
@@ -116,8 +120,12 @@ internal partial class Module1
             control.HandleAnnotationMouseUp(lParam);
         else if (drag.Handler == 1)
             control.HandleMouseUp(drag.Up, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
-        else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass)
+        else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass || drag.Action == (int)MedicalViewerActionType.SpyGlass)
+        {
+            EngineCellOf(hWnd).SpyGlassImage?.Dispose();
+            EngineCellOf(hWnd).SpyGlassImage = null;
             API_StopMangnifyGlass(hWnd, lParam);
+        }
         else
             EngineRegion(drag, e.Location);
         EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_AnnotationClickedCallback));
@@ -192,6 +200,7 @@ internal partial class Module1
                 }
                 break;
             case MedicalViewerActionType.MagnifyGlass:
+            case MedicalViewerActionType.SpyGlass:
                 API_MoveMangnifyGlass(hWnd, lParam);
                 break;
             case MedicalViewerActionType.Alpha:
@@ -200,6 +209,21 @@ internal partial class Module1
                 EngineInvalidate(hWnd);
                 break;
         }
+    }
+
+    // The spy glass hands the frame to the cell's spy glass callback; the glass then magnifies the
+    // image the callback gives back (handlers may have changed it).
+    static unsafe void EngineSpyGlassStarted(MedicalViewerBaseCell control, EngineCell cell, int frame)
+    {
+        EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_SpyGlassStartedCallback));
+        byte* bitmap = stackalloc byte[216], updated = stackalloc byte[216];
+        if (callBack == null || !EngineFrameBitmap(cell, frame, bitmap))
+            return;
+        for (int i = 0; i < 216; i++)
+            updated[i] = 0;
+        ((delegate*<HWND__*, int, int, _BITMAPHANDLE*, _BITMAPHANDLE*, void*, _BITMAPHANDLE*>)callBack.Function)((HWND__*)control.Handle, EngineCellIndex(control), frame, (_BITMAPHANDLE*)bitmap, (_BITMAPHANDLE*)updated, (void*)callBack.UserData);
+        cell.SpyGlassImage?.Dispose();
+        cell.SpyGlassImage = *(byte**)(updated + 32) == null ? null : EngineBitmapImage(updated, cell.SubCell(frame), EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_WindowLevelDotNetCallBack)) != null);
     }
 
     // The active sub-cell changes: it is brought into view, and the cell's sub-cell callbacks

@@ -14,10 +14,16 @@ using Leadtools.MedicalViewer;
 
 internal partial class Module1
 {
-    // The bitmap struct of a frame (layout in the RasterImage replacement): false when there is none.
+    // The bitmap struct of a frame (layout in the RasterImage replacement), from the cell's bitmap
+    // list or else from the frames the host sent: false when there is none.
     static unsafe bool EngineFrameBitmap(EngineCell cell, int frame, byte* bitmap)
     {
-        return cell.BitmapList != IntPtr.Zero && frame >= 0 && frame < cell.FrameCount && LtKrnExports.L_GetBitmapListItem((void*)cell.BitmapList, (uint)frame, bitmap, 216) == 1;
+        RasterImage sent;
+        if (frame < 0 || frame >= cell.FrameCount)
+            return false;
+        if (cell.BitmapList != IntPtr.Zero && LtKrnExports.L_GetBitmapListItem((void*)cell.BitmapList, (uint)frame, bitmap, 216) == 1)
+            return true;
+        return cell.Sent.TryGetValue(frame, out sent) && LtKrnExports.L_GetBitmapListItem((void*)sent.BitmapList, 0, bitmap, 216) == 1;
     }
 
     static int EngineCellIndex(MedicalViewerBaseCell control)
@@ -73,13 +79,15 @@ internal partial class Module1
     static unsafe Bitmap EngineFrameImage(EngineCell cell, int frame, bool levelled)
     {
         byte* bitmap = stackalloc byte[216];
-        if (!EngineFrameBitmap(cell, frame, bitmap))
-            return null;
+        return EngineFrameBitmap(cell, frame, bitmap) ? EngineBitmapImage(bitmap, cell.SubCell(frame), levelled) : null;
+    }
+
+    static unsafe Bitmap EngineBitmapImage(byte* bitmap, EngineSubCell subCell, bool levelled)
+    {
         int* f = (int*)bitmap;
         int width = f[1], height = f[2], bpp = f[3], stride = f[4], paletteCount = f[6], lutCount = f[7];
         byte* data = *(byte**)(bitmap + 32);
         RasterColor* palette = *(RasterColor**)(bitmap + 40), lut = *(RasterColor**)(bitmap + 48);
-        EngineSubCell subCell = cell.SubCell(frame);
         double low = levelled ? 0 : subCell.Center - subCell.Width / 2.0;
         double range = levelled ? (1L << Math.Min(bpp, 16)) - 1 : Math.Max(1, subCell.Width);
         Bitmap image = new Bitmap(width, height, PixelFormat.Format32bppArgb);
@@ -131,7 +139,7 @@ internal partial class Module1
         int* f = (int*)bitmap;
         for (int frame = subCellIndex < 0 ? 0 : subCellIndex; frame <= (subCellIndex < 0 ? cell.FrameCount - 1 : subCellIndex) && frame < control.SubCells.Count; frame++)
         {
-            if (!EngineFrameBitmap(cell, frame, bitmap) || f[3] > 16 || f[6] > 0)
+            if (!EngineFrameBitmap(cell, frame, bitmap) || f[3] > 16 || f[6] > 0 || cell.Sent.ContainsKey(frame))
                 continue;
             int bytes = f[4] * f[2];
             IntPtr data = *(IntPtr*)(bitmap + 32);
@@ -224,7 +232,7 @@ internal partial class Module1
         {
             int frame = cell.FirstFrame + slot;
             Rectangle rect = EngineSlot(control, slot);
-            using (Bitmap image = EngineFrameImage(cell, frame, levelled))
+            using (Bitmap image = EngineFrameImage(cell, frame, levelled && !cell.Sent.ContainsKey(frame)))
             using (Matrix matrix = EngineViewMatrix(control, cell, frame))
             {
                 EngineAnnotationView(control, cell, frame);
@@ -241,7 +249,7 @@ internal partial class Module1
                             graphics.DrawPath(Pens.Yellow, outline);
                         }
                     if (cell.Magnifier.HasValue && rect.Contains(cell.Magnifier.Value))
-                        EngineDrawMagnifier(graphics, image, matrix, cell.Magnifier.Value);
+                        EngineDrawMagnifier(graphics, cell.SpyGlassImage ?? image, matrix, cell.Magnifier.Value, EngineMagnifierBlock(cell, frame));
                 }
                 if (image == null && cell.NoImageText != null)
                     graphics.DrawString(cell.NoImageText, control.Font, Brushes.White, rect);
@@ -269,14 +277,28 @@ internal partial class Module1
         graphics.ResetClip();
     }
 
-    // The magnify glass: the image around the point, twice as large, in a 150 x 150 square.
-    static void EngineDrawMagnifier(Graphics graphics, Bitmap image, Matrix matrix, Point point)
+    // The magnify glass's property block of the frame (or of all sub-cells); null when none is set.
+    static byte[] EngineMagnifierBlock(EngineCell cell, int frame)
     {
-        Rectangle glass = new Rectangle(point.X - 75, point.Y - 75, 150, 150);
+        byte[] block = null;
+        foreach (var entry in cell.ActionProperties)
+            if (entry.Key.Item1 == (int)MedicalViewerActionType.MagnifyGlass && (entry.Key.Item2 == frame || entry.Key.Item2 == -1 && block == null))
+                block = entry.Value;
+        return block;
+    }
+
+    // The magnify glass: the image around the point, enlarged by its zoom (in percent), in a
+    // rectangle of its width and height; without properties 150 x 150 at 200%.
+    static void EngineDrawMagnifier(Graphics graphics, Bitmap image, Matrix matrix, Point point, byte[] block)
+    {
+        int width = block == null || BitConverter.ToInt32(block, 16) <= 0 ? 150 : BitConverter.ToInt32(block, 16);
+        int height = block == null || BitConverter.ToInt32(block, 20) <= 0 ? 150 : BitConverter.ToInt32(block, 20);
+        float factor = block == null || BitConverter.ToInt32(block, 24) <= 0 ? 2 : BitConverter.ToInt32(block, 24) / 100f;
+        Rectangle glass = new Rectangle(point.X - width / 2, point.Y - height / 2, width, height);
         using (Matrix zoom = new Matrix())
         {
             zoom.Translate(point.X, point.Y);
-            zoom.Scale(2, 2);
+            zoom.Scale(factor, factor);
             zoom.Translate(-point.X, -point.Y);
             zoom.Multiply(matrix);
             graphics.FillRectangle(Brushes.Black, glass);

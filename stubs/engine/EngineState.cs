@@ -50,10 +50,15 @@ internal partial class Module1
         public int AnimationStart, AnimationCount, AnimateAllSubCells;
         public int FrameCount, RepaintLock, ActiveSubCell, FirstFrame;
         public Point? Magnifier;
+        // What the spy glass shows in place of the frame: the image its started handler gave back.
+        public Bitmap SpyGlassImage;
         public string NoImageText;
         public Timer Timer;
         // Low memory usage: the frames the cell holds and those asked for (null otherwise).
         public HashSet<int> Loaded, Requested;
+        // Low memory usage: copies of the frames (or thumbnails) the host sent, shown where the
+        // cell's bitmap list has no such frame.
+        public readonly Dictionary<int, Leadtools.RasterImage> Sent = new Dictionary<int, Leadtools.RasterImage>();
         // The values of each frame before the engine first levelled it through the cell.
         public readonly Dictionary<int, byte[]> Originals = new Dictionary<int, byte[]>();
         public IntPtr BitmapList;
