@@ -100,16 +100,19 @@ namespace MedicalViewer.Tests
       [Fact]
       public void Viewer_PlacesItsCellsInTheRowsByColumnsGrid_AndAgainWhenResized()
       {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl(2, 3)))
-         {
-            for (int i = 0; i < 6; i++)
-               Assert.Same(f.Viewer, f.AddCell().Parent);
-            AssertGrid(f.Viewer, 2, 3);
-            f.Form.ClientSize = new Size(301, 203);
-            Application.DoEvents();
-            Assert.Equal(new Size(301, 203), f.Viewer.ClientSize);
-            AssertGrid(f.Viewer, 2, 3);
-         }
+         ViewerForm f = new ViewerForm(new MedicalViewerControl(2, 3));
+         for (int i = 0; i < 6; i++)
+            Assert.Same(f.Viewer, f.AddCell().Parent);
+         AssertGrid(f.Viewer, 2, 3);
+         f.Form.ClientSize = new Size(301, 203);
+         Application.DoEvents();
+         Assert.Equal(new Size(301, 203), f.Viewer.ClientSize);
+         AssertGrid(f.Viewer, 2, 3);
+         // Closing the window takes the cells out of the viewer.
+         MedicalViewerBaseCell first = f.Viewer.Cells[0];
+         f.Dispose();
+         Assert.Empty(f.Viewer.Cells);
+         Assert.True(first.IsDisposed);
       }
 
       // A3

@@ -750,6 +750,7 @@ namespace Leadtools.MedicalViewer
 
          for (int i = 0; i != heightArray.Length; i++)
          {
+            image.Page = i + 1;
             SetRequestedImageThumbnail(image, indexes[i], widthArray[i], heightArray[i]);
          }
 
@@ -762,11 +763,11 @@ namespace Leadtools.MedicalViewer
          NativeMethods.RepaintCell((HWND__*)thisViewerCellHWND.ToPointer(), -1);
       }
 
-      // Page index + 1 of the image becomes the thumbnail of frame index, at the given size.
+      // The image's current page becomes the thumbnail of frame index, at the given size.
       internal unsafe void SetRequestedImageThumbnail(RasterImage image, int index, int width, int height)
       {
          byte* bitmap = stackalloc byte[216];
-         PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)bitmap, image, index + 1);
+         PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)bitmap, image, image.Page);
          PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.SetRequestedFrameThumbnail((HWND__*)Handle.ToPointer(), (_BITMAPHANDLE*)bitmap, index, width, height));
       }
 
