@@ -74,7 +74,7 @@ namespace MedicalViewer.Tests
          designer.OnPointerMove(container, At(5, 6));
          designer.OnPointerUp(container, At(5, 6));
 
-         Assert.True(line.IsLineObject());
+         Assert.Equal(2, line.Points.Count);
          Assert.Equal(LeadPointD.Create(5, 6), line.Points[1]);
          Assert.Equal(AnnDesignerOperationStatus.End, designer.OperationStatus);
       }

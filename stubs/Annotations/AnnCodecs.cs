@@ -11,7 +11,6 @@ namespace Leadtools.Annotations.Engine
 {
    public class AnnCodecsInfo
    {
-      public AnnFormat Format { get; set; }
       /// <summary>The page numbers (1-based) stored in the file, in order.</summary>
       public int[] Pages { get; set; }
    }
@@ -25,7 +24,7 @@ namespace Leadtools.Annotations.Engine
          XmlDocument doc = new XmlDocument();
          doc.Load(fileName);
          XmlNodeList pages = doc.DocumentElement.SelectNodes("Container");
-         AnnCodecsInfo info = new AnnCodecsInfo { Format = (AnnFormat)Enum.Parse(typeof(AnnFormat), doc.DocumentElement.GetAttribute("Format")), Pages = new int[pages.Count] };
+         AnnCodecsInfo info = new AnnCodecsInfo { Pages = new int[pages.Count] };
          for (int i = 0; i < pages.Count; i++)
             info.Pages[i] = int.Parse(((XmlElement)pages[i]).GetAttribute("Page"), Invariant);
          return info;

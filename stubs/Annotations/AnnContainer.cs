@@ -26,16 +26,6 @@ namespace Leadtools.Annotations.Engine
          OnCollectionChanged(new[] { item }, None);
       }
 
-      protected override void SetItem(int index, AnnObject item)
-      {
-         AnnObject old = this[index];
-         base.SetItem(index, item);
-         Release(old);
-         if (_owner != null)
-            item.Parent = _owner;
-         OnCollectionChanged(new[] { item }, new[] { old });
-      }
-
       protected override void RemoveItem(int index)
       {
          AnnObject old = this[index];

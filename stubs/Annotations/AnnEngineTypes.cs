@@ -17,18 +17,18 @@ namespace Leadtools.Annotations.Engine
 
    /// <summary>Same bits as the modifier bits of System.Windows.Forms.Keys.</summary>
    [Flags]
-   public enum AnnKeys { None = 0, Shift = 0x10000, Control = 0x20000, Alt = 0x40000 }
+   public enum AnnKeys { None = 0 }
 
-   public enum AnnLabelRestriction { None, RestrictToContainer }
+   public enum AnnLabelRestriction { RestrictToContainer = 1 }
 
-   public enum AnnMouseButton { None, Left, Right, Middle }
+   public enum AnnMouseButton { Left = 1, Right }
 
    [Flags]
-   public enum AnnStyleOperations { None = 0, Bold = 1, Italic = 2, Underline = 4 }
+   public enum AnnStyleOperations { Bold = 1, Italic = 2, Underline = 4 }
 
    public enum AnnUnit { Inch, Feet, Micrometer, Millimeter, Centimeter, Meter }
 
-   public enum AnnRubberStampType { Approved, Draft, Received, Rejected, Confidential }
+   public enum AnnRubberStampType { }
 
    public class AnnPointerEventArgs : EventArgs
    {
@@ -134,53 +134,25 @@ namespace Leadtools.Annotations.Engine
    /// <summary>Draws one annotation object with the engine it belongs to.</summary>
    public interface IAnnObjectRenderer
    {
-      void Render(AnnContainerMapper mapper, AnnObject annObject);
    }
 
    /// <summary>Base of the engines that draw a container onto a target.</summary>
    public abstract class AnnRenderingEngine
    {
-      public AnnContainer Container { get; protected set; }
-      public abstract void Detach();
-      public abstract void RenderContainer(LeadRectD clipRect, AnnContainer container, bool runMode);
       public abstract IAnnObjectRenderer GetObjectRenderer(AnnObject annObject);
    }
 
    /// <summary>The control that the annotation automation and designers work on.</summary>
    public interface IAnnAutomationControl
    {
-      event EventHandler AutomationLostFocus;
-      event EventHandler AutomationGotFocus;
-      event EventHandler AutomationSizeChanged;
-      event EventHandler AutomationUseDpiChanged;
-      event EventHandler AutomationTransformChanged;
-      event EventHandler AutomationEnabledChanged;
       event EventHandler<AnnPointerEventArgs> AutomationPointerDown;
       event EventHandler<AnnPointerEventArgs> AutomationPointerMove;
       event EventHandler<AnnPointerEventArgs> AutomationPointerUp;
       event EventHandler<AnnPointerEventArgs> AutomationDoubleClick;
 
-      LeadMatrix AutomationTransform { get; }
-      bool AutomationUseDpi { get; }
-      double AutomationXResolution { get; }
-      double AutomationYResolution { get; }
-      double AutomationDpiX { get; }
-      double AutomationDpiY { get; }
-      double AutomationRotateAngle { get; }
-      double AutomationScaleFactor { get; }
-      LeadPoint AutomationScrollOffset { get; }
-      AnnRenderingEngine RenderingEngine { get; set; }
-      AnnAutomationControlGetContainersCallback AutomationGetContainersCallback { get; set; }
-      AnnDataProvider AutomationDataProvider { get; set; }
-      bool AutomationAntiAlias { get; set; }
-      int AutomationContainerIndex { get; set; }
+      AnnRenderingEngine RenderingEngine { get; }
       object AutomationObject { get; set; }
-      bool IsAutomationEventsHooked { get; set; }
-      bool AutomationEnabled { get; }
-      AnnContainer AutomationContainer { get; }
 
-      void AutomationAttach(AnnContainer container);
-      void AutomationDetach();
       void AutomationInvalidate(LeadRectD invalidateRect);
    }
 }

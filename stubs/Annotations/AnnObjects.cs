@@ -123,16 +123,6 @@ namespace Leadtools.Annotations.Engine
             copy.Labels.Add(label.Key, label.Value.Clone());
          return copy;
       }
-
-      public bool IsAudioObject() { return this is AnnAudioObject; }
-      public bool IsCrossProductObject() { return this is AnnCrossProductObject; }
-      public bool IsEncryptObject() { return this is AnnEncryptObject; }
-      public bool IsRedactionObject() { return this is AnnRedactionObject; }
-      public bool IsRubberStampObject() { return this is AnnRubberStampObject; }
-      public bool IsTextObject() { return this is AnnTextObject; }
-      public bool IsPolyLineObject() { return this is AnnPolylineObject; }
-      /// <summary>A plain open polyline of two points.</summary>
-      public bool IsLineObject() { return GetType() == typeof(AnnPolylineObject) && !IsClosed && Points.Count == 2; }
    }
 
    public class AnnPolylineObject : AnnObject
@@ -282,7 +272,6 @@ namespace Leadtools.Annotations.Engine
    public class AnnRubberStampObject : AnnRectangleObject
    {
       public AnnRubberStampObject() { SetId(-17); }
-      public AnnRubberStampType Type { get; set; }
    }
 
    public class AnnTextObject : AnnRectangleObject
@@ -309,27 +298,9 @@ namespace Leadtools.Annotations.Engine
       public AnnNoteObject() { SetId(-15); }
    }
 
-   /// <summary>A text box with a pointer line to PointerPosition.</summary>
    public class AnnTextPointerObject : AnnTextObject
    {
       public AnnTextPointerObject() { SetId(-14); }
-      public LeadPointD PointerPosition { get; set; }
-
-      public override LeadRectD Bounds
-      {
-         get
-         {
-            List<LeadPointD> all = new List<LeadPointD>(Points);
-            all.Add(PointerPosition);
-            return AnnContainerMapper.Bounds(all);
-         }
-      }
-
-      protected internal override void TransformPoints(Func<LeadPointD, LeadPointD> transform)
-      {
-         base.TransformPoints(transform);
-         PointerPosition = transform(PointerPosition);
-      }
    }
 
    /// <summary>Objects moved together; they leave their container when they join the group.</summary>

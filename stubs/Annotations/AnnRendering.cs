@@ -20,20 +20,18 @@ namespace Leadtools.Annotations.Rendering
 
       public void Attach(AnnContainer container, Graphics context)
       {
-         Container = container;
          Context = context;
       }
 
-      public override void Detach()
+      public void Detach()
       {
-         Container = null;
          Context = null;
       }
 
       public override IAnnObjectRenderer GetObjectRenderer(AnnObject annObject) { return _renderer; }
 
       /// <summary>Draws every object of a visible container, clipped to clipRect (container coordinates).</summary>
-      public override void RenderContainer(LeadRectD clipRect, AnnContainer container, bool runMode)
+      public void RenderContainer(LeadRectD clipRect, AnnContainer container, bool runMode)
       {
          if (Context == null || !container.IsVisible)
             return;
@@ -154,18 +152,7 @@ namespace Leadtools.Annotations.Rendering
             if (annObject.Stroke != null)
                g.DrawPolygon(pen, outline);
 
-            string text = annObject is AnnTextObject ? ((AnnTextObject)annObject).Text : annObject is AnnRubberStampObject ? ((AnnRubberStampObject)annObject).Type.ToString() : null;
-            if (annObject is AnnTextPointerObject)
-            {
-               PointF tip = ToScreen(mapper, ((AnnTextPointerObject)annObject).PointerPosition);
-               PointF from = pts[0];
-               foreach (PointF p in pts)
-               {
-                  if (Square(p, tip) < Square(from, tip))
-                     from = p;
-               }
-               g.DrawLine(pen, from, tip);
-            }
+            string text = annObject is AnnTextObject ? ((AnnTextObject)annObject).Text : null;
             if (!string.IsNullOrEmpty(text) && annObject.Font != null)
             {
                float width = (float)Math.Sqrt(Square(pts[0], pts[1])), height = (float)Math.Sqrt(Square(pts[0], pts[3]));

@@ -7,9 +7,6 @@ namespace Leadtools
 {
    public struct LeadPoint
    {
-      public LeadPoint(int x, int y) { X = x; Y = y; }
-      public int X { get; set; }
-      public int Y { get; set; }
       public static LeadPoint Empty { get { return new LeadPoint(); } }
    }
 

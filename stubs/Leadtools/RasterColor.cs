@@ -20,7 +20,6 @@ namespace Leadtools
    [Flags]
    public enum RasterPaletteWindowLevelFlags
    {
-      Linear = 0,
       Logarithmic = 1,
       Exponential = 2,
       Signed = 16,

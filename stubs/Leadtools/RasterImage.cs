@@ -26,7 +26,6 @@ namespace Leadtools
 
    public class RasterImagePagesChangedEventArgs : EventArgs
    {
-      public RasterImagePagesChangedEventArgs(RasterImagePagesChangedAction action, int startIndex, int count) { Action = action; StartIndex = startIndex; Count = count; }
       public RasterImagePagesChangedAction Action { get; }
       public int StartIndex { get; }
       public int Count { get; }
