@@ -79,7 +79,7 @@ namespace Leadtools.MedicalViewer
                   MedicalViewerBaseCell next = list[index];
                   // SWP_NOSIZE and SWP_NOMOVE limit the call to z-order, leaving size and position
                   // untouched.
-                  ThemeConverter.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)next.Handle.ToPointer(), 0, 0, 0, 0, (uint)(PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE));
+                  ThemeConverter.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)next.Handle.ToPointer(), 0, 0, 0, 0, PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE);
                }
             }
          }
@@ -423,10 +423,10 @@ namespace Leadtools.MedicalViewer
          bool IsSelected = false;
          // The count comes from the native container while the cells are indexed in _cells, so
          // both must hold the same number of cells.
-         int cellCount = User32.L_DispContainerGetCellCount(hContainer.ToPointer(), (uint)ReturnedMapFlags.DONTMAP);
+         int cellCount = User32.L_DispContainerGetCellCount(hContainer.ToPointer(), ReturnedMapFlags.DONTMAP);
          for (int cellIndex = 0; ((cellIndex < cellCount) && (IsSelected == false)); cellIndex++)
          {
-            if (User32.L_DispContainerIsCellSelected((HWND__*)this._cells[cellIndex].Handle.ToPointer(), (uint)ReturnedMapFlags.DONTMAP) != 0)
+            if (User32.L_DispContainerIsCellSelected((HWND__*)this._cells[cellIndex].Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
                IsSelected = true;
             else
                returnvalue++;
@@ -1060,7 +1060,7 @@ namespace Leadtools.MedicalViewer
       {
          try
          {
-            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerBeginUpdate((HWND__*)Handle.ToPointer(), (uint)ReturnedMapFlags.DONTMAP));
+            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerBeginUpdate((HWND__*)Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
          }
          finally
          {
@@ -1073,7 +1073,7 @@ namespace Leadtools.MedicalViewer
       {
          try
          {
-            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), (uint)ReturnedMapFlags.DONTMAP));
+            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
          }
          finally
          {
@@ -1094,7 +1094,7 @@ namespace Leadtools.MedicalViewer
                // The native call comes first; CheckTheReturnValueForErrors is given its result
                // before the cached value is updated, so a failed call leaves _visibleRow
                // unchanged.
-               PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerSetFirstVisibleRow(hContainer.ToPointer(), (uint)value, (uint)ReturnedMapFlags.DONTMAP));
+               PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerSetFirstVisibleRow(hContainer.ToPointer(), (uint)value, ReturnedMapFlags.DONTMAP));
                _visibleRow = value;
             }
             finally
@@ -1560,7 +1560,7 @@ namespace Leadtools.MedicalViewer
                int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1, so a failed explode
                // leaves the property unchanged.
-               if (User32.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, (uint)ReturnedMapFlags.DONTMAP) == 1)
+               if (User32.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
                   _exploded = value;
             }
          }
@@ -1585,7 +1585,7 @@ namespace Leadtools.MedicalViewer
             {
                int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1.
-               if (User32.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, (uint)ReturnedMapFlags.DONTMAP) == 1)
+               if (User32.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
                   _fullExplode = value;
             }
          }

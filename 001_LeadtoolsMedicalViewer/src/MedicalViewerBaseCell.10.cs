@@ -145,9 +145,6 @@ namespace Leadtools.MedicalViewer
 
       #region Methods
 
-      /// <summary>
-      /// Allows derived classes to release object resources
-      /// </summary>
       // Explicit dispose: annotations, cell data, then the native thunk and 3D source.
       private void OnAutomationControlDispose()
       {
@@ -160,6 +157,9 @@ namespace Leadtools.MedicalViewer
          ReleaseThunkAndSource();
       }
 
+      /// <summary>
+      /// Allows derived classes to release object resources
+      /// </summary>
       [System.Runtime.ExceptionServices.HandleProcessCorruptedStateExceptions]
       protected override void Dispose(bool disposing)
       {

@@ -491,7 +491,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             IntPtr thisPtr2 = this.Handle;
-            Module1.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, (int)InflateDirectionEnum.None, 1, 1);
+            Module1.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, InflateDirectionEnum.None, 1, 1);
          }
       }
 

@@ -94,8 +94,7 @@ namespace Leadtools.MedicalViewer
             EndEditDesigner(true);
         }
 
-        // Ends the edit designer of the current sub-cell; cancelUndo drops the changes instead of
-        // keeping them.
+        // Ends the edit designer of the current sub-cell; with cancelUndo it is cancelled instead.
         internal void EndEditDesigner([MarshalAs(UnmanagedType.U1)] bool cancelUndo)
         {
             MedicalViewerSubCell subCell = _subCells[_subCellIndex];

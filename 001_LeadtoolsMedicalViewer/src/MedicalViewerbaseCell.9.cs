@@ -578,6 +578,7 @@ namespace Leadtools.MedicalViewer
             _rulerInColor = Color.White;
             _rulerOutColor = Color.Black;
             _automationObject = new Leadtools.Annotations.Automation.AnnAutomation(this);
+            _automationObject.EditText += automation_EditText;
             // The cells paint their annotations with the one shared rendering engine.
             if (_renderingEngine == null)
                _renderingEngine = new Leadtools.Annotations.Rendering.AnnWinFormsRenderingEngine();

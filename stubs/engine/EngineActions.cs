@@ -46,7 +46,7 @@ internal partial class Module1
     // p2 is the key slot: 0 mouse up, 1 mouse down, 2 left, 3 right.
     internal static unsafe partial int L_DispContainerSetKeyboardAction(HWND__* p0, int p1, int p2, uint p3, uint p4)
     {
-        EngineCellOf(p0).Keys[(p1, p2)] = (p3, p4);
+        EngineCellOf(p0).Keys[(p1, p2)] = p3;
         return 1;
     }
 

@@ -31,12 +31,16 @@ internal partial class Module1
             return;
         cell.Originals.Clear();
         cell.FirstFrame = cell.ActiveSubCell = 0;
-        int range = 1 << Math.Min(((int*)bitmap)[3], 16);
         foreach (EngineSubCell subCell in cell.SubCells.Values)
-        {
-            subCell.Width = subCell.DefaultWidth = range;
-            subCell.Center = subCell.DefaultCenter = range / 2;
-        }
+            EngineWholeRange(subCell, bitmap);
+    }
+
+    // The window level over the whole range of the frame's values.
+    static unsafe void EngineWholeRange(EngineSubCell subCell, byte* bitmap)
+    {
+        int range = 1 << Math.Min(((int*)bitmap)[3], 16);
+        subCell.Width = subCell.DefaultWidth = range;
+        subCell.Center = subCell.DefaultCenter = range / 2;
     }
 
     internal static unsafe partial int L_DispContainerSetCellBitmapList(HWND__* p0, HBITMAPLIST__* p1, int p2, uint p3)
@@ -119,13 +123,9 @@ internal partial class Module1
         if (cell.Sent.TryGetValue(frame, out previous))
             previous.Dispose();
         cell.Sent[frame] = RasterImage.CreateFromBitmapHandle((IntPtr)bitmap, false);
-        int range = 1 << Math.Min(((int*)bitmap)[3], 16);
         foreach (EngineSubCell subCell in cell.SubCells.Values)
             if (subCell.Width == 0)
-            {
-                subCell.Width = subCell.DefaultWidth = range;
-                subCell.Center = subCell.DefaultCenter = range / 2;
-            }
+                EngineWholeRange(subCell, bitmap);
     }
 
     // The text shown where a sub-cell has no image.
@@ -160,9 +160,7 @@ internal partial class Module1
     internal static unsafe partial int SubCellVisible(HWND__* p0, int p1)
     {
         EngineCell cell = EngineCellOf(p0);
-        MedicalViewerBaseCell control = EngineCellControl(p0);
-        int slots = control == null ? 1 : Math.Max(1, control._rows) * Math.Max(1, control._columns);
-        return p1 >= cell.FirstFrame && p1 < cell.FirstFrame + slots && p1 < Math.Max(1, cell.FrameCount) ? 1 : 0;
+        return p1 >= cell.FirstFrame && p1 < cell.FirstFrame + EngineSlotCount(EngineCellControl(p0)) && p1 < Math.Max(1, cell.FrameCount) ? 1 : 0;
     }
 
     internal static unsafe partial int L_DispContainerGetActiveSubCell(HWND__* p0, int* p1, uint p2)
@@ -308,16 +306,11 @@ internal partial class Module1
         return 1;
     }
 
-    // A cell whose image is fitted to it takes no scale mode (0).
+    // A cell whose image is fitted to it takes no scale mode (0); the stand-in draws every frame fitted.
     internal static unsafe partial int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3)
     {
         MedicalViewerBaseCell control = EngineCellControl(p0);
-        if (control != null && control.FitImageToCell)
-            return 0;
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.ScaleMode = p2;
-        EngineInvalidate(p0);
-        return 1;
+        return control != null && control.FitImageToCell ? 0 : 1;
     }
 
     internal static unsafe partial int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3)
@@ -339,7 +332,8 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial double GetImageScale(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).Scale;
+    // The frame's display scale in percent.
+    internal static unsafe partial double GetImageScale(HWND__* p0, int p1) => EngineDisplayScale(p0, p1) * 100;
 
     internal static unsafe partial int L_DispContainerGetCellScale(HWND__* p0, int p1, double* p2, uint p3)
     {
@@ -358,7 +352,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial float GetBitmapDisplayRatio(HWND__* p0) => (float)EngineCellOf(p0).SubCell(-2).Scale;
+    internal static unsafe partial float GetBitmapDisplayRatio(HWND__* p0) => (float)EngineDisplayScale(p0, -2);
 
     internal static unsafe partial void SetRulerMeasurment(HWND__* p0, int p1, float p2, float p3)
     {
@@ -383,27 +377,21 @@ internal partial class Module1
         return cell == null ? 0 : p1 == 0 ? cell.ClientSize.Height : cell.ClientSize.Width;
     }
 
+    // The cell is drawn again with the new ruler unit or scale tag type.
     internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
     {
-        EngineCellOf(p0).RulerUnit = p1;
         EngineInvalidate(p0);
         return 1;
     }
 
     internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1)
     {
-        EngineCellOf(p0).ScaleTagType = p1;
         EngineInvalidate(p0);
         return 1;
     }
 
-    // The calibration maps the measured source distance onto the target distance.
-    internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6)
-    {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.CalibrationScale = p2 != 0 ? p4 / p2 : 1.0;
-        return 1;
-    }
+    // Nothing reads a calibration back from the engine.
+    internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6) => 1;
 
     // Zooms the sub-cells by factor about the client point (x, y), moving that point to (toX, toY).
     static unsafe void EngineZoom(HWND__* hWnd, double factor, int x, int y, int toX, int toY)
@@ -567,7 +555,6 @@ internal partial class Module1
         cell.Animated = true;
         cell.AnimationStart = p1;
         cell.AnimationCount = p2;
-        cell.AnimateAllSubCells = p3;
         if (cell.Timer == null)
         {
             IntPtr hWnd = (IntPtr)p0;

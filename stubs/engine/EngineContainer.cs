@@ -27,6 +27,8 @@ internal partial class Module1
         List<IntPtr> cells = EngineContainerOf(p0).Cells;
         if (p1 >= 0 && p1 < cells.Count)
         {
+            // A removed cell's animation stops with it.
+            EngineCellOf((HWND__*)cells[p1]).Timer?.Dispose();
             _engineCells.Remove(cells[p1]);
             cells.RemoveAt(p1);
             EngineGridChanged(p0);
@@ -51,12 +53,8 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial int L_DispContainerSetFullExploded(void* p0, int p1, uint p2)
-    {
-        EngineContainerOf(p0).FullExploded = p1;
-        EngineGridChanged(p0);
-        return 1;
-    }
+    // The exploded cell already fills the whole viewer.
+    internal static unsafe partial int L_DispContainerSetFullExploded(void* p0, int p1, uint p2) => 1;
 
     internal static unsafe partial void L_DispContainerSetPosition(void* p0, int p1, int p2, double p3)
     {
@@ -80,25 +78,14 @@ internal partial class Module1
 
     internal static unsafe partial void SetAllowMultipleSelection(void* p0, int p1) => EngineContainerOf(p0).AllowMultipleSelection = p1;
 
-    internal static unsafe partial void SetSynchronizationFlag(void* p0, uint p1) => EngineContainerOf(p0).SynchronizationFlags = p1;
+    // Settings nothing in the stand-in reads back or draws by: nothing to keep.
+    internal static unsafe partial void SetSynchronizationFlag(void* p0, uint p1) { }
 
-    internal static unsafe partial int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1)
-    {
-        EngineContainerOf(p0).ScrollAlignLeft = p1;
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1) => 1;
 
-    internal static unsafe partial int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1)
-    {
-        EngineContainerOf(p0).ShowSelectedReferenceLine = p1;
-        return 1;
-    }
+    internal static unsafe partial int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1) => 1;
 
-    internal static unsafe partial int APIUpdateAllCells(void* p0, int p1)
-    {
-        EngineContainerOf(p0).LowMemoryUsage = p1;
-        return 1;
-    }
+    internal static unsafe partial int APIUpdateAllCells(void* p0, int p1) => 1;
 
     // uFlags 0x10000000 addresses every cell of the container, 0x20000000 its selected cells.
     static unsafe List<IntPtr> EngineAddressed(HWND__* hWnd, uint uFlags)
@@ -192,7 +179,7 @@ internal partial class Module1
 
     internal static unsafe partial int CanUpdateView(HWND__* p0) => EngineCanUpdate(p0) ? 1 : 0;
 
-    internal static unsafe partial int IsDerivedFromBaseCell(HWND__* p0, uint p1) => EngineCellControl(p0) != null ? 1 : 0;
+    internal static unsafe partial int IsDerivedFromBaseCell(HWND__* p0, uint p1) => 1;
 
     internal static partial int TestAvailabeGDIMemory() => 1;
 

@@ -147,7 +147,7 @@ internal partial class Module1
         EngineCell cell = EngineCellOf((HWND__*)control.Handle.ToPointer());
         foreach (var key in cell.Keys)
         {
-            if (key.Value.Key != (uint)e.KeyCode || !cell.Actions.Contains(key.Key.Item1) || EngineHandlerOf(control, key.Key.Item1) != 0)
+            if (key.Value != (uint)e.KeyCode || !cell.Actions.Contains(key.Key.Item1) || EngineHandlerOf(control, key.Key.Item1) != 0)
                 continue;
             int slot = key.Key.Item2;
             EngineDrag drag = new EngineDrag { Cell = control, Action = key.Key.Item1 };
@@ -232,7 +232,7 @@ internal partial class Module1
     {
         EngineCell cell = EngineCellOf(hWnd);
         MedicalViewerBaseCell control = EngineCellControl(hWnd);
-        int previous = cell.ActiveSubCell, slots = control == null ? 1 : Math.Max(1, control._rows) * Math.Max(1, control._columns);
+        int previous = cell.ActiveSubCell, slots = EngineSlotCount(control);
         if (frame < cell.FirstFrame || frame >= cell.FirstFrame + slots)
             cell.FirstFrame = frame < cell.FirstFrame ? frame : frame - slots + 1;
         cell.ActiveSubCell = frame;

@@ -31,6 +31,9 @@ internal partial class Module1
         return control?.ParentViewer == null ? 0 : Math.Max(0, control.ParentViewer.Cells.IndexOf(control));
     }
 
+    // The number of sub-cell slots of a cell (one when there is no cell).
+    static int EngineSlotCount(MedicalViewerBaseCell control) => control == null ? 1 : Math.Max(1, control._rows) * Math.Max(1, control._columns);
+
     // Slot k of a cell: its client area split in the cell's rows x columns sub-cells.
     static Rectangle EngineSlot(MedicalViewerBaseCell control, int slot)
     {
@@ -46,7 +49,7 @@ internal partial class Module1
     {
         byte* bitmap = stackalloc byte[216];
         int slot = frame - cell.FirstFrame;
-        if (!EngineFrameBitmap(cell, frame, bitmap) || slot < 0 || slot >= Math.Max(1, control._rows) * Math.Max(1, control._columns))
+        if (!EngineFrameBitmap(cell, frame, bitmap) || slot < 0 || slot >= EngineSlotCount(control))
             return null;
         int width = ((int*)bitmap)[1], height = ((int*)bitmap)[2];
         Rectangle rect = EngineSlot(control, slot);
@@ -227,7 +230,7 @@ internal partial class Module1
         Graphics graphics = e.Graphics;
         graphics.Clear(Color.Black);
         bool levelled = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_WindowLevelDotNetCallBack)) != null;
-        int slots = Math.Max(1, control._rows) * Math.Max(1, control._columns);
+        int slots = EngineSlotCount(control);
         for (int slot = 0; slot < slots && (slot == 0 || cell.FirstFrame + slot < cell.FrameCount); slot++)
         {
             int frame = cell.FirstFrame + slot;
@@ -315,6 +318,19 @@ internal partial class Module1
         return control == null ? null : EngineViewMatrix(control, cell, subCellIndex < 0 ? cell.ActiveSubCell : subCellIndex);
     }
 
+    // Client pixels per image pixel of the frame a sub-cell index (below 0 the active one) stands
+    // for: the fit and the scale; the scale alone when the frame is not shown.
+    static unsafe double EngineDisplayScale(HWND__* hWnd, int subCellIndex)
+    {
+        using (Matrix matrix = EngineMatrixOf(hWnd, subCellIndex))
+        {
+            if (matrix == null)
+                return EngineCellOf(hWnd).SubCell(subCellIndex < 0 ? -2 : subCellIndex).Scale;
+            float[] m = matrix.Elements;
+            return Math.Sqrt(m[0] * m[0] + m[1] * m[1]);
+        }
+    }
+
     static unsafe PointF EngineMap(HWND__* hWnd, int subCellIndex, PointF point, bool toImage)
     {
         PointF[] points = { point };
@@ -384,7 +400,7 @@ internal partial class Module1
     internal static unsafe partial HBITMAP__* L_DispContainerPrintSubCell(HWND__* p0, int p1, uint p2) => EnginePrint(p0, p1 < 0 ? EngineCellOf(p0).ActiveSubCell : p1);
 
     // Text burned into the bitmap: row p1 of lines of the font (p4 name, p5 bold 1 italic 2
-    // underline 4, p6 size), from the left, at the brightest value of the pixels.
+    // underline 4, p6 size in points), from the left, at the brightest value of the pixels.
     internal static unsafe partial int L_DispContainerBurnTag(_BITMAPHANDLE* p0, uint p1, uint p2, char* p3, char* p4, int p5, float p6, int p7, int p8, int p9, uint p10)
     {
         int* f = (int*)p0;
@@ -393,7 +409,7 @@ internal partial class Module1
         if (data == null || width <= 0 || height <= 0)
             return -1;
         using (Bitmap mask = new Bitmap(width, height, PixelFormat.Format32bppArgb))
-        using (Font font = new Font(new string(p4), p7 > 0 ? p7 : p6, (FontStyle)(p5 & 7), p7 > 0 ? GraphicsUnit.Pixel : GraphicsUnit.Point))
+        using (Font font = new Font(new string(p4), p6, (FontStyle)(p5 & 7)))
         {
             using (Graphics graphics = Graphics.FromImage(mask))
                 graphics.DrawString(new string(p3), font, Brushes.White, 0, p1 * font.GetHeight(graphics));

@@ -19,8 +19,8 @@ internal partial class Module1
     internal sealed class EngineContainer
     {
         public readonly List<IntPtr> Cells = new List<IntPtr>();
-        public int AllowMultipleSelection, Exploded, FullExploded, ShowSelectedReferenceLine, LowMemoryUsage, ScrollAlignLeft;
-        public uint SynchronizationFlags, FirstVisibleRow;
+        public int AllowMultipleSelection, Exploded;
+        public uint FirstVisibleRow;
         public readonly Dictionary<(int, int), double> SplitterPositions = new Dictionary<(int, int), double>();
     }
 
@@ -29,10 +29,8 @@ internal partial class Module1
         public int Width, Center, DefaultWidth, DefaultCenter, Rotation;
         public int BoundsEnabled, MinimumCenter, MaximumCenter, MinimumWidth, MaximumWidth;
         public double OffsetX, OffsetY, Scale = 1.0;
-        public uint ScaleMode;
         public bool Flipped, Reversed, Inverted, Frozen, HasRegion;
         public float DpiX, DpiY;
-        public double CalibrationScale = 1.0;
         public int Alpha = 255;
         // The outline of the frame's region, in image pixels.
         public System.Drawing.Drawing2D.GraphicsPath RegionPath;
@@ -47,7 +45,7 @@ internal partial class Module1
     internal sealed class EngineCell
     {
         public bool Selected, Frozen, Animated;
-        public int AnimationStart, AnimationCount, AnimateAllSubCells;
+        public int AnimationStart, AnimationCount;
         public int FrameCount, RepaintLock, ActiveSubCell, FirstFrame;
         public Point? Magnifier;
         // What the spy glass shows in place of the frame: the image its started handler gave back.
@@ -62,11 +60,10 @@ internal partial class Module1
         // The values of each frame before the engine first levelled it through the cell.
         public readonly Dictionary<int, byte[]> Originals = new Dictionary<int, byte[]>();
         public IntPtr BitmapList;
-        public uint RulerUnit, ScaleTagType;
         public double PixelSpacing;
         public readonly HashSet<int> Actions = new HashSet<int>();
         public readonly Dictionary<int, (int Action, uint Flags)> Buttons = new Dictionary<int, (int, uint)>();
-        public readonly Dictionary<(int, int), (uint Key, uint Modifiers)> Keys = new Dictionary<(int, int), (uint, uint)>();
+        public readonly Dictionary<(int, int), uint> Keys = new Dictionary<(int, int), uint>();
         public readonly Dictionary<(int, int, uint), byte[]> ActionProperties = new Dictionary<(int, int, uint), byte[]>();
         // Key -1 holds the values for all sub-cells; a sub-cell gets a copy of it on first use.
         public readonly Dictionary<int, EngineSubCell> SubCells = new Dictionary<int, EngineSubCell> { { -1, new EngineSubCell() } };

@@ -30,30 +30,19 @@ internal partial class Module1
         return 1;
     }
 
+    // The code invalidates whole windows only (p1 null).
     internal static unsafe partial int InvalidateRect(HWND__* p0, tagRECT* p1, int p2)
     {
-        Control control = Control.FromHandle((IntPtr)p0);
-        if (control == null)
-            return 0;
-        if (p1 == null)
-            control.Invalidate();
-        else
-            control.Invalidate(Rectangle.FromLTRB(p1->left, p1->top, p1->right, p1->bottom));
+        Control.FromHandle((IntPtr)p0)?.Invalidate();
         return 1;
     }
 
-    // The high bit (negative value) tells a key is down: shift keys from the modifiers, the
-    // mouse buttons from the button state.
+    // The high bit (negative value) tells a key is down; the code asks for the shift keys only.
     internal static partial short GetKeyState(int p0)
     {
         Keys key = (Keys)p0;
-        bool down = key == Keys.ShiftKey || key == Keys.LShiftKey || key == Keys.RShiftKey ? (Control.ModifierKeys & Keys.Shift) != 0
-            : key == Keys.ControlKey || key == Keys.LControlKey || key == Keys.RControlKey ? (Control.ModifierKeys & Keys.Control) != 0
-            : key == Keys.Menu || key == Keys.LMenu || key == Keys.RMenu ? (Control.ModifierKeys & Keys.Alt) != 0
-            : key == Keys.LButton ? (Control.MouseButtons & MouseButtons.Left) != 0
-            : key == Keys.RButton ? (Control.MouseButtons & MouseButtons.Right) != 0
-            : key == Keys.MButton && (Control.MouseButtons & MouseButtons.Middle) != 0;
-        return down ? unchecked((short)0x8000) : (short)0;
+        bool shift = key == Keys.ShiftKey || key == Keys.LShiftKey || key == Keys.RShiftKey;
+        return shift && (Control.ModifierKeys & Keys.Shift) != 0 ? unchecked((short)0x8000) : (short)0;
     }
 
     // The managed Cursor owns its handle and frees it when disposed.
