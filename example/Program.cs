@@ -28,11 +28,11 @@ namespace Example
             cell.AddAction(MedicalViewerActionType.Offset);
             cell.AddAction(MedicalViewerActionType.Stack);
             cell.AddAction(MedicalViewerActionType.AnnotationRectangle);
-            // The second cell draws rectangles with the left button; the others change the window level.
-            cell.SetAction(i == 1 ? MedicalViewerActionType.AnnotationRectangle : MedicalViewerActionType.WindowLevel, MedicalViewerMouseButtons.Left, 0);
+            // The left button draws rectangles in the second cell, browses the frames in the last one
+            // and changes the window level in the others.
+            cell.SetAction(i == 1 ? MedicalViewerActionType.AnnotationRectangle : i == 3 ? MedicalViewerActionType.Stack : MedicalViewerActionType.WindowLevel, MedicalViewerMouseButtons.Left, 0);
             cell.SetAction(MedicalViewerActionType.Offset, MedicalViewerMouseButtons.Right, 0);
             cell.SetAction(MedicalViewerActionType.Scale, MedicalViewerMouseButtons.Middle, 0);
-            cell.SetAction(MedicalViewerActionType.Stack, MedicalViewerMouseButtons.Xbutton1, 0);
          }
          Application.Run(form);
       }
