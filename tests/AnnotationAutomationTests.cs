@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Windows.Forms;
 using Leadtools;
 using Leadtools.Annotations.Automation;
@@ -13,28 +12,9 @@ namespace MedicalViewer.Tests
    public class TestAutomationControl : IAnnAutomationControl
    {
       public int Invalidated;
-      public event EventHandler AutomationLostFocus, AutomationGotFocus, AutomationSizeChanged, AutomationUseDpiChanged, AutomationTransformChanged, AutomationEnabledChanged;
       public event EventHandler<AnnPointerEventArgs> AutomationPointerDown, AutomationPointerMove, AutomationPointerUp, AutomationDoubleClick;
-      public LeadMatrix AutomationTransform { get { return LeadMatrix.Identity; } }
-      public bool AutomationUseDpi { get { return false; } }
-      public double AutomationXResolution { get { return 96; } }
-      public double AutomationYResolution { get { return 96; } }
-      public double AutomationDpiX { get { return 96; } }
-      public double AutomationDpiY { get { return 96; } }
-      public double AutomationRotateAngle { get { return 0; } }
-      public double AutomationScaleFactor { get { return 1; } }
-      public LeadPoint AutomationScrollOffset { get { return LeadPoint.Empty; } }
-      public AnnRenderingEngine RenderingEngine { get; set; }
-      public AnnAutomationControlGetContainersCallback AutomationGetContainersCallback { get; set; }
-      public AnnDataProvider AutomationDataProvider { get; set; }
-      public bool AutomationAntiAlias { get; set; }
-      public int AutomationContainerIndex { get; set; }
+      public AnnRenderingEngine RenderingEngine { get { return null; } }
       public object AutomationObject { get; set; }
-      public bool IsAutomationEventsHooked { get; set; }
-      public bool AutomationEnabled { get { return true; } }
-      public AnnContainer AutomationContainer { get; private set; }
-      public void AutomationAttach(AnnContainer container) { AutomationContainer = container; }
-      public void AutomationDetach() { AutomationContainer = null; }
       public void AutomationInvalidate(LeadRectD invalidateRect) { Invalidated++; }
 
       public void Down(double x, double y) { AutomationPointerDown(this, AnnPointerEventArgs.Create(AnnMouseButton.Left, LeadPointD.Create(x, y))); }

@@ -237,15 +237,10 @@ namespace MedicalViewer.Tests
          designer.UseRotateThumbs = true;
          LeadPointD gripper = designer.GetRotateGripper();
          Assert.Equal(LeadPointD.Create(25, -20), gripper);
-         designer.OnPointerDown(container, At(gripper));
+         designer.OnPointerDown(container, At(gripper.X, gripper.Y));
          designer.OnPointerMove(container, At(55, 10));
          designer.OnPointerUp(container, At(55, 10));
          Assert.Equal(LeadRectD.Create(15, -10, 20, 40), Round(rect.Bounds));
-      }
-
-      static AnnPointerEventArgs At(LeadPointD point)
-      {
-         return At(point.X, point.Y);
       }
 
       static LeadRectD Round(LeadRectD r)

@@ -38,17 +38,24 @@ namespace MedicalViewer.Tests
          return file;
       }
 
+      // The cell's first sub-cell gets a rectangle and, beside it, an ellipse.
+      static AnnContainer AddRectangleAndEllipse(MedicalViewerMultiCell cell, out AnnRectangleObject rect, out AnnEllipseObject ellipse)
+      {
+         AnnContainer container = cell.SubCells[0].AnnotationContainer;
+         rect = new AnnRectangleObject { Rect = LeadRectD.Create(10, 10, 20, 20) };
+         ellipse = new AnnEllipseObject { Rect = LeadRectD.Create(40, 10, 20, 20) };
+         container.Children.Add(rect);
+         container.Children.Add(ellipse);
+         return container;
+      }
+
       [Fact]
       public void AnnotationProperties_RecolourTheObjectsOfTheirType_AndBecomeTheToolDefaults()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddCell();
-            AnnContainer container = cell.SubCells[0].AnnotationContainer;
-            AnnRectangleObject rect = new AnnRectangleObject { Rect = LeadRectD.Create(10, 10, 20, 20) };
-            AnnEllipseObject ellipse = new AnnEllipseObject { Rect = LeadRectD.Create(40, 10, 20, 20) };
-            container.Children.Add(rect);
-            container.Children.Add(ellipse);
+            AnnContainer container = AddRectangleAndEllipse(cell, out AnnRectangleObject rect, out AnnEllipseObject ellipse);
 
             cell.SetActionProperties(MedicalViewerActionType.AnnotationRectangle, new MedicalViewerAnnotationRectangle(true) { AnnotationColor = Color.Blue, Flags = MedicalViewerAnnotationFlags.AllObjects });
             Assert.Equal("#FF0000FF", Colour(rect));
@@ -78,11 +85,7 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddCell();
-            AnnContainer container = cell.SubCells[0].AnnotationContainer;
-            AnnRectangleObject rect = new AnnRectangleObject { Rect = LeadRectD.Create(10, 10, 20, 20) };
-            AnnEllipseObject ellipse = new AnnEllipseObject { Rect = LeadRectD.Create(40, 10, 20, 20) };
-            container.Children.Add(rect);
-            container.Children.Add(ellipse);
+            AnnContainer container = AddRectangleAndEllipse(cell, out AnnRectangleObject rect, out AnnEllipseObject ellipse);
             new AnnEditDesigner(cell, container, ellipse).Start();
 
             cell.SetActionProperties(MedicalViewerActionType.AnnotationRectangle, new MedicalViewerAnnotationRectangle { AnnotationColor = Color.Blue, Flags = flags });
@@ -97,11 +100,7 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddCell();
-            AnnContainer container = cell.SubCells[0].AnnotationContainer;
-            AnnRectangleObject rect = new AnnRectangleObject { Rect = LeadRectD.Create(10, 10, 20, 20) };
-            AnnEllipseObject ellipse = new AnnEllipseObject { Rect = LeadRectD.Create(40, 10, 20, 20) };
-            container.Children.Add(rect);
-            container.Children.Add(ellipse);
+            AnnContainer container = AddRectangleAndEllipse(cell, out AnnRectangleObject rect, out AnnEllipseObject ellipse);
 
             AnnContainer copy = cell.GetAnnotationContainer();
             Assert.Equal(2, copy.Children.Count);
@@ -301,10 +300,8 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = f.AddCell();
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.AnnotationRectangle);
             MedicalViewerActionType custom = (MedicalViewerActionType)150;
-            cell.AddAction(MedicalViewerActionType.AnnotationRectangle);
-            cell.SetAction(MedicalViewerActionType.AnnotationRectangle, MedicalViewerMouseButtons.Left, 0);
             Assert.False(cell.IsValidForAction(custom, MedicalViewerMouseButtons.Left));
 
             // Validity of every annotation tool is that of the rectangle tool.

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Leadtools;
 using Leadtools.MedicalViewer;
 using Xunit;
+using static MedicalViewer.Tests.ViewerForm;
 using MedicalViewerControl = Leadtools.MedicalViewer.MedicalViewer;
 
 namespace MedicalViewer.Tests
@@ -14,12 +14,6 @@ namespace MedicalViewer.Tests
    // repaints, drops, and the image a cell shows and how the mouse and the calls change it.
    public class ViewerEngineTests
    {
-      // Raises a cell's (or viewer's) WinForms event the way a window message would.
-      static void Raise(Control control, string name, EventArgs e)
-      {
-         typeof(Control).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
-      }
-
       static void Drag(Control control, MouseButtons button, Point from, Point to)
       {
          Raise(control, "MouseDown", new MouseEventArgs(button, 1, from.X, from.Y, 0));
@@ -28,8 +22,6 @@ namespace MedicalViewer.Tests
       }
 
       static Point Center(Control control) => new Point(control.ClientSize.Width / 2, control.ClientSize.Height / 2);
-
-      static Bitmap Shot(MedicalViewerCell cell) => (Bitmap)cell.GetCellImage(true, 0);
 
       // The gray level at (fx, fy) of the square an image fitted to the cell, unscaled, covers.
       static int Gray(Bitmap shot, double fx, double fy)
@@ -250,10 +242,8 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {
-            MedicalViewerMultiCell a = f.AddCell(), b = f.AddCell(3);
+            MedicalViewerMultiCell a = f.AddCell(), b = f.AddTool(MedicalViewerActionType.Stack, 3);
             f.Viewer.AllowDrop = b.AllowDrop = true;
-            b.AddAction(MedicalViewerActionType.Stack);
-            b.SetAction(MedicalViewerActionType.Stack, MedicalViewerMouseButtons.Left, 0);
             Drag(b, MouseButtons.Left, Center(b), Center(b) + new Size(0, 16));
             List<MedicalViewerDragEventArgs> viewerDrops = new List<MedicalViewerDragEventArgs>(), cellDrops = new List<MedicalViewerDragEventArgs>();
             f.Viewer.ViewerDragDrop += (s, e) => viewerDrops.Add(e);
@@ -309,9 +299,7 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {
             f.AddCell();
-            MedicalViewerMultiCell cell = f.AddCell(4);
-            cell.AddAction(MedicalViewerActionType.Stack);
-            cell.SetAction(MedicalViewerActionType.Stack, MedicalViewerMouseButtons.Left, 0);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.Stack, 4);
             List<MedicalViewerActiveSubCellChangedEventArgs> changes = new List<MedicalViewerActiveSubCellChangedEventArgs>();
             cell.SelectedSubCellChanged += (s, e) => changes.Add(e);
             int before = Gray(Shot(cell), 0.5, 0.5);
@@ -385,9 +373,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = f.AddCell();
-            cell.AddAction(MedicalViewerActionType.WindowLevel);
-            cell.SetAction(MedicalViewerActionType.WindowLevel, MedicalViewerMouseButtons.Left, 0);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.WindowLevel);
             List<MedicalViewerChangingWindowLevelEventArgs> changes = new List<MedicalViewerChangingWindowLevelEventArgs>();
             cell.ChangingWindowLevel += (s, e) => changes.Add(e);
             Assert.Equal((256, 128), (cell.GetWindowLevelWidth(), cell.GetWindowLevelCenter()));

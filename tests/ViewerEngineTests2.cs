@@ -1,12 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
-using System.Reflection;
 using System.Windows.Forms;
 using Leadtools;
 using Leadtools.Annotations.Engine;
 using Leadtools.MedicalViewer;
 using Xunit;
+using static MedicalViewer.Tests.ViewerForm;
 using MedicalViewerControl = Leadtools.MedicalViewer.MedicalViewer;
 
 namespace MedicalViewer.Tests
@@ -17,7 +17,7 @@ namespace MedicalViewer.Tests
    {
       static void Mouse(Control cell, string what, int x, int y, MouseButtons button = MouseButtons.Left, int clicks = 1)
       {
-         typeof(Control).GetMethod("OnMouse" + what, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(cell, new object[] { new MouseEventArgs(button, clicks, x, y, 0) });
+         Raise(cell, "Mouse" + what, new MouseEventArgs(button, clicks, x, y, 0));
       }
 
       static void Drag(Control cell, Point from, Point to, MouseButtons button = MouseButtons.Left)
@@ -26,11 +26,6 @@ namespace MedicalViewer.Tests
          Mouse(cell, "Move", (from.X + to.X) / 2, (from.Y + to.Y) / 2, button);
          Mouse(cell, "Move", to.X, to.Y, button);
          Mouse(cell, "Up", to.X, to.Y, button);
-      }
-
-      static Bitmap Shot(MedicalViewerCell cell)
-      {
-         return (Bitmap)cell.GetCellImage(true, 0);
       }
 
       static void Near(int expected, int actual, int tolerance)
@@ -50,21 +45,12 @@ namespace MedicalViewer.Tests
          return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
       }
 
-      static MedicalViewerMultiCell Tool(ViewerForm f, MedicalViewerActionType action, int frames = 1)
-      {
-         MedicalViewerMultiCell cell = f.AddCell(frames);
-         cell.AddAction(action);
-         cell.SetAction(action, MedicalViewerMouseButtons.Left, 0);
-         Application.DoEvents();
-         return cell;
-      }
-
       [Fact]
       public void MagnifyGlass_ShowsTheImageAroundThePointerEnlarged_WhileTheButtonIsDown()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.MagnifyGlass);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.MagnifyGlass);
             cell.SetActionProperties(MedicalViewerActionType.MagnifyGlass, new MedicalViewerMagnifyGlass(100, 100, 400, Color.Red, false, 1, false, 0));
             Point centre = At(cell, 32, 32), near = At(cell, 36, 32), beyond = new Point(centre.X + 60, centre.Y);
             int before = Gray(Shot(cell), near);
@@ -86,7 +72,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.SpyGlass, 2);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.SpyGlass, 2);
             cell.ActiveSubCell = 1;
             List<MedicalViewerSpyGlassStartedEventArgs> started = new List<MedicalViewerSpyGlassStartedEventArgs>();
             cell.SpyGlassStarted += (s, e) =>
@@ -114,7 +100,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.ProbeTool, 2);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.ProbeTool, 2);
             List<MedicalViewerProbeToolTextChangedEventArgs> texts = new List<MedicalViewerProbeToolTextChangedEventArgs>();
             cell.ProbeToolTextChanged += (s, e) => texts.Add(e);
             Point p = At(cell, 10, 20);
@@ -132,7 +118,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.AnnotationRuler);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.AnnotationRuler);
             AnnContainer container = cell.SubCells[0].AnnotationContainer;
             AnnPolyRulerObject other = new AnnPolyRulerObject();
             container.Children.Add(other);
@@ -228,7 +214,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.RectangleRegion, 2);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.RectangleRegion, 2);
             Assert.False(cell.VirtualImage[0].HasRegion);
             Drag(cell, At(cell, 10, 10), At(cell, 30, 30));
             Assert.True(cell.VirtualImage[0].HasRegion);
@@ -244,7 +230,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.FusionTranslucency);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.FusionTranslucency);
             MedicalViewerFusion fusion = new MedicalViewerFusion { FusionScale = 0.5f };
             cell.SubCells[0].Fusion.Add(fusion);
             Drag(cell, new Point(100, 100), new Point(200, 130));
@@ -291,7 +277,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.AnnotationRectangle);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.AnnotationRectangle);
             List<MedicalViewerAnnotationCreatedEventArgs> created = new List<MedicalViewerAnnotationCreatedEventArgs>();
             List<MedicalViewerAnnotationChangeType> changes = new List<MedicalViewerAnnotationChangeType>();
             List<MedicalViewerAnnotationClickedEventArgs> clicks = new List<MedicalViewerAnnotationClickedEventArgs>();
@@ -321,7 +307,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 3)))
          {
-            MedicalViewerMultiCell a = Tool(f, MedicalViewerActionType.Stack, 5), b = f.AddCell(5), c = f.AddCell(3);
+            MedicalViewerMultiCell a = f.AddTool(MedicalViewerActionType.Stack, 5), b = f.AddCell(5), c = f.AddCell(3);
             MedicalViewerStackSynchronizationObject sync = new MedicalViewerStackSynchronizationObject();
             a.Synchronization.Objects.Add(sync);
             sync.Cells.Add(b);
@@ -369,7 +355,7 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {
-            MedicalViewerMultiCell cell = Tool(f, MedicalViewerActionType.PanoramicPolygon, 3);
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.PanoramicPolygon, 3);
             MedicalViewerMPRPolygon created = null;
             cell.MPRPolygonCreated += (s, e) => created = e.Polygon;
             List<MedicalViewer3DRequestedInformationType> requests = new List<MedicalViewer3DRequestedInformationType>();

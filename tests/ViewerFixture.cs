@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Reflection;
 using System.Windows.Forms;
 using Leadtools;
 using Leadtools.MedicalViewer;
@@ -36,6 +37,28 @@ namespace MedicalViewer.Tests
          MedicalViewerMultiCell cell = NewCell(frames);
          Viewer.Cells.Add(cell);
          return cell;
+      }
+
+      /// <summary>A cell added to the viewer with the action bound to the left button.</summary>
+      public MedicalViewerMultiCell AddTool(MedicalViewerActionType action, int frames = 1)
+      {
+         MedicalViewerMultiCell cell = AddCell(frames);
+         cell.AddAction(action);
+         cell.SetAction(action, MedicalViewerMouseButtons.Left, 0);
+         Application.DoEvents();
+         return cell;
+      }
+
+      /// <summary>What the cell shows.</summary>
+      public static Bitmap Shot(MedicalViewerCell cell)
+      {
+         return (Bitmap)cell.GetCellImage(true, 0);
+      }
+
+      /// <summary>Raises a control's WinForms event (OnMouseDown for "MouseDown", ...) the way a window message would.</summary>
+      public static void Raise(Control control, string name, EventArgs e)
+      {
+         typeof(Control).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
       }
 
       /// <summary>An 8-bit grayscale 64 x 64 image, a gradient that differs per frame.</summary>

@@ -818,11 +818,11 @@ namespace Leadtools.MedicalViewer
          if (row < 0)
             throw new ArgumentOutOfRangeException("row");
 
-         byte* bitmap = stackalloc byte[216];
-         PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)bitmap, image, image.Page);
+         _BITMAPHANDLE bitmap;
+         PrivateUtilities.GetBitmapHandle(&bitmap, image, image.Page);
          char* pText = PrivateUtilities.StringToCharArray(text);
          char* pFontName = PrivateUtilities.StringToCharArray(font == null ? "Microsoft Sans Serif" : font.FontFamily.Name);
-         int ret = Module1.L_DispContainerBurnTag((_BITMAPHANDLE*)bitmap, (uint)row, (uint)alignment, pText, pFontName, font == null ? 0 : Module1.FontStyleToFlags(font.Style),
+         int ret = Module1.L_DispContainerBurnTag(&bitmap, (uint)row, (uint)alignment, pText, pFontName, font == null ? 0 : Module1.FontStyleToFlags(font.Style),
                                                   font == null ? 8.25f : font.Size, height, width, 0, 0);
          Marshal.FreeCoTaskMem(new IntPtr(pText));
          Marshal.FreeCoTaskMem(new IntPtr(pFontName));

@@ -60,7 +60,7 @@ namespace Leadtools.MedicalViewer
          }
          PointF p0 = polygon.Points[lineIndex];
          PointF p1 = polygon.Points[lineIndex + 1];
-         double length = Math.Sqrt((p1.X - p0.X) * (p1.X - p0.X) + (p1.Y - p0.Y) * (p1.Y - p0.Y));
+         double length = PrivateUtilities.Distance(p0.X, p0.Y, p1.X, p1.Y);
          if (cut == null || length == 0)
             return;
          double dx = (p1.X - p0.X) / length;

@@ -304,26 +304,18 @@ namespace Leadtools.MedicalViewer
             }
         }
 
-        // Only the actions read back by UnmanagedToManaged have a native property block; every
-        // block is as large as the largest of them and starts zeroed.
+        // The largest property block, the magnify glass's, ends at byte 48.
+        internal const int ActionBlockSize = 48;
+
+        // Only the actions read back by UnmanagedToManaged (window level to alpha, the regions and
+        // the nudge and shrink tools) have a native property block; every block is as large as
+        // the largest of them and starts zeroed.
         internal unsafe void* AllocStructure(int actionType)
         {
-            switch ((MedicalViewerActionType)actionType)
-            {
-                case MedicalViewerActionType.WindowLevel:
-                case MedicalViewerActionType.Scale:
-                case MedicalViewerActionType.Offset:
-                case MedicalViewerActionType.Stack:
-                case MedicalViewerActionType.MagnifyGlass:
-                case MedicalViewerActionType.Alpha:
-                    break;
-                default:
-                    if (actionType < 14 || actionType > 23)
-                        return null;
-                    break;
-            }
-            byte* structure = (byte*)Module1.@new((uint)Module1.ActionBlockSize);
-            for (int i = 0; i < Module1.ActionBlockSize; i++)
+            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < 14 || actionType > 23))
+                return null;
+            byte* structure = (byte*)Module1.@new((uint)ActionBlockSize);
+            for (int i = 0; i < ActionBlockSize; i++)
                 structure[i] = 0;
             return structure;
         }

@@ -710,12 +710,11 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public unsafe void SetRequestedImage(RasterImage image, int[] indexes, MedicalViewerSetImageOptions options)
       {
-         // Each bitmap handle is 216 bytes, as PrivateUtilities.GetBitmapHandle writes it.
-         byte* bitmaps = stackalloc byte[216 * indexes.Length];
+         _BITMAPHANDLE* bitmaps = stackalloc _BITMAPHANDLE[indexes.Length];
          for (int i = 0; i < indexes.Length; i++)
-            PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)(bitmaps + 216 * i), image, i + 1);
+            PrivateUtilities.GetBitmapHandle(bitmaps + i, image, i + 1);
          fixed (int* pIndexes = indexes)
-            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetRequestedImage((HWND__*)Handle.ToPointer(), (_BITMAPHANDLE*)bitmaps, pIndexes, indexes.Length, (uint)options));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetRequestedImage((HWND__*)Handle.ToPointer(), bitmaps, pIndexes, indexes.Length, (uint)options));
       }
 
       /// <summary>
@@ -748,11 +747,13 @@ namespace Leadtools.MedicalViewer
          // leaves repaint disabled.
          int thisLockPaint = NativeMethods.DisableRepaint((HWND__*)thisViewerHWND.ToPointer());
 
+         int page = image.Page;
          for (int i = 0; i != heightArray.Length; i++)
          {
             image.Page = i + 1;
             SetRequestedImageThumbnail(image, indexes[i], widthArray[i], heightArray[i]);
          }
+         image.Page = page;
 
          NativeMethods.RenableRepaint((HWND__*)thisViewerHWND.ToPointer(), thisLockPaint);
 
@@ -766,9 +767,9 @@ namespace Leadtools.MedicalViewer
       // The image's current page becomes the thumbnail of frame index, at the given size.
       internal unsafe void SetRequestedImageThumbnail(RasterImage image, int index, int width, int height)
       {
-         byte* bitmap = stackalloc byte[216];
-         PrivateUtilities.GetBitmapHandle((_BITMAPHANDLE*)bitmap, image, image.Page);
-         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.SetRequestedFrameThumbnail((HWND__*)Handle.ToPointer(), (_BITMAPHANDLE*)bitmap, index, width, height));
+         _BITMAPHANDLE bitmap;
+         PrivateUtilities.GetBitmapHandle(&bitmap, image, image.Page);
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.SetRequestedFrameThumbnail((HWND__*)Handle.ToPointer(), &bitmap, index, width, height));
       }
 
       /// <summary>
@@ -1151,8 +1152,6 @@ namespace Leadtools.MedicalViewer
       // Converts a point in image pixels of the sub-cell to client coordinates of the cell.
       internal unsafe Point SubCell_PointToClient(int subCellIndex, Point point)
       {
-         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
-            subCellIndex = Base_ActiveSubCell;
          tagPOINT source, client;
          source.x = point.X;
          source.y = point.Y;
@@ -1604,11 +1603,11 @@ namespace Leadtools.MedicalViewer
       unsafe internal int UserActionCallback(HBITMAPLIST__** phBitmapList, uint uCount, int nAction, uint uMessage, uint wParam, tagPOINT* ptMousePos, void* pUserData)
       {
          RasterImage[] images = new RasterImage[uCount];
-         byte* bitmap = stackalloc byte[216];
+         _BITMAPHANDLE bitmap;
          for (int i = 0; i < images.Length; i++)
          {
-            Leadtools.Internal.LtKrnExports.L_GetBitmapListItem(phBitmapList[i], 0, (_BITMAPHANDLE*)bitmap, 216u);
-            images[i] = RasterImage.CreateFromBitmapHandle(new IntPtr(bitmap), true);
+            Leadtools.Internal.LtKrnExports.L_GetBitmapListItem(phBitmapList[i], 0, &bitmap, 216u);
+            images[i] = RasterImage.CreateFromBitmapHandle(new IntPtr(&bitmap), true);
          }
          int x = ptMousePos != null ? ptMousePos->x : 0;
          int y = ptMousePos != null ? ptMousePos->y : 0;
@@ -1632,13 +1631,9 @@ namespace Leadtools.MedicalViewer
                raise__userActionMouseDown(this, new MedicalViewerMouseEventArgs(images, nAction, button, 1, x, y, 0));
                break;
             case 0x0202: // WM_LBUTTONUP
-               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, MouseButtons.Left, 1, x, y, 0));
-               break;
             case 0x0205: // WM_RBUTTONUP
-               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, MouseButtons.Right, 1, x, y, 0));
-               break;
             case 0x0208: // WM_MBUTTONUP
-               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, MouseButtons.Middle, 1, x, y, 0));
+               raise__userActionMouseUp(this, new MedicalViewerMouseEventArgs(images, nAction, NativeMethods.WParamToMouseButtons(uMessage), 1, x, y, 0));
                break;
             case 0x020A: // WM_MOUSEWHEEL, the delta is the high word of wParam
                raise__userActionMouseWheel(this, new MedicalViewerMouseEventArgs(images, nAction, button, 0, x, y, (short)(wParam >> 16)));
@@ -1663,11 +1658,11 @@ namespace Leadtools.MedicalViewer
       unsafe internal int MouseCallBack(uint uMessage, tagDISPCONTAINERCELLINFO* pCellInfo, void* pUserData)
       {
          Point point = base.PointToClient(Control.MousePosition);
-         MouseButtons button = uMessage == 0x0201 || uMessage == 0x0202 || uMessage == 0x0203 ? MouseButtons.Left :
-                               uMessage == 0x0204 || uMessage == 0x0205 || uMessage == 0x0206 ? MouseButtons.Right :
-                               uMessage == 0x0207 || uMessage == 0x0208 || uMessage == 0x0209 ? MouseButtons.Middle : Control.MouseButtons;
+         // A double click is read as its button-down message; a move takes the buttons held.
+         int downMessage = NativeMethods.ConvertMouseButtonsToMessage(uMessage);
+         MouseButtons button = NativeMethods.WParamToMouseButtons(downMessage != 0 ? (uint)downMessage : uMessage);
          MedicalViewerCellMouseEventArgs e = new MedicalViewerCellMouseEventArgs((int)pCellInfo->uCellIndex, pCellInfo->uSubCellIndex, Tools.ConvertRect(&pCellInfo->rcCell),
-             Tools.ConvertRect(&pCellInfo->rcBitmapBounds), button, uMessage == 0x0203 || uMessage == 0x0206 || uMessage == 0x0209 ? 2 : 1, point.X, point.Y, 0);
+             Tools.ConvertRect(&pCellInfo->rcBitmapBounds), button == MouseButtons.None ? Control.MouseButtons : button, downMessage != 0 ? 2 : 1, point.X, point.Y, 0);
          switch (uMessage)
          {
             case 0x0200: OnMouseMove(e); break;

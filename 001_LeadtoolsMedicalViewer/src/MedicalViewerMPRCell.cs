@@ -7,8 +7,6 @@ namespace Leadtools.MedicalViewer
    /// </summary>
    public class MedicalViewerMPRCell : MedicalViewerCell
    {
-      object _control3DHolder;
-
       /// <summary>
       /// Occurs when the engine asks the MPR cell for data. A handler may change the request type,
       /// which is returned to the engine.
@@ -27,11 +25,7 @@ namespace Leadtools.MedicalViewer
       /// The 3D object that holds the volume this cell slices; it is the source of the cell's
       /// volume requests.
       /// </summary>
-      internal object Control3DHolder
-      {
-         get { return _control3DHolder; }
-         set { _control3DHolder = value; }
-      }
+      internal object Control3DHolder;
 
       internal unsafe int MPRDataRequestedCallBack(uint uRequestType, void* pUserData)
       {

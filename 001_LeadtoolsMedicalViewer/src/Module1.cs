@@ -839,20 +839,18 @@ internal partial class Module1
         MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
     }
 
+    // The wrappers share the base cell's layout. The cast throws if the cell behind the handle
+    // is not a MedicalViewerCell.
     [SecuritySafeCritical]
     internal static unsafe MedicalViewerCell MedicalViewerCell_MarshalFromNative(MedicalViewerCell_Wrapper* c)
     {
-        // The cast throws if the cell behind the handle is not a MedicalViewerCell.
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
-        return (MedicalViewerCell)(handle.Target);
+        return (MedicalViewerCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
     }
 
     [SecurityCritical]
     internal static unsafe void MedicalViewerCellPlusCallbacks_FreeNativeData(MedicalViewerCell_Wrapper* c)
     {
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
-        handle.Free();
-        c->receiver = null;
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
     }
 
     /****************************************************************/
@@ -890,16 +888,13 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe MedicalViewerMultiCell MedicalViewerMultiCell_MarshalFromNative(MedicalViewerMultiCell_Wrapper* c)
     {
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
-        return (MedicalViewerMultiCell)(handle.Target);
+        return (MedicalViewerMultiCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
     }
 
     [SecurityCritical]
     internal static unsafe void MedicalViewerMultiCellPlusCallbacks_FreeNativeData(MedicalViewerMultiCell_Wrapper* c)
     {
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
-        handle.Free();
-        c->receiver = null;
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
     }
 
     /****************************************************************/
@@ -921,16 +916,13 @@ internal partial class Module1
     [SecuritySafeCritical]
     internal static unsafe MedicalViewerMPRCell MedicalViewerMPRCell_MarshalFromNative(MedicalViewerMPRCell_Wrapper* c)
     {
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
-        return (MedicalViewerMPRCell)(handle.Target);
+        return (MedicalViewerMPRCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
     }
 
     [SecurityCritical]
     internal static unsafe void MedicalViewerMPRCellPlusCallbacks_FreeNativeData(MedicalViewerMPRCell_Wrapper* c)
     {
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
-        handle.Free();
-        c->receiver = null;
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
     }
 
     internal static bool IsDerivedCell(MedicalViewerCell cell)

@@ -89,13 +89,14 @@ public struct D3DXFLOAT16
     public ushort value;
 }
 
-// Only passed by pointer through signatures; no field is read.
 public struct tagPOINT { public int x; public int y; }
+public struct _ANNPOINT { public double x; public double y; }
+
+// Only passed by pointer through signatures; no field is read.
 public struct tagSIZE { }
 public struct tagMSG { }
 public struct tagMYPOINTF { }
 public struct _BLENDFUNCTION { }
-public struct _ANNPOINT { public double x; public double y; }
 public struct _RGNXFORM { }
 public struct tagRULERATTRIBS { }
 public struct tagSPYGLASSSTRUCT { }

@@ -80,9 +80,9 @@ namespace Leadtools.Annotations.Designers
 
       /// <summary>
       /// StartWorking adds the target object to the container, Working redraws it, and EndWorking
-      /// ends the designer; each raises Draw with its stage and returns false when a handler set
-      /// Cancel. Derived designers call them from the pointer handlers once they have set the
-      /// object's points.
+      /// ends the designer; each raises Draw with its stage. When a handler sets Cancel in Start or
+      /// Working, the drawing is cancelled and false is returned. Derived designers call them from
+      /// the pointer handlers once they have set the object's points.
       /// </summary>
       protected virtual bool StartWorking()
       {
@@ -93,12 +93,12 @@ namespace Leadtools.Annotations.Designers
             Container.Children.Add(TargetObject);
             _isTargetObjectAdded = true;
          }
-         return Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Start, TargetObject);
+         return RaiseOrCancel(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Start);
       }
 
       protected virtual bool Working()
       {
-         return Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Working, TargetObject);
+         return RaiseOrCancel(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Working);
       }
 
       /// <summary>
@@ -120,6 +120,14 @@ namespace Leadtools.Annotations.Designers
          Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.End, FinalTargetObject);
          base.End();
          return true;
+      }
+
+      private bool RaiseOrCancel(Leadtools.Annotations.Engine.AnnDesignerOperationStatus status)
+      {
+         if (Raise(status, TargetObject))
+            return true;
+         Cancel();
+         return false;
       }
 
       private bool Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus status, Leadtools.Annotations.Engine.AnnObject annObject)

@@ -55,17 +55,12 @@ namespace Leadtools.Annotations.Designers
          Leadtools.Annotations.Engine.AnnObjectCollection inside = GetObjectsInsidePolyline(_dummyFreehand, Container.Children);
          if (inside.Count > 0)
          {
-            double left = double.MaxValue, top = double.MaxValue, right = double.MinValue, bottom = double.MinValue;
+            // A selection's bounds are those of all its objects together.
+            Leadtools.Annotations.Engine.AnnSelectionObject selection = new Leadtools.Annotations.Engine.AnnSelectionObject();
             foreach (Leadtools.Annotations.Engine.AnnObject annObject in inside)
-            {
-               LeadRectD bounds = annObject.Bounds;
-               left = System.Math.Min(left, bounds.Left);
-               top = System.Math.Min(top, bounds.Top);
-               right = System.Math.Max(right, bounds.Right);
-               bottom = System.Math.Max(bottom, bounds.Bottom);
-            }
+               selection.SelectedObjects.Add(annObject);
             _annRectSelectionObject = new Leadtools.Annotations.Engine.AnnRectangleObject();
-            _annRectSelectionObject.Rect = LeadRectD.Create(left, top, right - left, bottom - top);
+            _annRectSelectionObject.Rect = selection.Bounds;
          }
          return base.EndWorking();
       }

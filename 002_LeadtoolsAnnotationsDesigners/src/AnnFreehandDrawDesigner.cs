@@ -20,8 +20,7 @@ namespace Leadtools.Annotations.Designers
          base.OnPointerDown(sender, e);
          TargetObject.Points.Clear();
          TargetObject.Points.Add(SnapPointToGrid(e.Location, true));
-         if (!StartWorking())
-            Cancel();
+         StartWorking();
          return true;
       }
 
@@ -30,8 +29,7 @@ namespace Leadtools.Annotations.Designers
          if (!IsMouseLeftButtonDown || !IsTargetObjectAdded)
             return false;
          TargetObject.Points.Add(SnapPointToGrid(e.Location, true));
-         if (!Working())
-            Cancel();
+         Working();
          return true;
       }
 

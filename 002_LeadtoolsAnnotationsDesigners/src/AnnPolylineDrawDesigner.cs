@@ -24,12 +24,14 @@ namespace Leadtools.Annotations.Designers
          if (IsTargetObjectAdded)
          {
             TargetObject.Points.Add(point);
-            return Working() || Stop();
+            Working();
+            return true;
          }
          TargetObject.Points.Clear();
          TargetObject.Points.Add(point);
          TargetObject.Points.Add(point);
-         return StartWorking() || Stop();
+         StartWorking();
+         return true;
       }
 
       public override bool OnPointerMove(AnnContainer sender, AnnPointerEventArgs e)
@@ -37,7 +39,8 @@ namespace Leadtools.Annotations.Designers
          if (!IsTargetObjectAdded || OperationStatus == AnnDesignerOperationStatus.End)
             return false;
          TargetObject.Points[TargetObject.Points.Count - 1] = SnapPointToGrid(e.Location, true);
-         return Working() || Stop();
+         Working();
+         return true;
       }
 
       public override bool OnPointerUp(AnnContainer sender, AnnPointerEventArgs e)
@@ -61,12 +64,6 @@ namespace Leadtools.Annotations.Designers
          if (TargetObject.Points.Count > 2)
             TargetObject.Points.RemoveAt(TargetObject.Points.Count - 1);
          EndWorking();
-         return true;
-      }
-
-      private bool Stop()
-      {
-         Cancel();
          return true;
       }
    }

@@ -22,8 +22,7 @@ namespace Leadtools.Annotations.Designers
          base.OnPointerDown(sender, e);
          _startPoint = SnapPointToGrid(e.Location, true);
          SetRect(_startPoint);
-         if (!StartWorking())
-            Cancel();
+         StartWorking();
          return true;
       }
 
@@ -32,8 +31,7 @@ namespace Leadtools.Annotations.Designers
          if (!IsMouseLeftButtonDown || !IsTargetObjectAdded)
             return false;
          SetRect(SnapPointToGrid(e.Location, true));
-         if (!Working())
-            Cancel();
+         Working();
          return true;
       }
 

@@ -4,7 +4,6 @@
 using System;
 using System.Globalization;
 using System.IO;
-using System.Reflection;
 using System.Xml;
 
 namespace Leadtools.Annotations.Engine
@@ -90,37 +89,41 @@ namespace Leadtools.Annotations.Engine
 
       static XmlElement Write(XmlDocument doc, AnnObject annObject)
       {
-         Type type = annObject.GetType();
          XmlElement element = doc.CreateElement("Object");
-         element.SetAttribute("Type", type.FullName + ", " + type.Assembly.GetName().Name);
+         element.SetAttribute("Type", annObject.GetType().FullName);
          element.SetAttribute("Id", annObject.Id.ToString(Invariant));
-         foreach (PropertyInfo property in type.GetProperties(BindingFlags.Public | BindingFlags.Instance))
+         element.SetAttribute("IsClosed", annObject.IsClosed.ToString());
+         element.SetAttribute("FixedStateOperations", annObject.FixedStateOperations.ToString());
+         AnnStroke stroke = annObject.Stroke;
+         if (stroke != null)
          {
-            if (property.GetSetMethod() == null || property.GetIndexParameters().Length != 0)
-               continue;
-            object value = property.GetValue(annObject, null);
-            if (value is AnnStroke)
-            {
-               AnnStroke stroke = (AnnStroke)value;
-               XmlElement child = Child(element, property.Name);
-               Set(child, "Thickness", Format(stroke.StrokeThickness.Value));
-               if (stroke.StrokeDashArray != null)
-                  Set(child, "Dash", Format(stroke.StrokeDashArray));
-               if (stroke.Stroke is AnnSolidColorBrush)
-                  Set(child, "Color", ((AnnSolidColorBrush)stroke.Stroke).Color);
-            }
-            else if (value is AnnSolidColorBrush)
-               Set(Child(element, property.Name), "Color", ((AnnSolidColorBrush)value).Color);
-            else if (value is AnnFont)
-            {
-               XmlElement child = Child(element, property.Name);
-               Set(child, "Family", ((AnnFont)value).FontFamilyName);
-               Set(child, "Size", Format(((AnnFont)value).FontSize));
-            }
-            else if (value is LeadPointD)
-               Set(element, property.Name, Format(((LeadPointD)value).X, ((LeadPointD)value).Y));
-            else if (value is string || value is bool || value is int || value is double || value is Enum)
-               Set(element, property.Name, Convert.ToString(value, Invariant));
+            XmlElement child = Child(element, "Stroke");
+            Set(child, "Thickness", Format(stroke.StrokeThickness.Value));
+            if (stroke.StrokeDashArray != null)
+               Set(child, "Dash", Format(stroke.StrokeDashArray));
+            Set(child, "Color", (stroke.Stroke as AnnSolidColorBrush)?.Color);
+         }
+         if (annObject.Font != null)
+         {
+            XmlElement child = Child(element, "Font");
+            Set(child, "Family", annObject.Font.FontFamilyName);
+            Set(child, "Size", Format(annObject.Font.FontSize));
+         }
+         AnnPolyRulerObject ruler = annObject as AnnPolyRulerObject;
+         if (ruler != null)
+         {
+            Set(element, "MeasurementUnit", ruler.MeasurementUnit.ToString());
+            Set(element, "ShowGauge", ruler.ShowGauge.ToString());
+            Set(element, "ShowTickMarks", ruler.ShowTickMarks.ToString());
+         }
+         if (annObject is AnnHiliteObject)
+            Set(element, "HiliteColor", ((AnnHiliteObject)annObject).HiliteColor);
+         AnnTextObject text = annObject as AnnTextObject;
+         if (text != null)
+         {
+            Set(element, "Text", text.Text);
+            if (text.TextForeground is AnnSolidColorBrush)
+               Set(Child(element, "TextForeground"), "Color", ((AnnSolidColorBrush)text.TextForeground).Color);
          }
          foreach (LeadPointD point in annObject.Points)
             Set(Child(element, "Point"), "Value", Format(point.X, point.Y));
@@ -143,36 +146,32 @@ namespace Leadtools.Annotations.Engine
       {
          AnnObject annObject = (AnnObject)Activator.CreateInstance(Type.GetType(element.GetAttribute("Type"), true));
          annObject.SetId(int.Parse(element.GetAttribute("Id"), Invariant));
-         foreach (PropertyInfo property in annObject.GetType().GetProperties(BindingFlags.Public | BindingFlags.Instance))
+         annObject.IsClosed = bool.Parse(element.GetAttribute("IsClosed"));
+         annObject.FixedStateOperations = (AnnFixedStateOperations)Enum.Parse(typeof(AnnFixedStateOperations), element.GetAttribute("FixedStateOperations"));
+         XmlElement stroke = (XmlElement)element.SelectSingleNode("Stroke"), font = (XmlElement)element.SelectSingleNode("Font");
+         annObject.Stroke = null;
+         if (stroke != null)
          {
-            if (property.GetSetMethod() == null || property.GetIndexParameters().Length != 0)
-               continue;
-            Type type = property.PropertyType;
-            XmlElement child = (XmlElement)element.SelectSingleNode(property.Name);
-            if (type == typeof(AnnStroke))
-            {
-               AnnStroke stroke = null;
-               if (child != null)
-               {
-                  stroke = AnnStroke.Create(child.HasAttribute("Color") ? AnnSolidColorBrush.Create(child.GetAttribute("Color")) : null, LeadLengthDExtensions.Create(Parse(child.GetAttribute("Thickness"))[0]));
-                  stroke.StrokeDashArray = child.HasAttribute("Dash") ? Parse(child.GetAttribute("Dash")) : null;
-               }
-               property.SetValue(annObject, stroke, null);
-            }
-            else if (type == typeof(AnnBrush))
-               property.SetValue(annObject, child == null ? null : AnnSolidColorBrush.Create(child.GetAttribute("Color")), null);
-            else if (type == typeof(AnnFont))
-               property.SetValue(annObject, child == null ? null : new AnnFont(child.GetAttribute("Family"), Parse(child.GetAttribute("Size"))[0]), null);
-            else if (element.HasAttribute(property.Name))
-            {
-               string text = element.GetAttribute(property.Name);
-               if (type == typeof(LeadPointD))
-                  property.SetValue(annObject, new LeadPointD(Parse(text)[0], Parse(text)[1]), null);
-               else if (type.IsEnum)
-                  property.SetValue(annObject, Enum.Parse(type, text), null);
-               else if (type == typeof(string) || type == typeof(bool) || type == typeof(int) || type == typeof(double))
-                  property.SetValue(annObject, Convert.ChangeType(text, type, Invariant), null);
-            }
+            annObject.Stroke = AnnStroke.Create(stroke.HasAttribute("Color") ? AnnSolidColorBrush.Create(stroke.GetAttribute("Color")) : null, LeadLengthDExtensions.Create(Parse(stroke.GetAttribute("Thickness"))[0]));
+            annObject.Stroke.StrokeDashArray = stroke.HasAttribute("Dash") ? Parse(stroke.GetAttribute("Dash")) : null;
+         }
+         annObject.Font = font == null ? null : new AnnFont(font.GetAttribute("Family"), Parse(font.GetAttribute("Size"))[0]);
+         AnnPolyRulerObject ruler = annObject as AnnPolyRulerObject;
+         if (ruler != null)
+         {
+            ruler.MeasurementUnit = (AnnUnit)Enum.Parse(typeof(AnnUnit), element.GetAttribute("MeasurementUnit"));
+            ruler.ShowGauge = bool.Parse(element.GetAttribute("ShowGauge"));
+            ruler.ShowTickMarks = bool.Parse(element.GetAttribute("ShowTickMarks"));
+         }
+         if (annObject is AnnHiliteObject && element.HasAttribute("HiliteColor"))
+            ((AnnHiliteObject)annObject).HiliteColor = element.GetAttribute("HiliteColor");
+         AnnTextObject text = annObject as AnnTextObject;
+         if (text != null)
+         {
+            XmlElement foreground = (XmlElement)element.SelectSingleNode("TextForeground");
+            if (element.HasAttribute("Text"))
+               text.Text = element.GetAttribute("Text");
+            text.TextForeground = foreground == null ? null : AnnSolidColorBrush.Create(foreground.GetAttribute("Color"));
          }
          annObject.Points.Clear();
          foreach (XmlElement point in element.SelectNodes("Point"))

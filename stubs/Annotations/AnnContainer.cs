@@ -76,7 +76,7 @@ namespace Leadtools.Annotations.Engine
       public double TargetDpiX { get; private set; }
       public double TargetDpiY { get; private set; }
       public LeadPointD Offset { get; set; }
-      public LeadMatrix Transform { get { return _transform.Clone(); } }
+      public LeadMatrix Transform { get { return _transform; } }
 
       public void MapResolutions(double sourceDpiX, double sourceDpiY, double targetDpiX, double targetDpiY)
       {
@@ -86,7 +86,7 @@ namespace Leadtools.Annotations.Engine
          TargetDpiY = targetDpiY;
       }
 
-      public void UpdateTransform(LeadMatrix transform) { _transform = transform.Clone(); }
+      public void UpdateTransform(LeadMatrix transform) { _transform = transform; }
 
       public LeadPointD PointFromContainerCoordinates(LeadPointD point, AnnFixedStateOperations operations)
       {
@@ -96,7 +96,7 @@ namespace Leadtools.Annotations.Engine
 
       public LeadPointD PointToContainerCoordinates(LeadPointD point)
       {
-         LeadMatrix inverse = _transform.Clone();
+         LeadMatrix inverse = _transform;
          inverse.Invert();
          LeadPointD p = inverse.Transform(new LeadPointD(point.X - Offset.X, point.Y - Offset.Y));
          return new LeadPointD(p.X * SourceDpiX / TargetDpiX, p.Y * SourceDpiY / TargetDpiY);
@@ -130,7 +130,7 @@ namespace Leadtools.Annotations.Engine
 
       public AnnContainerMapper Clone() { return (AnnContainerMapper)MemberwiseClone(); }
 
-      static LeadPointD[] Corners(LeadRectD r)
+      internal static LeadPointD[] Corners(LeadRectD r)
       {
          return new[] { r.Location, new LeadPointD(r.Right, r.Top), new LeadPointD(r.Right, r.Bottom), new LeadPointD(r.Left, r.Bottom) };
       }

@@ -208,10 +208,8 @@ namespace Leadtools.Annotations.Engine
          set
          {
             Points.Clear();
-            Points.Add(value.Location);
-            Points.Add(new LeadPointD(value.Right, value.Top));
-            Points.Add(new LeadPointD(value.Right, value.Bottom));
-            Points.Add(new LeadPointD(value.Left, value.Bottom));
+            foreach (LeadPointD corner in AnnContainerMapper.Corners(value))
+               Points.Add(corner);
          }
       }
    }

@@ -155,16 +155,14 @@ namespace Leadtools.Annotations.Rendering
             string text = annObject is AnnTextObject ? ((AnnTextObject)annObject).Text : null;
             if (!string.IsNullOrEmpty(text) && annObject.Font != null)
             {
-               float width = (float)Math.Sqrt(Square(pts[0], pts[1])), height = (float)Math.Sqrt(Square(pts[0], pts[3]));
+               float width = Distance(pts[0], pts[1]), height = Distance(pts[0], pts[3]);
                if (width < 1 || height < 1)
                   return;
-               double size = annObject.Font.FontSize * 96 / 72 * ((annObject.FixedStateOperations & AnnFixedStateOperations.FontSize) != 0 ? 1 : scale);
                GraphicsState state = g.Save();
                // Maps the box (0,0,width,height) onto the corners, so the text turns and mirrors with the object.
                g.MultiplyTransform(new Matrix(new RectangleF(0, 0, width, height), new[] { pts[0], pts[1], pts[3] }));
-               AnnSolidColorBrush fore = annObject is AnnTextObject ? ((AnnTextObject)annObject).TextForeground as AnnSolidColorBrush : annObject.Stroke?.Stroke as AnnSolidColorBrush;
-               using (Font font = new Font(annObject.Font.FontFamilyName, (float)Math.Max(size, 1), FontStyle.Regular, GraphicsUnit.Pixel))
-               using (Brush brush = new SolidBrush(fore != null ? AnnSolidColorBrush.ToColor(fore.Color) : Color.Black))
+               using (Font font = CreateFont(annObject.Font, annObject, scale))
+               using (Brush brush = new SolidBrush(ColorOf(((AnnTextObject)annObject).TextForeground, Color.Black)))
                   g.DrawString(text, font, brush, new RectangleF(0, 0, width, height));
                g.Restore(state);
             }
@@ -189,7 +187,7 @@ namespace Leadtools.Annotations.Rendering
             {
                length += Length(mapper, ruler.Points[i - 1], ruler.Points[i]);
                PointF a = pts[i - 1], b = pts[i];
-               float len = (float)Math.Sqrt(Square(a, b));
+               float len = Distance(a, b);
                if (len == 0)
                   continue;
                float nx = -(b.Y - a.Y) / len, ny = (b.X - a.X) / len;
@@ -249,11 +247,8 @@ namespace Leadtools.Annotations.Rendering
 
          static void DrawText(Graphics g, AnnObject annObject, AnnContainerMapper mapper, AnnLabel label, PointF at)
          {
-            AnnFont annFont = annObject.Font ?? new AnnFont("Arial", 12);
-            double size = annFont.FontSize * 96 / 72 * ((annObject.FixedStateOperations & AnnFixedStateOperations.FontSize) != 0 ? 1 : mapper.ScaleFactor);
-            AnnSolidColorBrush stroke = annObject.Stroke == null ? null : annObject.Stroke.Stroke as AnnSolidColorBrush;
-            using (Font font = new Font(annFont.FontFamilyName, (float)Math.Max(size, 1), FontStyle.Regular, GraphicsUnit.Pixel))
-            using (Brush brush = new SolidBrush(stroke != null ? AnnSolidColorBrush.ToColor(stroke.Color) : Color.Black))
+            using (Font font = CreateFont(annObject.Font ?? new AnnFont("Arial", 12), annObject, mapper.ScaleFactor))
+            using (Brush brush = new SolidBrush(ColorOf(annObject.Stroke?.Stroke, Color.Black)))
             {
                SizeF extent = g.MeasureString(label.Text, font);
                PointF location = new PointF(at.X + 4, at.Y + 4);
@@ -272,13 +267,20 @@ namespace Leadtools.Annotations.Rendering
          static Pen CreatePen(AnnObject annObject, double scale)
          {
             AnnStroke stroke = annObject.Stroke;
-            AnnSolidColorBrush brush = stroke == null ? null : stroke.Stroke as AnnSolidColorBrush;
             double width = stroke == null ? 1 : stroke.StrokeThickness.Value * ((annObject.FixedStateOperations & AnnFixedStateOperations.StrokeWidth) != 0 ? 1 : scale);
-            Pen pen = new Pen(brush != null ? AnnSolidColorBrush.ToColor(brush.Color) : Color.Red, (float)Math.Max(width, 1));
+            Pen pen = new Pen(ColorOf(stroke?.Stroke, Color.Red), (float)Math.Max(width, 1));
             if (stroke != null && stroke.StrokeDashArray != null && stroke.StrokeDashArray.Length > 0)
                pen.DashPattern = Array.ConvertAll(stroke.StrokeDashArray, d => (float)Math.Max(d, 0.1));
             return pen;
          }
+
+         static Font CreateFont(AnnFont annFont, AnnObject annObject, double scale)
+         {
+            double size = annFont.FontSize * 96 / 72 * ((annObject.FixedStateOperations & AnnFixedStateOperations.FontSize) != 0 ? 1 : scale);
+            return new Font(annFont.FontFamilyName, (float)Math.Max(size, 1), FontStyle.Regular, GraphicsUnit.Pixel);
+         }
+
+         static Color ColorOf(AnnBrush brush, Color fallback) { return brush is AnnSolidColorBrush ? AnnSolidColorBrush.ToColor(((AnnSolidColorBrush)brush).Color) : fallback; }
 
          static PointF ToScreen(AnnContainerMapper mapper, LeadPointD p)
          {
@@ -286,7 +288,7 @@ namespace Leadtools.Annotations.Rendering
             return new PointF((float)s.X, (float)s.Y);
          }
 
-         static float Square(PointF a, PointF b) { return (a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y); }
+         static float Distance(PointF a, PointF b) { return (float)Math.Sqrt((a.X - b.X) * (a.X - b.X) + (a.Y - b.Y) * (a.Y - b.Y)); }
       }
    }
 }

@@ -192,10 +192,7 @@ namespace Leadtools
          PageData p = Current;
          if (p.PaletteCount < start + count)
          {
-            IntPtr grown = Marshal.AllocHGlobal((start + count) * 4);
-            Buffer.MemoryCopy((void*)p.Palette, (void*)grown, p.PaletteCount * 4, p.PaletteCount * 4);
-            Marshal.FreeHGlobal(p.Palette);
-            p.Palette = grown;
+            p.Palette = p.Palette == IntPtr.Zero ? Marshal.AllocHGlobal((start + count) * 4) : Marshal.ReAllocHGlobal(p.Palette, (IntPtr)((start + count) * 4));
             p.PaletteCount = start + count;
          }
          for (int i = 0; i < count; i++)

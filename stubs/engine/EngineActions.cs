@@ -6,9 +6,6 @@ using Leadtools.MedicalViewer;
 
 internal partial class Module1
 {
-    // The largest property block, the magnify glass's, ends at byte 48.
-    internal const int ActionBlockSize = 48;
-
     internal static unsafe partial int L_DispContainerAddAction(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).Actions.Add(p1) ? 1 : -1539;
 
     internal static unsafe partial int L_DispContainerRemoveAction(HWND__* p0, int p1, uint p2)
@@ -56,8 +53,8 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
-        byte[] block = new byte[ActionBlockSize];
-        Marshal.Copy((IntPtr)p3, block, 0, ActionBlockSize);
+        byte[] block = new byte[MedicalViewerBaseCell.ActionBlockSize];
+        Marshal.Copy((IntPtr)p3, block, 0, MedicalViewerBaseCell.ActionBlockSize);
         if (p2 == -1)
             foreach (var key in new System.Collections.Generic.List<(int, int, uint)>(cell.ActionProperties.Keys))
                 if (key.Item1 == p1 && key.Item3 == p4)
@@ -92,7 +89,7 @@ internal partial class Module1
         EngineCell cell = EngineCellOf(p0);
         byte[] block;
         if (cell.ActionProperties.TryGetValue((p1, p2 < -1 ? cell.ActiveSubCell : p2, p4), out block) || cell.ActionProperties.TryGetValue((p1, -1, p4), out block))
-            Marshal.Copy(block, 0, (IntPtr)p3, ActionBlockSize);
+            Marshal.Copy(block, 0, (IntPtr)p3, MedicalViewerBaseCell.ActionBlockSize);
         EngineSubCell subCell = cell.SubCell(p2);
         int* values = (int*)p3;
         if (p4 == 1)
@@ -137,16 +134,18 @@ internal partial class Module1
     internal static unsafe partial int API_ShowMangnifyGlass(HWND__* p0, int p1)
     {
         EngineCellOf(p0).Magnifier = new System.Drawing.Point((short)p1, (short)(p1 >> 16));
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     internal static unsafe partial int API_MoveMangnifyGlass(HWND__* p0, int p1) => API_ShowMangnifyGlass(p0, p1);
 
+    // The glass goes, and with it the image the spy glass showed.
     internal static unsafe partial int API_StopMangnifyGlass(HWND__* p0, int p1)
     {
-        EngineCellOf(p0).Magnifier = null;
-        EngineInvalidate(p0);
-        return 1;
+        EngineCell cell = EngineCellOf(p0);
+        cell.Magnifier = null;
+        cell.SpyGlassImage?.Dispose();
+        cell.SpyGlassImage = null;
+        return EngineInvalidate(p0);
     }
 }

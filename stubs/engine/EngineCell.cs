@@ -46,8 +46,7 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerSetCellBitmapList(HWND__* p0, HBITMAPLIST__* p1, int p2, uint p3)
     {
         AddCellNewImageData(p0, p1);
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     internal static unsafe partial void UpdateImage(HWND__* p0, int p1, HBITMAPLIST__* p2) => AddCellNewImageData(p0, p2);
@@ -88,8 +87,7 @@ internal partial class Module1
         cell.FrameCount = p2;
         cell.Loaded = new System.Collections.Generic.HashSet<int>();
         cell.Requested = new System.Collections.Generic.HashSet<int>();
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     // p1 holds p3 bitmap structs of 216 bytes, the frames p2[i].
@@ -101,8 +99,7 @@ internal partial class Module1
             EngineKeepSentFrame(cell, p2[i], (byte*)p1 + 216 * i);
             cell.Loaded?.Add(p2[i]);
         }
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     // A thumbnail stands for its frame until the frame itself arrives; the frame is still not loaded.
@@ -111,8 +108,7 @@ internal partial class Module1
         EngineCell cell = EngineCellOf(p0);
         if (cell.Loaded == null || !cell.Loaded.Contains(p2))
             EngineKeepSentFrame(cell, p2, (byte*)p1);
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     // The engine keeps a copy of a sent frame. A cell that has no window level yet takes the whole
@@ -132,8 +128,7 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerSetErrorText(HWND__* p0, int p1, char* p2, uint p3)
     {
         EngineCellOf(p0).NoImageText = p2 == null ? null : new string(p2);
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     // The value of pixel (p2, p3) of the sub-cell's frame as it was before the engine levelled it
@@ -195,17 +190,9 @@ internal partial class Module1
 
     internal static unsafe partial void RepaintSubCell(HWND__* p0, int p1) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerRepaintCell(HWND__* p0, uint p1)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerRepaintCell(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerUpdateCellView(HWND__* p0, uint p1)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerUpdateCellView(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
     // Returns the lock it replaces, so RenableRepaint can put it back.
     internal static unsafe partial int DisableRepaint(HWND__* p0)
@@ -219,8 +206,7 @@ internal partial class Module1
     internal static unsafe partial int RenableRepaint(HWND__* p0, int p1)
     {
         EngineCellOf(p0).RepaintLock = p1;
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     /****************************************************************/
@@ -243,8 +229,7 @@ internal partial class Module1
         foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
             EngineSetWindowLevel(subCell, p2, p3);
         EngineApplyWindowLevel(p0, p1);
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     internal static unsafe partial int L_DispContainerGetCellWidthCenter(HWND__* p0, int p1, int* p2, int* p3)
@@ -270,8 +255,7 @@ internal partial class Module1
         foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
             EngineSetWindowLevel(subCell, subCell.DefaultWidth, subCell.DefaultCenter);
         EngineApplyWindowLevel(p0, p1);
-        EngineInvalidate(p0);
-        return 1;
+        return EngineInvalidate(p0);
     }
 
     // p2 switches the bounds on (1) or off (0).
@@ -298,13 +282,15 @@ internal partial class Module1
     /* Scale, Offset, Rulers, Calibration                           */
     /****************************************************************/
 
-    internal static unsafe partial int L_DispContainerSetCellScale(HWND__* p0, int p1, double p2, uint p3)
+    // Changes the sub-cells an index addresses (-1 all) and draws the cell again.
+    static unsafe int EngineSetSubCells(HWND__* hWnd, int index, Action<EngineSubCell> set)
     {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.Scale = p2;
-        EngineInvalidate(p0);
-        return 1;
+        foreach (EngineSubCell subCell in EngineCellOf(hWnd).Targets(index))
+            set(subCell);
+        return EngineInvalidate(hWnd);
     }
+
+    internal static unsafe partial int L_DispContainerSetCellScale(HWND__* p0, int p1, double p2, uint p3) => EngineSetSubCells(p0, p1, subCell => subCell.Scale = p2);
 
     // A cell whose image is fitted to it takes no scale mode (0); the stand-in draws every frame fitted.
     internal static unsafe partial int L_DispContainerSetCellScaleMode(HWND__* p0, int p1, uint p2, uint p3)
@@ -313,16 +299,11 @@ internal partial class Module1
         return control != null && control.FitImageToCell ? 0 : 1;
     }
 
-    internal static unsafe partial int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3)
+    internal static unsafe partial int L_DispContainerSetCellOffset(HWND__* p0, int p1, double p2, double p3) => EngineSetSubCells(p0, p1, subCell =>
     {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-        {
-            subCell.OffsetX = p2;
-            subCell.OffsetY = p3;
-        }
-        EngineInvalidate(p0);
-        return 1;
-    }
+        subCell.OffsetX = p2;
+        subCell.OffsetY = p3;
+    });
 
     internal static unsafe partial int L_DispContainerGetCellOffset(HWND__* p0, int p1, double* p2, double* p3)
     {
@@ -345,10 +326,8 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerGetDisplayRectangle(HWND__* p0, int p1, tagRECT* p2, uint p3)
     {
         EngineCell cell = EngineCellOf(p0);
-        MedicalViewerBaseCell control = EngineCellControl(p0);
-        int frame = p1 < 0 ? cell.ActiveSubCell : p1;
-        using (System.Drawing.Drawing2D.Matrix matrix = control == null ? null : EngineViewMatrix(control, cell, frame))
-            *p2 = EngineRect(EngineImageBounds(cell, frame, matrix));
+        using (System.Drawing.Drawing2D.Matrix matrix = EngineMatrixOf(p0, p1))
+            *p2 = EngineRect(EngineImageBounds(cell, p1 < 0 ? cell.ActiveSubCell : p1, matrix));
         return 1;
     }
 
@@ -378,17 +357,9 @@ internal partial class Module1
     }
 
     // The cell is drawn again with the new ruler unit or scale tag type.
-    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
     // Nothing reads a calibration back from the engine.
     internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6) => 1;
@@ -431,29 +402,11 @@ internal partial class Module1
     /* Flip, Reverse, Invert, Rotate                                */
     /****************************************************************/
 
-    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2)
-    {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.Flipped = !subCell.Flipped;
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Flipped = !subCell.Flipped);
 
-    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2)
-    {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.Reversed = !subCell.Reversed;
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Reversed = !subCell.Reversed);
 
-    internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2)
-    {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.Inverted = !subCell.Inverted;
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Inverted = !subCell.Inverted);
 
     internal static unsafe partial int L_DispContainerIsBitmapFlipped(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Flipped ? 1 : 0;
 
@@ -461,13 +414,7 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerIsBitmapInverted(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Inverted ? 1 : 0;
 
-    internal static unsafe partial int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3)
-    {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-            subCell.Rotation = ((subCell.Rotation + p2) % 360 + 360) % 360;
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerRotateBitmapPerspective(HWND__* p0, int p1, int p2, uint p3) => EngineSetSubCells(p0, p1, subCell => subCell.Rotation = ((subCell.Rotation + p2) % 360 + 360) % 360);
 
     // The orientation labels follow the image; they are drawn with it.
     internal static unsafe partial int L_FlipLabels(HWND__* p0) => 1;
@@ -506,16 +453,11 @@ internal partial class Module1
 
     internal static unsafe partial int IsRegionExist(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).HasRegion ? 1 : 0;
 
-    internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2)
+    internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell =>
     {
-        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
-        {
-            subCell.HasRegion = false;
-            subCell.RegionPath = null;
-        }
-        EngineInvalidate(p0);
-        return 1;
-    }
+        subCell.HasRegion = false;
+        subCell.RegionPath = null;
+    });
 
     internal static unsafe partial void RecalcalculateRegionCount(HWND__* p0) { }
 
@@ -536,11 +478,7 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerIsTitlebarIconChecked(HWND__* p0, int p1, int p2, uint p3) => 0;
 
-    internal static unsafe partial int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_DispContainerIsDerivative(HWND__* p0, uint p1) => 0;
 
@@ -605,41 +543,21 @@ internal partial class Module1
     /* Tags, Fonts, Annotations                                     */
     /****************************************************************/
 
-    internal static unsafe partial int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerDeleteSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerDeleteSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4) => EngineInvalidate(p0);
 
     internal static unsafe partial void UpdateNetAnnotation(HWND__* p0) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_DispContainerSetCellScrollAlignLeft(HWND__* p0, int p1) => 1;
 
-    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2) => 1;
 
-    internal static unsafe partial int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2) => EngineInvalidate(p0);
 
     internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1) { }
 
@@ -657,11 +575,7 @@ internal partial class Module1
 
     internal static unsafe partial void SetMPRName(HWND__* p0, uint p1, char* p2) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2)
-    {
-        EngineInvalidate(p0);
-        return 1;
-    }
+    internal static unsafe partial int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_DispContainerRemoveCutPlaneLines(HWND__* p0, int p1, uint p2) => 1;
 

@@ -121,11 +121,7 @@ internal partial class Module1
         else if (drag.Handler == 1)
             control.HandleMouseUp(drag.Up, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
         else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass || drag.Action == (int)MedicalViewerActionType.SpyGlass)
-        {
-            EngineCellOf(hWnd).SpyGlassImage?.Dispose();
-            EngineCellOf(hWnd).SpyGlassImage = null;
             API_StopMangnifyGlass(hWnd, lParam);
-        }
         else
             EngineRegion(drag, e.Location);
         EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_AnnotationClickedCallback));

@@ -79,12 +79,6 @@ internal partial class Module1
     // A frame as a GDI+ bitmap. Grayscale values go through the palette or lookup table when the
     // frame has one; otherwise through the sub-cell's window level, or over their whole range when
     // the cell levels the data itself (levelled).
-    static unsafe Bitmap EngineFrameImage(EngineCell cell, int frame, bool levelled)
-    {
-        byte* bitmap = stackalloc byte[216];
-        return EngineFrameBitmap(cell, frame, bitmap) ? EngineBitmapImage(bitmap, cell.SubCell(frame), levelled) : null;
-    }
-
     static unsafe Bitmap EngineBitmapImage(byte* bitmap, EngineSubCell subCell, bool levelled)
     {
         int* f = (int*)bitmap;
@@ -182,8 +176,7 @@ internal partial class Module1
                 tagUPDATEFACTORSTRUCT factor = new tagUPDATEFACTORSTRUCT { CellIndex = frame, Width = size.Width, Height = size.Height };
                 call(EngineCellIndex(control), &factor, ANNECB.ANNECB_UPDATEFACTOR, (void*)callBack.UserData);
             }
-            float[] m = matrix.Elements;
-            double scale = Math.Sqrt(m[0] * m[0] + m[1] * m[1]);
+            double scale = EngineDisplayScale((HWND__*)control.Handle, frame);
             PointF offset = EngineImageBounds(cell, frame, matrix).Location;
             if (subCell.AnnotationScale != scale || subCell.AnnotationOffset != offset)
             {
@@ -231,11 +224,12 @@ internal partial class Module1
         graphics.Clear(Color.Black);
         bool levelled = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_WindowLevelDotNetCallBack)) != null;
         int slots = EngineSlotCount(control);
+        byte* bitmap = stackalloc byte[216];
         for (int slot = 0; slot < slots && (slot == 0 || cell.FirstFrame + slot < cell.FrameCount); slot++)
         {
             int frame = cell.FirstFrame + slot;
             Rectangle rect = EngineSlot(control, slot);
-            using (Bitmap image = EngineFrameImage(cell, frame, levelled && !cell.Sent.ContainsKey(frame)))
+            using (Bitmap image = EngineFrameBitmap(cell, frame, bitmap) ? EngineBitmapImage(bitmap, cell.SubCell(frame), levelled && !cell.Sent.ContainsKey(frame)) : null)
             using (Matrix matrix = EngineViewMatrix(control, cell, frame))
             {
                 EngineAnnotationView(control, cell, frame);

@@ -139,10 +139,12 @@ internal partial class Module1
         return control == null || control.Parent == null || !_engineUpdateCounts.TryGetValue(control.Parent.Handle, out count) || count <= 0;
     }
 
-    internal static unsafe void EngineInvalidate(HWND__* hWnd)
+    // Returns 1, the engine's success, for the functions that only draw the window again.
+    internal static unsafe int EngineInvalidate(HWND__* hWnd)
     {
         Control control = Control.FromHandle((IntPtr)hWnd);
         if (control != null && EngineCanUpdate(hWnd) && (!_engineCells.ContainsKey((IntPtr)hWnd) || _engineCells[(IntPtr)hWnd].RepaintLock == 0))
             control.Invalidate(true);
+        return 1;
     }
 }

@@ -73,12 +73,7 @@ namespace Leadtools.Annotations.Automation
       /// </summary>
       public AnnAutomationObject FindObjectById(int id)
       {
-         foreach (AnnAutomationObject automationObject in _objects)
-         {
-            if (automationObject.Id == id)
-               return automationObject;
-         }
-         return null;
+         return _objects.Find(automationObject => automationObject.Id == id);
       }
 
       private void Add(int id, AnnObject template)
