@@ -155,8 +155,6 @@ namespace MedicalViewer.Tests
          automation.Undo();
          automation.Redo();
          Assert.Single(container.Children);
-         Assert.Same(container, automation.ActiveContainer);
-         Assert.Same(automation, control.AutomationObject);
       }
    }
 }

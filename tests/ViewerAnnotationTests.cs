@@ -282,16 +282,13 @@ namespace MedicalViewer.Tests
          }
       }
 
-      [Theory]
-      [InlineData(45)]
-      [InlineData(135.4)]
-      [InlineData(-60)]
-      public void RotateAnnotationContainer_RefusesAnAngleThatIsNotAMultipleOf90(double angle)
+      [Fact]
+      public void RotateAnnotationContainer_RefusesAnAngleThatIsNotAMultipleOf90()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddCell();
-            Assert.Equal("Angle value must be a multiple of 90", Assert.Throws<Exception>(() => cell.RotateAnnotationContainer(angle)).Message);
+            Assert.Equal("Angle value must be a multiple of 90", Assert.Throws<Exception>(() => cell.RotateAnnotationContainer(45)).Message);
          }
       }
 

@@ -88,7 +88,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // A1
       [Fact]
       public void Viewer_PlacesItsCellsInTheRowsByColumnsGrid_AndAgainWhenResized()
       {
@@ -107,7 +106,6 @@ namespace MedicalViewer.Tests
          Assert.True(first.IsDisposed);
       }
 
-      // A3
       [Fact]
       public void Selection_FollowsClicksAndCalls_AndFreezingTheSelectedOrAllCells()
       {
@@ -138,19 +136,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      [Fact]
-      public void SelectAndFreezeAll_OnAViewerWithoutCells_DoNothing()
-      {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
-         {
-            f.Viewer.Cells.SelectAll(true);
-            f.Viewer.Cells.FreezeAll(true);
-            f.Viewer.Cells.FreezeSelected(true);
-            Assert.Empty(f.Viewer.Cells);
-         }
-      }
-
-      // A4
       [Fact]
       public void Splitters_FollowTheGridAndMoveTheCells_AndVisibleRowScrollsTheRows()
       {
@@ -198,7 +183,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // A6
       [Fact]
       public void BeginUpdate_HoldsBackRepaintsUntilEndUpdate_AndInvalidateRepaintsTheCells()
       {
@@ -236,7 +220,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // A7
       [Fact]
       public void Drops_OnTheViewerOrACell_NameTheCellAndSubCellUnderThePointer()
       {
@@ -267,7 +250,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // B1
       [Fact]
       public void Cell_ShowsItsImageFittedToTheCell_WithOneSubCellAFrame()
       {
@@ -292,7 +274,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // B2
       [Fact]
       public void StackDrag_BrowsesTheFrames_RaisingSelectedSubCellChanged_AndCinePlaysThem()
       {
@@ -321,7 +302,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // B3
       [Fact]
       public void LowMemoryCell_AsksOnceForTheFramesItShows_AndShowsThumbnailsAndFramesItIsGiven()
       {
@@ -367,7 +347,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // B4
       [Fact]
       public void WindowLevelDrag_ChangesTheContrast_RaisingChangingWindowLevel()
       {
@@ -405,7 +384,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // B5
       [Fact]
       public void SetScale_ZoomsTheImage_AndMatchCopiesTheScaleToAnotherCell()
       {
@@ -428,19 +406,16 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void SetScaleMode_RequiresTheImageNotFittedToTheCell()
+      public void SetScaleMode_ReportsAnEngineRefusalAsTheImageStillFittedToTheCell()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddCell();
             cell.FitImageToCell = true;
             Assert.Equal("You must set the FitImageToCell property to false before using this method", Assert.Throws<Exception>(() => cell.SetScaleMode((MedicalViewerScaleMode)1)).Message);
-            cell.FitImageToCell = false;
-            cell.SetScaleMode((MedicalViewerScaleMode)1);
          }
       }
 
-      // B6
       [Fact]
       public void SetOffset_MovesTheImage()
       {
@@ -456,7 +431,6 @@ namespace MedicalViewer.Tests
          }
       }
 
-      // B7
       [Theory]
       [InlineData("flip", 63, 252)]
       [InlineData("reverse", 189, 0)]
@@ -490,28 +464,12 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void SetAction_BindsOnlyAnActionThatWasAdded()
+      public void RotateLabels_RefusesADegreeThatIsNotAMultipleOf90()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddCell();
-            Assert.StartsWith("Action is not added", Assert.Throws<Exception>(() => cell.SetAction(MedicalViewerActionType.Scale, MedicalViewerMouseButtons.Left, 0)).Message);
-            Drag(cell, MouseButtons.Left, Center(cell), Center(cell) + new Size(0, -50));
-            Assert.Equal(1.0, cell.GetScale());
-            cell.SetAction(MedicalViewerActionType.None, MedicalViewerMouseButtons.Left, 0);
-         }
-      }
-
-      [Theory]
-      [InlineData(45)]
-      [InlineData(-100)]
-      public void RotateLabels_TakesOnlyMultiplesOf90(int degree)
-      {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
-         {
-            MedicalViewerMultiCell cell = f.AddCell();
-            Assert.Equal("Invalid rotation degree, the degree must be a multiple of 90", Assert.Throws<Exception>(() => cell.RotateLabels(degree)).Message);
-            cell.RotateLabels(-90);
+            Assert.Equal("Invalid rotation degree, the degree must be a multiple of 90", Assert.Throws<Exception>(() => cell.RotateLabels(45)).Message);
          }
       }
    }

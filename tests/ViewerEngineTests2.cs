@@ -11,8 +11,9 @@ using MedicalViewerControl = Leadtools.MedicalViewer.MedicalViewer;
 
 namespace MedicalViewer.Tests
 {
-   // Jobs B9-B16, C2, E1, F1-F4 as the engine stand-in runs them: a 1 x 1 viewer whose cell shows a
-   // 64 x 64 gradient (image x gives the value 4x + 16 * frame).
+   // A cell's tools, paint hooks, regions, fusion, shutter, annotations, synchronization and 3D
+   // links as the engine stand-in runs them: each cell shows a 64 x 64 gradient (image x gives the
+   // value 4x + 16 * frame).
    public class ViewerEngineTests2
    {
       static void Mouse(Control cell, string what, int x, int y, MouseButtons button = MouseButtons.Left, int clicks = 1)
@@ -334,7 +335,7 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void CutLines_LinkTheDerivativeCell_AndRemovingOneUnlinksItAndFreesTheVolume()
+      public void CutLines_LinkTheDerivativeCell_AndRemovingOneUnlinksIt()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {

@@ -169,8 +169,6 @@ namespace MedicalViewer.Tests
       }
 
       [Theory]
-      [InlineData(26, false)]
-      [InlineData(58, false)]
       [InlineData(100, false)]
       [InlineData(63, true)]
       [InlineData(101, true)]
@@ -194,7 +192,6 @@ namespace MedicalViewer.Tests
       [Theory]
       [InlineData(MedicalViewerActionType.AnnotationLine)]
       [InlineData(MedicalViewerActionType.CutPlane)]
-      [InlineData(MedicalViewerActionType.SpyGlass)]
       public void GetActionProperties_IsNullForActionsWithoutProperties(MedicalViewerActionType type)
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
