@@ -838,8 +838,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerRepaintSubCell(HWND__* p0, int p1, uint p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetCellTag(HWND__* p0, uint p1, uint p2, uint p3, char* p4, uint p5);
+	internal static unsafe partial int L_DispContainerSetCellTag(HWND__* p0, uint p1, uint p2, uint p3, char* p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4);
@@ -877,8 +876,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerEditSubCellTag(HWND__* p0, int p1, uint p2, uint p3, tagDISPCELLTAGINFO* p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerEditCellTag(HWND__* p0, uint p1, uint p2, tagDISPCELLTAGINFO* p3, uint p4);
+	internal static unsafe partial int L_DispContainerEditCellTag(HWND__* p0, uint p1, uint p2, tagDISPCELLTAGINFO* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3);
@@ -891,8 +889,7 @@ internal partial class Module1
 	internal static extern unsafe int L_DispContainerGetSubCellTag(HWND__* p0, int p1, uint p2, uint p3, tagDISPCELLTAGINFO* p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerGetCellTag(HWND__* p0, uint p1, uint p2, tagDISPCELLTAGINFO* p3, uint p4);
+	internal static unsafe partial int L_DispContainerGetCellTag(HWND__* p0, uint p1, uint p2, tagDISPCELLTAGINFO* p3, uint p4);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
@@ -906,8 +903,7 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerBurnTag(_BITMAPHANDLE* p0, uint p1, uint p2, char* p3, char* p4, int p5, float p6, int p7, int p8, int p9, uint p10);
 
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerSetSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4, char* p5, uint p6);
+	internal static unsafe partial int L_DispContainerSetSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4, char* p5, uint p6);
 
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]

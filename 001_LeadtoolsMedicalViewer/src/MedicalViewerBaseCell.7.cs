@@ -610,6 +610,14 @@ namespace Leadtools.MedicalViewer
          }
       }
 
+      internal unsafe void SubCell_SetTag(int subCellIndex, MedicalViewerTagInformation tagInformation)
+      {
+         char* pText = PrivateUtilities.StringToCharArray(tagInformation.Text);
+         int ret = MedicalViewerMethods.L_DispContainerSetSubCellTag((HWND__*)Handle.ToPointer(), subCellIndex, (uint)tagInformation.Position, (uint)tagInformation.Alignment, (uint)tagInformation.Type, pText, 0);
+         Marshal.FreeCoTaskMem(new IntPtr(pText));
+         PrivateUtilities.CheckTheReturnValueForErrors(ret);
+      }
+
       internal void SubCell_DeleteSelectedAnnotation(int subCellIndex)
       {
          int index;
@@ -697,6 +705,42 @@ namespace Leadtools.MedicalViewer
          {
             throw new Exception("Invalid Parameter Passed");
          }
+      }
+
+      /// <summary>
+      /// Shows the text as the tag of the row (Position) and alignment given, in place of any
+      /// tag there.
+      /// </summary>
+      public unsafe void SetTag(MedicalViewerTagInformation tagInformation)
+      {
+         char* pText = PrivateUtilities.StringToCharArray(tagInformation.Text);
+         int ret = MedicalViewerMethods.L_DispContainerSetCellTag((HWND__*)Handle.ToPointer(), (uint)tagInformation.Position, (uint)tagInformation.Alignment, (uint)tagInformation.Type, pText, 0);
+         Marshal.FreeCoTaskMem(new IntPtr(pText));
+         PrivateUtilities.CheckTheReturnValueForErrors(ret);
+      }
+
+      /// <summary>
+      /// The tag in the row and alignment; a place with no tag throws.
+      /// </summary>
+      public unsafe MedicalViewerTagInformation GetTag(int row, MedicalViewerTagAlignment alignment)
+      {
+         tagDISPCELLTAGINFO info = new tagDISPCELLTAGINFO();
+         PrivateUtilities.CheckTheReturnValueForErrors(MedicalViewerMethods.L_DispContainerGetCellTag((HWND__*)Handle.ToPointer(), (uint)row, (uint)alignment, &info, 0));
+         string text = Marshal.PtrToStringAuto(new IntPtr(info.pszText));
+         Marshal.FreeCoTaskMem(new IntPtr(info.pszText));
+         return new MedicalViewerTagInformation(info.nRow, (MedicalViewerTagAlignment)info.uAlign, text, (MedicalViewerTagType)info.uType);
+      }
+
+      /// <summary>
+      /// Changes only the fields of the tag in the row and alignment that were set on the
+      /// information (all four when it was made with them); a place with no tag throws.
+      /// </summary>
+      public unsafe void EditTag(int row, MedicalViewerTagAlignment alignment, MedicalViewerTagInformation tagInformation)
+      {
+         tagDISPCELLTAGINFO info = new tagDISPCELLTAGINFO { uFlags = (uint)tagInformation._flag, nRow = tagInformation.Position, uAlign = (uint)tagInformation.Alignment, uType = (uint)tagInformation.Type, pszText = PrivateUtilities.StringToCharArray(tagInformation.Text) };
+         int ret = MedicalViewerMethods.L_DispContainerEditCellTag((HWND__*)Handle.ToPointer(), (uint)row, (uint)alignment, &info, 0);
+         Marshal.FreeCoTaskMem(new IntPtr(info.pszText));
+         PrivateUtilities.CheckTheReturnValueForErrors(ret);
       }
       #endregion
 

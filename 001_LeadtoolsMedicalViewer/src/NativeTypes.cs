@@ -61,6 +61,19 @@ public unsafe struct tagDISPCONTAINERCELLINFO
     public int uSubCellIndex;
 }
 
+// A cell or sub-cell tag: its row, alignment, type and text. uFlags marks the fields an edit
+// changes (1 row, 2 alignment, 4 type, 8 text); the text the engine gives back is the caller's
+// to free (FreeCoTaskMem).
+[StructLayout(LayoutKind.Sequential)]
+public unsafe struct tagDISPCELLTAGINFO
+{
+    public uint uFlags;
+    public int nRow;
+    public uint uAlign;
+    public uint uType;
+    public char* pszText;
+}
+
 [StructLayout(LayoutKind.Sequential)]
 public struct tagDATA3DINFORMATION
 {
@@ -102,7 +115,6 @@ public struct tagRULERATTRIBS { }
 public struct tagSPYGLASSSTRUCT { }
 public struct tagDISPANIMATIONPROPS { }
 public struct tagDISPCELLPROPERTIES { }
-public struct tagDISPCELLTAGINFO { }
 public struct tagDISPCONTAINERBITMAPINFO { }
 public struct tagDISPCONTAINERPROPERTIES { }
 public struct tagDISPCONTAINERTITLEBARICONPROPS { }

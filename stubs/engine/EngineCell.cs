@@ -2,6 +2,7 @@
 // Setters store what the getters read back; EnginePaint.cs draws the stored state.
 using System;
 using System.Drawing;
+using System.Runtime.InteropServices;
 using Leadtools;
 using Leadtools.MedicalViewer;
 
@@ -127,7 +128,7 @@ internal partial class Module1
     // The text shown where a sub-cell has no image.
     internal static unsafe partial int L_DispContainerSetErrorText(HWND__* p0, int p1, char* p2, uint p3)
     {
-        EngineCellOf(p0).NoImageText = p2 == null ? null : new string(p2);
+        EngineCellOf(p0).NoImageText = Marshal.PtrToStringAuto((IntPtr)p2);
         return EngineInvalidate(p0);
     }
 
@@ -439,7 +440,7 @@ internal partial class Module1
     }
 
     /****************************************************************/
-    /* Sub-cells, Regions, Titlebar                                 */
+    /* Sub-cells, Regions                                           */
     /****************************************************************/
 
     internal static unsafe partial int L_DispContainerFreezeSubCell(HWND__* p0, int p1, int p2, uint p3)
@@ -475,10 +476,6 @@ internal partial class Module1
     }
 
     internal static unsafe partial int GetSubCell(HWND__* p0, int p1, int p2) => GetSubCellIndex(p0, p1, p2);
-
-    internal static unsafe partial int L_DispContainerIsTitlebarIconChecked(HWND__* p0, int p1, int p2, uint p3) => 0;
-
-    internal static unsafe partial int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_DispContainerIsDerivative(HWND__* p0, uint p1) => 0;
 
@@ -540,14 +537,8 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerIsCellAnimated(HWND__* p0, uint p1) => EngineCellOf(p0).Animated ? 1 : 0;
 
     /****************************************************************/
-    /* Tags, Fonts, Annotations                                     */
+    /* Annotations                                                  */
     /****************************************************************/
-
-    internal static unsafe partial int UpdateAllTagsFont(HWND__* p0, int p1, char* p2, int p3, float p4) => EngineInvalidate(p0);
-
-    internal static unsafe partial int L_DispContainerDeleteCellTag(HWND__* p0, uint p1, uint p2, uint p3) => EngineInvalidate(p0);
-
-    internal static unsafe partial int L_DispContainerDeleteSubCellTag(HWND__* p0, int p1, uint p2, uint p3, uint p4) => EngineInvalidate(p0);
 
     internal static unsafe partial void UpdateNetAnnotation(HWND__* p0) => EngineInvalidate(p0);
 
@@ -556,8 +547,6 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2) => 1;
-
-    internal static unsafe partial int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2) => EngineInvalidate(p0);
 
     internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1) { }
 

@@ -67,7 +67,7 @@ internal partial class Module1
         if (frame != -1)
             EngineSetActiveSubCell(hWnd, frame);
         (int Action, uint Flags) binding;
-        if (!cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
+        if (EngineTitlebarPressed(control, cell, frame, e.Location) || !cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
             return;
         int lParam = EngineLParam(e.X, e.Y);
         uint down = EngineDownMessage(e.Button);

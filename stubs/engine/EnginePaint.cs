@@ -238,7 +238,7 @@ internal partial class Module1
                 if (EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PrePaintCallBack), info) != 0
                     && EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PaintImageCallBack), info) != 0 && image != null)
                 {
-                    EngineDrawImage(graphics, image, matrix, rect);
+                    EngineDrawImage(graphics, image, matrix, rect, cell.Interpolate);
                     if (cell.SubCell(frame).RegionPath != null)
                         using (GraphicsPath outline = (GraphicsPath)cell.SubCell(frame).RegionPath.Clone())
                         {
@@ -251,6 +251,7 @@ internal partial class Module1
                 if (image == null && cell.NoImageText != null)
                     graphics.DrawString(cell.NoImageText, control.Font, Brushes.White, rect);
                 EngineRequestFrame(control, cell, frame);
+                EngineDrawText(graphics, control, cell, frame, rect);
                 EnginePaintCallBack(graphics, control, nameof(MedicalViewerBaseCell_UserTagCallback), info);
                 if (image != null)
                     EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_AnnotationDotNetCallBack), info);
@@ -263,11 +264,11 @@ internal partial class Module1
             graphics.DrawRectangle(Pens.Red, 0, 0, control.ClientSize.Width - 1, control.ClientSize.Height - 1);
     }
 
-    static void EngineDrawImage(Graphics graphics, Bitmap image, Matrix matrix, Rectangle clip)
+    static void EngineDrawImage(Graphics graphics, Bitmap image, Matrix matrix, Rectangle clip, bool interpolate = false)
     {
         graphics.SetClip(clip);
         graphics.Transform = matrix;
-        graphics.InterpolationMode = InterpolationMode.NearestNeighbor;
+        graphics.InterpolationMode = interpolate ? InterpolationMode.Bilinear : InterpolationMode.NearestNeighbor;
         graphics.PixelOffsetMode = PixelOffsetMode.Half;
         graphics.DrawImage(image, 0, 0, image.Width, image.Height);
         graphics.ResetTransform();
@@ -394,7 +395,9 @@ internal partial class Module1
     internal static unsafe partial HBITMAP__* L_DispContainerPrintSubCell(HWND__* p0, int p1, uint p2) => EnginePrint(p0, p1 < 0 ? EngineCellOf(p0).ActiveSubCell : p1);
 
     // Text burned into the bitmap: row p1 of lines of the font (p4 name, p5 bold 1 italic 2
-    // underline 4, p6 size in points), from the left, at the brightest value of the pixels.
+    // underline 4, p6 size in points, or p7 pixels high when p7 is above 0) from the left (p2
+    // TopLeft, the only alignment the library names), the characters p8 pixels wide on average
+    // when p8 is above 0, at the brightest value of the pixels.
     internal static unsafe partial int L_DispContainerBurnTag(_BITMAPHANDLE* p0, uint p1, uint p2, char* p3, char* p4, int p5, float p6, int p7, int p8, int p9, uint p10)
     {
         int* f = (int*)p0;
@@ -403,10 +406,15 @@ internal partial class Module1
         if (data == null || width <= 0 || height <= 0)
             return -1;
         using (Bitmap mask = new Bitmap(width, height, PixelFormat.Format32bppArgb))
-        using (Font font = new Font(new string(p4), p6, (FontStyle)(p5 & 7)))
+        using (Font font = new Font(Marshal.PtrToStringAuto((IntPtr)p4), p7 > 0 ? p7 : p6, (FontStyle)(p5 & 7), p7 > 0 ? GraphicsUnit.Pixel : GraphicsUnit.Point))
         {
             using (Graphics graphics = Graphics.FromImage(mask))
-                graphics.DrawString(new string(p3), font, Brushes.White, 0, p1 * font.GetHeight(graphics));
+            {
+                string text = Marshal.PtrToStringAuto((IntPtr)p3);
+                if (p8 > 0 && text.Length > 0)
+                    graphics.ScaleTransform(p8 * text.Length / graphics.MeasureString(text, font).Width, 1);
+                graphics.DrawString(text, font, Brushes.White, 0, p1 * font.GetHeight(graphics));
+            }
             long max = (1L << Math.Min(bpp, 16)) - 1;
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)

@@ -42,7 +42,7 @@ internal partial class Module1
         public EngineSubCell Clone() => (EngineSubCell)MemberwiseClone();
     }
 
-    internal sealed class EngineCell
+    internal sealed partial class EngineCell
     {
         public bool Selected, Frozen, Animated;
         public int AnimationStart, AnimationCount;
