@@ -82,6 +82,17 @@ internal partial class Module1
         return 1;
     }
 
+    // The block of (action, sub-cell, level) as ints: the sub-cell's own, else the one for every
+    // sub-cell, else zeros.
+    static unsafe int[] EngineActionBlock(EngineCell cell, int action, int subCell, uint level)
+    {
+        byte[] block;
+        int[] values = new int[MedicalViewerBaseCell.ActionBlockSize / 4];
+        if (cell.ActionProperties.TryGetValue((action, subCell < -1 ? cell.ActiveSubCell : subCell, level), out block) || cell.ActionProperties.TryGetValue((action, -1, level), out block))
+            Buffer.BlockCopy(block, 0, values, 0, block.Length);
+        return values;
+    }
+
     // A sub-cell without a block of its own reads the block stored for every sub-cell; with none
     // stored the caller's block stays as it is. The cell level carries the sub-cell's current values.
     internal static unsafe partial int L_DispContainerGetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
@@ -118,8 +129,8 @@ internal partial class Module1
 
     internal static unsafe partial int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3) => 0;
 
-    // The engine has no cursors of its own; the cell keeps its cursor.
-    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => null;
+    // The cursor of the action's viewer-level block; null (the cell keeps its cursor) when none was set.
+    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => (HICON__*)EngineActionBlock(EngineCellOf(p0), (int)p1, -2, 0)[1];
 
     // Distance of the point (p2, p3) from the segment (p4, p5)-(p6, p7).
     internal static unsafe partial double GetDistanceFromTwoPoints(HWND__* p0, int p1, float p2, float p3, float p4, float p5, float p6, float p7)

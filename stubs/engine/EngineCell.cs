@@ -364,7 +364,8 @@ internal partial class Module1
     // Nothing reads a calibration back from the engine.
     internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6) => 1;
 
-    // Zooms the sub-cells by factor about the client point (x, y), moving that point to (toX, toY).
+    // Zooms the sub-cells that are not frozen by factor about the client point (x, y), moving that
+    // point to (toX, toY).
     static unsafe void EngineZoom(HWND__* hWnd, double factor, int x, int y, int toX, int toY)
     {
         EngineCell cell = EngineCellOf(hWnd);
@@ -374,9 +375,13 @@ internal partial class Module1
             return;
         Rectangle slot = EngineSlot(control, frame - cell.FirstFrame);
         EngineSubCell subCell = cell.SubCell(frame);
-        double centerX = slot.X + slot.Width / 2.0, centerY = slot.Y + slot.Height / 2.0;
-        L_DispContainerSetCellScale(hWnd, -1, subCell.Scale * factor, 0);
-        L_DispContainerSetCellOffset(hWnd, -1, toX - centerX - factor * (x - centerX - subCell.OffsetX), toY - centerY - factor * (y - centerY - subCell.OffsetY));
+        double centerX = slot.X + slot.Width / 2.0, centerY = slot.Y + slot.Height / 2.0, scale = subCell.Scale * factor;
+        double offsetX = toX - centerX - factor * (x - centerX - subCell.OffsetX), offsetY = toY - centerY - factor * (y - centerY - subCell.OffsetY);
+        foreach (int index in EngineUnfrozen(cell, -1))
+        {
+            L_DispContainerSetCellScale(hWnd, index, scale, 0);
+            L_DispContainerSetCellOffset(hWnd, index, offsetX, offsetY);
+        }
     }
 
     // The rectangle (p1, p3)-(p2, p4) fills its sub-cell.
@@ -480,7 +485,8 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerShowTitlebar(HWND__* p0, uint p1, uint p2) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerIsDerivative(HWND__* p0, uint p1) => 0;
+    // A derivative cell is one made from another cell's cut line.
+    internal static unsafe partial int L_DispContainerIsDerivative(HWND__* p0, uint p1) => (EngineCellControl(p0) as MedicalViewerCell)?.Derivative == true ? 1 : 0;
 
     /****************************************************************/
     /* Animation                                                    */
@@ -559,7 +565,8 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerAlwaysInterplate(HWND__* p0, int p1, uint p2) => EngineInvalidate(p0);
 
-    internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1) { }
+    // Kept only: the code does not show what the engine does with the synchronization ID.
+    internal static unsafe partial void SetSynchronizationID(HWND__* p0, char* p1) => EngineCellOf(p0).SynchronizationID = p1 == null ? null : new string(p1);
 
     // p0 shows the frame p1 shows, as far as it has frames.
     internal static unsafe partial void AlignCellWithThis(HWND__* p0, HWND__* p1)

@@ -27,13 +27,21 @@ internal partial class Module1
         List<IntPtr> cells = EngineContainerOf(p0).Cells;
         if (p1 >= 0 && p1 < cells.Count)
         {
-            // A removed cell's animation stops with it.
-            EngineCellOf((HWND__*)cells[p1]).Timer?.Dispose();
-            _engineCells.Remove(cells[p1]);
+            // A removed cell's animation stops with it; the cell keeps its state until its window goes.
+            EngineCellOf((HWND__*)cells[p1]).Timer?.Stop();
             cells.RemoveAt(p1);
             EngineGridChanged(p0);
         }
         return 1;
+    }
+
+    // The cell's window goes, and its state with it.
+    static void EngineDropCell(IntPtr hWnd)
+    {
+        EngineCell cell;
+        if (_engineCells.TryGetValue(hWnd, out cell))
+            cell.Timer?.Dispose();
+        _engineCells.Remove(hWnd);
     }
 
     internal static unsafe partial int L_DispContainerGetCellCount(void* p0, uint p1) => EngineContainerOf(p0).Cells.Count;
@@ -65,6 +73,11 @@ internal partial class Module1
     internal static unsafe partial int L_DispContainerSetFirstVisibleRow(void* p0, uint p1, uint p2)
     {
         EngineContainer container = EngineContainerOf(p0);
+        // A row outside the grid (the rows the viewer shows or its cells fill) is an invalid parameter.
+        MedicalViewer viewer = System.Windows.Forms.Control.FromHandle((IntPtr)p0) as MedicalViewer;
+        int columns = viewer == null ? 1 : Math.Max(1, viewer.Columns);
+        if (viewer != null && p1 >= Math.Max(viewer.Rows, (container.Cells.Count + columns - 1) / columns))
+            return -13;
         if (container.FirstVisibleRow == p1)
             return 1;
         container.FirstVisibleRow = p1;
@@ -78,14 +91,26 @@ internal partial class Module1
 
     internal static unsafe partial void SetAllowMultipleSelection(void* p0, int p1) => EngineContainerOf(p0).AllowMultipleSelection = p1;
 
-    // Settings nothing in the stand-in reads back or draws by: nothing to keep.
-    internal static unsafe partial void SetSynchronizationFlag(void* p0, uint p1) { }
+    // Kept only: the code does not show what the engine does with the synchronization type.
+    internal static unsafe partial void SetSynchronizationFlag(void* p0, uint p1) => EngineContainerOf(p0).SynchronizationFlag = p1;
 
     internal static unsafe partial int L_DispContainerSetViewerScrollAlignLeft(void* p0, int p1) => 1;
 
     internal static unsafe partial int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1) => 1;
 
-    internal static unsafe partial int APIUpdateAllCells(void* p0, int p1) => 1;
+    // Low memory usage for every cell of the container, as the cell's own switch sets it: the cell
+    // holds none of its frames and asks for those it shows; switched off, it holds them all again.
+    internal static unsafe partial int APIUpdateAllCells(void* p0, int p1)
+    {
+        foreach (IntPtr hCell in EngineContainerOf(p0).Cells)
+        {
+            EngineCell cell = EngineCellOf((HWND__*)hCell);
+            cell.Loaded = p1 != 0 ? new HashSet<int>() : null;
+            cell.Requested = p1 != 0 ? new HashSet<int>() : null;
+            EngineInvalidate((HWND__*)hCell);
+        }
+        return 1;
+    }
 
     // uFlags 0x10000000 addresses every cell of the container, 0x20000000 its selected cells.
     static unsafe List<IntPtr> EngineAddressed(HWND__* hWnd, uint uFlags)

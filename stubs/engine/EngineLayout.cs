@@ -30,6 +30,7 @@ internal partial class Module1
         MedicalViewerBaseCell cell = control as MedicalViewerBaseCell;
         if (cell == null)
             return;
+        cell.Disposed += (sender, e) => EngineDropCell(hWnd);
         cell.Paint += EnginePaint;
         cell.MouseDown += EngineMouseDown;
         cell.MouseMove += EngineMouseMove;

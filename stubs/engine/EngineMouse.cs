@@ -2,9 +2,11 @@
 // keyboard on a cell. A press selects the cell and makes the sub-cell under it active, then the
 // action bound to the button (SetAction) follows the drag: annotation, zoom, probe, polygon and
 // translucency actions through the cell's managed handlers; window level, scale, offset, stack,
-// magnify glass and alpha by the engine's own state, with a repaint and the matching callback.
-// Keys bound to an action (SetActionKeys) move it as a short drag would.
+// magnify glass and alpha by the engine's own state, with a repaint and the matching callback,
+// leaving frozen cells and sub-cells as they are. Keys bound to an action (SetActionKeys) move it
+// as a short drag would. The action's viewer-level block gives the cursor shown while dragging.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
@@ -21,6 +23,7 @@ internal partial class Module1
         public uint Up;
         public Point Start, Last;
         public bool OverAnnotation;
+        public Cursor CellCursor;
     }
 
     static EngineDrag _engineDrag;
@@ -80,6 +83,12 @@ internal partial class Module1
             drag.OverAnnotation = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(LeadPointD.Create(e.X, e.Y))).Length != 0;
         }
         _engineDrag = drag;
+        HICON__* cursor = API_GetActionCursor(hWnd, (uint)drag.Action);
+        if (drag.Handler == 0 && cursor != null)
+        {
+            drag.CellCursor = control.Cursor;
+            control.Cursor = new Cursor((IntPtr)cursor);
+        }
         if (drag.Handler == 2)
             control.HandleAnnotationMouseDown(lParam, (uint)drag.Action);
         else if (drag.Handler == 1)
@@ -103,7 +112,19 @@ internal partial class Module1
         else if (drag.Handler == 1)
             drag.Cell.HandleMouseMove(0x200u, lParam);
         else
+        {
             EngineAct(drag, e.X - drag.Last.X, e.Y - drag.Last.Y, lParam);
+            // A circular mouse move takes the pointer that leaves the cell to the opposite side,
+            // and the drag goes on from there.
+            Size size = drag.Cell.ClientSize;
+            Point wrapped = new Point((e.X % size.Width + size.Width) % size.Width, (e.Y % size.Height + size.Height) % size.Height);
+            if (wrapped != e.Location && EngineActionBlock(EngineCellOf((HWND__*)drag.Cell.Handle), drag.Action, -2, 0)[3] != 0)
+            {
+                Cursor.Position = drag.Cell.PointToScreen(wrapped);
+                drag.Last = wrapped;
+                return;
+            }
+        }
         drag.Last = e.Location;
     }
 
@@ -114,6 +135,8 @@ internal partial class Module1
             return;
         _engineDrag = null;
         MedicalViewerBaseCell control = drag.Cell;
+        if (drag.CellCursor != null)
+            control.Cursor = drag.CellCursor;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         int lParam = EngineLParam(e.X, e.Y);
         if (drag.Handler == 2)
@@ -151,9 +174,24 @@ internal partial class Module1
         }
     }
 
-    // One step of an engine action by the pointer's move (dx, dy). Window level: 1/256 of the
-    // value range a pixel, right widens, down raises the center. Scale: up zooms in. Offset: the
-    // image follows. Stack: a frame every 8 pixels. Alpha: right makes the image more opaque.
+    // The sub-cells an action step changes: the target, or -1 for all, unless frozen; in a frozen
+    // cell none. With some frames frozen, -1 becomes the frames that are not.
+    static List<int> EngineUnfrozen(EngineCell cell, int target)
+    {
+        if (cell.Frozen || target != -1 && cell.SubCell(target).Frozen)
+            return new List<int>();
+        List<int> frames = new List<int>();
+        for (int frame = 0; target == -1 && frame < cell.FrameCount; frame++)
+            if (!cell.SubCell(frame).Frozen)
+                frames.Add(frame);
+        return target != -1 || frames.Count == cell.FrameCount ? new List<int> { target } : frames;
+    }
+
+    // One step of an engine action by the pointer's move (dx, dy), each pixel counted Sensitivity
+    // times (once when unset). Window level: 1/256 of the value range a pixel (of the current width
+    // with RelativeSensitivity), right widens, down raises the center. Scale: up zooms in. Offset:
+    // the image follows. Stack: ScrollValue frames (one when unset) every 8 pixels. Alpha: right
+    // makes the image more opaque.
     static unsafe void EngineAct(EngineDrag drag, int dx, int dy, int lParam)
     {
         MedicalViewerBaseCell control = drag.Cell;
@@ -161,32 +199,39 @@ internal partial class Module1
         EngineCell cell = EngineCellOf(hWnd);
         int active = cell.ActiveSubCell, target = control._applyOnIndividualSubCell ? active : -1;
         EngineSubCell subCell = cell.SubCell(active);
+        int[] settings = EngineActionBlock(cell, drag.Action, active, 0);
+        dx *= Math.Max(1, settings[2]);
+        dy *= Math.Max(1, settings[2]);
+        List<int> targets = EngineUnfrozen(cell, target);
         switch ((MedicalViewerActionType)drag.Action)
         {
             case MedicalViewerActionType.WindowLevel:
-                if (dx == 0 && dy == 0)
+                if (dx == 0 && dy == 0 || targets.Count == 0)
                     break;
                 byte* bitmap = stackalloc byte[216];
-                int step = EngineFrameBitmap(cell, active, bitmap) ? Math.Max(1, (1 << ((int*)bitmap)[3]) / 256) : 1;
+                int step = settings[9] != 0 ? Math.Max(1, subCell.Width / 256) : EngineFrameBitmap(cell, active, bitmap) ? Math.Max(1, (1 << ((int*)bitmap)[3]) / 256) : 1;
                 int width = Math.Max(1, subCell.Width + dx * step), center = subCell.Center + dy * step;
                 EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_ChangingWindowLevelCallBack));
                 if (callBack != null)
                     ((delegate*<int, int, int, int, int, void*, int>)callBack.Function)(active, subCell.Width, subCell.Center, width, center, (void*)callBack.UserData);
-                L_DispContainerSetCellWidthCenter(hWnd, target, width, center);
+                foreach (int index in targets)
+                    L_DispContainerSetCellWidthCenter(hWnd, index, width, center);
                 break;
             case MedicalViewerActionType.Scale:
-                if (dy != 0)
-                    L_DispContainerSetCellScale(hWnd, target, Math.Max(0.01, subCell.Scale * Math.Exp(-dy / 200.0)), 0);
+                double scale = Math.Max(0.01, subCell.Scale * Math.Exp(-dy / 200.0));
+                for (int i = 0; dy != 0 && i < targets.Count; i++)
+                    L_DispContainerSetCellScale(hWnd, targets[i], scale, 0);
                 break;
             case MedicalViewerActionType.Offset:
-                if (dx != 0 || dy != 0)
-                    L_DispContainerSetCellOffset(hWnd, target, subCell.OffsetX + dx, subCell.OffsetY + dy);
+                double offsetX = subCell.OffsetX + dx, offsetY = subCell.OffsetY + dy;
+                for (int i = 0; (dx != 0 || dy != 0) && i < targets.Count; i++)
+                    L_DispContainerSetCellOffset(hWnd, targets[i], offsetX, offsetY);
                 break;
             case MedicalViewerActionType.Stack:
                 drag.Stack += dy;
-                if (Math.Abs(drag.Stack) >= 8 && cell.FrameCount > 0)
+                if (Math.Abs(drag.Stack) >= 8 && cell.FrameCount > 0 && targets.Count > 0)
                 {
-                    int frame = Math.Min(cell.FrameCount - 1, Math.Max(0, active + drag.Stack / 8));
+                    int frame = Math.Min(cell.FrameCount - 1, Math.Max(0, active + drag.Stack / 8 * Math.Max(1, EngineActionBlock(cell, drag.Action, active, 1)[4])));
                     drag.Stack %= 8;
                     if (frame != active)
                     {
@@ -200,8 +245,9 @@ internal partial class Module1
                 API_MoveMangnifyGlass(hWnd, lParam);
                 break;
             case MedicalViewerActionType.Alpha:
-                foreach (EngineSubCell each in cell.Targets(target))
-                    each.Alpha = Math.Min(255, Math.Max(0, each.Alpha + dx));
+                foreach (int index in targets)
+                    foreach (EngineSubCell each in cell.Targets(index))
+                        each.Alpha = Math.Min(255, Math.Max(0, each.Alpha + dx));
                 EngineInvalidate(hWnd);
                 break;
         }

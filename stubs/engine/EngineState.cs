@@ -20,7 +20,7 @@ internal partial class Module1
     {
         public readonly List<IntPtr> Cells = new List<IntPtr>();
         public int AllowMultipleSelection, Exploded;
-        public uint FirstVisibleRow;
+        public uint FirstVisibleRow, SynchronizationFlag;
         public readonly Dictionary<(int, int), double> SplitterPositions = new Dictionary<(int, int), double>();
     }
 
@@ -50,7 +50,7 @@ internal partial class Module1
         public Point? Magnifier;
         // What the spy glass shows in place of the frame: the image its started handler gave back.
         public Bitmap SpyGlassImage;
-        public string NoImageText;
+        public string NoImageText, SynchronizationID;
         public Timer Timer;
         // Low memory usage: the frames the cell holds and those asked for (null otherwise).
         public HashSet<int> Loaded, Requested;
