@@ -82,6 +82,9 @@ internal partial class Module1
             AnnContainer container = control.SubCells[frame].AnnotationContainer;
             drag.OverAnnotation = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(LeadPointD.Create(e.X, e.Y))).Length != 0;
         }
+        // A frozen cell keeps its fusion translucency too.
+        if (drag.Action == (int)MedicalViewerActionType.FusionTranslucency && cell.Frozen)
+            return;
         _engineDrag = drag;
         HICON__* cursor = API_GetActionCursor(hWnd, (uint)drag.Action);
         if (drag.Handler == 0 && cursor != null)
