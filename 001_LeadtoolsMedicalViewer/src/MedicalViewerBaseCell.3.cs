@@ -843,6 +843,7 @@ namespace Leadtools.MedicalViewer
       {
          _defaultAnnotationColor = Color.Red;
          _defaultTextColor = Color.Black;
+         _defaultAnnotationThickness = 1;
          UpdateAdvancedAnnotationData(true);
       }
 
@@ -902,8 +903,10 @@ namespace Leadtools.MedicalViewer
       }
 
       // The engine hands the mouse of an annotation action here. A press on an object of the
-      // sub-cell edits it; elsewhere it starts drawing an object of the action's type. The
-      // designers then follow the pointer through the automation events.
+      // sub-cell edits it; elsewhere it starts drawing an object of the action's type, which takes
+      // the tool's colour, thickness, font and unit. A press while an object takes its points one
+      // by one goes to its draw designer. The designers then follow the pointer through the
+      // automation events.
       internal unsafe bool HandleAnnotationMouseDown(int lParam, uint uAction)
       {
          _currentX = (short)(lParam & 0xffff);
@@ -916,18 +919,24 @@ namespace Leadtools.MedicalViewer
          Automation.ActiveContainer = container;
          LeadPointD point = LeadPointD.Create(_currentX, _currentY);
          AnnObject[] hitTest = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(point));
-         if (hitTest.Length != 0)
+         if (_drawDesigner == null && hitTest.Length != 0)
          {
             if (_subCells[index].EditDesigner == null || _subCells[index].EditDesigner.TargetObject != hitTest[0])
                StartEditing(null, hitTest[0], null);
          }
-         else
+         else if (_drawDesigner == null)
          {
             Leadtools.Annotations.Automation.AnnAutomationObject automationObject = AutomationManager.FindObjectById(GetCurrentObjectId(uAction));
             if (automationObject == null)
                return false;
             EndEditDesigner(false);
-            AnnObject annObject = automationObject.ObjectTemplate.Clone();
+            AnnObject annObject = GetCustomAnnotationObject(uAction) ?? automationObject.ObjectTemplate.Clone();
+            SetColor(annObject, _defaultAnnotationColor, _defaultTextColor);
+            if (annObject.Stroke != null)
+               annObject.Stroke.StrokeThickness = LeadLengthDExtensions.Create(_defaultAnnotationThickness);
+            annObject.Font = _defaultFont ?? annObject.Font;
+            if (annObject is AnnPolyRulerObject)
+               ((AnnPolyRulerObject)annObject).MeasurementUnit = _defaultAnnotationUnit;
             _annotationType = (MedicalViewerActionType)uAction;
             _LocationX = _currentX;
             _LocationY = _currentY;
@@ -1076,6 +1085,22 @@ namespace Leadtools.MedicalViewer
 
       private void AnnotationDraw(object sender, AnnDrawDesignerEventArgs e)
       {
+         // The designer sets the rectangle from the press point to the pointer; drawn from the
+         // centre, it is made to reach as far on the other side of the press point, at each step
+         // and at the end.
+         if (_createFromCenter && (e.OperationStatus == AnnDesignerOperationStatus.Working || e.OperationStatus == AnnDesignerOperationStatus.End))
+         {
+            //Note when create the text annotation by drawing with "CreateFromCenter" true, 
+            //it will reposition the text annotation so that it does't aligned with the center
+            AnnObject annObject = e.Object;
+            if (annObject as AnnRectangleObject != null && annObject as AnnTextPointerObject == null)
+            {
+               LeadRectD bounds = ((AnnObject)annObject).Bounds;
+               LeadPointD press = _subCells[_subCellIndex].AnnotationContainer.Mapper.PointToContainerCoordinates(LeadPointD.Create(_LocationX, _LocationY));
+               // e.g. a press at x 100 with the pointer at 130 spans 70 to 130.
+               ((AnnRectangleObject)annObject).Rect = LeadRectD.Create(press.X - bounds.Width, press.Y - bounds.Height, 2 * bounds.Width, 2 * bounds.Height);
+            }
+         }
          switch (e.OperationStatus)
          {
             case AnnDesignerOperationStatus.Start:
@@ -1087,22 +1112,6 @@ namespace Leadtools.MedicalViewer
 
             case AnnDesignerOperationStatus.Working:
                {
-                  if (_createFromCenter)
-                  {
-                     //Note when create the text annotation by drawing with "CreateFromCenter" true, 
-                     //it will reposition the text annotation so that it does't aligned with the center
-                     AnnObject annObject = e.Object;
-                     if (annObject as AnnRectangleObject != null && annObject as AnnTextPointerObject == null)
-                     {
-                        LeadRectD bounds = ((AnnObject)annObject).Bounds;
-                        double y = _LocationY;
-                        double x = _LocationX;
-                        // The bounds are mirrored about the press point, which makes that point
-                        // the centre; e.g. x 100 with right edge 130 puts the left edge at 70.
-                        LeadPointD newLocation = new LeadPointD(x - (bounds.Right - x), y - (bounds.Bottom - y));
-                        bounds.Location = newLocation;
-                     }
-                  }
                   this.SendAnnotationChangedEvent(e.Object, MedicalViewerAnnotationChangeType.Creating);
                   break;
 

@@ -80,6 +80,23 @@ namespace Leadtools.MedicalViewer
          return null;
       }
 
+      /// <summary>
+      /// The object of a declared annotation action, or null for any other action: the host is
+      /// asked for the object, else one of the declared type is made, and then for its designers,
+      /// which are found again through the object's type.
+      /// </summary>
+      private AnnObject GetCustomAnnotationObject(uint action)
+      {
+         int index = _customAnnotationActionList == null ? -1 : _customAnnotationActionList.IndexOf((int)action);
+         if (index == -1)
+            return null;
+         MedicalViewerCustomAnnotationData data = GetCustomAnnotationClass((MedicalViewerActionType)action);
+         data.AnnObject = (AnnObject)SendCustomDataRequested((int)action, null, MedicalViewerCustomAnnotationRequestedObject.AnnotationObject) ?? (AnnObject)Activator.CreateInstance(_customAnnotationTypeList[index]);
+         data.DrawDesigner = (AnnDrawDesigner)SendCustomDataRequested((int)action, data.AnnObject, MedicalViewerCustomAnnotationRequestedObject.DrawDesigner);
+         data.EditDesigner = (AnnEditDesigner)SendCustomDataRequested((int)action, data.AnnObject, MedicalViewerCustomAnnotationRequestedObject.EditDesigner);
+         return data.AnnObject;
+      }
+
       /// <summary>Gets the type of the cursor.</summary>
       /// <param name="currentAction">The current action.</param>
       private MedicalViewerCurrentCursor GetCursorType(MedicalViewerActionType currentAction)
@@ -656,7 +673,8 @@ namespace Leadtools.MedicalViewer
       private AnnDrawDesigner CreateDrawDesigner(AnnObject annObject, bool FreeHand)
       {
          // A custom annotation brings its own designer. Rectangle-based objects are dragged out,
-         // polylines traced freehand when asked, and the rest placed point by point.
+         // polylines traced freehand when asked, and the rest placed point by point, a press each
+         // until a double click, except the line, pointer, point and ruler, which are dragged.
          AnnDrawDesigner designer = GetCustomDrawDesigner(annObject);
          AnnContainer container = _subCells[_subCellIndex].AnnotationContainer;
          if (designer == null)
@@ -666,7 +684,7 @@ namespace Leadtools.MedicalViewer
             else if (annObject is AnnRectangleObject)
                designer = new AnnRectangleDrawDesigner(this, container, (AnnRectangleObject)annObject);
             else
-               designer = new AnnPolylineDrawDesigner(this, container, annObject);
+               designer = new AnnPolylineDrawDesigner(this, container, annObject) { ExtendedMode = Array.IndexOf(new int[] { -2, -9, -21, -23 }, annObject.Id) == -1 };
          }
          designer.Draw += new EventHandler<AnnDrawDesignerEventArgs>(AnnotationDraw);
          return designer;
@@ -674,12 +692,14 @@ namespace Leadtools.MedicalViewer
 
       private void OnAdvancedAnnotationCollectionChanged(object sender, AnnNotifyCollectionChangedEventArgs e)
       {
-         // Objects added to a sub cell follow the cell's fixed-state settings, and the sub cell is
-         // repainted for any change.
+         // Objects added to a sub cell follow the cell's fixed-state settings, an edit designer
+         // whose object is removed is dropped, and the sub cell is repainted for any change.
          foreach (AnnObject annObject in e.NewItems)
             annObject.FixedStateOperations = GetFixedState(annObject);
          for (int i = 0; i < _subCells.Count; i++)
          {
+            if (_subCells[i].EditDesigner != null && e.OldItems.Contains(_subCells[i].EditDesigner.TargetObject))
+               _subCells[i].EditDesigner = null;
             if (_subCells[i]._container.Children == sender)
                RefreshAnnotation(i);
          }

@@ -221,6 +221,7 @@ namespace Leadtools.MedicalViewer
                _parent._editOpened = true;
             }
          }
+         _parent.StartEditing(_parent.SubCells.IndexOf(this), annObject, null);
       }
 
       private void CobbAngle_OnAnnotationCollectionChanged(object sender, AnnNotifyCollectionChangedEventArgs e)

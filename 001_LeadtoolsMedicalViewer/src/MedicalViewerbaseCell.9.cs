@@ -134,7 +134,7 @@ namespace Leadtools.MedicalViewer
          MoveContainersToCenter(subCellIndex, positiveAngle);
 
          // At 180 only the container move above applies. For any other multiple of 90, each object
-         // is also turned by 90 degrees.
+         // is also turned by the angle (270 is a quarter turn anticlockwise).
          if (positiveAngle != 180)
          {
             AnnContainer container = _subCells[subCellIndex]._container;
@@ -147,12 +147,12 @@ namespace Leadtools.MedicalViewer
 
             foreach (AnnObject annObject in container.Children)
             {
-               annObject.Rotate(90, center);
-               // When text orientation is kept, objects that carry text are turned back by -90
+               annObject.Rotate(positiveAngle, center);
+               // When text orientation is kept, objects that carry text are turned back by the angle
                // about their own rotate center. This way their position follows the rotation while
                // the text stays upright.
                if (_maintainTextOrientation && AnnotationHasText(annObject))
-                  annObject.Rotate(-90, annObject.RotateCenter);
+                  annObject.Rotate(-positiveAngle, annObject.RotateCenter);
             }
 
             RefreshAnnotation();

@@ -54,14 +54,14 @@ namespace Leadtools.Annotations.Designers
       }
 
       /// <summary>
-      /// Ends an extended-mode drawing; the press of the double click added a point on top of
-      /// the last one, and that point is dropped.
+      /// Ends an extended-mode drawing; the presses of the double click added points on top of
+      /// the last one, and those points are dropped.
       /// </summary>
       public override bool OnPointerDoubleClick(AnnContainer sender, AnnPointerEventArgs e)
       {
          if (!IsTargetObjectAdded || OperationStatus == AnnDesignerOperationStatus.End)
             return false;
-         if (TargetObject.Points.Count > 2)
+         while (TargetObject.Points.Count > 2 && TargetObject.Points[TargetObject.Points.Count - 1].Equals(TargetObject.Points[TargetObject.Points.Count - 2]))
             TargetObject.Points.RemoveAt(TargetObject.Points.Count - 1);
          EndWorking();
          return true;

@@ -90,7 +90,7 @@ namespace Leadtools.Annotations.Engine
       static XmlElement Write(XmlDocument doc, AnnObject annObject)
       {
          XmlElement element = doc.CreateElement("Object");
-         element.SetAttribute("Type", annObject.GetType().FullName);
+         element.SetAttribute("Type", annObject.GetType().AssemblyQualifiedName);
          element.SetAttribute("Id", annObject.Id.ToString(Invariant));
          element.SetAttribute("IsClosed", annObject.IsClosed.ToString());
          element.SetAttribute("FixedStateOperations", annObject.FixedStateOperations.ToString());

@@ -95,6 +95,9 @@ internal partial class Module1
     static unsafe void EngineMouseMove(object sender, MouseEventArgs e)
     {
         EngineDrag drag = _engineDrag;
+        // Between the presses of an object drawn point by point, the pointer still moves its last point.
+        if (drag == null && ((MedicalViewerBaseCell)sender)._drawDesigner != null)
+            ((MedicalViewerBaseCell)sender).HandleAnnotationMouseMove(EngineLParam(e.X, e.Y));
         if (drag == null || drag.Cell != sender)
             return;
         int lParam = EngineLParam(e.X, e.Y);
