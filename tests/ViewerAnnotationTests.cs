@@ -344,7 +344,6 @@ namespace MedicalViewer.Tests
 
             subCell.CobbAngles.Insert(0, angle);
             Assert.Same(subCell, angle.Parent);
-            Assert.Equal(0, angle.Angle);
          }
       }
 

@@ -129,8 +129,8 @@ namespace MedicalViewer.Tests
             other.Points.Add(LeadPointD.Create((ruler.Points[0].X + ruler.Points[1].X) / 2, (ruler.Points[0].Y + ruler.Points[1].Y) / 2));
 
             cell.CalibrateRuler(20, MedicalViewerMeasurementUnit.Millimeters);
-            // A ruler shows its container length over the source resolution, in its unit.
-            Func<AnnPolyRulerObject, double> millimeters = r => r.GetRulerLength(1.0).Value / container.Mapper.SourceDpiX * 25.4;
+            // A ruler shows its calibrated container length over the source resolution, in its unit.
+            Func<AnnPolyRulerObject, double> millimeters = r => r.GetRulerLength(container.Mapper.CalibrationScaleX).Value / container.Mapper.SourceDpiX * 25.4;
             Assert.Equal(AnnUnit.Millimeter, other.MeasurementUnit);
             Assert.Equal(20, millimeters(ruler), 3);
             Assert.Equal(10, millimeters(other), 3);

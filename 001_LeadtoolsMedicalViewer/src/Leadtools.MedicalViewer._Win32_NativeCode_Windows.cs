@@ -561,6 +561,8 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe void* SelectObject(HDC__* p0, void* p1);
 
+	internal static unsafe partial int DeleteObject(void* p0);
+
 	[SuppressUnmanagedCodeSecurity]
 	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
 	internal static extern unsafe int L_DispContainerSetSpyGlassProperties(HWND__* p0, tagSPYGLASSSTRUCT* p1);
@@ -1364,7 +1366,8 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerSetCallBack(void* p0, string p1, void* p2, void* p3);
 
 	/// <summary>
-	/// Switches the registered callback of window p0 on (p1 nonzero) or off; p2 is unused.
+	/// Switches the registered callback of window p0 on (p1 nonzero, or not null where it is a
+	/// pointer) or off; p2 is unused.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetActiveSubCellChangedCallBack(void* p0, int p1, int p2);
@@ -1376,10 +1379,10 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerSetAnnotationCreatedCallBack(void* p0, int p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	internal static unsafe partial int L_DispContainerSetBuiltInTagCallBack(void* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerSetBuiltInTagCallBack(void* p0, int p1, void* p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	internal static unsafe partial int L_DispContainerSetChangingWindowLevelCallBack(void* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerSetChangingWindowLevelCallBack(void* p0, int p1, void* p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetPaintImageCallBack(void* p0, int p1, int p2);
@@ -1394,16 +1397,16 @@ internal partial class Module1
 	internal static unsafe partial int L_DispContainerSetRequest3DDataCallback(void* p0, int p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	internal static unsafe partial int L_DispContainerSetScrollCallBack(void* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerSetScrollCallBack(void* p0, void* p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	internal static unsafe partial int L_DispContainerSetSelectedCellsCallBack(void* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerSetSelectedCellsCallBack(void* p0, void* p1, int p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	internal static unsafe partial int L_DispContainerSetSelectedSubCellChangedCallBack(void* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerSetSelectedSubCellChangedCallBack(void* p0, int p1, void* p2);
 
 	[SuppressUnmanagedCodeSecurity]
-	internal static unsafe partial int L_DispContainerSetSpyGlassStartedCallBack(void* p0, int p1, int p2);
+	internal static unsafe partial int L_DispContainerSetSpyGlassStartedCallBack(void* p0, int p1, void* p2);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int L_DispContainerSetTagCallBack(void* p0, int p1, int p2);

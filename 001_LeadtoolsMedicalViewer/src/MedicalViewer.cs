@@ -944,7 +944,7 @@ namespace Leadtools.MedicalViewer
             // never added drives it below zero and the native callback is then never cleared.
             if (--_selectedCellsChangedSubClassed == 0)
             {
-               User32.L_DispContainerSetSelectedCellsCallBack(hContainer.ToPointer(), 0, 0);
+               User32.L_DispContainerSetSelectedCellsCallBack(hContainer.ToPointer(), null, 0);
             }
          }
          #endregion Add / Remove
@@ -997,7 +997,7 @@ namespace Leadtools.MedicalViewer
 
             if (_viewerScrollSubclassed == 0)
             {
-               User32.L_DispContainerSetScrollCallBack(hContainer.ToPointer(), 0, 0);
+               User32.L_DispContainerSetScrollCallBack(hContainer.ToPointer(), null, 0);
             }
 
          }
@@ -1265,7 +1265,7 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Gets the number of rows of the grid.
       /// </summary>
-      public int Rows
+      internal int Rows
       {
          get { return _rows; }
       }
@@ -1273,7 +1273,7 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Gets the number of columns of the grid.
       /// </summary>
-      public int Columns
+      internal int Columns
       {
          get { return _columns; }
       }
@@ -1282,7 +1282,7 @@ namespace Leadtools.MedicalViewer
       /// Indicates whether the viewer is in grid mode (true) or explode mode (false).
       /// </summary>
       [Browsable(false)]
-      public bool GridMode
+      internal bool GridMode
       {
          get { return _gridMode; }
       }
@@ -1431,9 +1431,8 @@ namespace Leadtools.MedicalViewer
          if (medicalviewerCell != null)
          {
             cellIndex = Cells.IndexOf(medicalviewerCell);
-            // The sub-cell lookup receives the original screen coordinates, not the client point
-            // used by GetCell.
-            subCell = User32.GetSubCell((HWND__*)medicalviewerCell.Handle.ToPointer(), args.X, args.Y);
+            Point pointInCell = medicalviewerCell.PointToClient(new Point(args.X, args.Y));
+            subCell = User32.GetSubCell((HWND__*)medicalviewerCell.Handle.ToPointer(), pointInCell.X, pointInCell.Y);
          }
          // Create the event
          return new MedicalViewerDragEventArgs(medicalviewerCell, cellIndex, subCell, args.Data, args.KeyState, args.X, args.Y, args.AllowedEffect, args.Effect);

@@ -412,12 +412,16 @@ namespace Leadtools.MedicalViewer
             return yAllowed;
         }
 
-        // Gives the sub-cell's annotation container the resolution on the allowed axes, which is
-        // what its rulers measure with.
+        // Makes the rulers of the sub-cell's annotation container measure with the resolution on
+        // the allowed axes; the container's own resolution, and so where its objects are drawn,
+        // stays.
         private void GoThroughRulersSetDPI(int subCellIndex, float fDpiX, float fDpiY, MedicalViewerCalibrationAxis axis)
         {
             AnnContainerMapper mapper = _subCells[subCellIndex]._container.Mapper;
-            mapper.MapResolutions(AllowedX(axis) ? fDpiX : mapper.SourceDpiX, AllowedY(axis) ? fDpiY : mapper.SourceDpiY, mapper.TargetDpiX, mapper.TargetDpiY);
+            if (AllowedX(axis))
+                mapper.CalibrationScaleX = mapper.SourceDpiX / fDpiX;
+            if (AllowedY(axis))
+                mapper.CalibrationScaleY = mapper.SourceDpiY / fDpiY;
         }
 
         /// <summary>

@@ -867,6 +867,8 @@ namespace Leadtools.MedicalViewer
                 {
                     throw new System.Exception("Not enough GDI handles to allocate this cell");
                 }
+                _rows = 1;
+                _columns = 1;
                 IntPtr intPtr = Handle;
                 // Only this constructor subscribes to ParentChanged; the layout-position
                 // constructor does not.

@@ -131,7 +131,7 @@ namespace Leadtools.MedicalViewer
 					// creation.
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native callback for this window.
-					Module1.L_DispContainerSetBuiltInTagCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
+					Module1.L_DispContainerSetBuiltInTagCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}
@@ -168,7 +168,7 @@ namespace Leadtools.MedicalViewer
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native selection-change callback once no
 					// subscribers remain.
-					Module1.L_DispContainerSetSelectedSubCellChangedCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
+					Module1.L_DispContainerSetSelectedSubCellChangedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}
@@ -371,7 +371,7 @@ namespace Leadtools.MedicalViewer
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native magnifier callback once no
 					// subscribers remain.
-					Module1.L_DispContainerSetSpyGlassStartedCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
+					Module1.L_DispContainerSetSpyGlassStartedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}
@@ -624,7 +624,7 @@ namespace Leadtools.MedicalViewer
 				{
 					IntPtr hwnd = this.Handle;
 
-					Module1.L_DispContainerSetChangingWindowLevelCallBack((HWND__*)hwnd.ToPointer(), 0, 0);
+					Module1.L_DispContainerSetChangingWindowLevelCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}

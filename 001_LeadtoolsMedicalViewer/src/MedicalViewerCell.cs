@@ -1144,8 +1144,8 @@ namespace Leadtools.MedicalViewer
                                        : NativeMethods.L_DispContainerPrintSubCell((HWND__*)Handle.ToPointer(), subCellIndex, (uint)features);
          if (hBitmap == null)
             return null;
-         Image image = (Image)((Image)GCHandle.FromIntPtr(new IntPtr(hBitmap)).Target).Clone();
-         Module1.L_WinDeleteObject(hBitmap, 0, null);
+         Image image = System.Drawing.Image.FromHbitmap(new IntPtr(hBitmap));
+         Module1.DeleteObject(hBitmap);
          return image;
       }
 

@@ -389,9 +389,12 @@ namespace Leadtools.MedicalViewer
          return 1;
       }
 
+      /// <summary>
+      /// Calculates the angle again from the current points of its lines.
+      /// </summary>
       internal void Recalculate()
       {
-
+         Calculate();
       }
 
       /// <summary>

@@ -90,8 +90,9 @@ namespace Leadtools.MedicalViewer
          RemoveLineIfAssigned(item.Line1);
          RemoveLineIfAssigned(item.Line2);
 
-         // Unlike Add, Insert does not recalculate, so Angle holds whatever value it had before.
+         // As in Add, the angle is calculated once the ItemAdded handler has set Parent.
          base.Insert(index, item);
+         item.Recalculate();
       }
 
       /// <summary>

@@ -74,8 +74,9 @@ namespace Leadtools.MedicalViewer
          int stackCounter, arrayCounter, position;
 
          // Sorting swaps items in place, so a copy is taken to leave the caller's list in its
-         // original order.
-         list = new List<MedicalViewerImageData>(inputList);
+         // original order. It holds the images of the first image's frame of reference only, so
+         // that an index into it and into the parallel lists below is the same image.
+         list = inputList.FindAll(image => image.FrameOfReferenceUID == inputList[0].FrameOfReferenceUID);
 
          count = list.Count;
          _stacks = new List<MedicalViewerSeriesStack>();
@@ -100,7 +101,6 @@ namespace Leadtools.MedicalViewer
          Point3D FirstPosition;
          double[] orientation;
          Point2D PixelSpacing;
-         double ySpacing;
          number = 0;
          int localizerPositionCount = 0;
 
@@ -150,8 +150,8 @@ namespace Leadtools.MedicalViewer
          bool sequenceName = ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) != 0);
          // This is a second pass. An image becomes a localizer when no other non-localizer image
          // exists, and with SequenceName separation that other image must also have the same
-         // sequence name. It relies on every image having passed the frame-of-reference check,
-         // because _sequenceNames is indexed up to count.
+         // sequence name. Every image of list passed the frame-of-reference check, so
+         // _sequenceNames holds count entries.
          for (int primary = 0; primary < count; primary++)
          {
             bool found = false;
@@ -205,6 +205,7 @@ namespace Leadtools.MedicalViewer
                _imagesSeries.RemoveAt(array[arrayCounter] - removed);
                _echoNumber.RemoveAt(array[arrayCounter] - removed);
                _sequenceNames.RemoveAt(array[arrayCounter] - removed);
+               _acquisitionTime.RemoveAt(array[arrayCounter] - removed);
 
                removed++;
             }
@@ -236,12 +237,13 @@ namespace Leadtools.MedicalViewer
                }
             }
          }
+         // The localizers leave list too, so it stays index-aligned with the parallel lists.
+         list.RemoveAll(image => _localizers.Exists(localizer => localizer.ImageData == image));
 
          if (_imagesSeries.Count != 0 && localizerPositionCount != -1)
          {
             PixelSpacing = (Point2D)list[localizerPositionCount].PixelSpacing;
 
-            ySpacing = (float)PixelSpacing.Y;
             orientation = new double[6];
             // translate orientation from string to double format
             if (list[localizerPositionCount].ImageOrientation != null)
@@ -273,7 +275,7 @@ namespace Leadtools.MedicalViewer
             }
             else
             {
-               success = SortImages(list, _imagesSeries, _imagePosition, orientation, ySpacing);
+               success = SortImages(list, _imagesSeries, _imagePosition, orientation, PixelSpacing);
             }
          }
 
@@ -370,7 +372,7 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// The method that eventually determines the order of the images for the three-dimensional operations
       /// </summary>
-      private Boolean SortImages(List<MedicalViewerImageData> list, List<RasterImage> imageSeries, List<Point3D> position, double[] orientation, double ySpacing)
+      private Boolean SortImages(List<MedicalViewerImageData> list, List<RasterImage> imageSeries, List<Point3D> position, double[] orientation, Point2D pixelSpacing)
       {
          double[] ordering; 
          double temp3;
@@ -595,12 +597,7 @@ namespace Leadtools.MedicalViewer
             diff = new Point3D(FirstDiff.X + xsum, FirstDiff.Y + ysum, FirstDiff.Z + zsum);
             SecondPosition = diff;
 
-            // The in-plane spacing uses the row spacing (Y) for both axes.
-            temp = (float)ySpacing;
-
-            Point2D PixelSpacing = new Point2D(temp, temp);
-
-            return SendLoadedImage(list, position.Count, FirstPosition, SecondPosition, PixelSpacing, map);
+            return SendLoadedImage(list, position.Count, FirstPosition, SecondPosition, pixelSpacing, map);
          }
       }
 

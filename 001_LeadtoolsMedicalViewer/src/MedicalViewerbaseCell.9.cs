@@ -586,7 +586,6 @@ namespace Leadtools.MedicalViewer
             _annotationMap = new int[(int)MedicalViewerMouseButtons.Xbutton2 + 1];
             InitSynchronization();
             InitAnnotationUI();
-            InitPropUI();
             _thunk = Module1.MedicalViewerBaseCellThunk_Wrap((MedicalViewerBaseCellThunk*)Module1.@new((uint)sizeof(MedicalViewerBaseCellThunk)), this);
          }
 

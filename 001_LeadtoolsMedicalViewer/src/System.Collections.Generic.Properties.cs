@@ -363,17 +363,15 @@ namespace Leadtools.MedicalViewer
       Color _colorHover;
       Color _colorPressed;
       MedicalViewerTitlebar _titlebar;
-      int _index;
 
       public MedicalViewerIcon()
       {
       }
 
-      // An icon of a title bar knows its owner and its slot in the bar.
+      // An icon of a title bar knows its owner; nothing reads its slot in the bar.
       internal MedicalViewerIcon(MedicalViewerTitlebar titlebar, int index)
       {
          this._titlebar = titlebar;
-         this._index = index;
       }
 
       /// <summary>

@@ -76,6 +76,9 @@ namespace Leadtools.Annotations.Engine
       public double TargetDpiX { get; private set; }
       public double TargetDpiY { get; private set; }
       public LeadPointD Offset { get; set; }
+      /// <summary>Real length of a container unit over its length at SourceDpi, per axis; rulers measure with it, the drawing does not use it.</summary>
+      public double CalibrationScaleX { get; set; } = 1;
+      public double CalibrationScaleY { get; set; } = 1;
       public LeadMatrix Transform { get { return _transform; } }
 
       public void MapResolutions(double sourceDpiX, double sourceDpiY, double targetDpiX, double targetDpiY)

@@ -208,7 +208,7 @@ namespace Leadtools.Annotations.Rendering
          // The length of a segment in inches, from the container's resolution.
          static double Length(AnnContainerMapper mapper, LeadPointD a, LeadPointD b)
          {
-            double dx = (b.X - a.X) / mapper.SourceDpiX, dy = (b.Y - a.Y) / mapper.SourceDpiY;
+            double dx = (b.X - a.X) / mapper.SourceDpiX * mapper.CalibrationScaleX, dy = (b.Y - a.Y) / mapper.SourceDpiY * mapper.CalibrationScaleY;
             return Math.Sqrt(dx * dx + dy * dy);
          }
 

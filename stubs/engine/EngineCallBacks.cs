@@ -25,19 +25,19 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe partial int L_DispContainerSetScrollCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewer_ViewerScrollCallBack), p1);
+    internal static unsafe partial int L_DispContainerSetScrollCallBack(void* p0, void* p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewer_ViewerScrollCallBack), p1 != null ? 1 : 0);
 
-    internal static unsafe partial int L_DispContainerSetSelectedCellsCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewer_SelectedCellsChangedCallBack), p1);
+    internal static unsafe partial int L_DispContainerSetSelectedCellsCallBack(void* p0, void* p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewer_SelectedCellsChangedCallBack), p1 != null ? 1 : 0);
 
     internal static unsafe partial int L_DispContainerSetTagCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_UserTagCallback), p1);
 
     internal static unsafe partial int L_DispContainerSetAnnotationCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_AnnotationClickedCallback), p1);
 
-    internal static unsafe partial int L_DispContainerSetChangingWindowLevelCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_ChangingWindowLevelCallBack), p1);
+    internal static unsafe partial int L_DispContainerSetChangingWindowLevelCallBack(void* p0, int p1, void* p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_ChangingWindowLevelCallBack), p1);
 
     internal static unsafe partial int L_DispContainerSetAnnotationCreatedCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_AnnotationCreatedCallback), p1);
 
-    internal static unsafe partial int L_DispContainerSetBuiltInTagCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_BuiltInTagCallBack), p1);
+    internal static unsafe partial int L_DispContainerSetBuiltInTagCallBack(void* p0, int p1, void* p2) => EngineEnableCallBack(p0, nameof(MedicalViewerBaseCell_BuiltInTagCallBack), p1);
 
     internal static unsafe partial int L_DispContainerSetRequest3DDataCallback(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerCell_Request3DDataCallback), p1);
 
@@ -47,9 +47,9 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerSetPaintImageCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerCell_PaintImageCallBack), p1);
 
-    internal static unsafe partial int L_DispContainerSetSelectedSubCellChangedCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerCell_SelectedSubCellChangedCallback), p1);
+    internal static unsafe partial int L_DispContainerSetSelectedSubCellChangedCallBack(void* p0, int p1, void* p2) => EngineEnableCallBack(p0, nameof(MedicalViewerCell_SelectedSubCellChangedCallback), p1);
 
-    internal static unsafe partial int L_DispContainerSetSpyGlassStartedCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerCell_SpyGlassStartedCallback), p1);
+    internal static unsafe partial int L_DispContainerSetSpyGlassStartedCallBack(void* p0, int p1, void* p2) => EngineEnableCallBack(p0, nameof(MedicalViewerCell_SpyGlassStartedCallback), p1);
 
     internal static unsafe partial int L_DispContainerSetActiveSubCellChangedCallBack(void* p0, int p1, int p2) => EngineEnableCallBack(p0, nameof(MedicalViewerMultiCell_ActiveSubCellChangedCallback), p1);
 

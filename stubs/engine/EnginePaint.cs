@@ -370,8 +370,8 @@ internal partial class Module1
         return 1;
     }
 
-    // The cell painted into a bitmap, whole or the slot of one sub-cell. The bitmap's handle is
-    // a handle of the replaced system library, which L_WinDeleteObject frees.
+    // The cell painted into a bitmap, whole or the slot of one sub-cell, handed out as a GDI
+    // bitmap handle, which DeleteObject frees.
     static unsafe HBITMAP__* EnginePrint(HWND__* hWnd, int subCellIndex)
     {
         MedicalViewerBaseCell control = EngineCellControl(hWnd);
@@ -385,7 +385,8 @@ internal partial class Module1
         {
             using (Graphics graphics = Graphics.FromImage(whole))
                 EnginePaint(control, new PaintEventArgs(graphics, control.ClientRectangle));
-            return (HBITMAP__*)GCHandle.ToIntPtr(GCHandle.Alloc(whole.Clone(area, PixelFormat.Format32bppArgb)));
+            using (Bitmap picture = whole.Clone(area, PixelFormat.Format32bppArgb))
+                return (HBITMAP__*)picture.GetHbitmap();
         }
     }
 

@@ -1,4 +1,4 @@
-// Plain stand-in for the Windows API (USER32, KERNEL32 and the C runtime), written for this
+// Plain stand-in for the Windows API (USER32, GDI32, KERNEL32 and the C runtime), written for this
 // project on WinForms and System.Drawing.
 using System;
 using System.Drawing;
@@ -53,4 +53,11 @@ internal partial class Module1
     internal static unsafe partial void delete(void* p0) => Marshal.FreeHGlobal((IntPtr)p0);
 
     internal static partial double ceil(double p0) => Math.Ceiling(p0);
+
+    // A bitmap handle of Bitmap.GetHbitmap is here an image of the GDI+ library under
+    // System.Drawing, which that library frees.
+    [DllImport("gdiplus.dll")]
+    static extern int GdipDisposeImage(IntPtr image);
+
+    internal static unsafe partial int DeleteObject(void* p0) => GdipDisposeImage((IntPtr)p0) == 0 ? 1 : 0;
 }
