@@ -561,6 +561,7 @@ internal partial class Module1
 	[MethodImpl(MethodImplOptions.Unmanaged)]
 	internal static extern unsafe void* SelectObject(HDC__* p0, void* p1);
 
+	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial int DeleteObject(void* p0);
 
 	[SuppressUnmanagedCodeSecurity]
