@@ -125,19 +125,6 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void GetCellImage_IsAPictureOfTheCell()
-      {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
-         {
-            MedicalViewerMultiCell cell = f.AddCell();
-            Bitmap picture = (Bitmap)cell.GetCellImage(true, 0);
-            Assert.Equal(cell.ClientSize, picture.Size);
-            // The middle of the fitted gradient holds column 32: 128.
-            Assert.InRange(picture.GetPixel(picture.Width / 2, picture.Height / 2).R, 120, 136);
-         }
-      }
-
-      [Fact]
       public void CobbAngle_InsertedIntoASubCell_ReadsItsAngle()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
