@@ -194,7 +194,6 @@ namespace MedicalViewer.Tests
       [Theory]
       [InlineData(MedicalViewerActionType.AnnotationLine)]
       [InlineData(MedicalViewerActionType.CutPlane)]
-      [InlineData(MedicalViewerActionType.SpyGlass)]
       public void GetActionProperties_IsNullForActionsWithoutProperties(MedicalViewerActionType type)
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))

@@ -307,12 +307,12 @@ namespace Leadtools.MedicalViewer
         // The largest property block, the magnify glass's, ends at byte 48.
         internal const int ActionBlockSize = 48;
 
-        // Only the actions read back by UnmanagedToManaged (window level to alpha, the regions and
-        // the nudge and shrink tools) have a native property block; every block is as large as
-        // the largest of them and starts zeroed.
+        // Only the actions read back by UnmanagedToManaged (window level to alpha, the regions,
+        // the nudge and shrink tools and the spy glass) have a native property block; every block
+        // is as large as the largest of them and starts zeroed.
         internal unsafe void* AllocStructure(int actionType)
         {
-            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < 14 || actionType > 23))
+            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < 14 || actionType > 23) && actionType != (int)MedicalViewerActionType.SpyGlass)
                 return null;
             byte* structure = (byte*)Module1.@new((uint)ActionBlockSize);
             for (int i = 0; i < ActionBlockSize; i++)
@@ -359,8 +359,17 @@ namespace Leadtools.MedicalViewer
                     *(int*)(structure + 20) = ((MedicalViewerStack)action).ActiveSubCell;
                     break;
                 case MedicalViewerActionType.MagnifyGlass:
+                case MedicalViewerActionType.SpyGlass:
                     {
                         MedicalViewerMagnifyGlass magnifyGlass = (MedicalViewerMagnifyGlass)action;
+                        MedicalViewerSpyGlass spyGlass = action as MedicalViewerSpyGlass;
+                        // The spy glass keeps its texts in the words the magnify glass leaves free.
+                        if (spyGlass != null)
+                        {
+                            *(int*)structure = (int)spyGlass.ZoomText;
+                            *(int*)(structure + 4) = (int)spyGlass.PositionText;
+                            *(int*)(structure + 8) = spyGlass.ZoomOnScroll ? 1 : 0;
+                        }
                         *(int*)(structure + 16) = magnifyGlass.Width;
                         *(int*)(structure + 20) = magnifyGlass.Height;
                         *(int*)(structure + 24) = magnifyGlass.Zoom;
@@ -460,8 +469,16 @@ namespace Leadtools.MedicalViewer
                         return stack;
                     }
                 case MedicalViewerActionType.MagnifyGlass:
+                case MedicalViewerActionType.SpyGlass:
                     {
-                        MedicalViewerMagnifyGlass magnifyGlass = new MedicalViewerMagnifyGlass();
+                        MedicalViewerSpyGlass spyGlass = actionType == MedicalViewerActionType.SpyGlass ? new MedicalViewerSpyGlass() : null;
+                        MedicalViewerMagnifyGlass magnifyGlass = spyGlass ?? new MedicalViewerMagnifyGlass();
+                        if (spyGlass != null)
+                        {
+                            spyGlass.ZoomText = (MedicalViewerSpyGlassTextType)(*(int*)structure);
+                            spyGlass.PositionText = (MedicalViewerSpyGlassTextType)(*(int*)(structure + 4));
+                            spyGlass.ZoomOnScroll = *(int*)(structure + 8) != 0;
+                        }
                         magnifyGlass.Border3D = *(int*)(structure + 40) != 0;
                         magnifyGlass.BorderSize = *(int*)(structure + 36);
                         magnifyGlass.Crosshair = (MedicalViewerCrosshairStyle)(*(int*)(structure + 44));

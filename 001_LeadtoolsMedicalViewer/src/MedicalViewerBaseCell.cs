@@ -130,15 +130,28 @@ namespace Leadtools.MedicalViewer
       internal bool _fixedTextSize;
       internal MedicalViewerCollection<MedicalViewerVirtualImage> _virtualImage;
       int[] _annotationMap;
-      internal static byte[] coolGradient;
-      internal static byte[] cyanHotGradient;
-      internal static byte[] fireGradient;
-      internal static byte[] iCA2Gradient;
-      internal static byte[] iceGradient;
-      internal static byte[] orangeHotGradient;
-      internal static byte[] rainbowRGBGradient;
-      internal static byte[] redHotGradient;
-      internal static byte[] spectrumGradient;
+      internal static byte[] coolGradient = Gradient(0x00FFFF, 0xFF00FF);
+      internal static byte[] cyanHotGradient = Gradient(0x000000, 0x00FFFF, 0xFFFFFF);
+      internal static byte[] fireGradient = Gradient(0x000000, 0x800080, 0xFF0000, 0xFFFF00, 0xFFFFFF);
+      internal static byte[] iCA2Gradient = Gradient(0x000000, 0x0000FF, 0x00FF00, 0xFF0000, 0xFFFFFF);
+      internal static byte[] iceGradient = Gradient(0x000080, 0x0080FF, 0x80FFFF, 0xFFFFFF);
+      internal static byte[] orangeHotGradient = Gradient(0x000000, 0xFF8000, 0xFFFFFF);
+      internal static byte[] rainbowRGBGradient = Gradient(0xFF0000, 0x00FF00, 0x0000FF);
+      internal static byte[] redHotGradient = Gradient(0x000000, 0xFF0000, 0xFFFF00, 0xFFFFFF);
+      internal static byte[] spectrumGradient = Gradient(0xFF0000, 0xFFFF00, 0x00FF00, 0x00FFFF, 0x0000FF, 0xFF00FF);
+
+      // A palette's 256 RGB entries, running evenly through the given colours (0xRRGGBB).
+      static byte[] Gradient(params int[] colours)
+      {
+         byte[] gradient = new byte[256 * 3];
+         for (int i = 0; i < gradient.Length; i++)
+         {
+            double position = i / 3 * (colours.Length - 1) / 255.0;
+            int from = Math.Min((int)position, colours.Length - 2), shift = 16 - i % 3 * 8;
+            gradient[i] = (byte)Math.Round((colours[from] >> shift & 255) * (from + 1 - position) + (colours[from + 1] >> shift & 255) * (position - from));
+         }
+         return gradient;
+      }
       internal MedicalViewerLayoutPosition _layoutPosition;
       int _overlapPriority;
 

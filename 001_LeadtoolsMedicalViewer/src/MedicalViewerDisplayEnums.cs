@@ -97,6 +97,16 @@ namespace Leadtools.MedicalViewer
    /// </summary>
    public enum MedicalViewerPaletteType
    {
+      Gray = 0,
+      Cool = 1,
+      CyanHot = 2,
+      Fire = 3,
+      ICA2 = 4,
+      Ice = 5,
+      OrangeHot = 6,
+      RainbowRGB = 7,
+      RedHot = 8,
+      Spectrum = 9,
    }
 
    /// <summary>

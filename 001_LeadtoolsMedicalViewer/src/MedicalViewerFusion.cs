@@ -81,11 +81,16 @@ namespace Leadtools.MedicalViewer
 		}
 
 		/// <summary>
-		/// Gets the image being displayed.
+		/// Gets or sets the image being displayed.
 		/// </summary>
 		public RasterImage FusedImage
 		{
 			get { return _fusedImage; }
+			set
+			{
+				_fusedImage = value;
+				UpdateView();
+			}
 		}
 
 		/// <summary>
