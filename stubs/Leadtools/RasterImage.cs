@@ -213,30 +213,27 @@ namespace Leadtools
       }
 
       /// <summary>
-      /// Maps each value of the current page, bits lowBit..highBit, through lookupTable into the pixel data:
-      /// a grayscale pixel gets the entry's brightness on its own scale, a colour pixel each channel's entry.
+      /// Levels the current page through lookupTable, bits lowBit..highBit: a grayscale page keeps its values and
+      /// gets the table, colours and all, as its lookup table; a colour page has each channel mapped into the data.
       /// </summary>
       public void WindowLevel(int lowBit, int highBit, RasterColor[] lookupTable, RasterWindowLevelMode mode)
       {
          PageData p = Current;
+         if (p.BitsPerPixel <= 16)
+         {
+            SetLookupTable(lookupTable);
+            return;
+         }
          int mask = (1 << (highBit - lowBit + 1)) - 1, bytes = (p.BitsPerPixel + 7) / 8;
-         long max = (1L << Math.Min(p.BitsPerPixel, 16)) - 1;
          for (int y = 0; y < p.Height; y++)
          {
             byte* row = (byte*)p.Data + y * p.BytesPerLine;
             for (int x = 0; x < p.Width; x++)
             {
-               if (p.BitsPerPixel <= 8)
-                  row[x] = (byte)Brightness(lookupTable[(row[x] >> lowBit) & mask], max);
-               else if (p.BitsPerPixel <= 16)
-                  ((ushort*)row)[x] = (ushort)Brightness(lookupTable[(((ushort*)row)[x] >> lowBit) & mask], max);
-               else
-               {
-                  byte* px = row + x * bytes;
-                  px[0] = lookupTable[(px[0] >> lowBit) & mask].B;
-                  px[1] = lookupTable[(px[1] >> lowBit) & mask].G;
-                  px[2] = lookupTable[(px[2] >> lowBit) & mask].R;
-               }
+               byte* px = row + x * bytes;
+               px[0] = lookupTable[(px[0] >> lowBit) & mask].B;
+               px[1] = lookupTable[(px[1] >> lowBit) & mask].G;
+               px[2] = lookupTable[(px[2] >> lowBit) & mask].R;
             }
          }
          OnChanged(RasterImageChangedFlags.Data);
@@ -290,11 +287,6 @@ namespace Leadtools
       private void OnChanged(RasterImageChangedFlags flags)
       {
          Changed?.Invoke(this, new RasterImageChangedEventArgs(flags));
-      }
-
-      private static long Brightness(RasterColor color, long max)
-      {
-         return (color.R + color.G + color.B) * max / 765;
       }
 
       private static IntPtr Duplicate(IntPtr source, int bytes)

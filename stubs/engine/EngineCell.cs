@@ -276,7 +276,12 @@ internal partial class Module1
 
     internal static unsafe partial void ApplyWindowLevelEffect(HWND__* p0) => EngineInvalidate(p0);
 
-    internal static unsafe partial void RepaintCellAndApplyWindowLevel(HWND__* p0, int p1) => EngineInvalidate(p0);
+    // The sub-cell is levelled again, with the palette it may have been given.
+    internal static unsafe partial void RepaintCellAndApplyWindowLevel(HWND__* p0, int p1)
+    {
+        EngineApplyWindowLevel(p0, p1);
+        EngineInvalidate(p0);
+    }
 
     /****************************************************************/
     /* Scale, Offset, Rulers, Calibration                           */

@@ -2,7 +2,8 @@
 // keyboard on a cell. A press selects the cell and makes the sub-cell under it active, then the
 // action bound to the button (SetAction) follows the drag: annotation, zoom, probe, polygon and
 // translucency actions through the cell's managed handlers; window level, scale, offset, stack,
-// magnify glass and alpha by the engine's own state, with a repaint and the matching callback.
+// magnify and spy glass and alpha by the engine's own state, with a repaint and the matching
+// callback (the spy glass also its texts).
 // Keys bound to an action (SetActionKeys) move it as a short drag would.
 using System;
 using System.Drawing;
@@ -89,6 +90,8 @@ internal partial class Module1
             if (drag.Action == (int)MedicalViewerActionType.SpyGlass && frame != -1)
                 EngineSpyGlassStarted(control, cell, frame);
             API_ShowMangnifyGlass(hWnd, lParam);
+            if (drag.Action == (int)MedicalViewerActionType.SpyGlass)
+                EngineSpyGlassText(control, cell, ANNECB.ANNECB_DISPLAYSPYGLASSTEXTINFO, e.Location);
         }
     }
 
@@ -198,6 +201,8 @@ internal partial class Module1
             case MedicalViewerActionType.MagnifyGlass:
             case MedicalViewerActionType.SpyGlass:
                 API_MoveMangnifyGlass(hWnd, lParam);
+                if (drag.Action == (int)MedicalViewerActionType.SpyGlass)
+                    EngineSpyGlassText(control, cell, ANNECB.ANNECB_UPDATESPYGLASSTEXTINFO, new Point((short)lParam, (short)(lParam >> 16)));
                 break;
             case MedicalViewerActionType.Alpha:
                 foreach (EngineSubCell each in cell.Targets(target))
@@ -219,7 +224,20 @@ internal partial class Module1
             updated[i] = 0;
         ((delegate*<HWND__*, int, int, _BITMAPHANDLE*, _BITMAPHANDLE*, void*, _BITMAPHANDLE*>)callBack.Function)((HWND__*)control.Handle, EngineCellIndex(control), frame, (_BITMAPHANDLE*)bitmap, (_BITMAPHANDLE*)updated, (void*)callBack.UserData);
         cell.SpyGlassImage?.Dispose();
-        cell.SpyGlassImage = *(byte**)(updated + 32) == null ? null : EngineBitmapImage(updated, cell.SubCell(frame), EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_WindowLevelDotNetCallBack)) != null);
+        cell.SpyGlassImage = *(byte**)(updated + 32) == null ? null : EngineBitmapImage(updated, cell.SubCell(frame), EngineFrameTable(control, cell, frame, updated, EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_WindowLevelDotNetCallBack)) != null));
+    }
+
+    // The spy glass's texts as its block asks for them (the zoom above the glass, the image point
+    // below it): shown when it starts (ANNECB_DISPLAYSPYGLASSTEXTINFO), then moved with it.
+    static unsafe void EngineSpyGlassText(MedicalViewerBaseCell control, EngineCell cell, uint message, Point point)
+    {
+        EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_AnnotationDotNetCallBack));
+        byte[] block = EngineActionBlock(cell, (int)MedicalViewerActionType.SpyGlass, cell.ActiveSubCell);
+        if (callBack == null || block == null || BitConverter.ToInt32(block, 0) == 0 && BitConverter.ToInt32(block, 4) == 0)
+            return;
+        tagANNOTATIONSTRUCT text = new tagANNOTATIONSTRUCT { CellIndex = cell.ActiveSubCell, x = point.X, y = point.Y, Width = EngineGlassValue(block, 16, 150), Height = EngineGlassValue(block, 20, 150),
+            StretchSize = EngineGlassValue(block, 24, 200), bTop = BitConverter.ToInt32(block, 0), bBottom = BitConverter.ToInt32(block, 4) };
+        ((delegate*<int, void*, uint, void*, int>)callBack.Function)(EngineCellIndex(control), &text, message, (void*)callBack.UserData);
     }
 
     // The active sub-cell changes: it is brought into view, and the cell's sub-cell callbacks

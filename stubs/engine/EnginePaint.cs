@@ -1,7 +1,8 @@
 // Plain stand-in for the native display engine, written for this project: painting a cell with
 // GDI+. Each sub-cell slot shows its frame fitted to the slot with the sub-cell's scale, offset,
-// rotation, flip, reverse, invert and window level, then the cell's paint callbacks are called
-// in the engine's order: PrePaint, PaintImage, the tags, the annotations and PostPaint.
+// rotation, flip, reverse, invert and window level, and its fused images over it, then the cell's
+// paint callbacks are called in the engine's order: PrePaint, PaintImage, the tags, the
+// annotations and PostPaint.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -77,16 +78,13 @@ internal partial class Module1
     }
 
     // A frame as a GDI+ bitmap. Grayscale values go through the palette or lookup table when the
-    // frame has one; otherwise through the sub-cell's window level, or over their whole range when
-    // the cell levels the data itself (levelled).
-    static unsafe Bitmap EngineBitmapImage(byte* bitmap, EngineSubCell subCell, bool levelled)
+    // frame has one, otherwise through the engine's table (EngineFrameTable).
+    static unsafe Bitmap EngineBitmapImage(byte* bitmap, EngineSubCell subCell, RasterColor[] table)
     {
         int* f = (int*)bitmap;
         int width = f[1], height = f[2], bpp = f[3], stride = f[4], paletteCount = f[6], lutCount = f[7];
         byte* data = *(byte**)(bitmap + 32);
         RasterColor* palette = *(RasterColor**)(bitmap + 40), lut = *(RasterColor**)(bitmap + 48);
-        double low = levelled ? 0 : subCell.Center - subCell.Width / 2.0;
-        double range = levelled ? (1L << Math.Min(bpp, 16)) - 1 : Math.Max(1, subCell.Width);
         Bitmap image = new Bitmap(width, height, PixelFormat.Format32bppArgb);
         BitmapData bits = image.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
         for (int y = 0; y < height; y++)
@@ -104,13 +102,8 @@ internal partial class Module1
                 else
                 {
                     int value = bpp <= 8 ? row[x] : ((ushort*)row)[x];
-                    RasterColor color = palette != null && value < paletteCount ? palette[value] : lut != null && lutCount > 0 ? lut[value % lutCount] : default(RasterColor);
-                    if (palette != null && value < paletteCount || lut != null && lutCount > 0)
-                    {
-                        r = color.R; g = color.G; b = color.B;
-                    }
-                    else
-                        r = g = b = (int)Math.Min(255, Math.Max(0, (value - low) * 255 / range));
+                    RasterColor color = palette != null && value < paletteCount ? palette[value] : lut != null && lutCount > 0 ? lut[value % lutCount] : table[Math.Min(value, table.Length - 1)];
+                    r = color.R; g = color.G; b = color.B;
                 }
                 if (subCell.Inverted)
                 {
@@ -123,8 +116,48 @@ internal partial class Module1
         return image;
     }
 
-    // Levels the frames of a sub-cell (-1 all) through the cell's window level callback, each time
-    // from the values the frame had before the engine first levelled it.
+    // A table for values of bpp bits running from the start colour at low to the end colour at
+    // high (0x00BBGGRR); null for colour data.
+    static RasterColor[] EngineTable(int bpp, int low, int high, uint start, uint end)
+    {
+        if (bpp > 16)
+            return null;
+        RasterColor[] table = new RasterColor[1 << bpp];
+        RasterPalette.WindowLevelFillLookupTable(table, new RasterColor((int)(start & 255), (int)(start >> 8 & 255), (int)(start >> 16 & 255)),
+            new RasterColor((int)(end & 255), (int)(end >> 8 & 255), (int)(end >> 16 & 255)), low, high, 0, bpp - 1, 0, 0, 0, 0);
+        return table;
+    }
+
+    // The engine's table of a frame: grey over the whole range when the cell levels the data itself
+    // (levelled); otherwise the sub-cell's window level in the window-level action's colours, which
+    // the cell colours with the sub-cell's palette (ANNECB_APIADDGRADIENTTOLOOKUPTABLE).
+    static unsafe RasterColor[] EngineFrameTable(MedicalViewerBaseCell control, EngineCell cell, int frame, byte* bitmap, bool levelled)
+    {
+        int bpp = ((int*)bitmap)[3];
+        EngineSubCell subCell = cell.SubCell(frame);
+        if (levelled)
+            return EngineTable(bpp, 0, (1 << Math.Min(bpp, 16)) - 1, 0, 0xFFFFFF);
+        RasterColor[] table = EngineTable(bpp, subCell.Center - subCell.Width / 2, subCell.Center + subCell.Width / 2, EngineLevelColour(cell, frame, 16, 0), EngineLevelColour(cell, frame, 20, 0xFFFFFF));
+        EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_AnnotationDotNetCallBack));
+        if (table != null && callBack != null && control.SubCells != null && frame < control.SubCells.Count)
+            fixed (RasterColor* entries = table)
+            {
+                tagUPDATEIMAGESTRUCT update = new tagUPDATEIMAGESTRUCT { pLookupTable = entries, nLookupTableSize = table.Length, nSubCellIndex = frame };
+                ((delegate*<int, void*, uint, void*, int>)callBack.Function)(EngineCellIndex(control), &update, ANNECB.ANNECB_APIADDGRADIENTTOLOOKUPTABLE, (void*)callBack.UserData);
+            }
+        return table;
+    }
+
+    // The start (offset 16) or end (20) colour of the window-level action's block of a frame.
+    static uint EngineLevelColour(EngineCell cell, int frame, int offset, uint fallback)
+    {
+        byte[] block = EngineActionBlock(cell, (int)MedicalViewerActionType.WindowLevel, frame);
+        return block == null ? fallback : BitConverter.ToUInt32(block, offset) & 0xFFFFFF;
+    }
+
+    // Levels the frames of a sub-cell (-1 all) through the cell's window level callback, in the
+    // window-level action's colours, each time from the values the frame had before the engine
+    // first levelled it.
     internal static unsafe void EngineApplyWindowLevel(HWND__* hWnd, int subCellIndex)
     {
         MedicalViewerBaseCell control = EngineCellControl(hWnd);
@@ -150,7 +183,7 @@ internal partial class Module1
                 Marshal.Copy(original, 0, data, bytes);
             EngineSubCell subCell = cell.SubCell(frame);
             ((delegate*<int, int, int, int, uint, uint, int, int, int, int, int, uint, void*, int, double, double, int>)callBack.Function)(
-                subCell.Center - subCell.Width / 2, subCell.Center + subCell.Width / 2, 0, f[3] - 1, 0u, 0xFFFFFFu, 0, (1 << f[3]) - 1,
+                subCell.Center - subCell.Width / 2, subCell.Center + subCell.Width / 2, 0, f[3] - 1, EngineLevelColour(cell, frame, 16, 0), EngineLevelColour(cell, frame, 20, 0xFFFFFF), 0, (1 << f[3]) - 1,
                 EngineCellIndex(control), frame, 0, 0u, (void*)callBack.UserData, 0, subCell.Center, subCell.Width);
         }
     }
@@ -229,7 +262,7 @@ internal partial class Module1
         {
             int frame = cell.FirstFrame + slot;
             Rectangle rect = EngineSlot(control, slot);
-            using (Bitmap image = EngineFrameBitmap(cell, frame, bitmap) ? EngineBitmapImage(bitmap, cell.SubCell(frame), levelled && !cell.Sent.ContainsKey(frame)) : null)
+            using (Bitmap image = EngineFrameBitmap(cell, frame, bitmap) ? EngineBitmapImage(bitmap, cell.SubCell(frame), EngineFrameTable(control, cell, frame, bitmap, levelled && !cell.Sent.ContainsKey(frame))) : null)
             using (Matrix matrix = EngineViewMatrix(control, cell, frame))
             {
                 EngineAnnotationView(control, cell, frame);
@@ -239,6 +272,7 @@ internal partial class Module1
                     && EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PaintImageCallBack), info) != 0 && image != null)
                 {
                     EngineDrawImage(graphics, image, matrix, rect);
+                    EngineDrawFusions(graphics, control, frame, matrix, rect, image.Size);
                     if (cell.SubCell(frame).RegionPath != null)
                         using (GraphicsPath outline = (GraphicsPath)cell.SubCell(frame).RegionPath.Clone())
                         {
@@ -246,7 +280,7 @@ internal partial class Module1
                             graphics.DrawPath(Pens.Yellow, outline);
                         }
                     if (cell.Magnifier.HasValue && rect.Contains(cell.Magnifier.Value))
-                        EngineDrawMagnifier(graphics, cell.SpyGlassImage ?? image, matrix, cell.Magnifier.Value, EngineMagnifierBlock(cell, frame));
+                        EngineDrawMagnifier(graphics, cell.SpyGlassImage ?? image, matrix, cell.Magnifier.Value, EngineActionBlock(cell, _engineDrag?.Action ?? (int)MedicalViewerActionType.MagnifyGlass, frame));
                 }
                 if (image == null && cell.NoImageText != null)
                     graphics.DrawString(cell.NoImageText, control.Font, Brushes.White, rect);
@@ -274,34 +308,114 @@ internal partial class Module1
         graphics.ResetClip();
     }
 
-    // The magnify glass's property block of the frame (or of all sub-cells); null when none is set.
-    static byte[] EngineMagnifierBlock(EngineCell cell, int frame)
+    // The fused images of a frame over it (size, its image size), each at its FusionScale opacity:
+    // the cell makes their working copies (ANNECB_RENDERFUSEDIMAGES), levels each through its window
+    // level callback (the fusion counted from 1; its width and center, or its whole range while
+    // the width is 0) and frees them after (ANNECB_FREEFUSEDIMAGE). The display rectangle of a fused
+    // image (all of it when empty) is centred on the frame, stretched to it when fitted, then scaled,
+    // turned and moved in frame pixels.
+    static unsafe void EngineDrawFusions(Graphics graphics, MedicalViewerBaseCell control, int frame, Matrix matrix, Rectangle clip, Size size)
+    {
+        EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_AnnotationDotNetCallBack));
+        EngineCallBack level = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_WindowLevelDotNetCallBack));
+        if (callBack == null || control.SubCells == null || frame >= control.SubCells.Count || control.SubCells[frame].Fusion.Count == 0)
+            return;
+        var call = (delegate*<int, void*, uint, void*, int>)callBack.Function;
+        tagANNOTATIONSTRUCT fused = new tagANNOTATIONSTRUCT { CellIndex = frame };
+        call(EngineCellIndex(control), &fused, ANNECB.ANNECB_RENDERFUSEDIMAGES, (void*)callBack.UserData);
+        byte* bitmap = stackalloc byte[216];
+        for (int i = 0; i < control.SubCells[frame].Fusion.Count; i++)
+        {
+            MedicalViewerFusion fusion = control.SubCells[frame].Fusion[i];
+            RasterImage copy = fusion.FusedCopy;
+            if (copy == null)
+                continue;
+            int bpp = copy.BitsPerPixel, max = (1 << Math.Min(bpp, 16)) - 1;
+            bool whole = fusion.Width <= 0;
+            if (level != null && bpp <= 16)
+                ((delegate*<int, int, int, int, uint, uint, int, int, int, int, int, uint, void*, int, double, double, int>)level.Function)(
+                    whole ? 0 : fusion.Center - fusion.Width / 2, whole ? max : fusion.Center + fusion.Width / 2, 0, bpp - 1, 0u, 0xFFFFFFu, 0, max,
+                    EngineCellIndex(control), frame, 0, 0u, (void*)level.UserData, i + 1, fusion.Center, fusion.Width);
+            if (LtKrnExports.L_GetBitmapListItem((void*)copy.BitmapList, (uint)(copy.Page - 1), bitmap, 216) != 1)
+                continue;
+            RectangleF part = fusion.DisplayRectangle.IsEmpty ? new RectangleF(0, 0, copy.Width, copy.Height) : fusion.DisplayRectangle;
+            float scale = fusion.Scale > 0 ? (float)fusion.Scale : 1;
+            using (Bitmap image = EngineBitmapImage(bitmap, new EngineSubCell(), EngineTable(bpp, 0, max, 0, 0xFFFFFF)))
+            using (Matrix place = matrix.Clone())
+            using (ImageAttributes opacity = new ImageAttributes())
+            {
+                place.Translate(size.Width / 2f + fusion.OffsetX, size.Height / 2f + fusion.OffsetY);
+                place.Rotate(fusion.Rotation);
+                place.Scale(fusion.Fit ? scale * size.Width / part.Width : scale, fusion.Fit ? scale * size.Height / part.Height : scale);
+                place.Translate(-part.Width / 2, -part.Height / 2);
+                opacity.SetColorMatrix(new ColorMatrix { Matrix33 = Math.Max(0, Math.Min(1, fusion.FusionScale)) });
+                graphics.SetClip(clip);
+                graphics.Transform = place;
+                graphics.DrawImage(image, new Rectangle(0, 0, (int)part.Width, (int)part.Height), part.X, part.Y, part.Width, part.Height, GraphicsUnit.Pixel, opacity);
+                graphics.ResetTransform();
+                graphics.ResetClip();
+            }
+        }
+        call(EngineCellIndex(control), &fused, ANNECB.ANNECB_FREEFUSEDIMAGE, (void*)callBack.UserData);
+    }
+
+    // The property block of an action of the frame (or of all sub-cells); null when none is set.
+    static byte[] EngineActionBlock(EngineCell cell, int action, int frame)
     {
         byte[] block = null;
         foreach (var entry in cell.ActionProperties)
-            if (entry.Key.Item1 == (int)MedicalViewerActionType.MagnifyGlass && (entry.Key.Item2 == frame || entry.Key.Item2 == -1 && block == null))
+            if (entry.Key.Item1 == action && (entry.Key.Item2 == frame || entry.Key.Item2 == -1 && block == null))
                 block = entry.Value;
         return block;
     }
 
-    // The magnify glass: the image around the point, enlarged by its zoom (in percent), in a
-    // rectangle of its width and height; without properties 150 x 150 at 200%.
+    // A size or zoom of a glass's block, or the value without properties.
+    static int EngineGlassValue(byte[] block, int offset, int fallback) => block == null || BitConverter.ToInt32(block, offset) <= 0 ? fallback : BitConverter.ToInt32(block, offset);
+
+    // The magnify glass (or spy glass) of its block: the image around the point, enlarged by its
+    // zoom (in percent), in a rectangle or ellipse of its width and height, rimmed in its pen colour
+    // and border size (lit from the top left when 3D), crossed through the point when it has a
+    // crosshair; without properties 150 x 150 at 200% in a white rim.
     static void EngineDrawMagnifier(Graphics graphics, Bitmap image, Matrix matrix, Point point, byte[] block)
     {
-        int width = block == null || BitConverter.ToInt32(block, 16) <= 0 ? 150 : BitConverter.ToInt32(block, 16);
-        int height = block == null || BitConverter.ToInt32(block, 20) <= 0 ? 150 : BitConverter.ToInt32(block, 20);
-        float factor = block == null || BitConverter.ToInt32(block, 24) <= 0 ? 2 : BitConverter.ToInt32(block, 24) / 100f;
+        int width = EngineGlassValue(block, 16, 150), height = EngineGlassValue(block, 20, 150);
+        float factor = EngineGlassValue(block, 24, 200) / 100f;
+        Color color = block == null ? Color.White : Color.FromArgb(block[28], block[29], block[30]);
         Rectangle glass = new Rectangle(point.X - width / 2, point.Y - height / 2, width, height);
+        using (GraphicsPath shape = new GraphicsPath())
         using (Matrix zoom = new Matrix())
+        using (Bitmap view = new Bitmap(width, height))
+        using (Brush rim = block != null && BitConverter.ToInt32(block, 40) != 0 ? new LinearGradientBrush(glass, ControlPaint.LightLight(color), ControlPaint.Dark(color), 45f) : (Brush)new SolidBrush(color))
+        using (Pen pen = new Pen(rim, EngineGlassValue(block, 36, 1)))
         {
-            zoom.Translate(point.X, point.Y);
+            if (block != null && BitConverter.ToInt32(block, 32) != 0)
+                shape.AddEllipse(glass);
+            else
+                shape.AddRectangle(glass);
+            zoom.Translate(point.X - glass.X, point.Y - glass.Y);
             zoom.Scale(factor, factor);
             zoom.Translate(-point.X, -point.Y);
             zoom.Multiply(matrix);
-            graphics.FillRectangle(Brushes.Black, glass);
-            EngineDrawImage(graphics, image, zoom, glass);
+            using (Graphics inner = Graphics.FromImage(view))
+            {
+                inner.Clear(Color.Black);
+                EngineDrawImage(inner, image, zoom, new Rectangle(Point.Empty, glass.Size));
+            }
+            using (TextureBrush fill = new TextureBrush(view))
+            {
+                fill.TranslateTransform(glass.X, glass.Y);
+                graphics.FillPath(fill, shape);
+            }
+            if (block != null && BitConverter.ToInt32(block, 44) != 0)
+                using (Pen cross = new Pen(color))
+                {
+                    graphics.SetClip(shape);
+                    graphics.DrawLine(cross, glass.Left, point.Y, glass.Right, point.Y);
+                    graphics.DrawLine(cross, point.X, glass.Top, point.X, glass.Bottom);
+                    graphics.ResetClip();
+                }
+            graphics.DrawPath(pen, shape);
         }
-        graphics.DrawRectangle(Pens.White, glass);
     }
 
     // The matrix of the frame a sub-cell index (below 0 the active one) stands for.
