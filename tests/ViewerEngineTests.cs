@@ -206,8 +206,8 @@ namespace MedicalViewer.Tests
          {
             MedicalViewerMultiCell a = f.AddCell(), b = f.AddCell();
             int paints = 0;
-            a.Paint += (s, e) => paints++;
-            b.Paint += (s, e) => paints++;
+            a.Paint += (s, e) => paints += e is MedicalViewerPaintEventArgs ? 0 : 1;
+            b.Paint += (s, e) => paints += e is MedicalViewerPaintEventArgs ? 0 : 1;
             Pump(50);
             paints = 0;
 

@@ -167,8 +167,7 @@ internal partial class Module1
 	/// handle twice is not excluded by the signature.
 	/// </summary>
 	[SuppressUnmanagedCodeSecurity]
-	[MethodImpl(MethodImplOptions.Unmanaged | MethodImplOptions.PreserveSig)]
-	internal static extern unsafe int L_DispContainerAddGeneratorLine(void* p0, int p1, HWND__* p2, tagGENERATORREFERENCELINE* p3, int p4, uint p5);
+	internal static unsafe partial int L_DispContainerAddGeneratorLine(void* p0, int p1, HWND__* p2, tagGENERATORREFERENCELINE* p3, int p4, uint p5);
 
 	[SuppressUnmanagedCodeSecurity]
 	internal static unsafe partial void L_SetReferenceLineThickness(HWND__* p0, int p1, double p2);

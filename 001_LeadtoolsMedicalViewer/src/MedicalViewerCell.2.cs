@@ -229,6 +229,55 @@ namespace Leadtools.MedicalViewer
       if (handler != null)
         handler(sender, e);
     }
+
+    /// <summary>Occurs when the frames the host sent (SetRequestedImage) are loaded.</summary>
+    public event EventHandler<MedicalViewerFramesLoadedEventArgs> FramesLoaded
+    {
+      add { _framesLoaded += value; }
+      remove { _framesLoaded -= value; }
+    }
+
+    /// <summary>Occurs when a cut line of the cell is clicked.</summary>
+    public event EventHandler<MedicalViewerPlaneCutLineEventArgs> PlaneCutLineClicked
+    {
+      add { _planeCutLineClicked += value; }
+      remove { _planeCutLineClicked -= value; }
+    }
+
+    /// <summary>Occurs as an action bound to the mouse or keys runs on the cell.</summary>
+    public event EventHandler<MedicalViewerUIChangedEventArgs> UIChanged
+    {
+      add { _UIChanged += value; }
+      remove { _UIChanged -= value; }
+    }
+
+    /// <summary>Occurs when a button bound to a user-defined action (above 100) is pressed on the cell.</summary>
+    public event EventHandler<MedicalViewerMouseEventArgs> UserActionMouseDown
+    {
+      add { _userActionMouseDown += value; }
+      remove { _userActionMouseDown -= value; }
+    }
+
+    /// <summary>Occurs when the mouse moves while a user-defined action runs.</summary>
+    public event EventHandler<MedicalViewerMouseEventArgs> UserActionMouseMove
+    {
+      add { _userActionMouseMove += value; }
+      remove { _userActionMouseMove -= value; }
+    }
+
+    /// <summary>Occurs when the button of a user-defined action is released.</summary>
+    public event EventHandler<MedicalViewerMouseEventArgs> UserActionMouseUp
+    {
+      add { _userActionMouseUp += value; }
+      remove { _userActionMouseUp -= value; }
+    }
+
+    /// <summary>Occurs when a key bound to a user-defined action is pressed.</summary>
+    public event EventHandler<MedicalViewerKeyEventArgs> UserActionKeyDown
+    {
+      add { _userActionKeyDown += value; }
+      remove { _userActionKeyDown -= value; }
+    }
     #endregion
 
     #region DotNetCallBack

@@ -155,6 +155,21 @@ namespace Leadtools.MedicalViewer
 
          return -1;
       }
+
+      /// <summary>
+      /// Joins the line to the generator cell as a cut line and hands it to the engine, which draws
+      /// it in the colour of the derivative cell's reference line. line is 0 for a single plane
+      /// line, 1 and 2 for the two lines of a double plane line.
+      /// </summary>
+      internal unsafe void JoinCell(MedicalViewerCell generator, MedicalViewerCell derivative, int line)
+      {
+         _parentCell = generator;
+         _parentViewer = generator.ParentViewer;
+         _type = MedicalViewerReferenceLineType.Cut;
+         tagGENERATORREFERENCELINE properties = new tagGENERATORREFERENCELINE();
+         properties.Color = (uint)System.Drawing.ColorTranslator.ToWin32(derivative.ReferenceLine.Color);
+         Module1.L_DispContainerAddGeneratorLine(_parentViewer.hContainer.ToPointer(), _parentViewer.Cells.IndexOf(generator), (HWND__*)derivative.Handle.ToPointer(), &properties, line, 0);
+      }
       #endregion
    }
 }

@@ -108,7 +108,8 @@ public struct tagDISPCONTAINERPROPERTIES { }
 public struct tagDISPCONTAINERTITLEBARICONPROPS { }
 public struct tagDISPCONTAINERTITLEBARPROPS { }
 public struct tagWINDOWLEVELDATA { }
-public struct tagGENERATORREFERENCELINE { }
+// A cut line handed to the engine (L_DispContainerAddGeneratorLine): its colour as a COLORREF.
+public struct tagGENERATORREFERENCELINE { public uint Color; }
 public struct tagCREATESTRUCTW { }
 public struct tagSUBCLASSDATA { }
 public struct tagCONTAINER { }

@@ -515,6 +515,7 @@ namespace Leadtools.MedicalViewer
 				// and ItemAdded fires.
 				source.DerivativeSource = _parent;
 				base.Add(item);
+				item.JoinCell(_parent, source, 0);
 			}
 			else
 				throw new Exception("you must assign two cells in the MedicalViewerPlaneCutLine class constructor");
@@ -700,6 +701,8 @@ namespace Leadtools.MedicalViewer
 			  item._firstDerivativeCell.DerivativeSource = this._parent;
 			  item._secondDerivativeCell.DerivativeSource = this._parent;
 			  base.Add(item);
+			  item.JoinCell(this._parent, item._firstDerivativeCell, 1);
+			  item.JoinCell(this._parent, item._secondDerivativeCell, 2);
 		  }
 		  else
 			  throw new Exception("you must assign two cells in the MedicalViewerDoublePlaneCutLine class constructor");

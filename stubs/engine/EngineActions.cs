@@ -49,10 +49,12 @@ internal partial class Module1
 
     // The block of (action, sub-cell, level) is kept as given; -1 stores it for every sub-cell. A
     // cell level (1) block also sets the values it carries: the window level, the scale in
-    // percent, the offset and the stack's active sub-cell.
+    // percent, the offset and the stack's active sub-cell. A block of no level (-1: the region
+    // and nudge tool setters mark none) is kept as the viewer level (0) one.
     internal static unsafe partial int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
+        p4 = p4 > 1 ? 0 : p4;
         byte[] block = new byte[MedicalViewerBaseCell.ActionBlockSize];
         Marshal.Copy((IntPtr)p3, block, 0, MedicalViewerBaseCell.ActionBlockSize);
         if (p2 == -1)
@@ -111,6 +113,13 @@ internal partial class Module1
                     break;
             }
         return 1;
+    }
+
+    // The block kept for (action, sub-cell, level), else the one for every sub-cell; null for none.
+    static byte[] EngineActionBlock(EngineCell cell, int action, int subCell, uint level)
+    {
+        byte[] block;
+        return cell.ActionProperties.TryGetValue((action, subCell, level), out block) || cell.ActionProperties.TryGetValue((action, -1, level), out block) ? block : null;
     }
 
     // A panoramic polygon is traced by one click a point.

@@ -33,6 +33,7 @@ internal partial class Module1
         cell.FirstFrame = cell.ActiveSubCell = 0;
         foreach (EngineSubCell subCell in cell.SubCells.Values)
             EngineWholeRange(subCell, bitmap);
+        EngineReadRegions(p0, -1);
     }
 
     // The window level over the whole range of the frame's values.
@@ -99,6 +100,7 @@ internal partial class Module1
             EngineKeepSentFrame(cell, p2[i], (byte*)p1 + 216 * i);
             cell.Loaded?.Add(p2[i]);
         }
+        EngineFramesLoaded(p0, p2, p3);
         return EngineInvalidate(p0);
     }
 
@@ -342,11 +344,15 @@ internal partial class Module1
         }
     }
 
+    // A sub-cell's resolution in pixels per inch: the one calibrated or set, else (0) the image's.
+    // The replacement images carry no resolution: theirs is 96, as the annotation containers take.
+    static PointF EngineDpi(EngineSubCell subCell) => new PointF(subCell.DpiX > 0 ? subCell.DpiX : 96, subCell.DpiY > 0 ? subCell.DpiY : 96);
+
     internal static unsafe partial void GetRulerMeasurment(HWND__* p0, int p1, float* p2, float* p3)
     {
-        EngineSubCell subCell = EngineCellOf(p0).SubCell(p1);
-        *p2 = subCell.DpiX;
-        *p3 = subCell.DpiY;
+        PointF dpi = EngineDpi(EngineCellOf(p0).SubCell(p1));
+        *p2 = dpi.X;
+        *p3 = dpi.Y;
     }
 
     // The ruler runs along the cell: 0 the vertical ruler, 1 the horizontal one, in pixels.
@@ -361,8 +367,24 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
-    // Nothing reads a calibration back from the engine.
-    internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6) => 1;
+    // MedicalViewerMeasurementUnit's units in an inch.
+    static readonly double[] _engineUnitsPerInch = { 1, 1 / 12.0, 25400, 25.4, 2.54, 0.0254 };
+
+    // A length p2 (unit p3) as measured on the sub-cells' frames is really p4 (unit p5): their
+    // resolution on the axes p6 (0 both, 1 x, 2 y) is scaled by the measured over the real length.
+    internal static unsafe partial int L_DispContainerCalibrateCell(HWND__* p0, int p1, double p2, uint p3, double p4, uint p5, uint p6)
+    {
+        double ratio = p2 / _engineUnitsPerInch[p3] / (p4 / _engineUnitsPerInch[p5]);
+        foreach (EngineSubCell subCell in EngineCellOf(p0).Targets(p1))
+        {
+            PointF dpi = EngineDpi(subCell);
+            if (p6 != 2)
+                subCell.DpiX = (float)(dpi.X * ratio);
+            if (p6 != 1)
+                subCell.DpiY = (float)(dpi.Y * ratio);
+        }
+        return EngineInvalidate(p0);
+    }
 
     // Zooms the sub-cells by factor about the client point (x, y), moving that point to (toX, toY).
     static unsafe void EngineZoom(HWND__* hWnd, double factor, int x, int y, int toX, int toY)
@@ -451,15 +473,50 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerIsSubCellFrozen(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).SubCell(p1).Frozen ? 1 : 0;
 
-    internal static unsafe partial int IsRegionExist(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).HasRegion ? 1 : 0;
+    internal static unsafe partial int IsRegionExist(HWND__* p0, int p1) => EngineCellOf(p0).SubCell(p1).Region != null ? 1 : 0;
 
-    internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell =>
+    // The frames (-1 all) that have a region are each handed a null region through the cell's
+    // region callback, which empties the region of the frame's page.
+    internal static unsafe partial int L_DispContainerRemoveBitmapRegion(HWND__* p0, int p1, uint p2)
     {
-        subCell.HasRegion = false;
-        subCell.RegionPath = null;
-    });
+        EngineCell cell = EngineCellOf(p0);
+        EngineCallBack callBack = EngineCallBackOf((IntPtr)p0, nameof(MedicalViewerCell_DotNetCallBack));
+        foreach (int frame in EngineFramesAddressed(cell, p1))
+            if (cell.SubCell(frame).Region != null && callBack != null)
+                ((delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)callBack.Function)(null, null, EngineCellIndex(EngineCellControl(p0)), frame, (void*)callBack.UserData);
+        EngineReadRegions(p0, p1);
+        return 1;
+    }
 
-    internal static unsafe partial void RecalcalculateRegionCount(HWND__* p0) { }
+    internal static unsafe partial void RecalcalculateRegionCount(HWND__* p0) => EngineReadRegions(p0, -1);
+
+    // The frames a sub-cell index stands for: -1 all of them, below -1 the active one.
+    static System.Collections.Generic.IEnumerable<int> EngineFramesAddressed(EngineCell cell, int index)
+    {
+        int first = index == -1 ? 0 : index < -1 ? cell.ActiveSubCell : index;
+        for (int frame = first; frame < (index == -1 ? cell.FrameCount : first + 1); frame++)
+            yield return frame;
+    }
+
+    // The engine reads the region of each frame (-1 all) from the frame's page, and draws it.
+    static unsafe void EngineReadRegions(HWND__* hWnd, int index)
+    {
+        EngineCell cell = EngineCellOf(hWnd);
+        byte* bitmap = stackalloc byte[216];
+        foreach (int frame in EngineFramesAddressed(cell, index))
+        {
+            EngineSubCell subCell = cell.SubCell(frame);
+            HRGN__* hRgn = null;
+            subCell.Region?.Dispose();
+            subCell.Region = null;
+            if (EngineFrameBitmap(cell, frame, bitmap) && L_GetBitmapRgnHandle((_BITMAPHANDLE*)bitmap, null, &hRgn) == 1 && hRgn != null)
+            {
+                subCell.Region = Region.FromHrgn((IntPtr)hRgn);
+                subCell.Region.ReleaseHrgn((IntPtr)hRgn);
+            }
+        }
+        EngineInvalidate(hWnd);
+    }
 
     // The sub-cells fill the cell in a rows x columns grid, each showing the frame of its slot;
     // -1 is outside the cell or a slot past the last frame.
@@ -577,20 +634,7 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerDrawReferenceLineBoundaries(HWND__* p0, int p1, uint p2) => EngineInvalidate(p0);
 
-    internal static unsafe partial int L_DispContainerRemoveCutPlaneLines(HWND__* p0, int p1, uint p2) => 1;
-
-    internal static unsafe partial void L_SetReferenceLineThickness(HWND__* p0, int p1, double p2) => EngineInvalidate(p0);
-
-    internal static unsafe partial void L_DispContainerMoveReferenceBy(HWND__* p0, int p1, double p2, double p3) => EngineInvalidate(p0);
-
-    // The engine numbers the generators the same way as the managed cut line lists.
-    internal static unsafe partial int GetGeneratorIndexInAPI(HWND__* p0, int p1, uint p2, int p3) => p1;
-
-    internal static unsafe partial int GetNETGeneratorIndex(HWND__* p0, int p1, uint p2) => p1;
-
     internal static unsafe partial void APIEnabledReferenceLine(HWND__* p0, int p1) => EngineInvalidate(p0);
-
-    internal static unsafe partial void APISetReferenceColor(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
     internal static unsafe partial int L_APISetReferenceLineMovable(HWND__* p0, int p1) => 1;
 

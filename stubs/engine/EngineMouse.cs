@@ -21,6 +21,8 @@ internal partial class Module1
         public uint Up;
         public Point Start, Last;
         public bool OverAnnotation;
+        // The points the pointer moved through (a free hand region's outline).
+        public readonly System.Collections.Generic.List<Point> Trace = new System.Collections.Generic.List<Point>();
     }
 
     static EngineDrag _engineDrag;
@@ -52,9 +54,12 @@ internal partial class Module1
 
     static unsafe void EngineMouseDown(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         EngineCell cell = EngineCellOf(hWnd);
+        EngineMouseCallBack(control, EngineDownMessage(e.Button), e.Location);
         control.Focus();
         MedicalViewer viewer = control.Parent as MedicalViewer;
         bool toggle = viewer != null && EngineContainerOf(viewer.Handle.ToPointer()).AllowMultipleSelection != 0 && (Control.ModifierKeys & Keys.Control) != 0;
@@ -66,6 +71,8 @@ internal partial class Module1
         int frame = GetSubCellIndex(hWnd, e.X, e.Y);
         if (frame != -1)
             EngineSetActiveSubCell(hWnd, frame);
+        if (frame != -1 && EngineCutLineClicked(control, cell, frame, e.Location))
+            return;
         (int Action, uint Flags) binding;
         if (!cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
             return;
@@ -80,6 +87,8 @@ internal partial class Module1
             drag.OverAnnotation = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(LeadPointD.Create(e.X, e.Y))).Length != 0;
         }
         _engineDrag = drag;
+        EngineUIChanged(control, drag.Action, e.Location, 0);
+        EngineUserAction(control, drag.Action, down, EngineMouseKeys(e.Button), e.Location);
         if (drag.Handler == 2)
             control.HandleAnnotationMouseDown(lParam, (uint)drag.Action);
         else if (drag.Handler == 1)
@@ -94,10 +103,16 @@ internal partial class Module1
 
     static unsafe void EngineMouseMove(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
+        EngineMouseCallBack((MedicalViewerBaseCell)sender, 0x200u, e.Location);
         EngineDrag drag = _engineDrag;
         if (drag == null || drag.Cell != sender)
             return;
         int lParam = EngineLParam(e.X, e.Y);
+        drag.Trace.Add(e.Location);
+        EngineUIChanged(drag.Cell, drag.Action, e.Location, 1);
+        EngineUserAction(drag.Cell, drag.Action, 0x200u, EngineMouseKeys(e.Button), e.Location);
         if (drag.Handler == 2)
             drag.Cell.HandleAnnotationMouseMove(lParam);
         else if (drag.Handler == 1)
@@ -109,6 +124,9 @@ internal partial class Module1
 
     static unsafe void EngineMouseUp(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
+        EngineMouseCallBack((MedicalViewerBaseCell)sender, EngineDownMessage(e.Button) + 1, e.Location);
         EngineDrag drag = _engineDrag;
         if (drag == null || drag.Cell != sender)
             return;
@@ -124,6 +142,8 @@ internal partial class Module1
             API_StopMangnifyGlass(hWnd, lParam);
         else
             EngineRegion(drag, e.Location);
+        EngineUIChanged(control, drag.Action, e.Location, 2);
+        EngineUserAction(control, drag.Action, drag.Up, 0, e.Location);
         EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_AnnotationClickedCallback));
         if (drag.OverAnnotation && callBack != null)
             ((delegate*<HWND__*, uint, int, int, int, int, void*, int>)callBack.Function)(hWnd, drag.Up, e.X, e.Y, EngineCellIndex(control), EngineCellOf(hWnd).ActiveSubCell, (void*)callBack.UserData);
@@ -131,7 +151,10 @@ internal partial class Module1
 
     static unsafe void EngineMouseDoubleClick(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
+        EngineMouseCallBack(control, EngineDownMessage(e.Button) + 2, e.Location);
         if (!control.HandleAnnotationMouseDoubleClick(EngineLParam(e.X, e.Y), 0))
             control.HandleMouseDoubleClick(EngineLParam(e.X, e.Y), 0);
     }
@@ -148,6 +171,8 @@ internal partial class Module1
             int slot = key.Key.Item2;
             EngineDrag drag = new EngineDrag { Cell = control, Action = key.Key.Item1 };
             EngineAct(drag, slot == 2 ? -8 : slot == 3 ? 8 : 0, slot == 0 ? -8 : slot == 1 ? 8 : 0, EngineLParam(control.Width / 2, control.Height / 2));
+            EngineUIChanged(control, drag.Action, new Point(control.Width / 2, control.Height / 2), 1);
+            EngineUserAction(control, drag.Action, 0x100u, key.Value, new Point(control.Width / 2, control.Height / 2));
         }
     }
 
@@ -253,42 +278,63 @@ internal partial class Module1
         control.Invalidate();
     }
 
-    // The rectangle, square, ellipse and circle region actions: the dragged shape, in image
-    // pixels, becomes the region of the frame through the cell's region callback.
+    // The rectangle, square, ellipse, circle and free hand region actions: the dragged shape (from
+    // its centre with the action's CreateFromCenter), or the traced outline, in image pixels, is
+    // combined with the frame's region by the action's Operation; the result goes to the frame
+    // through the cell's region callback, the shape and the operation to the region created one.
     static unsafe void EngineRegion(EngineDrag drag, Point end)
     {
         MedicalViewerActionType action = (MedicalViewerActionType)drag.Action;
-        if (action != MedicalViewerActionType.RectangleRegion && action != MedicalViewerActionType.SquareRegion && action != MedicalViewerActionType.EllipseRegion && action != MedicalViewerActionType.CircleRegion)
+        if (action != MedicalViewerActionType.RectangleRegion && action != MedicalViewerActionType.SquareRegion && action != MedicalViewerActionType.EllipseRegion && action != MedicalViewerActionType.CircleRegion && action != MedicalViewerActionType.FreeHandRegion)
             return;
         HWND__* hWnd = (HWND__*)drag.Cell.Handle.ToPointer();
-        int frame = GetSubCellIndex(hWnd, drag.Start.X, drag.Start.Y);
+        EngineCell cell = EngineCellOf(hWnd);
+        int frame = GetSubCellIndex(hWnd, drag.Start.X, drag.Start.Y), index = EngineCellIndex(drag.Cell);
         EngineCallBack callBack = EngineCallBackOf(drag.Cell.Handle, nameof(MedicalViewerCell_DotNetCallBack));
         if (frame == -1 || callBack == null)
             return;
+        byte[] block = EngineActionBlock(cell, drag.Action, frame, 0) ?? new byte[MedicalViewerBaseCell.ActionBlockSize];
+        RasterRegionCombineMode operation = (RasterRegionCombineMode)BitConverter.ToInt32(block, 4);
         PointF start = EngineMap(hWnd, frame, drag.Start, true), stop = EngineMap(hWnd, frame, end, true);
+        if (BitConverter.ToInt32(block, 0) != 0)
+            start = new PointF(2 * start.X - stop.X, 2 * start.Y - stop.Y);
         float width = Math.Abs(stop.X - start.X), height = Math.Abs(stop.Y - start.Y);
         if (action == MedicalViewerActionType.SquareRegion || action == MedicalViewerActionType.CircleRegion)
             width = height = Math.Min(width, height);
         RectangleF shape = new RectangleF(stop.X < start.X ? start.X - width : start.X, stop.Y < start.Y ? start.Y - height : start.Y, width, height);
-        if (width < 1 || height < 1)
-            return;
-        GraphicsPath path = new GraphicsPath();
-        if (action == MedicalViewerActionType.RectangleRegion || action == MedicalViewerActionType.SquareRegion)
-            path.AddRectangle(shape);
-        else
-            path.AddEllipse(shape);
-        using (Bitmap bitmap = new Bitmap(1, 1))
-        using (Graphics graphics = Graphics.FromImage(bitmap))
-        using (Region region = new Region(path))
+        using (GraphicsPath path = new GraphicsPath())
         {
-            IntPtr hRgn = region.GetHrgn(graphics);
-            ((delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)callBack.Function)((HRGN__*)hRgn, null, EngineCellIndex(drag.Cell), frame, (void*)callBack.UserData);
-            region.ReleaseHrgn(hRgn);
+            if (action == MedicalViewerActionType.FreeHandRegion)
+            {
+                if (drag.Trace.Count > 2)
+                    path.AddPolygon(drag.Trace.ConvertAll(point => EngineMap(hWnd, frame, point, true)).ToArray());
+            }
+            else if (action == MedicalViewerActionType.RectangleRegion || action == MedicalViewerActionType.SquareRegion)
+                path.AddRectangle(shape);
+            else
+                path.AddEllipse(shape);
+            if (path.GetBounds().Width < 1 || path.GetBounds().Height < 1)
+                return;
+            using (Region created = new Region(path))
+            using (Region region = operation == RasterRegionCombineMode.Set || cell.SubCell(frame).Region == null ? new Region(Rectangle.Empty) : cell.SubCell(frame).Region.Clone())
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                if (operation == RasterRegionCombineMode.And)
+                    region.Intersect(created);
+                else if (operation == RasterRegionCombineMode.Xor)
+                    region.Xor(created);
+                else
+                    region.Union(created);
+                IntPtr hRgn = region.GetHrgn(graphics), hCreated = created.GetHrgn(graphics);
+                ((delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)callBack.Function)((HRGN__*)hRgn, null, index, frame, (void*)callBack.UserData);
+                EngineCallBack createdCallBack = EngineCallBackOf(drag.Cell.Handle, nameof(MedicalViewerCell_RegionCreatedCallback));
+                if (createdCallBack != null)
+                    ((delegate*<HWND__*, HRGN__*, int, int, uint, void*, int>)createdCallBack.Function)(hWnd, (HRGN__*)hCreated, index, frame, (uint)operation, (void*)createdCallBack.UserData);
+                region.ReleaseHrgn(hRgn);
+                created.ReleaseHrgn(hCreated);
+            }
         }
-        EngineSubCell subCell = EngineCellOf(hWnd).SubCell(frame);
-        subCell.HasRegion = true;
-        subCell.RegionPath?.Dispose();
-        subCell.RegionPath = path;
-        EngineInvalidate(hWnd);
+        EngineReadRegions(hWnd, frame);
     }
 }

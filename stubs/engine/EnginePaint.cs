@@ -1,7 +1,8 @@
 // Plain stand-in for the native display engine, written for this project: painting a cell with
 // GDI+. Each sub-cell slot shows its frame fitted to the slot with the sub-cell's scale, offset,
-// rotation, flip, reverse, invert and window level, then the cell's paint callbacks are called
-// in the engine's order: PrePaint, PaintImage, the tags, the annotations and PostPaint.
+// rotation, flip, reverse, invert and window level, its region tinted and its cut lines, then the
+// cell's paint callbacks are called in the engine's order: PrePaint, PaintImage, the tags, the
+// annotations, the custom paint and PostPaint.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -200,6 +201,8 @@ internal partial class Module1
             info.hDC = info.hdc = hdc.ToPointer();
             if (name == nameof(MedicalViewerCell_AnnotationDotNetCallBack))
                 return ((delegate*<int, void*, uint, void*, int>)callBack.Function)((int)info.uCellIndex, &info, ANNECB.ANNECB_PAINT, (void*)callBack.UserData);
+            if (name == nameof(MedicalViewerCell_CustomPaintCallback))
+                return ((delegate*<HWND__*, HDC__*, tagRECT*, int, int, void*, int>)callBack.Function)((HWND__*)control.Handle, (HDC__*)info.hDC, &info.rcCell, (int)info.uCellIndex, info.uSubCellIndex, (void*)callBack.UserData);
             if (name == nameof(MedicalViewerBaseCell_UserTagCallback))
                 return ((delegate*<HWND__*, int, HDC__*, tagRECT*, void*, int>)callBack.Function)((HWND__*)control.Handle, (int)info.uCellIndex, (HDC__*)info.hDC, &info.rcCell, (void*)callBack.UserData);
             return ((delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)callBack.Function)((HWND__*)control.Handle, &info, (void*)callBack.UserData);
@@ -215,8 +218,12 @@ internal partial class Module1
         return new tagRECT { left = (int)rect.Left, top = (int)rect.Top, right = (int)Math.Ceiling(rect.Right), bottom = (int)Math.Ceiling(rect.Bottom) };
     }
 
+    // The custom paint callback raises the cell's Paint with MedicalViewerPaintEventArgs, which the
+    // engine leaves alone.
     static unsafe void EnginePaint(object sender, PaintEventArgs e)
     {
+        if (e is MedicalViewerPaintEventArgs)
+            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         EngineCell cell = EngineCellOf(hWnd);
@@ -239,12 +246,14 @@ internal partial class Module1
                     && EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PaintImageCallBack), info) != 0 && image != null)
                 {
                     EngineDrawImage(graphics, image, matrix, rect);
-                    if (cell.SubCell(frame).RegionPath != null)
-                        using (GraphicsPath outline = (GraphicsPath)cell.SubCell(frame).RegionPath.Clone())
+                    if (cell.SubCell(frame).Region != null)
+                        using (Region shown = cell.SubCell(frame).Region.Clone())
+                        using (Brush tint = new SolidBrush(Color.FromArgb(80, Color.Yellow)))
                         {
-                            outline.Transform(matrix);
-                            graphics.DrawPath(Pens.Yellow, outline);
+                            shown.Transform(matrix);
+                            graphics.FillRegion(tint, shown);
                         }
+                    EngineDrawCutLines(graphics, control, cell, frame, rect);
                     if (cell.Magnifier.HasValue && rect.Contains(cell.Magnifier.Value))
                         EngineDrawMagnifier(graphics, cell.SpyGlassImage ?? image, matrix, cell.Magnifier.Value, EngineMagnifierBlock(cell, frame));
                 }
@@ -256,6 +265,7 @@ internal partial class Module1
                     EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_AnnotationDotNetCallBack), info);
                 if (slots > 1 && frame == cell.ActiveSubCell)
                     graphics.DrawRectangle(Pens.Yellow, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
+                EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_CustomPaintCallback), info);
                 EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PostPaintCallBack), info);
             }
         }

@@ -29,11 +29,12 @@ internal partial class Module1
         public int Width, Center, DefaultWidth, DefaultCenter, Rotation;
         public int BoundsEnabled, MinimumCenter, MaximumCenter, MinimumWidth, MaximumWidth;
         public double OffsetX, OffsetY, Scale = 1.0;
-        public bool Flipped, Reversed, Inverted, Frozen, HasRegion;
+        public bool Flipped, Reversed, Inverted, Frozen;
         public float DpiX, DpiY;
         public int Alpha = 255;
-        // The outline of the frame's region, in image pixels.
-        public System.Drawing.Drawing2D.GraphicsPath RegionPath;
+        // The region of the frame, in image pixels, as the engine last read it from its page (null
+        // when it has none).
+        public Region Region;
         // What the annotation container was last told: the image size and the zoom and offset.
         public Size AnnotationSize;
         public PointF AnnotationOffset;
@@ -62,6 +63,8 @@ internal partial class Module1
         public IntPtr BitmapList;
         public double PixelSpacing;
         public readonly HashSet<int> Actions = new HashSet<int>();
+        // The cut lines of a generator cell, in the engine's order (EngineCutLines.cs).
+        public readonly List<EngineCutLine> CutLines = new List<EngineCutLine>();
         public readonly Dictionary<int, (int Action, uint Flags)> Buttons = new Dictionary<int, (int, uint)>();
         public readonly Dictionary<(int, int), uint> Keys = new Dictionary<(int, int), uint>();
         public readonly Dictionary<(int, int, uint), byte[]> ActionProperties = new Dictionary<(int, int, uint), byte[]>();

@@ -1,0 +1,221 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+using System.Windows.Forms;
+using Leadtools;
+using Leadtools.Annotations.Engine;
+using Leadtools.MedicalViewer;
+using Xunit;
+using static MedicalViewer.Tests.ViewerForm;
+using MedicalViewerControl = Leadtools.MedicalViewer.MedicalViewer;
+
+namespace MedicalViewer.Tests
+{
+   // Calibration, regions, cut lines and the events the engine raises as frames arrive and the
+   // mouse drives a cell. The cells show a 64 x 64 gradient (image x gives the value 4x).
+   public class EngineCallbackTests
+   {
+      static void Mouse(Control cell, string what, Point p)
+      {
+         Raise(cell, "Mouse" + what, new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+      }
+
+      static void Drag(Control cell, Point from, Point to)
+      {
+         Mouse(cell, "Down", from);
+         Mouse(cell, "Move", new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2));
+         Mouse(cell, "Move", to);
+         Mouse(cell, "Up", to);
+      }
+
+      // The client point at the middle of image pixel (x, y).
+      static Point At(MedicalViewerCell cell, int x, int y)
+      {
+         Point a = cell.PointToClient(new Point(x, y)), b = cell.PointToClient(new Point(x + 1, y + 1));
+         return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
+      }
+
+      // The region tint shows as more red than blue on the gray image.
+      static bool Tinted(Bitmap shot, Point p)
+      {
+         Color c = shot.GetPixel(p.X, p.Y);
+         return c.R - c.B > 20;
+      }
+
+      // A red pixel within a pixel above or below p.
+      static bool RedNear(Bitmap shot, Point p)
+      {
+         for (int y = p.Y - 1; y <= p.Y + 1; y++)
+            if (shot.GetPixel(p.X, y) == Color.FromArgb(255, 0, 0))
+               return true;
+         return false;
+      }
+
+      [Fact]
+      public void Calibrate_ChangesTheLengthARulerMeasuresOnTheGivenAxis()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         {
+            MedicalViewerMultiCell cell = f.AddCell();
+            AnnContainer container = cell.SubCells[0].AnnotationContainer;
+            AnnPolyRulerObject ruler = new AnnPolyRulerObject();
+            ruler.Points.Add(LeadPointD.Create(0, 0));
+            ruler.Points.Add(LeadPointD.Create(96, 0));
+            container.Children.Add(ruler);
+            Func<double> millimeters = () => ruler.GetRulerLength(1.0).Value / container.Mapper.SourceDpiX * 25.4;
+            Assert.Equal(25.4, millimeters(), 3);
+
+            // 10 mm as measured are really 2 cm: the ruler measures twice as long.
+            cell.Calibrate(10, MedicalViewerMeasurementUnit.Millimeters, 2, MedicalViewerMeasurementUnit.Centimeters, MedicalViewerCalibrationAxis.XAxis);
+            Assert.Equal(50.8, millimeters(), 3);
+            Assert.Equal(96, container.Mapper.SourceDpiY, 3);
+         }
+      }
+
+      [Fact]
+      public void RegionDrag_TakesTheActionsProperties_AndRaisesRegionCreated()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         {
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.RectangleRegion);
+            cell.SetActionProperties(MedicalViewerActionType.RectangleRegion, new MedicalViewerRegion { CreateFromCenter = true, Operation = RasterRegionCombineMode.Or });
+            MedicalViewerRegion properties = (MedicalViewerRegion)cell.GetActionProperties(MedicalViewerActionType.RectangleRegion);
+            Assert.True(properties.CreateFromCenter);
+            Assert.Equal(RasterRegionCombineMode.Or, properties.Operation);
+            List<MedicalViewerRegionCreatedEventArgs> created = new List<MedicalViewerRegionCreatedEventArgs>();
+            cell.RegionCreated += (s, e) => created.Add(e);
+
+            Drag(cell, At(cell, 20, 20), At(cell, 30, 30));
+            Drag(cell, At(cell, 50, 50), At(cell, 55, 55));
+            Assert.Equal(2, created.Count);
+            Assert.Equal(0, created[0].SubCellIndex);
+            Assert.Equal(RasterRegionCombineMode.Or, (RasterRegionCombineMode)created[1].State);
+            using (Graphics g = cell.CreateGraphics())
+            {
+               RectangleF bounds = created[0].Region.GetBounds(g);
+               Assert.InRange(bounds.X, 9, 11);
+               Assert.InRange(bounds.Right, 29, 31);
+            }
+            // Both shapes make the frame's region, which is drawn.
+            Bitmap shot = Shot(cell);
+            Assert.True(Tinted(shot, At(cell, 12, 12)));
+            Assert.True(Tinted(shot, At(cell, 52, 52)));
+            Assert.False(Tinted(shot, At(cell, 40, 40)));
+         }
+      }
+
+      [Fact]
+      public void RemoveRegion_EmptiesTheRegionOfTheImagesPage()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
+         {
+            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.EllipseRegion);
+            Drag(cell, At(cell, 10, 10), At(cell, 40, 40));
+            MedicalViewerMultiCell before = new MedicalViewerMultiCell(cell.Image);
+            f.Viewer.Cells.Add(before);
+            Assert.True(before.VirtualImage[0].HasRegion);
+
+            cell.RemoveRegion();
+            Assert.False(cell.VirtualImage[0].HasRegion);
+            MedicalViewerMultiCell after = new MedicalViewerMultiCell(cell.Image);
+            f.Viewer.Cells.Add(after);
+            Assert.False(after.VirtualImage[0].HasRegion);
+         }
+      }
+
+      [Fact]
+      public void ConvertAnnotationToRegion_GivesTheFrameARegion_ThatIsDrawn()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         {
+            MedicalViewerMultiCell cell = f.AddCell();
+            Application.DoEvents();
+            AnnContainer container = cell.SubCells[0].AnnotationContainer;
+            Point from = At(cell, 10, 10), to = At(cell, 30, 30);
+            container.Children.Add(new AnnRectangleObject { Rect = container.Mapper.RectToContainerCoordinates(LeadRectD.Create(from.X, from.Y, to.X - from.X, to.Y - from.Y)) });
+
+            cell.ConvertAnnotationToRegion(RasterRegionCombineMode.Set, true);
+            Assert.True(cell.VirtualImage[0].HasRegion);
+            Assert.Empty(container.Children);
+            Bitmap shot = Shot(cell);
+            Assert.True(Tinted(shot, At(cell, 20, 20)));
+            Assert.False(Tinted(shot, At(cell, 40, 20)));
+         }
+      }
+
+      [Fact]
+      public void SetRequestedImage_RaisesFramesLoaded()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         {
+            MedicalViewerMultiCell cell = new MedicalViewerMultiCell();
+            f.Viewer.Cells.Add(cell);
+            f.Viewer.LowMemoryUsageEnabled = true;
+            cell.EnableLowMemoryUsage(0, 3, null);
+            List<int> loaded = new List<int>();
+            cell.FramesLoaded += (s, e) => loaded.AddRange(e.FramesLoadedIndexes);
+            cell.SetRequestedImage(MakeImage(1), 2);
+            Assert.Equal(new[] { 2 }, loaded);
+         }
+      }
+
+      [Fact]
+      public void CallerDefinedAction_GetsTheMouseWithTheFrame_AndUIChangedFollowsIt()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         {
+            MedicalViewerMultiCell cell = f.AddTool((MedicalViewerActionType)101, 2);
+            List<string> heard = new List<string>();
+            cell.UserActionMouseDown += (s, e) => heard.Add("down " + e.ActionID + " " + e.Images[0].Width + " " + (e.X, e.Y));
+            cell.UserActionMouseMove += (s, e) => heard.Add("move " + (e.X, e.Y));
+            cell.UserActionMouseUp += (s, e) => heard.Add("up " + e.Button);
+            cell.UIChanged += (s, e) => heard.Add("ui " + (int)e.ActionType + " " + (int)e.ActionState);
+
+            Mouse(cell, "Down", new Point(100, 120));
+            Mouse(cell, "Move", new Point(110, 130));
+            Mouse(cell, "Up", new Point(110, 130));
+            Assert.Equal(new[] { "ui 101 0", "down 101 64 (100, 120)", "ui 101 1", "move (110, 130)", "ui 101 2", "up Left" }, heard);
+         }
+      }
+
+      [Fact]
+      public void CutLine_IsDrawnAcrossTheGenerator_InItsColour_AndCenterMovesIt()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
+         {
+            MedicalViewerMultiCell generator = f.AddCell(4), derivative = f.AddCell();
+            MedicalViewerPlaneCutLine line = new MedicalViewerPlaneCutLine(derivative);
+            generator.ReferenceLine.CutLines.Add(line);
+            line.Color = Color.Red;
+            Assert.True(RedNear(Shot(generator), generator.PointToClient(new Point(5, 32))));
+
+            line.Center = new Point2D(0, 10);
+            Bitmap shot = Shot(generator);
+            Assert.True(RedNear(shot, generator.PointToClient(new Point(5, 42))));
+            Assert.False(RedNear(shot, generator.PointToClient(new Point(5, 32))));
+         }
+      }
+
+      [Fact]
+      public void ClickOnACutLine_RaisesPlaneCutLineClicked_WithTheLinesIndex()
+      {
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 3)))
+         {
+            MedicalViewerMultiCell generator = f.AddCell(4), first = f.AddCell(), second = f.AddCell();
+            generator.ReferenceLine.CutLines.Add(new MedicalViewerPlaneCutLine(first));
+            generator.ReferenceLine.CutLines.Add(new MedicalViewerPlaneCutLine(second));
+            generator.ReferenceLine.CutLines[1].Center = new Point2D(0, 16);
+            List<MedicalViewerPlaneCutLineEventArgs> clicked = new List<MedicalViewerPlaneCutLineEventArgs>();
+            generator.PlaneCutLineClicked += (s, e) => clicked.Add(e);
+
+            Point on = generator.PointToClient(new Point(20, 48));
+            Mouse(generator, "Down", on);
+            Mouse(generator, "Up", on);
+            Mouse(generator, "Down", generator.PointToClient(new Point(20, 40)));
+            Assert.Single(clicked);
+            Assert.Equal(1, clicked[0].CutLineIndex);
+            Assert.Equal(on.X, clicked[0].X);
+         }
+      }
+   }
+}
