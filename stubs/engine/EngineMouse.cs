@@ -1,9 +1,11 @@
 // Plain stand-in for the native display engine, written for this project: the mouse and the
-// keyboard on a cell. A press selects the cell and makes the sub-cell under it active, then the
-// action bound to the button (SetAction) follows the drag: annotation, zoom, probe, polygon and
-// translucency actions through the cell's managed handlers; window level, scale, offset, stack,
-// magnify glass and alpha by the engine's own state, with a repaint and the matching callback.
-// Keys bound to an action (SetActionKeys) move it as a short drag would.
+// keyboard on a cell. Each message goes to the mouse callback. A press selects the cell and makes
+// the sub-cell under it active; a press on a cut line is the line's, else the action bound to the
+// button (SetAction) follows the drag: annotation, zoom, probe, polygon and translucency actions
+// through the cell's managed handlers; window level, scale, offset, stack, magnify glass, alpha
+// and regions by the engine's own state, with a repaint and the matching callback; UI changed
+// and (for a caller-defined action) the user action callback hear of each step. Keys bound to an
+// action (SetActionKeys) move it as a short drag would.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
