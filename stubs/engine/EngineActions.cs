@@ -49,10 +49,12 @@ internal partial class Module1
 
     // The block of (action, sub-cell, level) is kept as given; -1 stores it for every sub-cell. A
     // cell level (1) block also sets the values it carries: the window level, the scale in
-    // percent, the offset and the stack's active sub-cell.
+    // percent, the offset and the stack's active sub-cell. A block of no level (-1: the region
+    // and nudge tool setters mark none) is kept as the viewer level (0) one.
     internal static unsafe partial int L_DispContainerSetActionProperties(HWND__* p0, int p1, int p2, void* p3, uint p4)
     {
         EngineCell cell = EngineCellOf(p0);
+        p4 = p4 > 1 ? 0 : p4;
         byte[] block = new byte[MedicalViewerBaseCell.ActionBlockSize];
         Marshal.Copy((IntPtr)p3, block, 0, MedicalViewerBaseCell.ActionBlockSize);
         if (p2 == -1)
@@ -82,13 +84,13 @@ internal partial class Module1
         return 1;
     }
 
-    // The block of (action, sub-cell, level) as ints: the sub-cell's own, else the one for every
-    // sub-cell, else zeros.
-    static unsafe int[] EngineActionBlock(EngineCell cell, int action, int subCell, uint level)
+    // The block of (action, sub-cell, level) as ints (a sub-cell below -1 is the active one); zeros
+    // for none.
+    static int[] EngineActionValues(EngineCell cell, int action, int subCell, uint level)
     {
-        byte[] block;
         int[] values = new int[MedicalViewerBaseCell.ActionBlockSize / 4];
-        if (cell.ActionProperties.TryGetValue((action, subCell < -1 ? cell.ActiveSubCell : subCell, level), out block) || cell.ActionProperties.TryGetValue((action, -1, level), out block))
+        byte[] block = EngineActionBlock(cell, action, subCell < -1 ? cell.ActiveSubCell : subCell, level);
+        if (block != null)
             Buffer.BlockCopy(block, 0, values, 0, block.Length);
         return values;
     }
@@ -124,13 +126,24 @@ internal partial class Module1
         return 1;
     }
 
+    // The block kept for (action, sub-cell, level), else the one for every sub-cell; null for none.
+    static byte[] EngineActionBlock(EngineCell cell, int action, int subCell, uint level)
+    {
+        byte[] block;
+        return cell.ActionProperties.TryGetValue((action, subCell, level), out block) || cell.ActionProperties.TryGetValue((action, -1, level), out block) ? block : null;
+    }
+
+    // The block of an action of the frame (or of all sub-cells), the cell level's before the viewer
+    // level's; null for none.
+    static byte[] EngineActionBlock(EngineCell cell, int action, int frame) => EngineActionBlock(cell, action, frame, 1) ?? EngineActionBlock(cell, action, frame, 0);
+
     // A panoramic polygon is traced by one click a point.
     internal static partial int IsMultipleClickAction(int p0) => p0 == (int)Leadtools.MedicalViewer.MedicalViewerActionType.PanoramicPolygon ? 1 : 0;
 
     internal static unsafe partial int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3) => 0;
 
     // The cursor of the action's viewer-level block; null (the cell keeps its cursor) when none was set.
-    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => (HICON__*)EngineActionBlock(EngineCellOf(p0), (int)p1, -2, 0)[1];
+    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => (HICON__*)EngineActionValues(EngineCellOf(p0), (int)p1, -2, 0)[1];
 
     // Distance of the point (p2, p3) from the segment (p4, p5)-(p6, p7).
     internal static unsafe partial double GetDistanceFromTwoPoints(HWND__* p0, int p1, float p2, float p3, float p4, float p5, float p6, float p7)

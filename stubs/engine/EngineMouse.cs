@@ -1,11 +1,12 @@
 // Plain stand-in for the native display engine, written for this project: the mouse and the
-// keyboard on a cell. A press selects the cell and makes the sub-cell under it active, then the
-// action bound to the button (SetAction) follows the drag: annotation, zoom, probe, polygon and
-// translucency actions through the cell's managed handlers; window level, scale, offset, stack,
-// magnify and spy glass and alpha by the engine's own state, with a repaint and the matching
-// callback (the spy glass also its texts), leaving frozen cells and sub-cells as they are. Keys
-// bound to an action (SetActionKeys) move it as a short drag would. The action's viewer-level
-// block gives the cursor shown while dragging.
+// keyboard on a cell. A press selects the cell and makes the sub-cell under it active; a press on
+// a cut line is the line's, else the action bound to the button (SetAction) follows the drag:
+// annotation, zoom, probe, polygon and translucency actions through the cell's managed handlers;
+// window level, scale, offset, stack, magnify and spy glass, alpha and regions by the engine's own
+// state, with a repaint and the matching callback (the spy glass also its texts), leaving frozen
+// cells and sub-cells as they are; UI changed and (for a caller-defined action) the user action
+// callback hear of each step. Keys bound to an action (SetActionKeys) move it as a short drag
+// would. The action's viewer-level block gives the cursor shown while dragging.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -25,6 +26,8 @@ internal partial class Module1
         public Point Start, Last;
         public bool OverAnnotation;
         public Cursor CellCursor;
+        // The points the pointer moved through (a free hand region's outline).
+        public readonly List<Point> Trace = new List<Point>();
     }
 
     static EngineDrag _engineDrag;
@@ -56,9 +59,12 @@ internal partial class Module1
 
     static unsafe void EngineMouseDown(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         EngineCell cell = EngineCellOf(hWnd);
+        EngineMouseCallBack(control, EngineDownMessage(e.Button), e.Location);
         control.Focus();
         MedicalViewer viewer = control.Parent as MedicalViewer;
         bool toggle = viewer != null && EngineContainerOf(viewer.Handle.ToPointer()).AllowMultipleSelection != 0 && (Control.ModifierKeys & Keys.Control) != 0;
@@ -70,6 +76,8 @@ internal partial class Module1
         int frame = GetSubCellIndex(hWnd, e.X, e.Y);
         if (frame != -1)
             EngineSetActiveSubCell(hWnd, frame);
+        if (frame != -1 && EngineCutLineClicked(control, cell, frame, e.Location))
+            return;
         (int Action, uint Flags) binding;
         if (EngineTitlebarPressed(control, cell, frame, e.Location) || !cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
             return;
@@ -93,6 +101,8 @@ internal partial class Module1
             drag.CellCursor = control.Cursor;
             control.Cursor = new Cursor((IntPtr)cursor);
         }
+        EngineUIChanged(control, drag.Action, e.Location, 0);
+        EngineUserAction(control, drag.Action, down, EngineMouseKeys(e.Button), e.Location);
         if (drag.Handler == 2)
             control.HandleAnnotationMouseDown(lParam, (uint)drag.Action);
         else if (drag.Handler == 1)
@@ -109,6 +119,9 @@ internal partial class Module1
 
     static unsafe void EngineMouseMove(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
+        EngineMouseCallBack((MedicalViewerBaseCell)sender, 0x200u, e.Location);
         EngineDrag drag = _engineDrag;
         // Between the presses of an object drawn point by point, the pointer still moves its last point.
         if (drag == null && ((MedicalViewerBaseCell)sender)._drawDesigner != null)
@@ -116,6 +129,9 @@ internal partial class Module1
         if (drag == null || drag.Cell != sender)
             return;
         int lParam = EngineLParam(e.X, e.Y);
+        drag.Trace.Add(e.Location);
+        EngineUIChanged(drag.Cell, drag.Action, e.Location, 1);
+        EngineUserAction(drag.Cell, drag.Action, 0x200u, EngineMouseKeys(e.Button), e.Location);
         if (drag.Handler == 2)
             drag.Cell.HandleAnnotationMouseMove(lParam);
         else if (drag.Handler == 1)
@@ -127,7 +143,7 @@ internal partial class Module1
             // and the drag goes on from there.
             Size size = drag.Cell.ClientSize;
             Point wrapped = new Point((e.X % size.Width + size.Width) % size.Width, (e.Y % size.Height + size.Height) % size.Height);
-            if (wrapped != e.Location && EngineActionBlock(EngineCellOf((HWND__*)drag.Cell.Handle), drag.Action, -2, 0)[3] != 0)
+            if (wrapped != e.Location && EngineActionValues(EngineCellOf((HWND__*)drag.Cell.Handle), drag.Action, -2, 0)[3] != 0)
             {
                 Cursor.Position = drag.Cell.PointToScreen(wrapped);
                 drag.Last = wrapped;
@@ -139,6 +155,9 @@ internal partial class Module1
 
     static unsafe void EngineMouseUp(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
+        EngineMouseCallBack((MedicalViewerBaseCell)sender, EngineDownMessage(e.Button) + 1, e.Location);
         EngineDrag drag = _engineDrag;
         if (drag == null || drag.Cell != sender)
             return;
@@ -156,6 +175,8 @@ internal partial class Module1
             API_StopMangnifyGlass(hWnd, lParam);
         else
             EngineRegion(drag, e.Location);
+        EngineUIChanged(control, drag.Action, e.Location, 2);
+        EngineUserAction(control, drag.Action, drag.Up, 0, e.Location);
         EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerBaseCell_AnnotationClickedCallback));
         if (drag.OverAnnotation && callBack != null)
             ((delegate*<HWND__*, uint, int, int, int, int, void*, int>)callBack.Function)(hWnd, drag.Up, e.X, e.Y, EngineCellIndex(control), EngineCellOf(hWnd).ActiveSubCell, (void*)callBack.UserData);
@@ -163,7 +184,10 @@ internal partial class Module1
 
     static unsafe void EngineMouseDoubleClick(object sender, MouseEventArgs e)
     {
+        if (e is MedicalViewerCellMouseEventArgs)
+            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
+        EngineMouseCallBack(control, EngineDownMessage(e.Button) + 2, e.Location);
         if (!control.HandleAnnotationMouseDoubleClick(EngineLParam(e.X, e.Y), 0))
             control.HandleMouseDoubleClick(EngineLParam(e.X, e.Y), 0);
     }
@@ -180,6 +204,8 @@ internal partial class Module1
             int slot = key.Key.Item2;
             EngineDrag drag = new EngineDrag { Cell = control, Action = key.Key.Item1 };
             EngineAct(drag, slot == 2 ? -8 : slot == 3 ? 8 : 0, slot == 0 ? -8 : slot == 1 ? 8 : 0, EngineLParam(control.Width / 2, control.Height / 2));
+            EngineUIChanged(control, drag.Action, new Point(control.Width / 2, control.Height / 2), 1);
+            EngineUserAction(control, drag.Action, 0x100u, key.Value, new Point(control.Width / 2, control.Height / 2));
         }
     }
 
@@ -208,7 +234,7 @@ internal partial class Module1
         EngineCell cell = EngineCellOf(hWnd);
         int active = cell.ActiveSubCell, target = control._applyOnIndividualSubCell ? active : -1;
         EngineSubCell subCell = cell.SubCell(active);
-        int[] settings = EngineActionBlock(cell, drag.Action, active, 0);
+        int[] settings = EngineActionValues(cell, drag.Action, active, 0);
         dx *= Math.Max(1, settings[2]);
         dy *= Math.Max(1, settings[2]);
         List<int> targets = EngineUnfrozen(cell, target);
@@ -240,7 +266,7 @@ internal partial class Module1
                 drag.Stack += dy;
                 if (Math.Abs(drag.Stack) >= 8 && cell.FrameCount > 0 && targets.Count > 0)
                 {
-                    int frame = Math.Min(cell.FrameCount - 1, Math.Max(0, active + drag.Stack / 8 * Math.Max(1, EngineActionBlock(cell, drag.Action, active, 1)[4])));
+                    int frame = Math.Min(cell.FrameCount - 1, Math.Max(0, active + drag.Stack / 8 * Math.Max(1, EngineActionValues(cell, drag.Action, active, 1)[4])));
                     drag.Stack %= 8;
                     if (frame != active)
                     {
@@ -323,42 +349,63 @@ internal partial class Module1
         control.Invalidate();
     }
 
-    // The rectangle, square, ellipse and circle region actions: the dragged shape, in image
-    // pixels, becomes the region of the frame through the cell's region callback.
+    // The rectangle, square, ellipse, circle and free hand region actions: the dragged shape (from
+    // its centre with the action's CreateFromCenter), or the traced outline, in image pixels, is
+    // combined with the frame's region by the action's Operation; the result goes to the frame
+    // through the cell's region callback, the shape and the operation to the region created one.
     static unsafe void EngineRegion(EngineDrag drag, Point end)
     {
         MedicalViewerActionType action = (MedicalViewerActionType)drag.Action;
-        if (action != MedicalViewerActionType.RectangleRegion && action != MedicalViewerActionType.SquareRegion && action != MedicalViewerActionType.EllipseRegion && action != MedicalViewerActionType.CircleRegion)
+        if (action != MedicalViewerActionType.RectangleRegion && action != MedicalViewerActionType.SquareRegion && action != MedicalViewerActionType.EllipseRegion && action != MedicalViewerActionType.CircleRegion && action != MedicalViewerActionType.FreeHandRegion)
             return;
         HWND__* hWnd = (HWND__*)drag.Cell.Handle.ToPointer();
-        int frame = GetSubCellIndex(hWnd, drag.Start.X, drag.Start.Y);
+        EngineCell cell = EngineCellOf(hWnd);
+        int frame = GetSubCellIndex(hWnd, drag.Start.X, drag.Start.Y), index = EngineCellIndex(drag.Cell);
         EngineCallBack callBack = EngineCallBackOf(drag.Cell.Handle, nameof(MedicalViewerCell_DotNetCallBack));
         if (frame == -1 || callBack == null)
             return;
+        byte[] block = EngineActionBlock(cell, drag.Action, frame, 0) ?? new byte[MedicalViewerBaseCell.ActionBlockSize];
+        RasterRegionCombineMode operation = (RasterRegionCombineMode)BitConverter.ToInt32(block, 4);
         PointF start = EngineMap(hWnd, frame, drag.Start, true), stop = EngineMap(hWnd, frame, end, true);
+        if (BitConverter.ToInt32(block, 0) != 0)
+            start = new PointF(2 * start.X - stop.X, 2 * start.Y - stop.Y);
         float width = Math.Abs(stop.X - start.X), height = Math.Abs(stop.Y - start.Y);
         if (action == MedicalViewerActionType.SquareRegion || action == MedicalViewerActionType.CircleRegion)
             width = height = Math.Min(width, height);
         RectangleF shape = new RectangleF(stop.X < start.X ? start.X - width : start.X, stop.Y < start.Y ? start.Y - height : start.Y, width, height);
-        if (width < 1 || height < 1)
-            return;
-        GraphicsPath path = new GraphicsPath();
-        if (action == MedicalViewerActionType.RectangleRegion || action == MedicalViewerActionType.SquareRegion)
-            path.AddRectangle(shape);
-        else
-            path.AddEllipse(shape);
-        using (Bitmap bitmap = new Bitmap(1, 1))
-        using (Graphics graphics = Graphics.FromImage(bitmap))
-        using (Region region = new Region(path))
+        using (GraphicsPath path = new GraphicsPath())
         {
-            IntPtr hRgn = region.GetHrgn(graphics);
-            ((delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)callBack.Function)((HRGN__*)hRgn, null, EngineCellIndex(drag.Cell), frame, (void*)callBack.UserData);
-            region.ReleaseHrgn(hRgn);
+            if (action == MedicalViewerActionType.FreeHandRegion)
+            {
+                if (drag.Trace.Count > 2)
+                    path.AddPolygon(drag.Trace.ConvertAll(point => EngineMap(hWnd, frame, point, true)).ToArray());
+            }
+            else if (action == MedicalViewerActionType.RectangleRegion || action == MedicalViewerActionType.SquareRegion)
+                path.AddRectangle(shape);
+            else
+                path.AddEllipse(shape);
+            if (path.GetBounds().Width < 1 || path.GetBounds().Height < 1)
+                return;
+            using (Region created = new Region(path))
+            using (Region region = operation == RasterRegionCombineMode.Set || cell.SubCell(frame).Region == null ? new Region(Rectangle.Empty) : cell.SubCell(frame).Region.Clone())
+            using (Bitmap bitmap = new Bitmap(1, 1))
+            using (Graphics graphics = Graphics.FromImage(bitmap))
+            {
+                if (operation == RasterRegionCombineMode.And)
+                    region.Intersect(created);
+                else if (operation == RasterRegionCombineMode.Xor)
+                    region.Xor(created);
+                else
+                    region.Union(created);
+                IntPtr hRgn = region.GetHrgn(graphics), hCreated = created.GetHrgn(graphics);
+                ((delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)callBack.Function)((HRGN__*)hRgn, null, index, frame, (void*)callBack.UserData);
+                EngineCallBack createdCallBack = EngineCallBackOf(drag.Cell.Handle, nameof(MedicalViewerCell_RegionCreatedCallback));
+                if (createdCallBack != null)
+                    ((delegate*<HWND__*, HRGN__*, int, int, uint, void*, int>)createdCallBack.Function)(hWnd, (HRGN__*)hCreated, index, frame, (uint)operation, (void*)createdCallBack.UserData);
+                region.ReleaseHrgn(hRgn);
+                created.ReleaseHrgn(hCreated);
+            }
         }
-        EngineSubCell subCell = EngineCellOf(hWnd).SubCell(frame);
-        subCell.HasRegion = true;
-        subCell.RegionPath?.Dispose();
-        subCell.RegionPath = path;
-        EngineInvalidate(hWnd);
+        EngineReadRegions(hWnd, frame);
     }
 }

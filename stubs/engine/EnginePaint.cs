@@ -1,8 +1,8 @@
 // Plain stand-in for the native display engine, written for this project: painting a cell with
 // GDI+. Each sub-cell slot shows its frame fitted to the slot with the sub-cell's scale, offset,
-// rotation, flip, reverse, invert and window level, and its fused images over it, then the cell's
-// paint callbacks are called in the engine's order: PrePaint, PaintImage, the tags, the
-// annotations and PostPaint.
+// rotation, flip, reverse, invert and window level, its fused images over it, its region tinted
+// and its cut lines, then the cell's paint callbacks are called in the engine's order: PrePaint,
+// PaintImage, the tags, the annotations and PostPaint.
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;
@@ -233,6 +233,8 @@ internal partial class Module1
             info.hDC = info.hdc = hdc.ToPointer();
             if (name == nameof(MedicalViewerCell_AnnotationDotNetCallBack))
                 return ((delegate*<int, void*, uint, void*, int>)callBack.Function)((int)info.uCellIndex, &info, ANNECB.ANNECB_PAINT, (void*)callBack.UserData);
+            if (name == nameof(MedicalViewerCell_CustomPaintCallback))
+                return ((delegate*<HWND__*, HDC__*, tagRECT*, int, int, void*, int>)callBack.Function)((HWND__*)control.Handle, (HDC__*)info.hDC, &info.rcCell, (int)info.uCellIndex, info.uSubCellIndex, (void*)callBack.UserData);
             if (name == nameof(MedicalViewerBaseCell_UserTagCallback))
                 return ((delegate*<HWND__*, int, HDC__*, tagRECT*, void*, int>)callBack.Function)((HWND__*)control.Handle, (int)info.uCellIndex, (HDC__*)info.hDC, &info.rcCell, (void*)callBack.UserData);
             return ((delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)callBack.Function)((HWND__*)control.Handle, &info, (void*)callBack.UserData);
@@ -248,8 +250,12 @@ internal partial class Module1
         return new tagRECT { left = (int)rect.Left, top = (int)rect.Top, right = (int)Math.Ceiling(rect.Right), bottom = (int)Math.Ceiling(rect.Bottom) };
     }
 
+    // The custom paint callback raises the cell's Paint with MedicalViewerPaintEventArgs, which the
+    // engine leaves alone.
     static unsafe void EnginePaint(object sender, PaintEventArgs e)
     {
+        if (e is MedicalViewerPaintEventArgs)
+            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         EngineCell cell = EngineCellOf(hWnd);
@@ -273,12 +279,14 @@ internal partial class Module1
                 {
                     EngineDrawImage(graphics, image, matrix, rect, cell.Interpolate);
                     EngineDrawFusions(graphics, control, frame, matrix, rect, image.Size);
-                    if (cell.SubCell(frame).RegionPath != null)
-                        using (GraphicsPath outline = (GraphicsPath)cell.SubCell(frame).RegionPath.Clone())
+                    if (cell.SubCell(frame).Region != null)
+                        using (Region shown = cell.SubCell(frame).Region.Clone())
+                        using (Brush tint = new SolidBrush(Color.FromArgb(80, Color.Yellow)))
                         {
-                            outline.Transform(matrix);
-                            graphics.DrawPath(Pens.Yellow, outline);
+                            shown.Transform(matrix);
+                            graphics.FillRegion(tint, shown);
                         }
+                    EngineDrawCutLines(graphics, control, cell, frame, rect);
                     if (cell.Magnifier.HasValue && rect.Contains(cell.Magnifier.Value))
                         EngineDrawMagnifier(graphics, cell.SpyGlassImage ?? image, matrix, cell.Magnifier.Value, EngineActionBlock(cell, _engineDrag?.Action ?? (int)MedicalViewerActionType.MagnifyGlass, frame));
                 }
@@ -291,6 +299,7 @@ internal partial class Module1
                     EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_AnnotationDotNetCallBack), info);
                 if (slots > 1 && frame == cell.ActiveSubCell)
                     graphics.DrawRectangle(Pens.Yellow, rect.X, rect.Y, rect.Width - 1, rect.Height - 1);
+                EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_CustomPaintCallback), info);
                 EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PostPaintCallBack), info);
             }
         }
@@ -358,16 +367,6 @@ internal partial class Module1
             }
         }
         call(EngineCellIndex(control), &fused, ANNECB.ANNECB_FREEFUSEDIMAGE, (void*)callBack.UserData);
-    }
-
-    // The property block of an action of the frame (or of all sub-cells); null when none is set.
-    static byte[] EngineActionBlock(EngineCell cell, int action, int frame)
-    {
-        byte[] block = null;
-        foreach (var entry in cell.ActionProperties)
-            if (entry.Key.Item1 == action && (entry.Key.Item2 == frame || entry.Key.Item2 == -1 && block == null))
-                block = entry.Value;
-        return block;
     }
 
     // A size or zoom of a glass's block, or the value without properties.
