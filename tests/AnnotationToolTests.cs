@@ -22,30 +22,11 @@ namespace MedicalViewer.Tests
    // 64 x 64 image.
    public class AnnotationToolTests
    {
-      static void Mouse(Control cell, string what, Point p, MouseButtons button = MouseButtons.Left, int clicks = 1)
-      {
-         Raise(cell, "Mouse" + what, new MouseEventArgs(button, clicks, p.X, p.Y, 0));
-      }
-
-      static void Drag(Control cell, Point from, Point to)
-      {
-         Mouse(cell, "Down", from);
-         Mouse(cell, "Move", to);
-         Mouse(cell, "Up", to);
-      }
-
       static void Click(Control cell, Point p)
       {
          Mouse(cell, "Move", p, MouseButtons.None, 0);
          Mouse(cell, "Down", p);
          Mouse(cell, "Up", p);
-      }
-
-      // The client point at the middle of image pixel (x, y).
-      static Point At(MedicalViewerCell cell, int x, int y)
-      {
-         Point a = cell.PointToClient(new Point(x, y)), b = cell.PointToClient(new Point(x + 1, y + 1));
-         return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
       }
 
       static LeadPointD ToContainer(MedicalViewerCell cell, Point p)

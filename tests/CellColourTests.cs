@@ -12,13 +12,6 @@ namespace MedicalViewer.Tests
    // glasses, on a 1 x 1 viewer whose cell shows a 64 x 64 gradient (image x gives the value 4x).
    public class CellColourTests
    {
-      // The client point at the middle of image pixel (x, y).
-      static Point At(MedicalViewerCell cell, int x, int y)
-      {
-         Point a = cell.PointToClient(new Point(x, y)), b = cell.PointToClient(new Point(x + 1, y + 1));
-         return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
-      }
-
       static Color Pixel(MedicalViewerCell cell, Point p)
       {
          using (Bitmap shot = Shot(cell))

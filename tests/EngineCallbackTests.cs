@@ -15,26 +15,6 @@ namespace MedicalViewer.Tests
    // mouse drives a cell. The cells show a 64 x 64 gradient (image x gives the value 4x).
    public class EngineCallbackTests
    {
-      static void Mouse(Control cell, string what, Point p)
-      {
-         Raise(cell, "Mouse" + what, new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
-      }
-
-      static void Drag(Control cell, Point from, Point to)
-      {
-         Mouse(cell, "Down", from);
-         Mouse(cell, "Move", new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2));
-         Mouse(cell, "Move", to);
-         Mouse(cell, "Up", to);
-      }
-
-      // The client point at the middle of image pixel (x, y).
-      static Point At(MedicalViewerCell cell, int x, int y)
-      {
-         Point a = cell.PointToClient(new Point(x, y)), b = cell.PointToClient(new Point(x + 1, y + 1));
-         return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
-      }
-
       // The region tint shows as more red than blue on the gray image.
       static bool Tinted(Bitmap shot, Point p)
       {

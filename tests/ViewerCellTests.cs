@@ -18,14 +18,6 @@ namespace MedicalViewer.Tests
    {
       const string Axial = "1\\0\\0\\0\\1\\0", Sagittal = "0\\1\\0\\0\\0\\-1";
 
-      static void Drag(Control cell, Point from, Point to)
-      {
-         Raise(cell, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
-         Raise(cell, "MouseMove", new MouseEventArgs(MouseButtons.Left, 0, (from.X + to.X) / 2, (from.Y + to.Y) / 2, 0));
-         Raise(cell, "MouseMove", new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-         Raise(cell, "MouseUp", new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
-      }
-
       static Point Center(Control control) => new Point(control.ClientSize.Width / 2, control.ClientSize.Height / 2);
 
       static MedicalViewerImageData Slice(double z, string orientation, int echo, int instance, string frame = "1.2.3")

@@ -21,14 +21,6 @@ namespace MedicalViewer.Tests
          Raise(cell, "Mouse" + what, new MouseEventArgs(button, clicks, x, y, 0));
       }
 
-      static void Drag(Control cell, Point from, Point to, MouseButtons button = MouseButtons.Left)
-      {
-         Mouse(cell, "Down", from.X, from.Y, button);
-         Mouse(cell, "Move", (from.X + to.X) / 2, (from.Y + to.Y) / 2, button);
-         Mouse(cell, "Move", to.X, to.Y, button);
-         Mouse(cell, "Up", to.X, to.Y, button);
-      }
-
       static void Near(int expected, int actual, int tolerance)
       {
          Assert.InRange(actual, expected - tolerance, expected + tolerance);
@@ -37,13 +29,6 @@ namespace MedicalViewer.Tests
       static int Gray(Bitmap bitmap, Point p)
       {
          return bitmap.GetPixel(p.X, p.Y).R;
-      }
-
-      // The client point at the middle of image pixel (x, y).
-      static Point At(MedicalViewerCell cell, int x, int y)
-      {
-         Point a = cell.PointToClient(new Point(x, y)), b = cell.PointToClient(new Point(x + 1, y + 1));
-         return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
       }
 
       [Fact]

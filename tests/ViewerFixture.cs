@@ -61,6 +61,28 @@ namespace MedicalViewer.Tests
          typeof(Control).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
       }
 
+      /// <summary>Raises the control's mouse event ("Down", "Move", "Up", ...) at the client point.</summary>
+      public static void Mouse(Control control, string what, Point p, MouseButtons button = MouseButtons.Left, int clicks = 1)
+      {
+         Raise(control, "Mouse" + what, new MouseEventArgs(button, clicks, p.X, p.Y, 0));
+      }
+
+      /// <summary>A drag with the button from one client point to another, through the point halfway.</summary>
+      public static void Drag(Control control, Point from, Point to, MouseButtons button = MouseButtons.Left)
+      {
+         Mouse(control, "Down", from, button);
+         Mouse(control, "Move", new Point((from.X + to.X) / 2, (from.Y + to.Y) / 2), button);
+         Mouse(control, "Move", to, button);
+         Mouse(control, "Up", to, button);
+      }
+
+      /// <summary>The client point at the middle of image pixel (x, y).</summary>
+      public static Point At(MedicalViewerCell cell, int x, int y)
+      {
+         Point a = cell.PointToClient(new Point(x, y)), b = cell.PointToClient(new Point(x + 1, y + 1));
+         return new Point((a.X + b.X) / 2, (a.Y + b.Y) / 2);
+      }
+
       /// <summary>An 8-bit grayscale 64 x 64 image, a gradient that differs per frame.</summary>
       public static RasterImage MakeImage(int frames)
       {
