@@ -97,26 +97,6 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void CalibrateRuler_ChangesTheLengthTheRulerShows_NotWhereItIsDrawn()
-      {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
-         {
-            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.AnnotationRuler);
-            AnnContainer container = cell.SubCells[0].AnnotationContainer;
-            Drag(cell, Center(cell), Center(cell) + new Size(60, 0));
-            AnnPolyRulerObject ruler = (AnnPolyRulerObject)container.Children[0];
-            Func<LeadPointD[]> onScreen = () => ruler.Points.Select(p => container.Mapper.PointFromContainerCoordinates(p, AnnFixedStateOperations.None)).ToArray();
-            Func<double> millimeters = () => ruler.GetRulerLength(container.Mapper.CalibrationScaleX).Value / container.Mapper.SourceDpiX * 25.4;
-            LeadPointD[] before = onScreen();
-            double length = millimeters();
-
-            cell.CalibrateRuler(length / 2, MedicalViewerMeasurementUnit.Millimeters);
-            Assert.Equal(length / 2, millimeters(), 3);
-            Assert.Equal(before, onScreen());
-         }
-      }
-
-      [Fact]
       public void CobbAngle_InsertedIntoASubCell_ReadsItsAngle()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))

@@ -100,7 +100,7 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void CalibrateRuler_MakesTheSelectedRulerMeasureTheGivenDistance()
+      public void CalibrateRuler_MakesTheSelectedRulerMeasureTheGivenDistance_WhereItWasDrawn()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
@@ -114,7 +114,10 @@ namespace MedicalViewer.Tests
             other.Points.Add(ruler.Points[0]);
             other.Points.Add(LeadPointD.Create((ruler.Points[0].X + ruler.Points[1].X) / 2, (ruler.Points[0].Y + ruler.Points[1].Y) / 2));
 
+            LeadPointD end = container.Mapper.PointFromContainerCoordinates(ruler.Points[1], AnnFixedStateOperations.None);
             cell.CalibrateRuler(20, MedicalViewerMeasurementUnit.Millimeters);
+            // The ruler stays where it was drawn.
+            Assert.Equal(end, container.Mapper.PointFromContainerCoordinates(ruler.Points[1], AnnFixedStateOperations.None));
             // A ruler shows its calibrated container length over the source resolution, in its unit.
             Func<AnnPolyRulerObject, double> millimeters = r => r.GetRulerLength(container.Mapper.CalibrationScaleX).Value / container.Mapper.SourceDpiX * 25.4;
             Assert.Equal(AnnUnit.Millimeter, other.MeasurementUnit);
