@@ -57,6 +57,34 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
+      public void SeriesManager_SortsEachEchoAlongTheNormal_WithTheLocalizerFirstOrLast()
+      {
+         List<MedicalViewerImageData> slices = new List<MedicalViewerImageData>();
+         for (int echo = 1; echo <= 2; echo++)
+            foreach (int slice in new[] { 2, 0, 3, 1 })
+               slices.Add(Slice(slice * 5, Axial, echo, echo * 10 + slice));
+         MedicalViewerImageData localizer = Slice(20, Sagittal, 1, 9);
+         List<MedicalViewerImageData> localizerFirst = new List<MedicalViewerImageData> { localizer }, localizerLast = new List<MedicalViewerImageData>(slices) { localizer };
+         localizerFirst.AddRange(slices);
+         // An image of another frame of reference is left out.
+         localizerFirst.Add(Slice(40, Axial, 1, 30, "4.5.6"));
+
+         foreach (List<MedicalViewerImageData> series in new[] { localizerFirst, localizerLast })
+         {
+            MedicalViewerSeriesManager manager = new MedicalViewerSeriesManager();
+            Assert.True(manager.Sort(series));
+            Assert.Same(localizer, Assert.Single(manager.Localizers).ImageData);
+            Assert.Equal(new[] { 1, 2 }, manager.Stacks.Select(stack => stack.EchoNumber));
+            foreach (MedicalViewerSeriesStack stack in manager.Stacks)
+            {
+               Assert.All(stack.Items, item => Assert.Equal(stack.EchoNumber, item.EchoNumber));
+               Assert.Equal(new double[] { 15, 10, 5, 0 }, stack.Items.Select(item => (double)item.ImagePosition.Z));
+               Assert.Equal((0.5, 0.7), (Math.Round(stack.PixelSpacing.X, 5), Math.Round(stack.PixelSpacing.Y, 5)));
+            }
+         }
+      }
+
+      [Fact]
       public void Sort_RefusesParallelRowAndColumnDirections()
       {
          List<MedicalViewerImageData> series = new List<MedicalViewerImageData> { Slice(0, "1\\0\\0\\1\\0\\0", 1, 1), Slice(5, "1\\0\\0\\1\\0\\0", 1, 2) };

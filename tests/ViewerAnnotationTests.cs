@@ -330,7 +330,7 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void CobbAngle_IsCalculatedOnlyWhenAddedToASubCell()
+      public void CobbAngle_IsCalculatedOnceAddedToASubCell()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
@@ -341,6 +341,7 @@ namespace MedicalViewer.Tests
 
             subCell.CobbAngles.Insert(0, angle);
             Assert.Same(subCell, angle.Parent);
+            Assert.Equal(26.565, angle.Angle, 3);
          }
       }
 

@@ -225,6 +225,8 @@ namespace MedicalViewer.Tests
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {
+            // Away from the screen's origin, so that screen and client points differ.
+            f.Form.Location = new Point(150, 150);
             MedicalViewerMultiCell a = f.AddCell(), b = f.AddTool(MedicalViewerActionType.Stack, 3);
             f.Viewer.AllowDrop = b.AllowDrop = true;
             Drag(b, MouseButtons.Left, Center(b), Center(b) + new Size(0, 16));
@@ -238,6 +240,7 @@ namespace MedicalViewer.Tests
             Raise(f.Viewer, "DragDrop", drop(overB));
             Raise(b, "DragDrop", drop(overB));
             Assert.Equal(1, viewerDrops[0].CellIndex);
+            Assert.Equal(2, viewerDrops[0].SubCellIndex);
             Assert.Equal(1, cellDrops[0].CellIndex);
             Assert.Equal(2, cellDrops[0].SubCellIndex);
             Assert.Equal("dropped", cellDrops[0].Data.GetData("text"));

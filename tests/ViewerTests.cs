@@ -92,8 +92,9 @@ namespace MedicalViewer.Tests
             xml.Load(stream);
             XmlNodeList cells = xml.SelectNodes("MVLAYOUT/cells/cell");
             Assert.Equal(2, cells.Count);
-            Assert.Equal(right.Rows.ToString(), cells[1].Attributes["rows"].Value);
-            Assert.Equal(right.Columns.ToString(), cells[1].Attributes["columns"].Value);
+            // A cell shows one frame at a time: 1 x 1.
+            Assert.Equal("1", cells[1].Attributes["rows"].Value);
+            Assert.Equal("1", cells[1].Attributes["columns"].Value);
             Assert.Equal(0.25f.ToString(), cells[1].SelectSingleNode("position/lefttop").Attributes["y"].Value);
             Assert.Equal(0.75f.ToString(), cells[1].SelectSingleNode("position/rightbottom").Attributes["y"].Value);
 
@@ -102,6 +103,7 @@ namespace MedicalViewer.Tests
             Assert.Equal(2, target.Viewer.Cells.Count);
             MedicalViewerBaseCell loaded = target.Viewer.Cells[1];
             Assert.IsType<MedicalViewerMultiCell>(loaded);
+            Assert.Equal((1, 1), (((MedicalViewerMultiCell)loaded).Rows, ((MedicalViewerMultiCell)loaded).Columns));
             Assert.Equal(new PointF(0.5f, 0.25f), loaded.LayoutPosition.LeftTop);
             Assert.Equal(new PointF(1, 0.75f), loaded.LayoutPosition.RightBottom);
             Assert.True(loaded.FitImageToCell);
