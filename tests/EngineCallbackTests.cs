@@ -85,25 +85,6 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void RemoveRegion_EmptiesTheRegionOfTheImagesPage()
-      {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
-         {
-            MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.EllipseRegion);
-            Drag(cell, At(cell, 10, 10), At(cell, 40, 40));
-            MedicalViewerMultiCell before = new MedicalViewerMultiCell(cell.Image);
-            f.Viewer.Cells.Add(before);
-            Assert.True(before.VirtualImage[0].HasRegion);
-
-            cell.RemoveRegion();
-            Assert.False(cell.VirtualImage[0].HasRegion);
-            MedicalViewerMultiCell after = new MedicalViewerMultiCell(cell.Image);
-            f.Viewer.Cells.Add(after);
-            Assert.False(after.VirtualImage[0].HasRegion);
-         }
-      }
-
-      [Fact]
       public void ConvertAnnotationToRegion_GivesTheFrameARegion_ThatIsDrawn()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))

@@ -201,7 +201,7 @@ namespace MedicalViewer.Tests
       [Fact]
       public void RectangleRegion_DragMakesARegionOfTheFrame_AndRemoveRegionClearsIt()
       {
-         using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
+         using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 3)))
          {
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.RectangleRegion, 2);
             Assert.False(cell.VirtualImage[0].HasRegion);
@@ -209,8 +209,15 @@ namespace MedicalViewer.Tests
             Assert.True(cell.VirtualImage[0].HasRegion);
             Assert.False(cell.VirtualImage[1].HasRegion);
             Assert.True(cell.VirtualImage[1].ImageExist);
+            // The region is the image's page's: another cell of the image shows it too.
+            MedicalViewerMultiCell before = new MedicalViewerMultiCell(cell.Image);
+            f.Viewer.Cells.Add(before);
+            Assert.True(before.VirtualImage[0].HasRegion);
             cell.RemoveRegion();
             Assert.False(cell.VirtualImage[0].HasRegion);
+            MedicalViewerMultiCell after = new MedicalViewerMultiCell(cell.Image);
+            f.Viewer.Cells.Add(after);
+            Assert.False(after.VirtualImage[0].HasRegion);
          }
       }
 
