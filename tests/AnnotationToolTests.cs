@@ -152,30 +152,5 @@ namespace MedicalViewer.Tests
             }
          }
       }
-
-      [Fact]
-      public void ACustomObject_ComesBackFromASavedFile()
-      {
-         string file = Path.GetTempFileName();
-         File.Delete(file);
-         try
-         {
-            using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
-            {
-               MedicalViewerMultiCell cell = f.AddCell();
-               AnnContainer container = cell.SubCells[0].AnnotationContainer;
-               container.Children.Add(new MyMark { Rect = LeadRectD.Create(5, 6, 20, 10) });
-               cell.SaveAnnotations(file);
-               container.Children.Clear();
-
-               cell.LoadAnnotations(file);
-               Assert.Equal(LeadRectD.Create(5, 6, 20, 10), Assert.IsType<MyMark>(Assert.Single(container.Children)).Rect);
-            }
-         }
-         finally
-         {
-            File.Delete(file);
-         }
-      }
    }
 }

@@ -159,7 +159,8 @@ namespace MedicalViewer.Tests
             using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
             {
                MedicalViewerMultiCell source = f.AddCell(2), target = f.AddCell(2);
-               source.SubCells[0].AnnotationContainer.Children.Add(new AnnRectangleObject { Rect = LeadRectD.Create(1, 2, 30, 40) });
+               // A caller's own object type comes back as well.
+               source.SubCells[0].AnnotationContainer.Children.Add(new MyMark { Rect = LeadRectD.Create(1, 2, 30, 40) });
                source.SubCells[1].AnnotationContainer.Children.Add(new AnnEllipseObject { Rect = LeadRectD.Create(5, 5, 10, 10) });
                source.SubCells[1].AnnotationContainer.Children.Add(Line(0, 0, 8, 9));
                target.SubCells[1].AnnotationContainer.Children.Add(new AnnPointObject());
@@ -167,7 +168,7 @@ namespace MedicalViewer.Tests
                source.SaveAnnotations(file);
                target.LoadAnnotations(file);
                AnnObject rect = Assert.Single(target.SubCells[0].AnnotationContainer.Children);
-               Assert.Equal(LeadRectD.Create(1, 2, 30, 40), ((AnnRectangleObject)rect).Rect);
+               Assert.Equal(LeadRectD.Create(1, 2, 30, 40), Assert.IsType<MyMark>(rect).Rect);
                Assert.Equal(new[] { typeof(AnnEllipseObject), typeof(AnnPolylineObject) }, target.SubCells[1].AnnotationContainer.Children.Select(o => o.GetType()));
                Assert.Equal(LeadPointD.Create(8, 9), target.SubCells[1].AnnotationContainer.Children[1].Points[1]);
             }
