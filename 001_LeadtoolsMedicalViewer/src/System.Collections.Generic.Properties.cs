@@ -368,7 +368,7 @@ namespace Leadtools.MedicalViewer
       {
       }
 
-      // An icon of a title bar knows its owner; nothing reads its slot in the bar.
+      // An icon of a title bar knows its owner.
       internal MedicalViewerIcon(MedicalViewerTitlebar titlebar, int index)
       {
          this._titlebar = titlebar;
