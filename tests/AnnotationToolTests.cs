@@ -60,12 +60,14 @@ namespace MedicalViewer.Tests
          {
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.AnnotationAngle);
             Point a = At(cell, 10, 40), b = At(cell, 30, 40), c = At(cell, 30, 20);
+            List<int> doubleClicks = new List<int>();
+            cell.MouseDoubleClick += (s, e) => doubleClicks.Add(((MedicalViewerCellMouseEventArgs)e).SubCellIndex);
             Click(cell, a);
             Click(cell, b);
             Click(cell, c);
             Mouse(cell, "Down", c, MouseButtons.Left, 2);
-            Mouse(cell, "DoubleClick", c, MouseButtons.Left, 2);
-            Mouse(cell, "Up", c, MouseButtons.Left, 2);
+            Mouse(cell, "Up", c);
+            Assert.Equal(new[] { 0 }, doubleClicks);
 
             AnnProtractorObject angle = Assert.IsType<AnnProtractorObject>(Assert.Single(cell.SubCells[0].AnnotationContainer.Children));
             Assert.Equal(new[] { ToContainer(cell, a), ToContainer(cell, b), ToContainer(cell, c) }, angle.Points);

@@ -63,9 +63,9 @@ namespace MedicalViewer.Tests
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.MagnifyGlass);
             cell.SetActionProperties(MedicalViewerActionType.MagnifyGlass, new MedicalViewerMagnifyGlass(100, 100, 200, Color.Lime, false, 3, false, 0));
             Point middle = At(cell, 32, 32);
-            Raise(cell, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, middle.X, middle.Y, 0));
+            Mouse(cell, "Down", middle);
             Color rim = Pixel(cell, new Point(middle.X - 50, middle.Y));
-            Raise(cell, "MouseUp", new MouseEventArgs(MouseButtons.Left, 1, middle.X, middle.Y, 0));
+            Mouse(cell, "Up", middle);
             Assert.Equal(Color.Lime.ToArgb(), rim.ToArgb());
          }
       }

@@ -131,11 +131,15 @@ namespace MedicalViewer.Tests
             cell.UserActionMouseMove += (s, e) => heard.Add("move " + (e.X, e.Y));
             cell.UserActionMouseUp += (s, e) => heard.Add("up " + e.Button);
             cell.UIChanged += (s, e) => heard.Add("ui " + (int)e.ActionType + " " + (int)e.ActionState);
+            // The cell's own mouse events come once each, from the engine's mouse callback.
+            cell.MouseDown += (s, e) => heard.Add("cell down " + ((MedicalViewerCellMouseEventArgs)e).SubCellIndex);
+            cell.MouseMove += (s, e) => heard.Add("cell move " + ((MedicalViewerCellMouseEventArgs)e).SubCellIndex);
+            cell.MouseUp += (s, e) => heard.Add("cell up " + ((MedicalViewerCellMouseEventArgs)e).SubCellIndex);
 
             Mouse(cell, "Down", new Point(100, 120));
             Mouse(cell, "Move", new Point(110, 130));
             Mouse(cell, "Up", new Point(110, 130));
-            Assert.Equal(new[] { "ui 101 0", "down 101 64 (100, 120)", "ui 101 1", "move (110, 130)", "ui 101 2", "up Left" }, heard);
+            Assert.Equal(new[] { "cell down 0", "ui 101 0", "down 101 64 (100, 120)", "cell move 0", "ui 101 1", "move (110, 130)", "cell up 0", "ui 101 2", "up Left" }, heard);
          }
       }
 

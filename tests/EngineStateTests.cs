@@ -16,9 +16,9 @@ namespace MedicalViewer.Tests
       static void Drag(Control cell, int dx, int dy)
       {
          Point from = new Point(cell.ClientSize.Width / 2, cell.ClientSize.Height / 2);
-         Raise(cell, "MouseDown", new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
-         Raise(cell, "MouseMove", new MouseEventArgs(MouseButtons.Left, 0, from.X + dx, from.Y + dy, 0));
-         Raise(cell, "MouseUp", new MouseEventArgs(MouseButtons.Left, 1, from.X + dx, from.Y + dy, 0));
+         Mouse(cell, "Down", from);
+         Mouse(cell, "Move", from + new Size(dx, dy));
+         Mouse(cell, "Up", from + new Size(dx, dy));
       }
 
       // The generated images are not black in the middle of the cell.

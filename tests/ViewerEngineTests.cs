@@ -16,9 +16,9 @@ namespace MedicalViewer.Tests
    {
       static void Drag(Control control, MouseButtons button, Point from, Point to)
       {
-         Raise(control, "MouseDown", new MouseEventArgs(button, 1, from.X, from.Y, 0));
-         Raise(control, "MouseMove", new MouseEventArgs(button, 0, to.X, to.Y, 0));
-         Raise(control, "MouseUp", new MouseEventArgs(button, 1, to.X, to.Y, 0));
+         Mouse(control, "Down", from, button);
+         Mouse(control, "Move", to, button);
+         Mouse(control, "Up", to, button);
       }
 
       static Point Center(Control control) => new Point(control.ClientSize.Width / 2, control.ClientSize.Height / 2);
@@ -189,9 +189,12 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {
             MedicalViewerMultiCell a = f.AddCell(), b = f.AddCell();
+            // The handlers hear each paint once, from the engine's custom paint.
             int paints = 0;
-            a.Paint += (s, e) => paints += e is MedicalViewerPaintEventArgs ? 0 : 1;
-            b.Paint += (s, e) => paints += e is MedicalViewerPaintEventArgs ? 0 : 1;
+            bool plain = false;
+            PaintEventHandler heard = (s, e) => { paints++; plain |= !(e is MedicalViewerPaintEventArgs); };
+            a.Paint += heard;
+            b.Paint += heard;
             Pump(50);
             paints = 0;
 
@@ -217,6 +220,7 @@ namespace MedicalViewer.Tests
             b.Invalidate();
             Pump(50);
             Assert.Equal(2, paints);
+            Assert.False(plain);
          }
       }
 

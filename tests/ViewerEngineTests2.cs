@@ -18,7 +18,7 @@ namespace MedicalViewer.Tests
    {
       static void Mouse(Control cell, string what, int x, int y, MouseButtons button = MouseButtons.Left, int clicks = 1)
       {
-         Raise(cell, "Mouse" + what, new MouseEventArgs(button, clicks, x, y, 0));
+         ViewerForm.Mouse(cell, what, new Point(x, y), button, clicks);
       }
 
       static void Near(int expected, int actual, int tolerance)
@@ -362,7 +362,8 @@ namespace MedicalViewer.Tests
                Mouse(cell, "Down", p.X, p.Y);
                Mouse(cell, "Up", p.X, p.Y);
             }
-            Mouse(cell, "DoubleClick", clicks[2].X, clicks[2].Y, MouseButtons.Left, 2);
+            Mouse(cell, "Down", clicks[2].X, clicks[2].Y, MouseButtons.Left, 2);
+            Mouse(cell, "Up", clicks[2].X, clicks[2].Y);
             Assert.Same(Assert.Single(cell.Polygons), created);
             Assert.Equal(30, created.Points[1].X, 0);
             Assert.Equal(20, created.Points[1].Y, 0);
@@ -373,7 +374,8 @@ namespace MedicalViewer.Tests
             // A single click makes no polygon.
             Mouse(cell, "Down", 20, 20);
             Mouse(cell, "Up", 20, 20);
-            Mouse(cell, "DoubleClick", 20, 20, MouseButtons.Left, 2);
+            Mouse(cell, "Down", 20, 20, MouseButtons.Left, 2);
+            Mouse(cell, "Up", 20, 20);
             Assert.Single(cell.Polygons);
          }
       }

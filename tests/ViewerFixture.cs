@@ -61,10 +61,16 @@ namespace MedicalViewer.Tests
          typeof(Control).GetMethod("On" + name, BindingFlags.Instance | BindingFlags.NonPublic, null, new[] { e.GetType() }, null).Invoke(control, new object[] { e });
       }
 
-      /// <summary>Raises the control's mouse event ("Down", "Move", "Up", ...) at the client point.</summary>
+      /// <summary>Sends the control the mouse message ("Down", "Move", "Up"; a down with two clicks is a
+      /// double click) at the client point as the message loop does: through the message filters,
+      /// then to the window.</summary>
       public static void Mouse(Control control, string what, Point p, MouseButtons button = MouseButtons.Left, int clicks = 1)
       {
-         Raise(control, "Mouse" + what, new MouseEventArgs(button, clicks, p.X, p.Y, 0));
+         int down = button == MouseButtons.Right ? 0x204 : button == MouseButtons.Middle ? 0x207 : 0x201;
+         int keys = what == "Up" ? 0 : button == MouseButtons.Left ? 1 : button == MouseButtons.Right ? 2 : button == MouseButtons.Middle ? 0x10 : 0;
+         Message m = Message.Create(control.Handle, what == "Move" ? 0x200 : what == "Up" ? down + 1 : clicks == 2 ? down + 2 : down, (IntPtr)keys, (IntPtr)((p.Y << 16) | (p.X & 0xFFFF)));
+         if (!Application.FilterMessage(ref m))
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(control, new object[] { m });
       }
 
       /// <summary>A drag with the button from one client point to another, through the point halfway.</summary>

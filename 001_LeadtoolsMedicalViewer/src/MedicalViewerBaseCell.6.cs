@@ -156,6 +156,16 @@ namespace Leadtools.MedicalViewer
             }
         }
 
+        // The engine's painting takes the window's paint; the Paint handlers hear the engine's
+        // custom paint (MedicalViewerPaintEventArgs) only.
+        protected override void OnPaint(System.Windows.Forms.PaintEventArgs e)
+        {
+            if (e is MedicalViewerPaintEventArgs)
+                base.OnPaint(e);
+            else
+                Module1.EnginePaint(this, e);
+        }
+
         protected override unsafe void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
         {
             // This is a work around to an issue with our drawing method for the annotation on mouse move

@@ -31,11 +31,7 @@ internal partial class Module1
         if (cell == null)
             return;
         cell.Disposed += (sender, e) => EngineDropCell(hWnd);
-        cell.Paint += EnginePaint;
-        cell.MouseDown += EngineMouseDown;
-        cell.MouseMove += EngineMouseMove;
-        cell.MouseUp += EngineMouseUp;
-        cell.MouseDoubleClick += EngineMouseDoubleClick;
+        EngineSubclass();
         cell.PreviewKeyDown += EngineKeyDown;
         cell.ClientSizeChanged += (sender, e) => EngineCellResized(cell);
     }

@@ -59,8 +59,6 @@ internal partial class Module1
 
     static unsafe void EngineMouseDown(object sender, MouseEventArgs e)
     {
-        if (e is MedicalViewerCellMouseEventArgs)
-            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         EngineCell cell = EngineCellOf(hWnd);
@@ -119,8 +117,6 @@ internal partial class Module1
 
     static unsafe void EngineMouseMove(object sender, MouseEventArgs e)
     {
-        if (e is MedicalViewerCellMouseEventArgs)
-            return;
         EngineMouseCallBack((MedicalViewerBaseCell)sender, 0x200u, e.Location);
         EngineDrag drag = _engineDrag;
         // Between the presses of an object drawn point by point, the pointer still moves its last point.
@@ -155,8 +151,6 @@ internal partial class Module1
 
     static unsafe void EngineMouseUp(object sender, MouseEventArgs e)
     {
-        if (e is MedicalViewerCellMouseEventArgs)
-            return;
         EngineMouseCallBack((MedicalViewerBaseCell)sender, EngineDownMessage(e.Button) + 1, e.Location);
         EngineDrag drag = _engineDrag;
         if (drag == null || drag.Cell != sender)
@@ -184,8 +178,6 @@ internal partial class Module1
 
     static unsafe void EngineMouseDoubleClick(object sender, MouseEventArgs e)
     {
-        if (e is MedicalViewerCellMouseEventArgs)
-            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         EngineMouseCallBack(control, EngineDownMessage(e.Button) + 2, e.Location);
         if (!control.HandleAnnotationMouseDoubleClick(EngineLParam(e.X, e.Y), 0))

@@ -250,12 +250,10 @@ internal partial class Module1
         return new tagRECT { left = (int)rect.Left, top = (int)rect.Top, right = (int)Math.Ceiling(rect.Right), bottom = (int)Math.Ceiling(rect.Bottom) };
     }
 
-    // The custom paint callback raises the cell's Paint with MedicalViewerPaintEventArgs, which the
-    // engine leaves alone.
-    static unsafe void EnginePaint(object sender, PaintEventArgs e)
+    // The engine's cell window takes its paint (the cell's OnPaint hands it here); the custom paint
+    // callback raises the cell's Paint with MedicalViewerPaintEventArgs.
+    internal static unsafe void EnginePaint(object sender, PaintEventArgs e)
     {
-        if (e is MedicalViewerPaintEventArgs)
-            return;
         MedicalViewerBaseCell control = (MedicalViewerBaseCell)sender;
         HWND__* hWnd = (HWND__*)control.Handle.ToPointer();
         EngineCell cell = EngineCellOf(hWnd);
