@@ -93,6 +93,18 @@ namespace MedicalViewer.Tests
             cell.DeleteSelectedAnnotation();
             Assert.Equal(new AnnObject[] { rect }, subCell.AnnotationContainer.Children);
             Assert.Null(subCell.SelectedObject);
+
+            // Removed by code, the selected object's designer ends: Delete then finds no annotation.
+            subCell.StartEditing(rect);
+            subCell.AnnotationContainer.Children.Remove(rect);
+            Assert.Null(cell.Automation.CurrentEditObject);
+            Assert.Equal(MedicalViewerActionType.None, cell.GetSelectedAnnotationAttributes().Type);
+            int deleteAnnotation = 0;
+            cell.DeleteAnnotation += (s, e) => deleteAnnotation++;
+            f.Viewer.DeleteCell += (s, e) => e.Delete = false;
+            cell.Selected = true;
+            Raise(cell, "KeyDown", new KeyEventArgs(Keys.Delete));
+            Assert.Equal(0, deleteAnnotation);
          }
       }
 

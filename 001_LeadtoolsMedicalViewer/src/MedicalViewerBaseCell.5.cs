@@ -693,13 +693,13 @@ namespace Leadtools.MedicalViewer
       private void OnAdvancedAnnotationCollectionChanged(object sender, AnnNotifyCollectionChangedEventArgs e)
       {
          // Objects added to a sub cell follow the cell's fixed-state settings, an edit designer
-         // whose object is removed is dropped, and the sub cell is repainted for any change.
+         // whose object is removed is ended, and the sub cell is repainted for any change.
          foreach (AnnObject annObject in e.NewItems)
             annObject.FixedStateOperations = GetFixedState(annObject);
          for (int i = 0; i < _subCells.Count; i++)
          {
             if (_subCells[i].EditDesigner != null && e.OldItems.Contains(_subCells[i].EditDesigner.TargetObject))
-               _subCells[i].EditDesigner = null;
+               EndEditDesigner(i);
             if (_subCells[i]._container.Children == sender)
                RefreshAnnotation(i);
          }
