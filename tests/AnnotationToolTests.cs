@@ -63,14 +63,20 @@ namespace MedicalViewer.Tests
             Click(cell, a);
             Click(cell, b);
             Click(cell, c);
-            Mouse(cell, "Down", c, MouseButtons.Left, 2);
-            Mouse(cell, "DoubleClick", c, MouseButtons.Left, 2);
-            Mouse(cell, "Up", c, MouseButtons.Left, 2);
+            Click(cell, c);
 
             AnnProtractorObject angle = Assert.IsType<AnnProtractorObject>(Assert.Single(cell.SubCells[0].AnnotationContainer.Children));
             Assert.Equal(new[] { ToContainer(cell, a), ToContainer(cell, b), ToContainer(cell, c) }, angle.Points);
             Shot(cell);
             Assert.Equal("90.0\u00B0", angle.Labels["AngleText"].Text);
+
+            // Another tool set while an angle takes its points cancels it: a drag draws the tool's object.
+            Click(cell, At(cell, 50, 10));
+            Click(cell, At(cell, 50, 30));
+            cell.AddAction(MedicalViewerActionType.AnnotationRectangle);
+            cell.SetAction(MedicalViewerActionType.AnnotationRectangle, MedicalViewerMouseButtons.Left, 0);
+            Drag(cell, At(cell, 40, 50), At(cell, 60, 60));
+            Assert.Equal(new[] { typeof(AnnProtractorObject), typeof(AnnRectangleObject) }, new List<AnnObject>(cell.SubCells[0].AnnotationContainer.Children).ConvertAll(o => o.GetType()));
          }
       }
 

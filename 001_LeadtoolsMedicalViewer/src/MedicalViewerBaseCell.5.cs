@@ -674,7 +674,8 @@ namespace Leadtools.MedicalViewer
       {
          // A custom annotation brings its own designer. Rectangle-based objects are dragged out,
          // polylines traced freehand when asked, and the rest placed point by point, a press each
-         // until a double click, except the line, pointer, point and ruler, which are dragged.
+         // until a double click (an angle: three presses), except the line, pointer, point and
+         // ruler, which are dragged.
          AnnDrawDesigner designer = GetCustomDrawDesigner(annObject);
          AnnContainer container = _subCells[_subCellIndex].AnnotationContainer;
          if (designer == null)

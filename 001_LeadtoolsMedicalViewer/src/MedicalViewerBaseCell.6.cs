@@ -1031,6 +1031,9 @@ namespace Leadtools.MedicalViewer
                     // CheckTheReturnValueForErrors is called first on its result.
                     currentID = GetCurrentObjectId((uint)actionType);
                 }
+                // A drawing still taking its points is cancelled: the next presses are the new action's.
+                if (_drawDesigner != null)
+                    _drawDesigner.Cancel();
             }
             else
             {

@@ -6,7 +6,7 @@ namespace Leadtools.Annotations.Designers
    /// Draws a point-based object (line, polyline, polygon, curve, ruler, protractor, ...). A left
    /// press starts it with its first two points and a move drags the last point. Outside extended
    /// mode the release ends it (a drawn line); in extended mode every further press adds a point
-   /// and a double click ends it.
+   /// and a double click ends it, or for a protractor the press of its third point.
    /// </summary>
    public class AnnPolylineDrawDesigner : AnnDrawDesigner
    {
@@ -23,6 +23,11 @@ namespace Leadtools.Annotations.Designers
          LeadPointD point = SnapPointToGrid(e.Location, true);
          if (IsTargetObjectAdded)
          {
+            if (TargetObject is AnnProtractorObject && TargetObject.Points.Count == 3)
+            {
+               TargetObject.Points[2] = point;
+               return EndWorking();
+            }
             TargetObject.Points.Add(point);
             Working();
             return true;
