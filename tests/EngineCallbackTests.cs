@@ -145,15 +145,21 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 2)))
          {
             MedicalViewerMultiCell generator = f.AddCell(4), derivative = f.AddCell();
-            MedicalViewerPlaneCutLine line = new MedicalViewerPlaneCutLine(derivative);
+            MedicalViewerPlaneCutLine line = new MedicalViewerPlaneCutLine(derivative) { Color = Color.Red };
             generator.ReferenceLine.CutLines.Add(line);
-            line.Color = Color.Red;
+            Assert.Equal(Color.Red, line.Color);
             Assert.True(RedNear(Shot(generator), generator.PointToClient(new Point(5, 32))));
 
             line.Center = new Point2D(0, 10);
             Bitmap shot = Shot(generator);
             Assert.True(RedNear(shot, generator.PointToClient(new Point(5, 42))));
             Assert.False(RedNear(shot, generator.PointToClient(new Point(5, 32))));
+
+            // A double line's colours set before it is added are kept too.
+            MedicalViewerDoublePlaneCutLine lines = new MedicalViewerDoublePlaneCutLine(derivative, f.AddCell()) { SecondLineColor = Color.Blue };
+            generator.ReferenceLine.DoubleCutLines.Add(lines);
+            Assert.Equal(Color.Red, lines.FirstLineColor);
+            Assert.Equal(Color.Blue, lines.SecondLineColor);
          }
       }
 

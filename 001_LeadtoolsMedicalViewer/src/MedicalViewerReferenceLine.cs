@@ -158,11 +158,14 @@ namespace Leadtools.MedicalViewer
 
       /// <summary>
       /// Joins the line to the generator cell as a cut line and hands it to the engine, which draws
-      /// it in the colour of the derivative cell's reference line. line is 0 for a single plane
-      /// line, 1 and 2 for the two lines of a double plane line.
+      /// it in the colour of the derivative cell's reference line; a colour set on the line before
+      /// (not empty) becomes that colour. line is 0 for a single plane line, 1 and 2 for the two
+      /// lines of a double plane line.
       /// </summary>
-      internal unsafe void JoinCell(MedicalViewerCell generator, MedicalViewerCell derivative, int line)
+      internal unsafe void JoinCell(MedicalViewerCell generator, MedicalViewerCell derivative, int line, System.Drawing.Color color)
       {
+         if (!color.IsEmpty)
+            derivative.ReferenceLine.Color = color;
          _parentCell = generator;
          _parentViewer = generator.ParentViewer;
          _type = MedicalViewerReferenceLineType.Cut;

@@ -515,7 +515,7 @@ namespace Leadtools.MedicalViewer
 				// and ItemAdded fires.
 				source.DerivativeSource = _parent;
 				base.Add(item);
-				item.JoinCell(_parent, source, 0);
+				item.JoinCell(_parent, source, 0, item.Color);
 			}
 			else
 				throw new Exception("you must assign two cells in the MedicalViewerPlaneCutLine class constructor");
@@ -701,8 +701,9 @@ namespace Leadtools.MedicalViewer
 			  item._firstDerivativeCell.DerivativeSource = this._parent;
 			  item._secondDerivativeCell.DerivativeSource = this._parent;
 			  base.Add(item);
-			  item.JoinCell(this._parent, item._firstDerivativeCell, 1);
-			  item.JoinCell(this._parent, item._secondDerivativeCell, 2);
+			  Color secondColor = item.SecondLineColor;
+			  item.JoinCell(this._parent, item._firstDerivativeCell, 1, item.FirstLineColor);
+			  item.JoinCell(this._parent, item._secondDerivativeCell, 2, secondColor);
 		  }
 		  else
 			  throw new Exception("you must assign two cells in the MedicalViewerDoublePlaneCutLine class constructor");
