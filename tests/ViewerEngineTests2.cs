@@ -59,6 +59,9 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.SpyGlass, 2);
+            MedicalViewerSpyGlass glass = (MedicalViewerSpyGlass)cell.GetActionProperties(MedicalViewerActionType.SpyGlass);
+            glass.ZoomText = (MedicalViewerSpyGlassTextType)1;
+            cell.SetActionProperties(MedicalViewerActionType.SpyGlass, glass);
             cell.ActiveSubCell = 1;
             List<MedicalViewerSpyGlassStartedEventArgs> started = new List<MedicalViewerSpyGlassStartedEventArgs>();
             cell.SpyGlassStarted += (s, e) =>
@@ -72,6 +75,13 @@ namespace MedicalViewer.Tests
             Point centre = At(cell, 32, 32);
             Mouse(cell, "Down", centre.X, centre.Y);
             Color during = Shot(cell).GetPixel(centre.X, centre.Y);
+            // The glass's text windows are borderless pop-ups: all their window is their text.
+            List<Form> popups = new List<Form>();
+            foreach (Form form in Application.OpenForms)
+               if (form != f.Form && form.Visible)
+                  popups.Add(form);
+            Assert.NotEmpty(popups);
+            Assert.All(popups, p => Assert.Equal(p.Size, p.ClientSize));
             Mouse(cell, "Up", centre.X, centre.Y);
             MedicalViewerSpyGlassStartedEventArgs e1 = Assert.Single(started);
             Assert.Equal(1, e1.SubCellIndex);

@@ -20,6 +20,7 @@ namespace Leadtools.MedicalViewer
         {
             try
             {
+                FormBorderStyle = FormBorderStyle.None;
                 _text = new Label();
                 Controls.Add(_text);
                 _text.ForeColor = Color.Black;
