@@ -60,19 +60,23 @@ namespace MedicalViewer.Tests
          {
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.AnnotationAngle);
             Point a = At(cell, 10, 40), b = At(cell, 30, 40), c = At(cell, 30, 20);
-            List<int> doubleClicks = new List<int>();
-            cell.MouseDoubleClick += (s, e) => doubleClicks.Add(((MedicalViewerCellMouseEventArgs)e).SubCellIndex);
             Click(cell, a);
             Click(cell, b);
             Click(cell, c);
-            Mouse(cell, "Down", c, MouseButtons.Left, 2);
-            Mouse(cell, "Up", c);
-            Assert.Equal(new[] { 0 }, doubleClicks);
+            Click(cell, c);
 
             AnnProtractorObject angle = Assert.IsType<AnnProtractorObject>(Assert.Single(cell.SubCells[0].AnnotationContainer.Children));
             Assert.Equal(new[] { ToContainer(cell, a), ToContainer(cell, b), ToContainer(cell, c) }, angle.Points);
             Shot(cell);
             Assert.Equal("90.0\u00B0", angle.Labels["AngleText"].Text);
+
+            // Another tool set while an angle takes its points cancels it: a drag draws the tool's object.
+            Click(cell, At(cell, 50, 10));
+            Click(cell, At(cell, 50, 30));
+            cell.AddAction(MedicalViewerActionType.AnnotationRectangle);
+            cell.SetAction(MedicalViewerActionType.AnnotationRectangle, MedicalViewerMouseButtons.Left, 0);
+            Drag(cell, At(cell, 40, 50), At(cell, 60, 60));
+            Assert.Equal(new[] { typeof(AnnProtractorObject), typeof(AnnRectangleObject) }, new List<AnnObject>(cell.SubCells[0].AnnotationContainer.Children).ConvertAll(o => o.GetType()));
          }
       }
 
@@ -95,6 +99,18 @@ namespace MedicalViewer.Tests
             cell.DeleteSelectedAnnotation();
             Assert.Equal(new AnnObject[] { rect }, subCell.AnnotationContainer.Children);
             Assert.Null(subCell.SelectedObject);
+
+            // Removed by code, the selected object's designer ends: Delete then finds no annotation.
+            subCell.StartEditing(rect);
+            subCell.AnnotationContainer.Children.Remove(rect);
+            Assert.Null(cell.Automation.CurrentEditObject);
+            Assert.Equal(MedicalViewerActionType.None, cell.GetSelectedAnnotationAttributes().Type);
+            int deleteAnnotation = 0;
+            cell.DeleteAnnotation += (s, e) => deleteAnnotation++;
+            f.Viewer.DeleteCell += (s, e) => e.Delete = false;
+            cell.Selected = true;
+            Raise(cell, "KeyDown", new KeyEventArgs(Keys.Delete));
+            Assert.Equal(0, deleteAnnotation);
          }
       }
 

@@ -59,6 +59,9 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.SpyGlass, 2);
+            MedicalViewerSpyGlass glass = (MedicalViewerSpyGlass)cell.GetActionProperties(MedicalViewerActionType.SpyGlass);
+            glass.ZoomText = (MedicalViewerSpyGlassTextType)1;
+            cell.SetActionProperties(MedicalViewerActionType.SpyGlass, glass);
             cell.ActiveSubCell = 1;
             List<MedicalViewerSpyGlassStartedEventArgs> started = new List<MedicalViewerSpyGlassStartedEventArgs>();
             cell.SpyGlassStarted += (s, e) =>
@@ -72,6 +75,13 @@ namespace MedicalViewer.Tests
             Point centre = At(cell, 32, 32);
             Mouse(cell, "Down", centre.X, centre.Y);
             Color during = Shot(cell).GetPixel(centre.X, centre.Y);
+            // The glass's text windows are borderless pop-ups: all their window is their text.
+            List<Form> popups = new List<Form>();
+            foreach (Form form in Application.OpenForms)
+               if (form != f.Form && form.Visible)
+                  popups.Add(form);
+            Assert.NotEmpty(popups);
+            Assert.All(popups, p => Assert.Equal(p.Size, p.ClientSize));
             Mouse(cell, "Up", centre.X, centre.Y);
             MedicalViewerSpyGlassStartedEventArgs e1 = Assert.Single(started);
             Assert.Equal(1, e1.SubCellIndex);
@@ -356,6 +366,8 @@ namespace MedicalViewer.Tests
             cell.MPRPolygonCreated += (s, e) => created = e.Polygon;
             List<MedicalViewer3DRequestedInformationType> requests = new List<MedicalViewer3DRequestedInformationType>();
             cell.Data3DRequested += (s, e) => { requests.Add(e.InformationType); e.Succeed = true; };
+            List<int> doubleClicks = new List<int>();
+            cell.MouseDoubleClick += (s, e) => doubleClicks.Add(((MedicalViewerCellMouseEventArgs)e).SubCellIndex);
             Point[] clicks = { At(cell, 10, 40), At(cell, 30, 20), At(cell, 50, 40) };
             foreach (Point p in clicks)
             {
@@ -364,6 +376,7 @@ namespace MedicalViewer.Tests
             }
             Mouse(cell, "Down", clicks[2].X, clicks[2].Y, MouseButtons.Left, 2);
             Mouse(cell, "Up", clicks[2].X, clicks[2].Y);
+            Assert.Equal(new[] { 0 }, doubleClicks);
             Assert.Same(Assert.Single(cell.Polygons), created);
             Assert.Equal(30, created.Points[1].X, 0);
             Assert.Equal(20, created.Points[1].Y, 0);

@@ -674,7 +674,8 @@ namespace Leadtools.MedicalViewer
       {
          // A custom annotation brings its own designer. Rectangle-based objects are dragged out,
          // polylines traced freehand when asked, and the rest placed point by point, a press each
-         // until a double click, except the line, pointer, point and ruler, which are dragged.
+         // until a double click (an angle: three presses), except the line, pointer, point and
+         // ruler, which are dragged.
          AnnDrawDesigner designer = GetCustomDrawDesigner(annObject);
          AnnContainer container = _subCells[_subCellIndex].AnnotationContainer;
          if (designer == null)
@@ -693,13 +694,13 @@ namespace Leadtools.MedicalViewer
       private void OnAdvancedAnnotationCollectionChanged(object sender, AnnNotifyCollectionChangedEventArgs e)
       {
          // Objects added to a sub cell follow the cell's fixed-state settings, an edit designer
-         // whose object is removed is dropped, and the sub cell is repainted for any change.
+         // whose object is removed is ended, and the sub cell is repainted for any change.
          foreach (AnnObject annObject in e.NewItems)
             annObject.FixedStateOperations = GetFixedState(annObject);
          for (int i = 0; i < _subCells.Count; i++)
          {
             if (_subCells[i].EditDesigner != null && e.OldItems.Contains(_subCells[i].EditDesigner.TargetObject))
-               _subCells[i].EditDesigner = null;
+               EndEditDesigner(i);
             if (_subCells[i]._container.Children == sender)
                RefreshAnnotation(i);
          }
