@@ -129,7 +129,7 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
-      public void Rotating270_KeepsAnObjectOverTheSamePixels()
+      public void TurningFlippingAndReversing_KeepAnObjectOverTheSamePixels()
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
@@ -140,15 +140,23 @@ namespace MedicalViewer.Tests
             line.Points.Add(ToContainer(cell, At(cell, 40, 50)));
             cell.SubCells[0].AnnotationContainer.Children.Add(line);
 
-            cell.RotateImagePerspective(270);
-            cell.RotateAnnotationContainer(270);
-            Shot(cell);
-            AnnContainerMapper mapper = cell.SubCells[0].AnnotationContainer.Mapper;
-            foreach (var (point, pixel) in new[] { (line.Points[0], At(cell, 10, 20)), (line.Points[1], At(cell, 40, 50)) })
+            // A turn of 270, a flip and a reverse after it, then a quarter turn after the flip:
+            // image and objects move alike in any order.
+            foreach (Action step in new Action[] {
+               () => { cell.RotateImagePerspective(270); cell.RotateAnnotationContainer(270); },
+               () => { cell.FlipImage(); cell.FlipAnnotationContainer(); },
+               () => { cell.ReverseImage(); cell.ReverseAnnotationContainer(); },
+               () => { cell.RotateImagePerspective(90); cell.RotateAnnotationContainer(90); } })
             {
-               LeadPointD shown = mapper.PointFromContainerCoordinates(point, AnnFixedStateOperations.None);
-               Assert.InRange(shown.X, pixel.X - 1, pixel.X + 1);
-               Assert.InRange(shown.Y, pixel.Y - 1, pixel.Y + 1);
+               step();
+               Shot(cell);
+               AnnContainerMapper mapper = cell.SubCells[0].AnnotationContainer.Mapper;
+               foreach (var (point, pixel) in new[] { (line.Points[0], At(cell, 10, 20)), (line.Points[1], At(cell, 40, 50)) })
+               {
+                  LeadPointD shown = mapper.PointFromContainerCoordinates(point, AnnFixedStateOperations.None);
+                  Assert.InRange(shown.X, pixel.X - 1, pixel.X + 1);
+                  Assert.InRange(shown.Y, pixel.Y - 1, pixel.Y + 1);
+               }
             }
          }
       }

@@ -435,9 +435,19 @@ internal partial class Module1
     /* Flip, Reverse, Invert, Rotate                                */
     /****************************************************************/
 
-    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Flipped = !subCell.Flipped);
+    // A flip or reverse mirrors the shown image on the screen, as the annotations are mirrored: a
+    // mirror after a turn is the mirror before the opposite turn, so the rotation turns back.
+    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell =>
+    {
+        subCell.Flipped = !subCell.Flipped;
+        subCell.Rotation = (360 - subCell.Rotation) % 360;
+    });
 
-    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Reversed = !subCell.Reversed);
+    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell =>
+    {
+        subCell.Reversed = !subCell.Reversed;
+        subCell.Rotation = (360 - subCell.Rotation) % 360;
+    });
 
     internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Inverted = !subCell.Inverted);
 
