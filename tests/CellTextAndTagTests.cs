@@ -77,13 +77,14 @@ namespace MedicalViewer.Tests
             float line;
             using (Graphics graphics = Graphics.FromImage(shot))
                line = cell.Font.GetHeight(graphics);
-            List<int> rows = LitRows(shot, new Rectangle(1, 1, 200, shot.Height - 2));
+            // The upper half, above the cell's ruler along the bottom.
+            List<int> rows = LitRows(shot, new Rectangle(1, 1, 200, shot.Height / 2));
             // Row 1 lies below the first line, and its letters are as tall as the 20 point font makes them.
             Assert.InRange(rows[0], line, 2 * line);
             Assert.InRange(rows[rows.Count - 1], rows[0] + 12, 2 * line);
             Assert.Contains("TAG", texts);
             cell.DeleteTag(1, MedicalViewerTagAlignment.TopLeft);
-            Assert.Empty(LitRows(Shot(cell), new Rectangle(1, 1, 200, shot.Height - 2)));
+            Assert.Empty(LitRows(Shot(cell), new Rectangle(1, 1, 200, shot.Height / 2)));
          }
       }
 

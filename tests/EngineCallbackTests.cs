@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows.Forms;
 using Leadtools;
 using Leadtools.Annotations.Engine;
@@ -44,11 +45,35 @@ namespace MedicalViewer.Tests
             container.Children.Add(ruler);
             Func<double> millimeters = () => ruler.GetRulerLength(container.Mapper.CalibrationScaleX).Value / container.Mapper.SourceDpiX * 25.4;
             Assert.Equal(25.4, millimeters(), 3);
+            // The cell's own ruler along the bottom ticks each millimetre of the frame as shown (at
+            // 96 pixels an inch): the distance between its first two ticks, in white on black.
+            cell.MeasurementUnit = MedicalViewerMeasurementUnit.Millimeters;
+            double millimetre = (At(cell, 63, 0).X - At(cell, 0, 0).X) / 63.0 * 96 / 25.4;
+            Func<Bitmap, int> tick = shot =>
+            {
+               List<int> ticks = new List<int>();
+               for (int x = 1; x < shot.Width && ticks.Count < 2; x++)
+                  if (shot.GetPixel(x, shot.Height - 5).ToArgb() == Color.White.ToArgb() && shot.GetPixel(x - 1, shot.Height - 5).ToArgb() != Color.White.ToArgb())
+                     ticks.Add(x);
+               return ticks.Count < 2 ? 0 : ticks[1] - ticks[0];
+            };
+            Bitmap plain = Shot(cell);
+            Assert.InRange(tick(plain), millimetre - 1, millimetre + 1);
 
-            // 10 mm as measured are really 2 cm: the ruler measures twice as long.
+            // 10 mm as measured are really 2 cm: the ruler measures twice as long, and the cell's
+            // ruler ticks twice as close.
             cell.Calibrate(10, MedicalViewerMeasurementUnit.Millimeters, 2, MedicalViewerMeasurementUnit.Centimeters, MedicalViewerCalibrationAxis.XAxis);
             Assert.Equal(50.8, millimeters(), 3);
             Assert.Equal(1, container.Mapper.CalibrationScaleY, 3);
+            Assert.InRange(tick(Shot(cell)), millimetre / 2 - 1, millimetre / 2 + 1);
+
+            // ShowRulerLength writes the rulers' lengths beside them, and nothing else.
+            plain = Shot(cell);
+            Func<Bitmap, bool> same = shot => Enumerable.Range(0, shot.Width * shot.Height).All(i => shot.GetPixel(i % shot.Width, i / shot.Width) == plain.GetPixel(i % shot.Width, i / shot.Width));
+            cell.ShowRulerLength = true;
+            Assert.False(same(Shot(cell)));
+            cell.ShowRulerLength = false;
+            Assert.True(same(Shot(cell)));
          }
       }
 

@@ -143,8 +143,9 @@ namespace MedicalViewer.Tests
             {
                Bitmap shot = Shot(cell);
                int count = 0;
+               // Left of the cell's ruler along the right edge.
                for (int y = 0; y < 64; y++)
-                  for (int x = 0; x < 64; x++)
+                  for (int x = 0; x < 60; x++)
                      count += Gray(shot, At(cell, x, y)) > 200 ? 1 : 0;
                return count;
             };

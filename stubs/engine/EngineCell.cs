@@ -368,8 +368,13 @@ internal partial class Module1
         return cell == null ? 0 : p1 == 0 ? cell.ClientSize.Height : cell.ClientSize.Width;
     }
 
-    // The cell is drawn again with the new ruler unit or scale tag type.
-    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2) => EngineInvalidate(p0);
+    // The cell's rulers measure in the unit p1 (MedicalViewerMeasurementUnit); it is drawn again
+    // with the new ruler unit or scale tag type.
+    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
+    {
+        EngineCellOf(p0).RulerUnit = p1;
+        return EngineInvalidate(p0);
+    }
 
     internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
@@ -622,7 +627,11 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerSetCellScrollAlignLeft(HWND__* p0, int p1) => 1;
 
-    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1) => EngineInvalidate(p0);
+    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1)
+    {
+        EngineCellOf(p0).ShowRulerLength = p1 != 0;
+        return EngineInvalidate(p0);
+    }
 
     internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2) => 1;
 

@@ -303,6 +303,7 @@ internal partial class Module1
                 EnginePaintCallBack(graphics, control, nameof(MedicalViewerCell_PostPaintCallBack), info);
             }
         }
+        EngineDrawRulers(graphics, control, cell);
         if (cell.Selected)
             graphics.DrawRectangle(Pens.Red, 0, 0, control.ClientSize.Width - 1, control.ClientSize.Height - 1);
     }

@@ -2,10 +2,12 @@
 // its frames. Tags of the whole cell and of single sub-cells, drawn in the tag font row by row
 // (TopLeft, the only alignment the library names, from the top of the slot); the title bar of a
 // cell, with its visible icons, whose checked state a press on them toggles; the interpolation
-// switch. Strings the library hands over were written by Marshal's Auto marshalling.
+// switch; the cell's rulers. Strings the library hands over were written by Marshal's Auto
+// marshalling.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using Leadtools.MedicalViewer;
 
@@ -16,7 +18,9 @@ internal partial class Module1
         // The tags by (sub-cell, -1 the whole cell; row; alignment).
         public readonly Dictionary<(int, uint, uint), (uint Type, string Text)> Tags = new Dictionary<(int, uint, uint), (uint, string)>();
         public Font TagFont;
-        public bool TitlebarVisible, Interpolate;
+        public bool TitlebarVisible, Interpolate, ShowRulerLength;
+        // The unit of the cell's rulers (MedicalViewerMeasurementUnit).
+        public uint RulerUnit;
         // The checked title bar icons by (sub-cell, icon).
         public readonly HashSet<(int, int)> CheckedIcons = new HashSet<(int, int)>();
     }
@@ -132,6 +136,49 @@ internal partial class Module1
                     graphics.FillRectangle(icon, EngineIconRect(rect, i));
                     graphics.DrawRectangle(SystemPens.ActiveCaptionText, EngineIconRect(rect, i));
                 }
+    }
+
+    // The cell's rulers (Both, the only value the cell names) along its right and bottom edges, as
+    // long as L_DispContainerGetRulerLength gives, measured on the active frame in the ruler unit
+    // with its sub-cell's resolution (calibrated, else 96 pixels an inch): a tick at each step of a
+    // power of ten of the unit at least 5 pixels apart, a long one at each tenth, in the cell's ruler
+    // colours (RulerInColor rimmed with RulerOutColor). With ShowRulerLength the length of each in
+    // the unit (the number: the cell shows no unit) stands beside it.
+    static unsafe void EngineDrawRulers(Graphics graphics, MedicalViewerBaseCell control, EngineCell cell)
+    {
+        HWND__* hWnd = (HWND__*)control.Handle;
+        using (Matrix matrix = EngineMatrixOf(hWnd, -2))
+            if (matrix == null)
+                return;
+        PointF dpi = EngineDpi(cell.SubCell(-2));
+        Size size = control.ClientSize;
+        Font font = cell.TagFont ?? control.Font;
+        List<Point[]> lines = new List<Point[]>();
+        // A point (along the ruler, in from the edge) of the vertical (0) or horizontal (1) ruler.
+        Func<int, double, int, Point> at = (horizontal, along, across) => horizontal == 1 ? new Point((int)Math.Round(along), size.Height - 2 - across) : new Point(size.Width - 2 - across, (int)Math.Round(along));
+        using (Pen outer = new Pen(control._rulerOutColor, 3), inner = new Pen(control._rulerInColor))
+        using (Brush shadow = new SolidBrush(control._rulerOutColor), text = new SolidBrush(control._rulerInColor))
+        {
+            for (int horizontal = 0; horizontal < 2; horizontal++)
+            {
+                int length = L_DispContainerGetRulerLength(hWnd, horizontal);
+                double perUnit = EngineDisplayScale(hWnd, -2) * (horizontal == 1 ? dpi.X : dpi.Y) / _engineUnitsPerInch[cell.RulerUnit];
+                double step = Math.Pow(10, Math.Ceiling(Math.Log10(5 / perUnit))) * perUnit;
+                lines.Add(new[] { at(horizontal, 0, 0), at(horizontal, length, 0) });
+                for (int i = 0; i * step <= length; i++)
+                    lines.Add(new[] { at(horizontal, i * step, 0), at(horizontal, i * step, i % 10 == 0 ? 8 : 4) });
+                if (!cell.ShowRulerLength)
+                    continue;
+                string value = (length / perUnit).ToString("0.##");
+                SizeF extent = graphics.MeasureString(value, font);
+                Point place = horizontal == 1 ? at(1, (length - extent.Width) / 2, 10 + (int)extent.Height) : at(0, (length - extent.Height) / 2, 10 + (int)extent.Width);
+                graphics.DrawString(value, font, shadow, place.X + 1, place.Y + 1);
+                graphics.DrawString(value, font, text, place);
+            }
+            foreach (Pen pen in new[] { outer, inner })
+                foreach (Point[] line in lines)
+                    graphics.DrawLine(pen, line[0], line[1]);
+        }
     }
 
     // A press on the shown title bar of a sub-cell starts no action; on a visible icon that is not
