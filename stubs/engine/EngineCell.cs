@@ -368,8 +368,8 @@ internal partial class Module1
         return cell == null ? 0 : p1 == 0 ? cell.ClientSize.Height : cell.ClientSize.Width;
     }
 
-    // The cell's rulers measure in the unit p1 (MedicalViewerMeasurementUnit); it is drawn again
-    // with the new ruler unit or scale tag type.
+    // The cell is drawn again with the new ruler unit (p1, a MedicalViewerMeasurementUnit, in which
+    // its rulers measure) or scale tag type.
     internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
     {
         EngineCellOf(p0).RulerUnit = p1;
