@@ -368,8 +368,13 @@ internal partial class Module1
         return cell == null ? 0 : p1 == 0 ? cell.ClientSize.Height : cell.ClientSize.Width;
     }
 
-    // The cell is drawn again with the new ruler unit or scale tag type.
-    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2) => EngineInvalidate(p0);
+    // The cell is drawn again with the new ruler unit (p1, a MedicalViewerMeasurementUnit, in which
+    // its rulers measure) or scale tag type.
+    internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
+    {
+        EngineCellOf(p0).RulerUnit = p1;
+        return EngineInvalidate(p0);
+    }
 
     internal static unsafe partial int L_DispContainerSetScaleTagType(HWND__* p0, uint p1) => EngineInvalidate(p0);
 
@@ -435,9 +440,19 @@ internal partial class Module1
     /* Flip, Reverse, Invert, Rotate                                */
     /****************************************************************/
 
-    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Flipped = !subCell.Flipped);
+    // A flip or reverse mirrors the shown image on the screen, as the annotations are mirrored: a
+    // mirror after a turn is the mirror before the opposite turn, so the rotation turns back.
+    internal static unsafe partial int L_DispContainerFlipBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell =>
+    {
+        subCell.Flipped = !subCell.Flipped;
+        subCell.Rotation = (360 - subCell.Rotation) % 360;
+    });
 
-    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Reversed = !subCell.Reversed);
+    internal static unsafe partial int L_DispContainerReverseBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell =>
+    {
+        subCell.Reversed = !subCell.Reversed;
+        subCell.Rotation = (360 - subCell.Rotation) % 360;
+    });
 
     internal static unsafe partial int L_DispContainerInvertBitmap(HWND__* p0, int p1, uint p2) => EngineSetSubCells(p0, p1, subCell => subCell.Inverted = !subCell.Inverted);
 
@@ -612,7 +627,11 @@ internal partial class Module1
 
     internal static unsafe partial int L_DispContainerSetCellScrollAlignLeft(HWND__* p0, int p1) => 1;
 
-    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1) => EngineInvalidate(p0);
+    internal static unsafe partial int L_DispContainerSetShowCellRulerLength(HWND__* p0, int p1)
+    {
+        EngineCellOf(p0).ShowRulerLength = p1 != 0;
+        return EngineInvalidate(p0);
+    }
 
     internal static unsafe partial int L_DispContainerSetSnapRuler(HWND__* p0, int p1, uint p2) => 1;
 
