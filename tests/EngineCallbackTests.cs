@@ -64,8 +64,12 @@ namespace MedicalViewer.Tests
             Assert.Equal(RasterRegionCombineMode.Or, properties.Operation);
             List<MedicalViewerRegionCreatedEventArgs> created = new List<MedicalViewerRegionCreatedEventArgs>();
             cell.RegionCreated += (s, e) => created.Add(e);
+            // The block's second word is the operation, not a cursor: the cell keeps its own.
+            Cursor before = cell.Cursor, shown = null;
+            cell.MouseMove += (s, e) => shown = cell.Cursor;
 
             Drag(cell, At(cell, 20, 20), At(cell, 30, 30));
+            Assert.Equal(before.Handle, shown.Handle);
             Drag(cell, At(cell, 50, 50), At(cell, 55, 55));
             Assert.Equal(2, created.Count);
             Assert.Equal(0, created[0].SubCellIndex);

@@ -142,8 +142,10 @@ internal partial class Module1
 
     internal static unsafe partial int CheckIfMouseOverOtherStuff(HWND__* p0, int p1, int p2, int p3) => 0;
 
-    // The cursor of the action's viewer-level block; null (the cell keeps its cursor) when none was set.
-    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => (HICON__*)EngineActionValues(EngineCellOf(p0), (int)p1, -2, 0)[1];
+    // The cursor of the action's viewer-level block; null (the cell keeps its cursor) when none was
+    // set. Only the window level, scale, offset, stack and alpha blocks carry one (their second word).
+    internal static unsafe partial HICON__* API_GetActionCursor(HWND__* p0, uint p1) => p1 < (uint)MedicalViewerActionType.WindowLevel || p1 > (uint)MedicalViewerActionType.Alpha || p1 == (uint)MedicalViewerActionType.MagnifyGlass
+        ? null : (HICON__*)EngineActionValues(EngineCellOf(p0), (int)p1, -2, 0)[1];
 
     // Distance of the point (p2, p3) from the segment (p4, p5)-(p6, p7).
     internal static unsafe partial double GetDistanceFromTwoPoints(HWND__* p0, int p1, float p2, float p3, float p4, float p5, float p6, float p7)
