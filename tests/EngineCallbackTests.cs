@@ -180,6 +180,20 @@ namespace MedicalViewer.Tests
             Assert.Single(clicked);
             Assert.Equal(1, clicked[0].CutLineIndex);
             Assert.Equal(on.X, clicked[0].X);
+
+            // A double cut plane drag makes two lines through where it ends, each with a derivative
+            // cell that the library adds; they are drawn and clicked as the others.
+            generator.AddAction(MedicalViewerActionType.DoubleCutPlane);
+            generator.SetAction(MedicalViewerActionType.DoubleCutPlane, MedicalViewerMouseButtons.Left, 0);
+            Drag(generator, At(generator, 30, 10), At(generator, 40, 56));
+            Assert.Equal(5, f.Viewer.Cells.Count);
+            Assert.Same(generator, ((MedicalViewerCell)f.Viewer.Cells[3]).GeneratorCell);
+            Assert.Same(generator, ((MedicalViewerCell)f.Viewer.Cells[4]).GeneratorCell);
+            ((MedicalViewerCell)f.Viewer.Cells[3]).ReferenceLine.Color = Color.Red;
+            Assert.True(RedNear(Shot(generator), generator.PointToClient(new Point(10, 56))));
+            Mouse(generator, "Down", generator.PointToClient(new Point(10, 56)));
+            Assert.Equal(2, clicked.Count);
+            Assert.Equal(0, clicked[1].CutLineIndex);
          }
       }
    }

@@ -1,7 +1,7 @@
 // Plain stand-in for the native display engine, written for this project: the cut lines of a
-// generator cell. Each line the library hands over (L_DispContainerAddGeneratorLine) is kept with
-// its derivative cell, colour, slice thickness and centre; the cell draws it across each of its
-// frames, and a click on it raises the generator clicked callback.
+// generator cell. Each line the library hands over (L_DispContainerAddGeneratorLine) or a cut plane
+// drag makes is kept with its derivative cell, colour, slice thickness and centre; the cell draws
+// it across each of its frames, and a click on it raises the generator clicked callback.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -19,6 +19,34 @@ internal partial class Module1
         public double Thickness;
         // The line's centre in image pixels from the frame's centre, where a new line starts.
         public PointF Center;
+    }
+
+    // A CutPlane drag makes a cut line through the point where it ends (a DoubleCutPlane drag two,
+    // level and upright). The generate cell callback gives each line its derivative cell before the
+    // line is made (the library adds the cell and hands its window back) and hears of it after; the
+    // line takes the derivative cell's reference colour.
+    static unsafe void EngineCutPlane(EngineDrag drag, Point end)
+    {
+        HWND__* hWnd = (HWND__*)drag.Cell.Handle.ToPointer();
+        EngineCell cell = EngineCellOf(hWnd);
+        int frame = GetSubCellIndex(hWnd, end.X, end.Y), index = EngineCellIndex(drag.Cell);
+        EngineCallBack callBack = EngineCallBackOf(drag.Cell.Handle, nameof(MedicalViewerCell_GenerateCellCallBack));
+        byte* bitmap = stackalloc byte[216];
+        if (frame == -1 || callBack == null || drag.Cell.ParentViewer == null || !EngineFrameBitmap(cell, frame, bitmap))
+            return;
+        PointF point = EngineMap(hWnd, frame, end, true);
+        var generate = (delegate*<int, int, void*, HWND__**, int, uint, int>)callBack.Function;
+        for (uint kind = drag.Action == (int)MedicalViewerActionType.CutPlane ? 0u : 1u; kind <= (drag.Action == (int)MedicalViewerActionType.CutPlane ? 0u : 2u); kind++)
+        {
+            HWND__* derivative = null;
+            generate(index, cell.CutLines.Count, (void*)callBack.UserData, &derivative, 0, kind);
+            if (derivative == null)
+                return;
+            tagGENERATORREFERENCELINE properties = new tagGENERATORREFERENCELINE { Color = (uint)ColorTranslator.ToWin32(((MedicalViewerCell)EngineCellControl(derivative)).ReferenceLine.Color) };
+            L_DispContainerAddGeneratorLine(drag.Cell.ParentViewer.Handle.ToPointer(), index, derivative, &properties, (int)kind, 0);
+            cell.CutLines[cell.CutLines.Count - 1].Center = new PointF(point.X - ((int*)bitmap)[1] / 2f, point.Y - ((int*)bitmap)[2] / 2f);
+            generate(index, cell.CutLines.Count - 1, (void*)callBack.UserData, &derivative, 1, kind);
+        }
     }
 
     // p0 the container, p1 the index of the generator cell in it, p2 the derivative cell, p3 the

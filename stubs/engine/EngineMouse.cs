@@ -2,11 +2,11 @@
 // keyboard on a cell. A press selects the cell and makes the sub-cell under it active; a press on
 // a cut line is the line's, else the action bound to the button (SetAction) follows the drag:
 // annotation, zoom, probe, polygon and translucency actions through the cell's managed handlers;
-// window level, scale, offset, stack, magnify and spy glass, alpha and regions by the engine's own
-// state, with a repaint and the matching callback (the spy glass also its texts), leaving frozen
-// cells and sub-cells as they are; UI changed and (for a caller-defined action) the user action
-// callback hear of each step. Keys bound to an action (SetActionKeys) move it as a short drag
-// would. The action's viewer-level block gives the cursor shown while dragging.
+// window level, scale, offset, stack, magnify and spy glass, alpha, regions and cut planes by the
+// engine's own state, with a repaint and the matching callback (the spy glass also its texts),
+// leaving frozen cells and sub-cells as they are; UI changed and (for a caller-defined action) the
+// user action callback hear of each step. Keys bound to an action (SetActionKeys) move it as a
+// short drag would. The action's viewer-level block gives the cursor shown while dragging.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -173,6 +173,8 @@ internal partial class Module1
             control.HandleMouseUp(drag.Up, lParam, drag.Action == (int)MedicalViewerActionType.ProbeTool ? (uint)MedicalViewerAction.WindowLevel : (uint)drag.Action);
         else if (drag.Action == (int)MedicalViewerActionType.MagnifyGlass || drag.Action == (int)MedicalViewerActionType.SpyGlass)
             API_StopMangnifyGlass(hWnd, lParam);
+        else if (drag.Action == (int)MedicalViewerActionType.CutPlane || drag.Action == (int)MedicalViewerActionType.DoubleCutPlane)
+            EngineCutPlane(drag, e.Location);
         else
             EngineRegion(drag, e.Location);
         EngineUIChanged(control, drag.Action, e.Location, 2);
