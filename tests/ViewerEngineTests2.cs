@@ -69,10 +69,25 @@ namespace MedicalViewer.Tests
                   red[i] = new RasterColor(i, 0, 0);
                e.Image.SetLookupTable(red);
             };
+            MedicalViewerSpyGlass glass = new MedicalViewerSpyGlass(150, 150, 300, Color.White, false, 1, false, 0);
+            glass.ZoomText = (MedicalViewerSpyGlassTextType)1;
+            glass.ZoomOnScroll = true;
+            cell.SetActionProperties(MedicalViewerActionType.SpyGlass, glass);
             Point centre = At(cell, 32, 32);
             Mouse(cell, "Down", centre.X, centre.Y);
             Color during = Shot(cell).GetPixel(centre.X, centre.Y);
+            // The wheel during the drag zooms the glass a step, and the zoom text above it (a window
+            // showing its text as a picture) is drawn again; the text goes with the glass.
+            List<Form> texts = new List<Form>();
+            foreach (Form form in Application.OpenForms)
+               if (form.Visible && form.GetType().Name == "MedicalViewerSpyGlassAccessories")
+                  texts.Add(form);
+            Image zoomText = Assert.Single(texts).BackgroundImage;
+            Raise(cell, "MouseWheel", new MouseEventArgs(MouseButtons.Left, 0, centre.X, centre.Y, 120));
+            Assert.Equal(310, ((MedicalViewerSpyGlass)cell.GetActionProperties(MedicalViewerActionType.SpyGlass)).Zoom);
+            Assert.NotSame(zoomText, texts[0].BackgroundImage);
             Mouse(cell, "Up", centre.X, centre.Y);
+            Assert.False(texts[0].Visible);
             MedicalViewerSpyGlassStartedEventArgs e1 = Assert.Single(started);
             Assert.Equal(1, e1.SubCellIndex);
             Assert.Equal(64, e1.Image.Width);

@@ -165,11 +165,14 @@ internal partial class Module1
 
     internal static unsafe partial int API_MoveMangnifyGlass(HWND__* p0, int p1) => API_ShowMangnifyGlass(p0, p1);
 
-    // The glass goes, and with it the image the spy glass showed.
+    // The glass goes, and with it the image the spy glass showed and its text windows (no message of
+    // the annotation callback hides them, so the stand-in hides them itself).
     internal static unsafe partial int API_StopMangnifyGlass(HWND__* p0, int p1)
     {
         EngineCell cell = EngineCellOf(p0);
         cell.Magnifier = null;
+        MedicalViewerBaseCell.SpyGlassTopText?.Hide();
+        MedicalViewerBaseCell.SpyGlassBottomText?.Hide();
         cell.SpyGlassImage?.Dispose();
         cell.SpyGlassImage = null;
         return EngineInvalidate(p0);

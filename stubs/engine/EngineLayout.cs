@@ -38,6 +38,7 @@ internal partial class Module1
         cell.MouseDoubleClick += EngineMouseDoubleClick;
         cell.PreviewKeyDown += EngineKeyDown;
         cell.ClientSizeChanged += (sender, e) => EngineCellResized(cell);
+        cell.MouseWheel += EngineMouseWheel;
     }
 
     // The splitters of a grid side: count - 1 positions in parts of the viewer, evenly spaced

@@ -3,10 +3,11 @@
 // a cut line is the line's, else the action bound to the button (SetAction) follows the drag:
 // annotation, zoom, probe, polygon and translucency actions through the cell's managed handlers;
 // window level, scale, offset, stack, magnify and spy glass, alpha, regions and cut planes by the
-// engine's own state, with a repaint and the matching callback (the spy glass also its texts),
-// leaving frozen cells and sub-cells as they are; UI changed and (for a caller-defined action) the
-// user action callback hear of each step. Keys bound to an action (SetActionKeys) move it as a
-// short drag would. The action's viewer-level block gives the cursor shown while dragging.
+// engine's own state, with a repaint and the matching callback (the spy glass also its texts, and
+// the wheel zooms it), leaving frozen cells and sub-cells as they are; UI changed and (for a
+// caller-defined action) the user action callback hear of each step. Keys bound to an action
+// (SetActionKeys) move it as a short drag would. The action's viewer-level block gives the cursor
+// shown while dragging.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -308,7 +309,8 @@ internal partial class Module1
     }
 
     // The spy glass's texts as its block asks for them (the zoom above the glass, the image point
-    // below it): shown when it starts (ANNECB_DISPLAYSPYGLASSTEXTINFO), then moved with it.
+    // below it): shown when it starts (ANNECB_DISPLAYSPYGLASSTEXTINFO), then moved with it; they go
+    // with the glass (API_StopMangnifyGlass).
     static unsafe void EngineSpyGlassText(MedicalViewerBaseCell control, EngineCell cell, uint message, Point point)
     {
         EngineCallBack callBack = EngineCallBackOf(control.Handle, nameof(MedicalViewerCell_AnnotationDotNetCallBack));
@@ -318,6 +320,22 @@ internal partial class Module1
         tagANNOTATIONSTRUCT text = new tagANNOTATIONSTRUCT { CellIndex = cell.ActiveSubCell, x = point.X, y = point.Y, Width = EngineGlassValue(block, 16, 150), Height = EngineGlassValue(block, 20, 150),
             StretchSize = EngineGlassValue(block, 24, 200), bTop = BitConverter.ToInt32(block, 0), bBottom = BitConverter.ToInt32(block, 4) };
         ((delegate*<int, void*, uint, void*, int>)callBack.Function)(EngineCellIndex(control), &text, message, (void*)callBack.UserData);
+    }
+
+    // With ZoomOnScroll in its block, the wheel during a spy glass drag changes the glass's zoom by
+    // 10 percent a notch (up zooms in, down to 10 at least); the zoom text follows.
+    static unsafe void EngineMouseWheel(object sender, MouseEventArgs e)
+    {
+        EngineDrag drag = _engineDrag;
+        if (drag == null || drag.Cell != sender || drag.Action != (int)MedicalViewerActionType.SpyGlass)
+            return;
+        EngineCell cell = EngineCellOf((HWND__*)drag.Cell.Handle);
+        byte[] block = EngineActionBlock(cell, drag.Action, cell.ActiveSubCell);
+        if (block == null || BitConverter.ToInt32(block, 8) == 0)
+            return;
+        Buffer.BlockCopy(BitConverter.GetBytes(Math.Max(10, EngineGlassValue(block, 24, 200) + e.Delta / 120 * 10)), 0, block, 24, 4);
+        EngineSpyGlassText(drag.Cell, cell, ANNECB.ANNECB_SETSPYGLASSTEXTINFO, drag.Last);
+        EngineInvalidate((HWND__*)drag.Cell.Handle);
     }
 
     // The active sub-cell changes: it is brought into view, and the cell's sub-cell callbacks
