@@ -89,8 +89,12 @@ namespace MedicalViewer.Tests
             Assert.Equal(RasterRegionCombineMode.Or, properties.Operation);
             List<MedicalViewerRegionCreatedEventArgs> created = new List<MedicalViewerRegionCreatedEventArgs>();
             cell.RegionCreated += (s, e) => created.Add(e);
+            // The block's second word is the operation, not a cursor: the cell keeps its own.
+            Cursor before = cell.Cursor, shown = null;
+            cell.MouseMove += (s, e) => shown = cell.Cursor;
 
             Drag(cell, At(cell, 20, 20), At(cell, 30, 30));
+            Assert.Equal(before.Handle, shown.Handle);
             Drag(cell, At(cell, 50, 50), At(cell, 55, 55));
             Assert.Equal(2, created.Count);
             Assert.Equal(0, created[0].SubCellIndex);
@@ -211,6 +215,20 @@ namespace MedicalViewer.Tests
             Assert.Single(clicked);
             Assert.Equal(1, clicked[0].CutLineIndex);
             Assert.Equal(on.X, clicked[0].X);
+
+            // A double cut plane drag makes two lines through where it ends, each with a derivative
+            // cell that the library adds; they are drawn and clicked as the others.
+            generator.AddAction(MedicalViewerActionType.DoubleCutPlane);
+            generator.SetAction(MedicalViewerActionType.DoubleCutPlane, MedicalViewerMouseButtons.Left, 0);
+            Drag(generator, At(generator, 30, 10), At(generator, 40, 56));
+            Assert.Equal(5, f.Viewer.Cells.Count);
+            Assert.Same(generator, ((MedicalViewerCell)f.Viewer.Cells[3]).GeneratorCell);
+            Assert.Same(generator, ((MedicalViewerCell)f.Viewer.Cells[4]).GeneratorCell);
+            ((MedicalViewerCell)f.Viewer.Cells[3]).ReferenceLine.Color = Color.Red;
+            Assert.True(RedNear(Shot(generator), generator.PointToClient(new Point(10, 56))));
+            Mouse(generator, "Down", generator.PointToClient(new Point(10, 56)));
+            Assert.Equal(2, clicked.Count);
+            Assert.Equal(0, clicked[1].CutLineIndex);
          }
       }
    }

@@ -59,9 +59,6 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))
          {
             MedicalViewerMultiCell cell = f.AddTool(MedicalViewerActionType.SpyGlass, 2);
-            MedicalViewerSpyGlass glass = (MedicalViewerSpyGlass)cell.GetActionProperties(MedicalViewerActionType.SpyGlass);
-            glass.ZoomText = (MedicalViewerSpyGlassTextType)1;
-            cell.SetActionProperties(MedicalViewerActionType.SpyGlass, glass);
             cell.ActiveSubCell = 1;
             List<MedicalViewerSpyGlassStartedEventArgs> started = new List<MedicalViewerSpyGlassStartedEventArgs>();
             cell.SpyGlassStarted += (s, e) =>
@@ -72,6 +69,10 @@ namespace MedicalViewer.Tests
                   red[i] = new RasterColor(i, 0, 0);
                e.Image.SetLookupTable(red);
             };
+            MedicalViewerSpyGlass glass = new MedicalViewerSpyGlass(150, 150, 300, Color.White, false, 1, false, 0);
+            glass.ZoomText = (MedicalViewerSpyGlassTextType)1;
+            glass.ZoomOnScroll = true;
+            cell.SetActionProperties(MedicalViewerActionType.SpyGlass, glass);
             Point centre = At(cell, 32, 32);
             Mouse(cell, "Down", centre.X, centre.Y);
             Color during = Shot(cell).GetPixel(centre.X, centre.Y);
@@ -80,9 +81,16 @@ namespace MedicalViewer.Tests
             foreach (Form form in Application.OpenForms)
                if (form != f.Form && form.Visible)
                   popups.Add(form);
-            Assert.NotEmpty(popups);
             Assert.All(popups, p => Assert.Equal(p.Size, p.ClientSize));
+            // The wheel during the drag zooms the glass a step, and the zoom text above it (a window
+            // showing its text as a picture) is drawn again; the text goes with the glass.
+            Form zoom = Assert.Single(popups);
+            Image zoomText = zoom.BackgroundImage;
+            Raise(cell, "MouseWheel", new MouseEventArgs(MouseButtons.Left, 0, centre.X, centre.Y, 120));
+            Assert.Equal(310, ((MedicalViewerSpyGlass)cell.GetActionProperties(MedicalViewerActionType.SpyGlass)).Zoom);
+            Assert.NotSame(zoomText, zoom.BackgroundImage);
             Mouse(cell, "Up", centre.X, centre.Y);
+            Assert.False(zoom.Visible);
             MedicalViewerSpyGlassStartedEventArgs e1 = Assert.Single(started);
             Assert.Equal(1, e1.SubCellIndex);
             Assert.Equal(64, e1.Image.Width);

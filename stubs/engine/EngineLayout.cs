@@ -34,6 +34,7 @@ internal partial class Module1
         EngineSubclass();
         cell.PreviewKeyDown += EngineKeyDown;
         cell.ClientSizeChanged += (sender, e) => EngineCellResized(cell);
+        cell.MouseWheel += EngineMouseWheel;
     }
 
     // The splitters of a grid side: count - 1 positions in parts of the viewer, evenly spaced
