@@ -105,11 +105,28 @@ namespace MedicalViewer.Tests
             cell.FramesRequested += (s, e) => requested.AddRange(e.RequestedFramesIndexes);
             Shot(cell);
             Assert.Empty(requested);
+            // A cell in low memory usage by its own switch, holding its first frame.
+            MedicalViewerMultiCell own = new MedicalViewerMultiCell();
+            f.Viewer.Cells.Add(own);
+            own.EnableLowMemoryUsage(0, 2, null);
+            own.SetRequestedImage(MakeImage(1), 0);
 
             f.Viewer.LowMemoryUsageEnabled = true;
             Assert.False(cell.VirtualImage[0].ImageExist);
+            Assert.True(own.VirtualImage[0].ImageExist);
             Shot(cell);
             Assert.Equal(new[] { 0 }, requested);
+            // A cell added while the switch is on follows it.
+            MedicalViewerMultiCell added = f.AddCell(2);
+            added.FramesRequested += (s, e) => requested.AddRange(e.RequestedFramesIndexes);
+            Shot(added);
+            Assert.Equal(new[] { 0, 0 }, requested);
+
+            // Switched off, the cells it switched hold their frames again; the cell's own switch stays.
+            f.Viewer.LowMemoryUsageEnabled = false;
+            Assert.True(cell.VirtualImage[1].ImageExist);
+            Assert.True(added.VirtualImage[1].ImageExist);
+            Assert.False(own.VirtualImage[1].ImageExist);
          }
       }
    }

@@ -89,6 +89,7 @@ internal partial class Module1
         cell.FrameCount = p2;
         cell.Loaded = new System.Collections.Generic.HashSet<int>();
         cell.Requested = new System.Collections.Generic.HashSet<int>();
+        cell.ViewerLowMemory = false;
         return EngineInvalidate(p0);
     }
 

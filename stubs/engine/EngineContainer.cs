@@ -16,6 +16,8 @@ internal partial class Module1
         cells.Remove((IntPtr)p0);
         cells.Insert(p2 < 0 || p2 > cells.Count ? cells.Count : p2, (IntPtr)p0);
         EngineCellOf(p0);
+        if (EngineContainerOf(p1).LowMemory)
+            EngineViewerLowMemory(p0, true);
         EngineHook((IntPtr)p0);
         EngineHook((IntPtr)p1);
         EngineGridChanged(p1);
@@ -98,18 +100,27 @@ internal partial class Module1
 
     internal static unsafe partial int L_SetShowReferenceLineForSelectedCellsOnly(void* p0, int p1) => 1;
 
-    // Low memory usage for every cell of the container, as the cell's own switch sets it: the cell
-    // holds none of its frames and asks for those it shows; switched off, it holds them all again.
+    // Low memory usage for every cell of the container and those added while it is on, as the
+    // cell's own switch sets it: the cell holds none of its frames and asks for those it shows;
+    // switched off, it holds them all again. A cell already in low memory usage (by its own switch)
+    // is left as it is.
     internal static unsafe partial int APIUpdateAllCells(void* p0, int p1)
     {
+        EngineContainerOf(p0).LowMemory = p1 != 0;
         foreach (IntPtr hCell in EngineContainerOf(p0).Cells)
-        {
-            EngineCell cell = EngineCellOf((HWND__*)hCell);
-            cell.Loaded = p1 != 0 ? new HashSet<int>() : null;
-            cell.Requested = p1 != 0 ? new HashSet<int>() : null;
-            EngineInvalidate((HWND__*)hCell);
-        }
+            EngineViewerLowMemory((HWND__*)hCell, p1 != 0);
         return 1;
+    }
+
+    static unsafe void EngineViewerLowMemory(HWND__* hWnd, bool on)
+    {
+        EngineCell cell = EngineCellOf(hWnd);
+        if (on ? cell.Loaded != null : !cell.ViewerLowMemory)
+            return;
+        cell.ViewerLowMemory = on;
+        cell.Loaded = on ? new HashSet<int>() : null;
+        cell.Requested = on ? new HashSet<int>() : null;
+        EngineInvalidate(hWnd);
     }
 
     // uFlags 0x10000000 addresses every cell of the container, 0x20000000 its selected cells.

@@ -21,6 +21,8 @@ internal partial class Module1
         public readonly List<IntPtr> Cells = new List<IntPtr>();
         public int AllowMultipleSelection, Exploded;
         public uint FirstVisibleRow, SynchronizationFlag;
+        // The viewer's low memory usage switch, which the cells added while it is on follow too.
+        public bool LowMemory;
         public readonly Dictionary<(int, int), double> SplitterPositions = new Dictionary<(int, int), double>();
     }
 
@@ -55,6 +57,8 @@ internal partial class Module1
         public Timer Timer;
         // Low memory usage: the frames the cell holds and those asked for (null otherwise).
         public HashSet<int> Loaded, Requested;
+        // Low memory usage by the viewer's switch rather than the cell's own.
+        public bool ViewerLowMemory;
         // Low memory usage: copies of the frames (or thumbnails) the host sent, shown where the
         // cell's bitmap list has no such frame.
         public readonly Dictionary<int, Leadtools.RasterImage> Sent = new Dictionary<int, Leadtools.RasterImage>();
