@@ -54,9 +54,10 @@ namespace MedicalViewer.Tests
          return new MedicalViewerMultiCell(new RasterImage(64, 64, 8, data));
       }
 
+      // A cell keeps 2 pixels from a splitter: the splitter's gap lies between the cells.
       static void AssertNear(Rectangle expected, Rectangle actual)
       {
-         Assert.True(Math.Abs(expected.Left - actual.Left) <= 1 && Math.Abs(expected.Top - actual.Top) <= 1 && Math.Abs(expected.Right - actual.Right) <= 1 && Math.Abs(expected.Bottom - actual.Bottom) <= 1,
+         Assert.True(Math.Abs(expected.Left - actual.Left) <= 2 && Math.Abs(expected.Top - actual.Top) <= 2 && Math.Abs(expected.Right - actual.Right) <= 2 && Math.Abs(expected.Bottom - actual.Bottom) <= 2,
                      $"expected {expected}, got {actual}");
       }
 
@@ -159,6 +160,21 @@ namespace MedicalViewer.Tests
             Assert.False(f.Viewer.Cells[1].Visible);
             AssertNear(new Rectangle(0, 0, size.Width / 4, size.Height / 2), f.Viewer.Cells[2].Bounds);
             AssertNear(Rectangle.FromLTRB(size.Width / 4, size.Height / 2, size.Width, size.Height), f.Viewer.Cells[5].Bounds);
+
+            // The gaps between the cells are the splitters: the pointer shows a resize cursor over
+            // them, and a drag at their intersection moves both.
+            Point intersection = new Point(size.Width / 4, size.Height / 2);
+            Mouse(f.Viewer, "Move", intersection, MouseButtons.None);
+            Assert.Same(f.Viewer.ResizeBoth, f.Viewer.Cursor);
+            Drag(f.Viewer, MouseButtons.Left, intersection, new Point(size.Width / 2, size.Height * 3 / 4));
+            Assert.Equal(0.5, f.Viewer.ColumnSplitters[0].Position, 2);
+            Assert.Equal(0.75, f.Viewer.RowSplitters[0].Position, 2);
+            AssertNear(new Rectangle(0, 0, size.Width / 2, size.Height * 3 / 4), f.Viewer.Cells[2].Bounds);
+            AssertNear(Rectangle.FromLTRB(size.Width / 2, size.Height * 3 / 4, size.Width, size.Height), f.Viewer.Cells[5].Bounds);
+            Mouse(f.Viewer, "Move", new Point(size.Width / 2, size.Height / 4), MouseButtons.None);
+            Assert.Same(f.Viewer.ResizeHorizontalCursor, f.Viewer.Cursor);
+            Raise(f.Viewer, "MouseLeave", EventArgs.Empty);
+            Assert.Same(Cursors.Default, f.Viewer.Cursor);
          }
       }
 

@@ -1605,7 +1605,7 @@ namespace Leadtools.MedicalViewer
       private Cursor             _resizeVerticalCursor;       // Resize Vertical Cursor
       private Cursor             _resizeHorizontalCursor;       // Resize Horizontal Cursor
       private Cursor             _resizeBoth;               // Resize both
-      private Cursor             _defaultCursor;              // Current cursor
+      internal Cursor            _defaultCursor;              // Current cursor
       private MedicalViewerSynchronizationType _synchronizationType;     // Current synchronization type
       private bool _useExtraSplitters;
       private Color              _splitterColor;
