@@ -36,7 +36,8 @@ internal partial class Module1
             return;
         PointF point = EngineMap(hWnd, frame, end, true);
         var generate = (delegate*<int, int, void*, HWND__**, int, uint, int>)callBack.Function;
-        for (uint kind = drag.Action == (int)MedicalViewerActionType.CutPlane ? 0u : 1u; kind <= (drag.Action == (int)MedicalViewerActionType.CutPlane ? 0u : 2u); kind++)
+        bool single = drag.Action == (int)MedicalViewerActionType.CutPlane;
+        for (uint kind = single ? 0u : 1u; kind <= (single ? 0u : 2u); kind++)
         {
             HWND__* derivative = null;
             generate(index, cell.CutLines.Count, (void*)callBack.UserData, &derivative, 0, kind);
