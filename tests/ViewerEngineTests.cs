@@ -404,6 +404,12 @@ namespace MedicalViewer.Tests
             cell.SubCells[0].WindowLevelValueRange = null;
             cell.SetWindowLevel(10, 5);
             Assert.Equal((10, 5), (cell.GetWindowLevelWidth(), cell.GetWindowLevelCenter()));
+
+            // The release taken within MouseDown (as by a drag and drop there) leaves no drag running.
+            cell.MouseDown += (s, e) => Mouse(cell, "Up", Center(cell));
+            Mouse(cell, "Down", Center(cell));
+            Mouse(cell, "Move", Center(cell) + new Size(50, 50), MouseButtons.None);
+            Assert.Equal((10, 5), (cell.GetWindowLevelWidth(), cell.GetWindowLevelCenter()));
          }
       }
 

@@ -77,8 +77,10 @@ internal partial class Module1
             EngineSetActiveSubCell(hWnd, frame);
         if (frame != -1 && EngineCutLineClicked(control, cell, frame, e.Location))
             return;
+        // The cell lost the capture in the mouse callback when the button was released there (by
+        // a drag and drop that the caller's MouseDown ran): no action starts.
         (int Action, uint Flags) binding;
-        if (EngineTitlebarPressed(control, cell, frame, e.Location) || !cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
+        if (!control.Capture || EngineTitlebarPressed(control, cell, frame, e.Location) || !cell.Buttons.TryGetValue(EngineButton(e.Button), out binding) || binding.Action == 0)
             return;
         int lParam = EngineLParam(e.X, e.Y);
         uint down = EngineDownMessage(e.Button);
