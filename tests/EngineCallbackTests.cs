@@ -59,6 +59,10 @@ namespace MedicalViewer.Tests
             };
             Bitmap plain = Shot(cell);
             Assert.InRange(tick(plain), millimetre - 1, millimetre + 1);
+            // A unit the enumeration does not name is refused; the cell keeps its unit and paints.
+            Assert.Throws<Exception>(() => cell.MeasurementUnit = (MedicalViewerMeasurementUnit)42);
+            Assert.Equal(MedicalViewerMeasurementUnit.Millimeters, cell.MeasurementUnit);
+            Assert.InRange(tick(Shot(cell)), millimetre - 1, millimetre + 1);
 
             // 10 mm as measured are really 2 cm: the ruler measures twice as long, and the cell's
             // ruler ticks twice as close.
@@ -202,33 +206,50 @@ namespace MedicalViewer.Tests
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl(1, 3)))
          {
             MedicalViewerMultiCell generator = f.AddCell(4), first = f.AddCell(), second = f.AddCell();
-            generator.ReferenceLine.CutLines.Add(new MedicalViewerPlaneCutLine(first));
-            generator.ReferenceLine.CutLines.Add(new MedicalViewerPlaneCutLine(second));
-            generator.ReferenceLine.CutLines[1].Center = new Point2D(0, 16);
+            MedicalViewerPlaneCutLinesCollection<MedicalViewerPlaneCutLine> lines = generator.ReferenceLine.CutLines;
+            lines.Add(new MedicalViewerPlaneCutLine(first));
+            List<MedicalViewerPlaneCutLine> added = new List<MedicalViewerPlaneCutLine>();
+            lines.ItemAdded += (s, e) => added.Add(e.Item);
             List<MedicalViewerPlaneCutLineEventArgs> clicked = new List<MedicalViewerPlaneCutLineEventArgs>();
             generator.PlaneCutLineClicked += (s, e) => clicked.Add(e);
 
+            // A cut plane drag makes a line (level, through where it ends) and its derivative cell,
+            // which join the cut lines after the one the code added; a line the code adds next
+            // comes after it, and moves, is clicked and is removed as itself.
+            generator.AddAction(MedicalViewerActionType.CutPlane);
+            generator.SetAction(MedicalViewerActionType.CutPlane, MedicalViewerMouseButtons.Right, 0);
+            Drag(generator, At(generator, 10, 10), At(generator, 20, 20), MouseButtons.Right);
+            Assert.Same(f.Viewer.Cells[3], Assert.Single(added).DerivativeCell);
+            lines.Add(new MedicalViewerPlaneCutLine(second));
+            lines[2].Center = new Point2D(0, 16);
             Point on = generator.PointToClient(new Point(20, 48));
             Mouse(generator, "Down", on);
             Mouse(generator, "Up", on);
             Mouse(generator, "Down", generator.PointToClient(new Point(20, 40)));
             Assert.Single(clicked);
-            Assert.Equal(1, clicked[0].CutLineIndex);
+            Assert.Equal(2, clicked[0].CutLineIndex);
             Assert.Equal(on.X, clicked[0].X);
+            lines.RemoveAt(1);
+            Assert.Null(((MedicalViewerCell)f.Viewer.Cells[3]).GeneratorCell);
+            Mouse(generator, "Down", on);
+            Assert.Equal(1, clicked[1].CutLineIndex);
 
             // A double cut plane drag makes two lines through where it ends, each with a derivative
-            // cell that the library adds; they are drawn and clicked as the others.
+            // cell that the library adds; they join the double cut lines, and are drawn and clicked
+            // as the others.
             generator.AddAction(MedicalViewerActionType.DoubleCutPlane);
             generator.SetAction(MedicalViewerActionType.DoubleCutPlane, MedicalViewerMouseButtons.Left, 0);
             Drag(generator, At(generator, 30, 10), At(generator, 40, 56));
-            Assert.Equal(5, f.Viewer.Cells.Count);
-            Assert.Same(generator, ((MedicalViewerCell)f.Viewer.Cells[3]).GeneratorCell);
-            Assert.Same(generator, ((MedicalViewerCell)f.Viewer.Cells[4]).GeneratorCell);
-            ((MedicalViewerCell)f.Viewer.Cells[3]).ReferenceLine.Color = Color.Red;
+            Assert.Equal(6, f.Viewer.Cells.Count);
+            MedicalViewerDoublePlaneCutLine both = Assert.Single(generator.ReferenceLine.DoubleCutLines);
+            Assert.Same(f.Viewer.Cells[4], both.FirstDerivativeCell);
+            Assert.Same(f.Viewer.Cells[5], both.SecondDerivativeCell);
+            Assert.Same(generator, both.SecondDerivativeCell.GeneratorCell);
+            both.FirstLineColor = Color.Red;
             Assert.True(RedNear(Shot(generator), generator.PointToClient(new Point(10, 56))));
             Mouse(generator, "Down", generator.PointToClient(new Point(10, 56)));
-            Assert.Equal(2, clicked.Count);
-            Assert.Equal(0, clicked[1].CutLineIndex);
+            Assert.Equal(3, clicked.Count);
+            Assert.Equal(0, clicked[2].CutLineIndex);
          }
       }
    }

@@ -1534,7 +1534,10 @@ namespace Leadtools.MedicalViewer
 
       /// <summary>
       /// Before the engine makes a derivative (cut-plane) cell for a generator line, a new cell
-      /// linked to this one is added to the viewer and its window handed back in phWnd.
+      /// linked to this one is added to the viewer and its window handed back in phWnd. After it
+      /// made the line (uType 0) or the second line of a double one (uType 2, whose first line's
+      /// cell was added just before), the line joins ReferenceLine's lists as one the engine
+      /// already holds.
       /// </summary>
       unsafe internal int GenerateCellCallBack(int nCellIndex, int nGeneratorIndex, void* pUserData, HWND__** phWnd, int bAfter, uint uType)
       {
@@ -1544,6 +1547,16 @@ namespace Leadtools.MedicalViewer
             cell.DerivativeSource = this;
             _parentViewer.Cells.Add(cell);
             *phWnd = (HWND__*)cell.Handle.ToPointer();
+         }
+         else if (bAfter != 0 && _parentViewer != null && uType != 1)
+         {
+            MedicalViewerCell cell = (MedicalViewerCell)Control.FromHandle((IntPtr)(*phWnd));
+            ReferenceLine.CutLines._alreadyCreatedInAPI = ReferenceLine.DoubleCutLines._alreadyCreatedInAPI = true;
+            if (uType == 0)
+               ReferenceLine.CutLines.Add(new MedicalViewerPlaneCutLine(cell));
+            else
+               ReferenceLine.DoubleCutLines.Add(new MedicalViewerDoublePlaneCutLine((MedicalViewerCell)_parentViewer.Cells[_parentViewer.Cells.IndexOf(cell) - 1], cell));
+            ReferenceLine.CutLines._alreadyCreatedInAPI = ReferenceLine.DoubleCutLines._alreadyCreatedInAPI = false;
          }
          return 1;
       }

@@ -160,7 +160,8 @@ namespace Leadtools.MedicalViewer
       /// Joins the line to the generator cell as a cut line and hands it to the engine, which draws
       /// it in the colour of the derivative cell's reference line; a colour set on the line before
       /// (not empty) becomes that colour. line is 0 for a single plane line, 1 and 2 for the two
-      /// lines of a double plane line.
+      /// lines of a double plane line. A line the engine made itself (its list's
+      /// _alreadyCreatedInAPI) is not handed to it again.
       /// </summary>
       internal unsafe void JoinCell(MedicalViewerCell generator, MedicalViewerCell derivative, int line, System.Drawing.Color color)
       {
@@ -171,7 +172,8 @@ namespace Leadtools.MedicalViewer
          _type = MedicalViewerReferenceLineType.Cut;
          tagGENERATORREFERENCELINE properties = new tagGENERATORREFERENCELINE();
          properties.Color = (uint)System.Drawing.ColorTranslator.ToWin32(derivative.ReferenceLine.Color);
-         Module1.L_DispContainerAddGeneratorLine(_parentViewer.hContainer.ToPointer(), _parentViewer.Cells.IndexOf(generator), (HWND__*)derivative.Handle.ToPointer(), &properties, line, 0);
+         if (!(line == 0 ? generator.ReferenceLine.CutLines._alreadyCreatedInAPI : generator.ReferenceLine.DoubleCutLines._alreadyCreatedInAPI))
+            Module1.L_DispContainerAddGeneratorLine(_parentViewer.hContainer.ToPointer(), _parentViewer.Cells.IndexOf(generator), (HWND__*)derivative.Handle.ToPointer(), &properties, line, 0);
       }
       #endregion
    }

@@ -370,9 +370,11 @@ internal partial class Module1
     }
 
     // The cell is drawn again with the new ruler unit (p1, a MedicalViewerMeasurementUnit, in which
-    // its rulers measure) or scale tag type.
+    // its rulers measure) or scale tag type; a unit it does not know is an invalid parameter (-13).
     internal static unsafe partial int L_DispContainerSetRulerUnit(HWND__* p0, uint p1, uint p2)
     {
+        if (p1 >= _engineUnitsPerInch.Length)
+            return -13;
         EngineCellOf(p0).RulerUnit = p1;
         return EngineInvalidate(p0);
     }
