@@ -52,6 +52,10 @@ namespace MedicalViewer.Tests
             fusion.FusedImage = new RasterImage(64, 64, 8, white);
             fusion.FusionScale = 0.5f;
             Assert.InRange(Pixel(cell, middle).R, 189, 194);
+            // A negative scale is refused, and a valid one is taken after it.
+            Assert.Throws<System.Exception>(() => fusion.Scale = -1);
+            fusion.Scale = 2;
+            Assert.Equal(2, fusion.Scale);
          }
       }
 

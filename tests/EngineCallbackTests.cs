@@ -250,6 +250,13 @@ namespace MedicalViewer.Tests
             Mouse(generator, "Down", generator.PointToClient(new Point(10, 56)));
             Assert.Equal(3, clicked.Count);
             Assert.Equal(0, clicked[2].CutLineIndex);
+
+            // Clear after a RemoveAt takes every line off the generator.
+            lines.Add(new MedicalViewerPlaneCutLine(f.AddCell()));
+            lines.RemoveAt(2);
+            lines.Clear();
+            Mouse(generator, "Down", on);
+            Assert.Equal(3, clicked.Count);
          }
       }
    }

@@ -39,6 +39,19 @@ namespace MedicalViewer.Tests
             Assert.True(first.VirtualImage[0].ImageExist);
             Assert.True(ShowsImage(first));
 
+            // Moved cells stay in the engine: an animated cell swapped with another keeps playing.
+            MedicalViewerMultiCell cine = f.AddCell(3);
+            cine.Animation.Animated = true;
+            f.Viewer.Cells.Reposition(2, 0, true);
+            Assert.Same(cine, f.Viewer.Cells[0]);
+            int frame = cine.ActiveSubCell;
+            for (int i = 0; i < 50 && cine.ActiveSubCell == frame; i++)
+            {
+               Application.DoEvents();
+               System.Threading.Thread.Sleep(10);
+            }
+            Assert.NotEqual(frame, cine.ActiveSubCell);
+
             f.Viewer.Cells.Remove(second);
             f.Viewer.Cells.Add(second);
             Assert.True(second.VirtualImage[0].ImageExist);

@@ -42,6 +42,41 @@ namespace MedicalViewer.Tests
       }
 
       [Fact]
+      public void Sort_SplitsRepeatedAcquisitions_ThatArriveOutOfInstanceOrder()
+      {
+         // Two passes over the same three slices (instances 1 to 3, then 4 to 6), interleaved.
+         List<MedicalViewerImageData> series = new List<MedicalViewerImageData>();
+         for (int slice = 0; slice < 3; slice++)
+         {
+            series.Add(Slice(slice * 5, Axial, 1, slice + 1));
+            series.Add(Slice(slice * 5, Axial, 1, slice + 4));
+         }
+         MedicalViewerSeriesManager manager = new MedicalViewerSeriesManager();
+         Assert.True(manager.Sort(series));
+         Assert.Equal(new[] { "3 2 1", "6 5 4" }, manager.Stacks.Select(stack => string.Join(" ", stack.Items.Select(item => item.InstanceNumber))));
+      }
+
+      [Fact]
+      public void Sort_ReadsOrientationsTheSameUnderACommaCulture()
+      {
+         // Orientations that differ within the tolerance are one orientation, whatever the culture.
+         List<MedicalViewerImageData> series = new List<MedicalViewerImageData> { Slice(0, Axial, 1, 1), Slice(5, "0.99999\\0\\0\\0\\1\\0", 1, 2), Slice(10, Axial, 1, 3) };
+         System.Globalization.CultureInfo culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+         System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+         try
+         {
+            MedicalViewerSeriesManager manager = new MedicalViewerSeriesManager();
+            Assert.True(manager.Sort(series));
+            Assert.Empty(manager.Localizers);
+            Assert.Equal(3, Assert.Single(manager.Stacks).Items.Count);
+         }
+         finally
+         {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+         }
+      }
+
+      [Fact]
       public void Sort_SetsAsideAnImageWithoutAPartnerOfItsOrientationAsALocalizer()
       {
          MedicalViewerImageData localizer = Slice(50, Sagittal, 1, 9);
@@ -113,6 +148,11 @@ namespace MedicalViewer.Tests
             Assert.Empty(c.Synchronization.Objects);
             sync.Cells.Clear();
             Assert.False(b.Synchronization.Objects.IsSynchronized(MedicalViewerActionType.Stack));
+
+            // A cell collection that no object owns yet takes a cell.
+            MedicalViewerSynchronizedCellCollection<MedicalViewerBaseCell> loose = new MedicalViewerSynchronizedCellCollection<MedicalViewerBaseCell>();
+            loose.Add(a);
+            Assert.Same(a, Assert.Single(loose));
          }
       }
 
@@ -207,6 +247,16 @@ namespace MedicalViewer.Tests
          enumerator.Reset();
          Assert.True(enumerator.MoveNext());
          Assert.Equal("a", enumerator.Current);
+
+         // Items removed while the collection is walked: the walk ends.
+         List<string> seen = new List<string>();
+         foreach (string item in collection)
+         {
+            seen.Add(item);
+            collection.Remove(item);
+         }
+         Assert.Equal(new[] { "a", "b" }, seen);
+         Assert.Empty(collection);
       }
    }
 }

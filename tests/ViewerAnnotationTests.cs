@@ -124,6 +124,8 @@ namespace MedicalViewer.Tests
       [InlineData(typeof(AnnProtractorObject), MedicalViewerActionType.AnnotationAngle)]
       [InlineData(typeof(AnnPolyRulerObject), MedicalViewerActionType.AnnotationPolyRuler)]
       [InlineData(typeof(AnnTextObject), MedicalViewerActionType.AnnotationText)]
+      [InlineData(typeof(AnnPolylineObject), MedicalViewerActionType.AnnotationPolyline)]
+      [InlineData(typeof(AnnPointerObject), MedicalViewerActionType.AnnotationArrow)]
       public void SelectedAnnotationAttributes_NameTheToolOfTheEditedObject(Type objectType, MedicalViewerActionType expected)
       {
          using (ViewerForm f = new ViewerForm(new MedicalViewerControl()))

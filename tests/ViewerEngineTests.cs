@@ -96,9 +96,12 @@ namespace MedicalViewer.Tests
          for (int i = 0; i < 6; i++)
             Assert.Same(f.Viewer, f.AddCell().Parent);
          AssertGrid(f.Viewer, 2, 3);
+         int resized = 0;
+         f.Viewer.SizeChanged += (s, e) => resized++;
          f.Form.ClientSize = new Size(301, 203);
          Application.DoEvents();
          Assert.Equal(new Size(301, 203), f.Viewer.ClientSize);
+         Assert.NotEqual(0, resized);
          AssertGrid(f.Viewer, 2, 3);
          // Closing the window takes the cells out of the viewer.
          MedicalViewerBaseCell first = f.Viewer.Cells[0];
@@ -253,6 +256,10 @@ namespace MedicalViewer.Tests
             List<MedicalViewerDragEventArgs> viewerDrops = new List<MedicalViewerDragEventArgs>(), cellDrops = new List<MedicalViewerDragEventArgs>();
             f.Viewer.ViewerDragDrop += (s, e) => viewerDrops.Add(e);
             b.CellDragDrop += (s, e) => cellDrops.Add(e);
+            // A second subscriber of each hears each drop once, as the first does.
+            List<MedicalViewerDragEventArgs> others = new List<MedicalViewerDragEventArgs>();
+            f.Viewer.ViewerDragDrop += (s, e) => others.Add(e);
+            b.CellDragDrop += (s, e) => others.Add(e);
             DataObject data = new DataObject("text", "dropped");
             Func<Point, DragEventArgs> drop = p => new DragEventArgs(data, 0, p.X, p.Y, DragDropEffects.Copy, DragDropEffects.Copy);
 
@@ -264,6 +271,12 @@ namespace MedicalViewer.Tests
             Assert.Equal(1, cellDrops[0].CellIndex);
             Assert.Equal(2, cellDrops[0].SubCellIndex);
             Assert.Equal("dropped", cellDrops[0].Data.GetData("text"));
+            Assert.Equal((1, 1, 2), (viewerDrops.Count, cellDrops.Count, others.Count));
+            // The effect a drag-over handler chooses is the drag's.
+            b.CellDragOver += (s, e) => e.Effect = DragDropEffects.Move;
+            DragEventArgs over = drop(overB);
+            Raise(b, "DragOver", over);
+            Assert.Equal(DragDropEffects.Move, over.Effect);
 
             // A hidden cell is not under the pointer.
             b.Visible = false;
@@ -280,6 +293,8 @@ namespace MedicalViewer.Tests
          {
             MedicalViewerMultiCell cell = f.AddCell(3), empty = new MedicalViewerMultiCell();
             Assert.Equal(3, cell.SubCells.Count);
+            // A sub-cell a caller makes stands alone until a cell takes it.
+            Assert.Empty(new MedicalViewerSubCell().AnnotationContainer.Children);
             Assert.Equal(3, cell.VirtualImage.Count);
             Assert.True(cell.VirtualImage[2].ImageExist);
             Bitmap shot = Shot(cell);
@@ -385,6 +400,9 @@ namespace MedicalViewer.Tests
             Drag(cell, MouseButtons.Left, Center(cell), Center(cell) + new Size(-128, -64));
             Assert.Equal((128, 64), (cell.GetWindowLevelWidth(), cell.GetWindowLevelCenter()));
             MedicalViewerChangingWindowLevelEventArgs change = Assert.Single(changes);
+            Assert.Equal((128, 256, 64, 128), (change.Width, change.OldWidth, change.Center, change.OldCenter));
+            // Arguments a caller makes read back as given.
+            change = new MedicalViewerChangingWindowLevelEventArgs(0, 128, 256, 64, 128);
             Assert.Equal((128, 256, 64, 128), (change.Width, change.OldWidth, change.Center, change.OldCenter));
             Bitmap after = Shot(cell);
             Assert.InRange(Gray(before, 0.26, 0.5), 62, 66);

@@ -411,6 +411,10 @@ namespace MedicalViewer.Tests
             MedicalViewerMPRPolygon loose = new MedicalViewerMPRPolygon(), polygon = new MedicalViewerMPRPolygon(cell);
             Assert.Equal("The polygon is not assigned to any parent", Assert.Throws<Exception>(() => loose.PanoramicRepresentation = new MedicalViewerPanoramicCell(loose)).Message);
             Assert.Equal("The polygon assigned must be added to the source cell first", Assert.Throws<Exception>(() => new MedicalViewerParaxialCutCell(loose)).Message);
+            // Outside a cell a polygon of two points recalculates its distances only.
+            loose.Points.Add(new PointF(0, 0));
+            loose.Points.Add(new PointF(30, 40));
+            loose.Recalculate();
             polygon.Points.Add(new PointF(5, 5));
             polygon.Points.Add(new PointF(40, 30));
             cell.Polygons.Add(polygon);

@@ -517,10 +517,9 @@ namespace Leadtools.MedicalViewer
       /// <param name="e">A System.EventArgs that contains the event data.</param>
       protected override void OnSizeChanged(EventArgs e)
       {
-         // The body is empty and base.OnSizeChanged is not called, so SizeChanged handlers
-         // registered on this control are never raised.
          try
          {
+            base.OnSizeChanged(e);
          }
          finally
          {
@@ -1039,9 +1038,8 @@ namespace Leadtools.MedicalViewer
                MedicalViewerLayoutPosition otherPos = temp.LayoutPosition;
                MedicalViewerLayoutPosition thisPos = cell.LayoutPosition;
 
-               // The X test is an ordinary interval-overlap check; the Y test uses reversed
-               // comparisons, so the result follows exactly these expressions.
-               if (!((otherPos.LeftTop.X >= thisPos.RightBottom.X) || (thisPos.LeftTop.X >= otherPos.RightBottom.X)) && !((otherPos.LeftTop.Y <= thisPos.RightBottom.Y) || (thisPos.LeftTop.Y <= otherPos.RightBottom.Y)))
+               // Both tests are ordinary interval-overlap checks, with the top above the bottom.
+               if (!((otherPos.LeftTop.X >= thisPos.RightBottom.X) || (thisPos.LeftTop.X >= otherPos.RightBottom.X)) && !((otherPos.LeftTop.Y >= thisPos.RightBottom.Y) || (thisPos.LeftTop.Y >= otherPos.RightBottom.Y)))
                   return true;
             }
             i++;
@@ -1393,6 +1391,8 @@ namespace Leadtools.MedicalViewer
          MedicalViewerDragEventArgs e = GetViewerArgs(sender, args);
 
          raise_ViewerDragOver(sender, e);
+         // The effect a handler chose is the one the drag shows.
+         args.Effect = e.Effect;
       }
 
       /// <summary>
@@ -1450,15 +1450,16 @@ namespace Leadtools.MedicalViewer
 
          add
          {
+            // DragDrop is handled once, from the first subscriber to the last.
+            if (this._viewerDragDrop == null)
+               this.DragDrop += new DragEventHandler(this.OnViewerDragDrop);
             this._viewerDragDrop += value;
-            // Each add attaches another DragDrop handler, so with two subscribers OnViewerDragDrop
-            // runs twice per drop and each subscriber is called twice.
-            this.DragDrop += new DragEventHandler(this.OnViewerDragDrop);
          }
          remove
          {
             this._viewerDragDrop -= value;
-            this.DragDrop -= new DragEventHandler(this.OnViewerDragDrop);
+            if (this._viewerDragDrop == null)
+               this.DragDrop -= new DragEventHandler(this.OnViewerDragDrop);
          }
          #endregion
 
@@ -1499,15 +1500,17 @@ namespace Leadtools.MedicalViewer
 
          add
          {
-            this._viewerDragOver += value;
-            // Each add attaches another DragOver handler, in step with the subscriber count, as in
+            // DragOver is handled once, from the first subscriber to the last, as in
             // ViewerDragDrop.
-            this.DragOver += new DragEventHandler(this.OnViewerDragOver);
+            if (this._viewerDragOver == null)
+               this.DragOver += new DragEventHandler(this.OnViewerDragOver);
+            this._viewerDragOver += value;
          }
          remove
          {
             this._viewerDragOver -= value;
-            this.DragOver -= new DragEventHandler(this.OnViewerDragOver);
+            if (this._viewerDragOver == null)
+               this.DragOver -= new DragEventHandler(this.OnViewerDragOver);
          }
          #endregion
 

@@ -727,6 +727,8 @@ namespace Leadtools.MedicalViewer
                         break;
                      case 555:
                      case 556:
+                        btn = MouseButtons.XButton1;
+                        break;
                      case 587:
                      case 588:
                         btn = MouseButtons.XButton2;

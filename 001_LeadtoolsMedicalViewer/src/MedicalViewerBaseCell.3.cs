@@ -134,7 +134,7 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe MedicalViewerData3DRequestedEventArgs Request3DDataCallback(tagDATA3DINFORMATION* pInfo3D)
       {
-         MedicalViewerData3DRequestedEventArgs e = new MedicalViewerData3DRequestedEventArgs(this, (MedicalViewer3DRequestedInformationType)pInfo3D->uSizeStruct);
+         MedicalViewerData3DRequestedEventArgs e = new MedicalViewerData3DRequestedEventArgs(this, (MedicalViewer3DRequestedInformationType)pInfo3D->Type);
          e._source = _source;
          raise__data3DRequested(this, e);
          return e;
@@ -1105,7 +1105,7 @@ namespace Leadtools.MedicalViewer
          {
             case AnnDesignerOperationStatus.Start:
                {
-                  this.SendAnnotationChangedEvent(e.Object, MedicalViewerAnnotationChangeType.Created);
+                  this.SendAnnotationChangedEvent(e.Object, MedicalViewerAnnotationChangeType.Creating);
                   break;
 
                }

@@ -83,7 +83,7 @@ namespace Leadtools.MedicalViewer
         {
             // Unlike the annotation callbacks this one has no catch, so an exception from a
             // handler leaves this method.
-            MedicalViewerChangingWindowLevelEventArgs e = new MedicalViewerChangingWindowLevelEventArgs(nSubCellIndex, nOldWidth, nOldCenter, nWidth, nCenter);
+            MedicalViewerChangingWindowLevelEventArgs e = new MedicalViewerChangingWindowLevelEventArgs(nSubCellIndex, nWidth, nOldWidth, nCenter, nOldCenter);
             ((MedicalViewerBaseCell)this).raise_ChangingWindowLevel(this, e);
             return 1;
         }

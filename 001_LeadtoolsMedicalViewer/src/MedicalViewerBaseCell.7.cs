@@ -317,7 +317,11 @@ namespace Leadtools.MedicalViewer
       {
          if (subCellIndex == (int)MedicalViewerCurrentSubCell.AllSubCells)
          {
-            FlipAnnotationContainer();
+            if (horizontal)
+               ReverseAnnotationContainer();
+            else
+               FlipAnnotationContainer();
+            return;
          }
          else if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
          {
@@ -508,19 +512,20 @@ namespace Leadtools.MedicalViewer
          {
             attributes.SetType(MedicalViewerActionType.AnnotationText);
          }
-         else if (Module1.IsPolylineObject(selectedObject))
+         // The line tool's polylines carry its object id, -2.
+         else if (Module1.IsPolylineObject(selectedObject) && selectedObject.Id == -2)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationLine);
          }
-         else if (Module1.IsPolylineObject(selectedObject))
+         else if (Module1.IsPolylineObject(selectedObject) && !Module1.IsPointerObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyline);
          }
-         else if (Module1.IsRubberStampObject(selectedObject))
+         else if (Module1.IsPointerObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationArrow);
          }
-         else if (Module1.IsPolylineObject(selectedObject))
+         else if (Module1.IsRectangleObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
          }

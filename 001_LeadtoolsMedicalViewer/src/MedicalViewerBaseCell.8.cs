@@ -288,6 +288,8 @@ namespace Leadtools.MedicalViewer
 		{
 			MedicalViewerDragEventArgs eventArgs = this.GetCellArgs(sender, args);
 			this.raise_CellDragOver(sender, eventArgs);
+			// The effect a handler chose is the one the drag shows.
+			args.Effect = eventArgs.Effect;
 		}
 
 		private MedicalViewerDragEventArgs GetCellArgs(object sender, DragEventArgs args)
@@ -318,15 +320,16 @@ namespace Leadtools.MedicalViewer
 		{
 			add
 			{
+				// DragDrop is handled once, from the first subscriber to the last.
+				if (this.vv == null)
+					this.DragDrop += this.OnCellDragDrop;
 				this._cellDragDrop += value;
-				// Each add also subscribes OnCellDragDrop to DragDrop, and each remove
-				// unsubscribes one, so adds and removes must stay paired.
-				this.DragDrop += this.OnCellDragDrop;
 			}
 			remove
 			{
 				this._cellDragDrop -= value;
-				this.DragDrop -= this.OnCellDragDrop;
+				if (this.vv == null)
+					this.DragDrop -= this.OnCellDragDrop;
 			}
 		}
 
@@ -339,14 +342,16 @@ namespace Leadtools.MedicalViewer
 		{
 			add
 			{
+				// As in CellDragDrop, this time for DragOver.
+				if (this.vw == null)
+					this.DragOver += this.OnCellDragOver;
 				this._cellDragOver += value;
-				// The same pairing rule as CellDragDrop applies, this time to DragOver.
-				this.DragOver += this.OnCellDragOver;
 			}
 			remove
 			{
 				this._cellDragOver -= value;
-				this.DragOver -= this.OnCellDragOver;
+				if (this.vw == null)
+					this.DragOver -= this.OnCellDragOver;
 			}
 		}
 

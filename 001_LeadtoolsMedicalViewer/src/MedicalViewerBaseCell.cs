@@ -446,9 +446,8 @@ namespace Leadtools.MedicalViewer
             {
                container = _subCells[index]._container;
 
-               // The transform that gets restored is read from the cell's own _container, not from
-               // the sub-cell container being calibrated.
-               saveTransform = _container.Mapper.Transform;
+               // Each sub-cell container gets its own transform back.
+               saveTransform = container.Mapper.Transform;
                newTransform = saveTransform.Clone();
 
                // The mapper is set to identity before MapResolutions so the resolution is mapped
@@ -632,6 +631,8 @@ namespace Leadtools.MedicalViewer
 
             Region polygonRegion = new Region(path);
             borderRegion.Union(polygonRegion);
+            polygonRegion.Dispose();
+            path.Dispose();
          }
 
          // The union of all polygons is copied, shifted by (xShift, yShift), and cut out of the
@@ -652,6 +653,9 @@ namespace Leadtools.MedicalViewer
          System.Drawing.Drawing2D.HatchBrush myIndirectBrush = new System.Drawing.Drawing2D.HatchBrush(System.Drawing.Drawing2D.HatchStyle.DiagonalCross, BkgC, lightC);
 
          g.FillRegion(myIndirectBrush, borderRegion);
+         myIndirectBrush.Dispose();
+         fillRegion.Dispose();
+         borderRegion.Dispose();
 
          g.Restore(state);
       }
@@ -687,6 +691,7 @@ namespace Leadtools.MedicalViewer
 
             if (polygon.Points.Count <= 1)
             {
+               PrivateUtilities.CallDispose(g);
                return;
             }
 
@@ -792,8 +797,12 @@ namespace Leadtools.MedicalViewer
                      }
                   }
                }
+               activePen.Dispose();
+               pen.Dispose();
             }
 
+            textFont.Dispose();
+            stringFormat.Dispose();
             PrivateUtilities.CallDispose(g);
             return;
          }

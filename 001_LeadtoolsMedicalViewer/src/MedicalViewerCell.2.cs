@@ -375,8 +375,8 @@ namespace Leadtools.MedicalViewer
     #region AnnotationCallBack
     internal unsafe int AnnotationDotNetCallBack(int nCellIndex, void* pStruct, uint uType, void* pUserData)
     {
-      // Every case below indexes _subCells, so nothing is handled while the cell has none.
-      if (this._subCells.Count == 0)
+      // The cases that index _subCells are not handled while the cell has none.
+      if (this._subCells.Count == 0 && uType != ANNECB.ANNECB_SIZE && uType != ANNECB.ANNECB_CHANGE)
         return 1;
 
       switch (uType)
@@ -896,6 +896,8 @@ namespace Leadtools.MedicalViewer
       Image.Page = nSubCellIndex + 1;
 
       Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(Image, Xform, Region, RasterRegionCombineMode.Set);
+      if (Region != null)
+        Region.Dispose();
 
       if (hRgn == IntPtr.Zero)
       {

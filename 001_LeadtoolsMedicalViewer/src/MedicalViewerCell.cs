@@ -743,19 +743,24 @@ namespace Leadtools.MedicalViewer
             throw new System.Exception("the image count are not the same as the height array");
 
          // Repaint is suspended while the thumbnails are set one by one, then restored with the
-         // saved lock state. The cell is repainted once at the end. An exception inside the loop
-         // leaves repaint disabled.
+         // saved lock state, also when one of them throws. The cell is repainted once at the end.
          int thisLockPaint = NativeMethods.DisableRepaint((HWND__*)thisViewerHWND.ToPointer());
 
          int page = image.Page;
-         for (int i = 0; i != heightArray.Length; i++)
+         try
          {
-            image.Page = i + 1;
-            SetRequestedImageThumbnail(image, indexes[i], widthArray[i], heightArray[i]);
+            for (int i = 0; i != heightArray.Length; i++)
+            {
+               image.Page = i + 1;
+               SetRequestedImageThumbnail(image, indexes[i], widthArray[i], heightArray[i]);
+            }
          }
-         image.Page = page;
+         finally
+         {
+            image.Page = page;
 
-         NativeMethods.RenableRepaint((HWND__*)thisViewerHWND.ToPointer(), thisLockPaint);
+            NativeMethods.RenableRepaint((HWND__*)thisViewerHWND.ToPointer(), thisLockPaint);
+         }
 
          IntPtr thisViewerCellHWND;  // declare IntPtr to hold the native HWND
          //get the native HWND from the control
@@ -1359,12 +1364,12 @@ namespace Leadtools.MedicalViewer
                Color hatchColor = Color.Black;
                Color backgroundColor = Color.White;
 
-               HatchBrush hatchbrush = new HatchBrush(HatchStyle.WideDownwardDiagonal, backgroundColor, hatchColor);
-
-               Pen SelectionPen = new Pen(hatchbrush);
-
-               //drawing the rectangle
-               graphics.DrawRectangle(SelectionPen, SelectionRect);
+               using (HatchBrush hatchbrush = new HatchBrush(HatchStyle.WideDownwardDiagonal, backgroundColor, hatchColor))
+               using (Pen SelectionPen = new Pen(hatchbrush))
+               {
+                  //drawing the rectangle
+                  graphics.DrawRectangle(SelectionPen, SelectionRect);
+               }
             }
 
             FINAL_RETURN = 1;

@@ -264,15 +264,15 @@ namespace Leadtools.MedicalViewer
                }
                MedicalViewerBaseCell cell = this[defIndex];
                MedicalViewerBaseCell cell2 = this[defIndex2];
-               this.RemoveAt(defIndex);
-               this.Remove(cell2);
+               base.RemoveAt(defIndex);
+               base.Remove(cell2);
                this.Insert(defIndex, cell2);
                this.Insert(defIndex2, cell);
             }
             else
             {
                MedicalViewerBaseCell cell = this[cellIndex];
-               this.RemoveAt(cellIndex);
+               base.RemoveAt(cellIndex);
                this.Insert(targetCellIndex, cell);
             }
             this.Index = 0;

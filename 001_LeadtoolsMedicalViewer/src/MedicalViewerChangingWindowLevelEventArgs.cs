@@ -53,10 +53,10 @@ namespace Leadtools.MedicalViewer
          : base()
       {
          _subCellIndex = subCellIndex;
-         _width = center;
-         _center = oldCenter;
-         _oldWidth = width;
-         _oldCenter = oldWidth;
+         _width = width;
+         _center = center;
+         _oldWidth = oldWidth;
+         _oldCenter = oldCenter;
       }
       #endregion
    }

@@ -50,12 +50,14 @@ namespace Leadtools.MedicalViewer
       {
          get { return _actionCursor; }
 
-         // The assigned cursor becomes owned by this object, and Dispose destroys its handle, so
-         // do not assign a cursor that is still in use elsewhere.
+         // The assigned cursor becomes owned by this object, and a later cursor or Dispose destroys
+         // its handle, so do not assign a cursor that is still in use elsewhere.
          set
          {
             // Each setter marks the viewer level so that the setting takes effect at that level.
             ActionApplyingLevel |= MedicalViewerApplyingLevel.ViewerLevel;
+            if (_actionCursor != value)
+               ReleaseActionCursor();
             _actionCursor = value;
          }
       }

@@ -205,9 +205,7 @@ namespace Leadtools.MedicalViewer
 			get { return _scale; }
 			set
 			{
-				// This check reads the stored scale, not the incoming value, so a negative value
-				// passed in is accepted.
-				if (_scale < 0)
+				if (value < 0)
 					throw new Exception("scale value cannot be less than zero");
 
 				if (_scale != value)

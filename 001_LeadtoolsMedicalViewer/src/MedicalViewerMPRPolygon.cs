@@ -326,9 +326,10 @@ namespace Leadtools.MedicalViewer
       public void Recalculate(int lineIndex)
       {
          RecalculateDistance();
-         if (_points.Count > 1)
+         if (_points.Count > 1 && _parent != null)
          {
-            // With fewer than two points there is no line, so only distances are updated.
+            // With fewer than two points there is no line, and outside a cell no panoramic
+            // image, so only distances are updated.
             _parent.UpdatePanoramicImage(_parent._polygons.IndexOf(this), lineIndex);
          }
       }
@@ -338,7 +339,7 @@ namespace Leadtools.MedicalViewer
       public void Recalculate()
       {
          RecalculateDistance();
-         if (_points.Count > 1)
+         if (_points.Count > 1 && _parent != null)
          {
             _parent.UpdatePanoramicImage(_parent._polygons.IndexOf(this), -1);
          }

@@ -123,8 +123,8 @@ namespace Leadtools.MedicalViewer
          this._showLines = true;
          if (polygon != null)
          {
-            // The polygon must already belong to a cell, because adding to ParaxialCuts triggers
-            // Recalculate, which uses the parent.
+            // The polygon must already belong to a cell, because adding to ParaxialCuts
+            // recalculates the panoramic image through that cell.
             if (polygon.Parent == null)
             {
                throw new Exception("The polygon assigned must be added to the source cell first");

@@ -108,9 +108,9 @@ namespace Leadtools.MedicalViewer
             unsafe
             {
                System.IntPtr temp;
-               // The engine moves the line by an offset rather than to a point, so the old center
-               // minus the new one is sent. Example: old (10,10), new (4,6) gives (6,4).
-               Point2D tempPoint = new Point2D(_center.X - value.X, _center.Y - value.Y);
+               // The engine moves the line by an offset rather than to a point, so the new center
+               // minus the old one is sent. Example: old (10,10), new (4,6) gives (-6,-4).
+               Point2D tempPoint = new Point2D(value.X - _center.X, value.Y - _center.Y);
 
                Point2D point = tempPoint;
                Int32 index = GetGeneratorIndex();

@@ -425,6 +425,9 @@ namespace Leadtools.MedicalViewer
                   Point3D pos2 = position[counter + 1];
                   position[counter] = pos2;
                   position[counter + 1] = pos;
+                  int tempMap = map[counter];
+                  map[counter] = map[counter + 1];
+                  map[counter + 1] = tempMap;
                }
             }
          }
@@ -980,13 +983,13 @@ namespace Leadtools.MedicalViewer
          strArray = orientation1.Split(separator.ToCharArray());
          for (count = 0; count < 6; count++)
          {
-            orientation3[count] = (float)Convert.ToDouble(strArray[count]);
+            orientation3[count] = (float)Convert.ToDouble(strArray[count], CultureInfo.InvariantCulture);
          }
 
          strArray = orientation2.Split(separator.ToCharArray());
          for (count = 0; count < 6; count++)
          {
-            orientation4[count] = (float)Convert.ToDouble(strArray[count]);
+            orientation4[count] = (float)Convert.ToDouble(strArray[count], CultureInfo.InvariantCulture);
          }
          for (count = 0; count < 6; count++)
          {

@@ -139,7 +139,8 @@ namespace Leadtools.MedicalViewer
 
             // A fixed 10 point Tahoma font is used for both measuring and drawing, so the bitmap
             // always fits the text.
-            Font font = new Font(new FontFamily("Tahoma"), 10, FontStyle.Regular);
+            FontFamily family = new FontFamily("Tahoma");
+            Font font = new Font(family, 10, FontStyle.Regular);
 
             CheckTextSize(text, font);
 
@@ -156,6 +157,8 @@ namespace Leadtools.MedicalViewer
             TransparentTextBitmap = new Bitmap(this.Width, this.Height);
 
             DisplayTransparentText(text, font);
+            font.Dispose();
+            family.Dispose();
 
             this.ResumeLayout();
         }

@@ -29,9 +29,10 @@ namespace Leadtools.MedicalViewer
       void Initialize()
       {
          _container = new AnnContainer();
-         // The parent cell must be set before Initialize runs; the public constructor calls
-         // Initialize while _parent is still null, so Initialize throws there.
-         _parent.Automation.Containers.Add(_container);
+         // The public constructor calls Initialize with no parent cell, and the container then
+         // joins no cell's automation.
+         if (_parent != null)
+            _parent.Automation.Containers.Add(_container);
 
          _cobbAngleCollection = new MedicalViewerCobbAngleCollection<MedicalViewerCobbAngle>();
          // The collection must know its subcell, or RemoveLineIfAssigned does nothing and lines
@@ -74,7 +75,7 @@ namespace Leadtools.MedicalViewer
       void InitializeSubCell(MedicalViewerBaseCell parent, Rectangle bounds, int xRes, int yRes)
       {
          _parent = parent;
-         Bounds = new LeadRectD(bounds.Left, bounds.Top, bounds.Right, bounds.Bottom);
+         Bounds = new LeadRectD(bounds.Left, bounds.Top, bounds.Width, bounds.Height);
 
          _userMode = MedicalViewerUserMode.Design;
 

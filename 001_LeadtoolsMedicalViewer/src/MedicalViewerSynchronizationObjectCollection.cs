@@ -89,7 +89,7 @@ namespace Leadtools.MedicalViewer
         {
             // A cell holds at most one synchronization object per action type; a duplicate is
             // refused before anything changes.
-            if (Parent.Synchronization._objects.IsSynchronized(item.Type))
+            if (_parent != null && Parent.Synchronization._objects.IsSynchronized(item.Type))
                 return false;
 
             // With no owning cell, the object is still accepted here but gets no back link.

@@ -36,7 +36,7 @@ namespace Leadtools.MedicalViewer
         {
             // A cell may belong to only one synchronization object of each action type; a second
             // one is refused here.
-            if (item.Synchronization._objects.IsSynchronized(_object.Type))
+            if (_object != null && item.Synchronization._objects.IsSynchronized(_object.Type))
             {
                 return false;
             }

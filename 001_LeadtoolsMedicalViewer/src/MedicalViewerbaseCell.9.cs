@@ -1238,7 +1238,7 @@ namespace Leadtools.MedicalViewer
       public virtual void AutomationAttach(AnnContainer container)
       {
          _container = container;
-         _isAttached = false;
+         _isAttached = true;
       }
 
       /// <summary>

@@ -173,9 +173,11 @@ internal partial class Module1
             case 520:      //  WM_MBUTTONUP
                 return MouseButtons.Middle;
 
-            // These four numbers are all mapped to XButton2; none of them gives XButton1 here.
+            // The extra buttons, as in ConvertMouseButtonsFromMessage.
             case 555:
             case 556:
+                return MouseButtons.XButton1;
+
             case 587:
             case 588:
                 return MouseButtons.XButton2;

@@ -102,14 +102,15 @@ namespace Leadtools.MedicalViewer
 
       public static void DrawTextW(Graphics graphics, double angle)
       {
-         Font font = new Font("Arial", 40, FontStyle.Bold);
-
-         StringFormat format = new StringFormat();
-         format.Alignment = StringAlignment.Center;
-         format.LineAlignment = StringAlignment.Far;
-         Point p = new Point(400, 400);
-         PointF pf = p;
-         graphics.DrawString(angle.ToString() + "°", font, Brushes.Blue, pf, format);
+         using (Font font = new Font("Arial", 40, FontStyle.Bold))
+         using (StringFormat format = new StringFormat())
+         {
+            format.Alignment = StringAlignment.Center;
+            format.LineAlignment = StringAlignment.Far;
+            Point p = new Point(400, 400);
+            PointF pf = p;
+            graphics.DrawString(angle.ToString() + "°", font, Brushes.Blue, pf, format);
+         }
       }
 
       /// <summary>

@@ -404,8 +404,8 @@ namespace Leadtools.MedicalViewer
 					this._currentT = ((T)(this._collection.GetElement(this._index)));
 					this._index++;
 					// Count is read on every step, so items added during enumeration are visited
-					// if they come before the end is reached.
-					if (this._index == this._collection.Count)
+					// if they come before the end is reached, and removed items end it sooner.
+					if (this._index >= this._collection.Count)
 					{ // reaches the end of the collection, so should return false next time
 						this._index = -1;
 					}
@@ -468,8 +468,8 @@ namespace Leadtools.MedicalViewer
 			if(!_removeObjectOnly)
 			{
 				MedicalViewerPlaneCutLine item = e.Item;
-				// The removal uses Index, which RemoveAt and Remove set; Clear leaves it as it
-				// was, so each item Clear removes uses that earlier value.
+				// The removal uses Index, which RemoveAt and Remove set; Clear sets it to 0, since
+				// it removes the first item each time.
 				Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(),this.Index,0);
 				MedicalViewerCell source =	item._derivativeCell.GeneratorCell;
 				// Cut-plane data on the generator is disposed only when it has no single or double
@@ -537,6 +537,7 @@ namespace Leadtools.MedicalViewer
 
 		public override void Clear()
 		{
+			this.Index = 0;
 			base.Clear();
 		}
 
@@ -590,9 +591,9 @@ namespace Leadtools.MedicalViewer
 			set
 			{
 				this._firstColor = value;
-				// The first color is pushed to the cell only when a viewer is also attached; the
-				// second color needs only the parent cell.
-				if (this._parentCell != null && this._parentViewer != null)
+				// As the second color, the first one is pushed to the cell once there is a parent
+				// cell.
+				if (this._parentCell != null)
 				{
 					this._firstDerivativeCell.ReferenceLine.Color = this._firstColor;
 				}

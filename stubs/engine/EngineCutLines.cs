@@ -101,13 +101,12 @@ internal partial class Module1
             EngineCellOf(p0).CutLines[p1].Thickness = p2;
     }
 
-    // The library sends the old centre less the new one: the line (and the second line of a
-    // double one with its first) moves by the opposite.
+    // The line (and the second line of a double one with its first) moves by the offset.
     internal static unsafe partial void L_DispContainerMoveReferenceBy(HWND__* p0, int p1, double p2, double p3)
     {
         List<EngineCutLine> lines = EngineCellOf(p0).CutLines;
         for (int i = p1; i >= 0 && i < lines.Count && (i == p1 || lines[i].Kind == 2); i++)
-            lines[i].Center -= new SizeF((float)p2, (float)p3);
+            lines[i].Center += new SizeF((float)p2, (float)p3);
         EngineInvalidate(p0);
     }
 
