@@ -4,7 +4,7 @@ using System.Runtime.ConstrainedExecution;
 using System.Runtime.InteropServices;
 using System.Security;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
 	/// <summary>
 	/// Pinned at one fixed address for the whole process, so native code can hold a pointer to it;
@@ -1354,7 +1354,7 @@ internal partial class Module1
 	internal static extern unsafe int __FrameUnwindFilter(_EXCEPTION_POINTERS* p0);
 
 	/// <summary>
-	/// Registers callback p1 (the name of its Module1 thunk) of window p0, a cell or the container
+	/// Registers callback p1 (the name of its NativeMethods thunk) of window p0, a cell or the container
 	/// handle: where the engine raises that callback it calls the function pointer p2 with the user
 	/// data p3. A null p2 removes it.
 	/// </summary>

@@ -9,7 +9,7 @@ using Leadtools.Annotations.Engine;
 using Leadtools.Internal;
 using Leadtools.Kernel.Annotations;
 
-internal partial class Module1 {
+internal partial class NativeMethods {
         [SecurityCriticalAttribute()]
         [DebuggerStepThroughAttribute()]
         internal static unsafe void FreeCellRoot(an* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; e.Free(); *(int*)(c) = 0; }

@@ -139,7 +139,7 @@ public struct _EXCEPTION_POINTERS { }
 /****************************************************************/
 
 // Every wrapper and record starts with the receiver: a GCHandle of the managed object kept as a
-// pointer, so Module1 can read any of them as any other.
+// pointer, so NativeMethods can read any of them as any other.
 [StructLayout(LayoutKind.Sequential)]
 public unsafe struct MedicalViewerThunk_Wrapper { public void* receiver; }
 [StructLayout(LayoutKind.Sequential)]
@@ -196,7 +196,7 @@ namespace b
 /****************************************************************/
 
 // The data the engine passes with the annotation callback codes.
-internal partial class Module1
+internal partial class NativeMethods
 {
     [StructLayout(LayoutKind.Sequential)]
     internal unsafe struct tagANNOTATIONSTRUCT

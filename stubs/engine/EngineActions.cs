@@ -4,7 +4,7 @@ using System;
 using System.Runtime.InteropServices;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     internal static unsafe partial int L_DispContainerAddAction(HWND__* p0, int p1, uint p2) => EngineCellOf(p0).Actions.Add(p1) ? 1 : -1539;
 

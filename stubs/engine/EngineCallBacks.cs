@@ -1,9 +1,9 @@
 // Plain stand-in for the native display engine, written for this project: the callbacks. Each
-// registration keeps a Module1 thunk's function pointer and its user data per window handle;
+// registration keeps a NativeMethods thunk's function pointer and its user data per window handle;
 // EngineCallBackOf (EngineState.cs) gives them back where the engine raises the callback.
 using System;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     internal static unsafe partial int L_DispContainerSetCallBack(void* p0, string p1, void* p2, void* p3)
     {

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 using Leadtools;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     /****************************************************************/
     /* Image Frames                                                 */

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     // The void* container handle the other calls take is the viewer's window handle itself.
     internal static unsafe partial void* L_IntDispContainerGetHandle(HWND__* p0) => p0;

@@ -8,7 +8,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     internal sealed class EngineCutLine
     {

@@ -11,7 +11,7 @@ using System.Windows.Forms;
 using Leadtools;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     // The engine's cell window hands each mouse message to the mouse callback, with the slot and
     // image rectangles of the sub-cell under the pointer (the active one outside them). The

@@ -9,7 +9,7 @@ using System.Drawing;
 using System.Windows.Forms;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     static readonly HashSet<Control> _engineHooked = new HashSet<Control>();
 

@@ -17,7 +17,7 @@ using Leadtools;
 using Leadtools.Annotations.Engine;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     sealed class EngineDrag
     {

@@ -13,7 +13,7 @@ using Leadtools;
 using Leadtools.Internal;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     // The bitmap struct of a frame (layout in the RasterImage replacement), from the cell's bitmap
     // list or else from the frames the host sent: false when there is none.

@@ -6,9 +6,9 @@ using System.Drawing;
 using System.Windows.Forms;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
-    // A registered callback: the Module1 thunk's function pointer and its user data record.
+    // A registered callback: the NativeMethods thunk's function pointer and its user data record.
     internal sealed class EngineCallBack
     {
         public IntPtr Function;

@@ -11,7 +11,7 @@ using System.Drawing.Drawing2D;
 using System.Runtime.InteropServices;
 using Leadtools.MedicalViewer;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     internal sealed partial class EngineCell
     {

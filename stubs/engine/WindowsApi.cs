@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     internal static unsafe partial int ClipCursor(tagRECT* p0)
     {

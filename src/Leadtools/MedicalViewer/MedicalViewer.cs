@@ -12,9 +12,6 @@ using System.Runtime.InteropServices;
 using LeadAnnCodecs = Leadtools.Annotations.Engine.AnnCodecs;
 using LeadAnnContainer = Leadtools.Annotations.Engine.AnnContainer;
 using LeadAnnCodecsFormat = Leadtools.Annotations.Engine.AnnFormat;
-using User32 = Module1;
-using ThemeConverter = Module1;
-using TopLeftThemeConverter = Module1;
 
 namespace Leadtools.MedicalViewer
 {
@@ -79,7 +76,7 @@ namespace Leadtools.MedicalViewer
                   MedicalViewerBaseCell next = list[index];
                   // SWP_NOSIZE and SWP_NOMOVE limit the call to z-order, leaving size and position
                   // untouched.
-                  ThemeConverter.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)next.Handle.ToPointer(), 0, 0, 0, 0, PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE);
+                  NativeMethods.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)next.Handle.ToPointer(), 0, 0, 0, 0, PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE);
                }
             }
          }
@@ -146,24 +143,24 @@ namespace Leadtools.MedicalViewer
          _rowSplitters = new MedicalViewerSplitterCollection<MedicalViewerSplitter>(this, true);
          _columnSplitters = new MedicalViewerSplitterCollection<MedicalViewerSplitter>(this, false);
 
-         hContainer = (IntPtr)Module1.L_IntDispContainerGetHandle((HWND__*)Handle.ToPointer());
+         hContainer = (IntPtr)NativeMethods.L_IntDispContainerGetHandle((HWND__*)Handle.ToPointer());
          _cells.SetCellsCollectionParent(this);
          AdjustRows(rows);
          AdjustColumns(columns);
 
-         _thunk = Module1.MedicalViewerThunk_Wrap((MedicalViewerThunk*)Module1.@new((uint)sizeof(MedicalViewerThunk)), this);
-         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_ViewerScrollCallBack), (delegate*<void*, int, void*, int>)&Module1.MedicalViewer_ViewerScrollCallBack, _thunk);
-         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_SelectedCellsChangedCallBack), (delegate*<int, int*, int, void*, int>)&Module1.MedicalViewer_SelectedCellsChangedCallBack, _thunk);
-         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_GenericCallBack), (delegate*<void*, uint, void*, int>)&Module1.MedicalViewer_GenericCallBack, _thunk);
+         _thunk = NativeMethods.MedicalViewerThunk_Wrap((MedicalViewerThunk*)NativeMethods.@new((uint)sizeof(MedicalViewerThunk)), this);
+         NativeMethods.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(NativeMethods.MedicalViewer_ViewerScrollCallBack), (delegate*<void*, int, void*, int>)&NativeMethods.MedicalViewer_ViewerScrollCallBack, _thunk);
+         NativeMethods.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(NativeMethods.MedicalViewer_SelectedCellsChangedCallBack), (delegate*<int, int*, int, void*, int>)&NativeMethods.MedicalViewer_SelectedCellsChangedCallBack, _thunk);
+         NativeMethods.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(NativeMethods.MedicalViewer_GenericCallBack), (delegate*<void*, uint, void*, int>)&NativeMethods.MedicalViewer_GenericCallBack, _thunk);
       }
 
       // The engine forgets the viewer callbacks and the thunk lets the viewer go.
       private unsafe void ReleaseCallBackInstances(MedicalViewerThunk* thunk)
       {
-         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_ViewerScrollCallBack), null, null);
-         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_SelectedCellsChangedCallBack), null, null);
-         Module1.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(Module1.MedicalViewer_GenericCallBack), null, null);
-         Module1.MedicalViewerThunk_Destroy(thunk);
+         NativeMethods.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(NativeMethods.MedicalViewer_ViewerScrollCallBack), null, null);
+         NativeMethods.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(NativeMethods.MedicalViewer_SelectedCellsChangedCallBack), null, null);
+         NativeMethods.L_DispContainerSetCallBack(hContainer.ToPointer(), nameof(NativeMethods.MedicalViewer_GenericCallBack), null, null);
+         NativeMethods.MedicalViewerThunk_Destroy(thunk);
       }
 
       #region Public Methods
@@ -186,7 +183,7 @@ namespace Leadtools.MedicalViewer
             // Callback instances are released before the thunk is deleted, while the thunk they
             // hang from still exists.
             ReleaseCallBackInstances(thunk);
-            ThemeConverter.delete(thunk);
+            NativeMethods.delete(thunk);
             _thunk = null;
          }
       }
@@ -423,10 +420,10 @@ namespace Leadtools.MedicalViewer
          bool IsSelected = false;
          // The count comes from the native container while the cells are indexed in _cells, so
          // both must hold the same number of cells.
-         int cellCount = User32.L_DispContainerGetCellCount(hContainer.ToPointer(), ReturnedMapFlags.DONTMAP);
+         int cellCount = NativeMethods.L_DispContainerGetCellCount(hContainer.ToPointer(), ReturnedMapFlags.DONTMAP);
          for (int cellIndex = 0; ((cellIndex < cellCount) && (IsSelected == false)); cellIndex++)
          {
-            if (User32.L_DispContainerIsCellSelected((HWND__*)this._cells[cellIndex].Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
+            if (NativeMethods.L_DispContainerIsCellSelected((HWND__*)this._cells[cellIndex].Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
                IsSelected = true;
             else
                returnvalue++;
@@ -697,7 +694,7 @@ namespace Leadtools.MedicalViewer
             int value1 = value ? 1 : 0;
             // The native container updates all cells so the new memory-usage mode takes effect
             // immediately.
-            User32.APIUpdateAllCells(hContainer.ToPointer(), value1);
+            NativeMethods.APIUpdateAllCells(hContainer.ToPointer(), value1);
          }
       }
 
@@ -716,7 +713,7 @@ namespace Leadtools.MedicalViewer
          {
             _alignScrollBarToLeft = value;
             int value1 = value ? 1 : 0;
-            User32.L_DispContainerSetViewerScrollAlignLeft(hContainer.ToPointer(), value1);
+            NativeMethods.L_DispContainerSetViewerScrollAlignLeft(hContainer.ToPointer(), value1);
          }
       }
 
@@ -821,7 +818,7 @@ namespace Leadtools.MedicalViewer
          PrivateUtilities.GetBitmapHandle(&bitmap, image, image.Page);
          char* pText = PrivateUtilities.StringToCharArray(text);
          char* pFontName = PrivateUtilities.StringToCharArray(font == null ? "Microsoft Sans Serif" : font.FontFamily.Name);
-         int ret = Module1.L_DispContainerBurnTag(&bitmap, (uint)row, (uint)alignment, pText, pFontName, font == null ? 0 : Module1.FontStyleToFlags(font.Style),
+         int ret = NativeMethods.L_DispContainerBurnTag(&bitmap, (uint)row, (uint)alignment, pText, pFontName, font == null ? 0 : NativeMethods.FontStyleToFlags(font.Style),
                                                   font == null ? 8.25f : font.Size, height, width, 0, 0);
          Marshal.FreeCoTaskMem(new IntPtr(pText));
          Marshal.FreeCoTaskMem(new IntPtr(pFontName));
@@ -837,9 +834,9 @@ namespace Leadtools.MedicalViewer
       public unsafe void ThemeChanged()
       {
          if (_gridMode)
-            TopLeftThemeConverter.TopLeftGridThemeChanged((HWND__*)Handle.ToPointer());
+            NativeMethods.TopLeftGridThemeChanged((HWND__*)Handle.ToPointer());
          else
-            TopLeftThemeConverter.TopLeftExplodeThemeChanged((HWND__*)Handle.ToPointer());
+            NativeMethods.TopLeftExplodeThemeChanged((HWND__*)Handle.ToPointer());
       }
 
       /// <summary>
@@ -943,7 +940,7 @@ namespace Leadtools.MedicalViewer
             // never added drives it below zero and the native callback is then never cleared.
             if (--_selectedCellsChangedSubClassed == 0)
             {
-               User32.L_DispContainerSetSelectedCellsCallBack(hContainer.ToPointer(), null, 0);
+               NativeMethods.L_DispContainerSetSelectedCellsCallBack(hContainer.ToPointer(), null, 0);
             }
          }
          #endregion Add / Remove
@@ -996,7 +993,7 @@ namespace Leadtools.MedicalViewer
 
             if (_viewerScrollSubclassed == 0)
             {
-               User32.L_DispContainerSetScrollCallBack(hContainer.ToPointer(), null, 0);
+               NativeMethods.L_DispContainerSetScrollCallBack(hContainer.ToPointer(), null, 0);
             }
 
          }
@@ -1058,7 +1055,7 @@ namespace Leadtools.MedicalViewer
       {
          try
          {
-            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerBeginUpdate((HWND__*)Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerBeginUpdate((HWND__*)Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
          }
          finally
          {
@@ -1071,7 +1068,7 @@ namespace Leadtools.MedicalViewer
       {
          try
          {
-            PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerEndUpdate((HWND__*)Handle.ToPointer(), ReturnedMapFlags.DONTMAP));
          }
          finally
          {
@@ -1092,7 +1089,7 @@ namespace Leadtools.MedicalViewer
                // The native call comes first; CheckTheReturnValueForErrors is given its result
                // before the cached value is updated, so a failed call leaves _visibleRow
                // unchanged.
-               PrivateUtilities.CheckTheReturnValueForErrors(User32.L_DispContainerSetFirstVisibleRow(hContainer.ToPointer(), (uint)value, ReturnedMapFlags.DONTMAP));
+               PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetFirstVisibleRow(hContainer.ToPointer(), (uint)value, ReturnedMapFlags.DONTMAP));
                _visibleRow = value;
             }
             finally
@@ -1145,7 +1142,7 @@ namespace Leadtools.MedicalViewer
          {
             _allowMultipleSelection = value;
             int value1 = value ? 1 : 0;
-            User32.SetAllowMultipleSelection(hContainer.ToPointer(), value1);
+            NativeMethods.SetAllowMultipleSelection(hContainer.ToPointer(), value1);
          }
       }
 
@@ -1256,7 +1253,7 @@ namespace Leadtools.MedicalViewer
           set
           {
               _synchronizationType = value;
-              ThemeConverter.SetSynchronizationFlag(hContainer.ToPointer(), (uint)value);
+              NativeMethods.SetSynchronizationFlag(hContainer.ToPointer(), (uint)value);
           }
       }
 
@@ -1292,7 +1289,7 @@ namespace Leadtools.MedicalViewer
             return;
          double[] positions = new double[list.Count];
          fixed (double* pPositions = positions)
-            Module1.L_DispContainerFillSplitterArray(hContainer.ToPointer(), pPositions, list.Horizontal ? 1 : 0, list.Count);
+            NativeMethods.L_DispContainerFillSplitterArray(hContainer.ToPointer(), pPositions, list.Horizontal ? 1 : 0, list.Count);
          for (int i = 0; i < list.Count; i++)
             list[i]._splitterPosition = positions[i];
       }
@@ -1372,7 +1369,7 @@ namespace Leadtools.MedicalViewer
          {
             _showSelectedReferenceLine = value;
             int value1 = value ? 1 : 0;
-            User32.L_SetShowReferenceLineForSelectedCellsOnly(hContainer.ToPointer(), value1);
+            NativeMethods.L_SetShowReferenceLineForSelectedCellsOnly(hContainer.ToPointer(), value1);
          }
       }
       #endregion Other Container Messages
@@ -1432,7 +1429,7 @@ namespace Leadtools.MedicalViewer
          {
             cellIndex = Cells.IndexOf(medicalviewerCell);
             Point pointInCell = medicalviewerCell.PointToClient(new Point(args.X, args.Y));
-            subCell = User32.GetSubCell((HWND__*)medicalviewerCell.Handle.ToPointer(), pointInCell.X, pointInCell.Y);
+            subCell = NativeMethods.GetSubCell((HWND__*)medicalviewerCell.Handle.ToPointer(), pointInCell.X, pointInCell.Y);
          }
          // Create the event
          return new MedicalViewerDragEventArgs(medicalviewerCell, cellIndex, subCell, args.Data, args.KeyState, args.X, args.Y, args.AllowedEffect, args.Effect);
@@ -1562,7 +1559,7 @@ namespace Leadtools.MedicalViewer
                int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1, so a failed explode
                // leaves the property unchanged.
-               if (User32.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
+               if (NativeMethods.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
                   _exploded = value;
             }
          }
@@ -1587,7 +1584,7 @@ namespace Leadtools.MedicalViewer
             {
                int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1.
-               if (User32.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
+               if (NativeMethods.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
                   _fullExplode = value;
             }
          }

@@ -65,7 +65,7 @@ namespace Leadtools.MedicalViewer
                   // the control even when playback is started or stopped elsewhere; a null handle
                   // reads as not animated.
                   _animated = this._parentCell.Handle.ToPointer() == null ? false :
-                     Module1.L_DispContainerIsCellAnimated((HWND__*)_parentCell.Handle.ToPointer(), (uint)0) == 0 ? false : true;
+                     NativeMethods.L_DispContainerIsCellAnimated((HWND__*)_parentCell.Handle.ToPointer(), (uint)0) == 0 ? false : true;
                }
                finally
                {
@@ -89,13 +89,13 @@ namespace Leadtools.MedicalViewer
                      temp = this._parentCell.Handle;
                      // Start uses the current start frame, frame count and subcell choice, so set
                      // those before setting Animated to true.
-                     Module1.L_DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                     NativeMethods.L_DispContainerStartAnimation((HWND__*)temp.ToPointer(),
                         _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
                   }
                   else
                   {
                      temp = this._parentCell.Handle;
-                     Module1.L_DispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+                     NativeMethods.L_DispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
                   }
                }
                finally
@@ -122,15 +122,15 @@ namespace Leadtools.MedicalViewer
 
                // If the cell is playing, it is stopped and restarted so the new parameters take
                // effect at once; a stopped cell stays stopped.
-               if (Module1.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
                {
                   temp = this._parentCell.Handle;
 
-                  Module1.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
 
                   temp = this._parentCell.Handle;
 
-                  Module1.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                  NativeMethods.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
                      _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
                }
             }
@@ -151,15 +151,15 @@ namespace Leadtools.MedicalViewer
 
                System.IntPtr temp = this._parentCell.Handle;
 
-               if (Module1.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
                {
                   temp = this._parentCell.Handle;
 
-                  Module1.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
 
                   temp = this._parentCell.Handle;
 
-                  Module1.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                  NativeMethods.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
                      _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
                }
             }
@@ -180,15 +180,15 @@ namespace Leadtools.MedicalViewer
 
                System.IntPtr temp = this._parentCell.Handle;
 
-               if (Module1.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
                {
                   temp = this._parentCell.Handle;
 
-                  Module1.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
 
                   temp = this._parentCell.Handle;
 
-                  Module1.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
+                  NativeMethods.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
                      _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
                }
             }

@@ -54,7 +54,7 @@ namespace Leadtools.MedicalViewer
          client.y = y;
          _ANNPOINT image;
          image.x = image.y = 0;
-         Module1.GetBitmapPointF((HWND__*)Handle.ToPointer(), subCellIndex, &client, &image);
+         NativeMethods.GetBitmapPointF((HWND__*)Handle.ToPointer(), subCellIndex, &client, &image);
          return new PointF((float)image.x, (float)image.y);
       }
 
@@ -63,7 +63,7 @@ namespace Leadtools.MedicalViewer
       {
          tagPOINT client;
          client.x = client.y = 0;
-         Module1.GetClientCorr((HWND__*)Handle.ToPointer(), subCellIndex, point.X, point.Y, &client);
+         NativeMethods.GetClientCorr((HWND__*)Handle.ToPointer(), subCellIndex, point.X, point.Y, &client);
          return new PointF(client.x, client.y);
       }
 
@@ -134,7 +134,7 @@ namespace Leadtools.MedicalViewer
                // The distance from the cursor to the segment is half the cut's length, because the
                // cut extends equally on both sides of the polygon line. That is why it is doubled
                // below.
-               double distance = Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, point.X, point.Y, point1.X, point1.Y, point2.X, point2.Y);
+               double distance = NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, point.X, point.Y, point1.X, point1.Y, point2.X, point2.Y);
 
                for (int i = 0; i < polygon.ParaxialCuts.Count; i++)
                {
@@ -162,7 +162,7 @@ namespace Leadtools.MedicalViewer
                   {
                      unsafe
                      {
-                        double newDistance = Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
+                        double newDistance = NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
                            point.X, point.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
                         // The distance to the base cut line is split evenly over the grabbed
                         // line's index. Example: 30 units away while holding line 3 gives a
@@ -240,14 +240,14 @@ namespace Leadtools.MedicalViewer
       internal bool HandleMouseDown(uint uMessage, int lParam, uint uAction)
       {
          // Check multiple click flag
-         if (Module1.IsMultipleClickAction(_currentAction) == 0 && _actionStarted != MedicalViewerCurrentAction.None)
+         if (NativeMethods.IsMultipleClickAction(_currentAction) == 0 && _actionStarted != MedicalViewerCurrentAction.None)
             return true;
 
          unsafe
          {
             // The click is left unhandled when the native side reports that the cursor is over
             // another element, so no tool starts on top of it.
-            if (Module1.CheckIfMouseOverOtherStuff((HWND__*)Handle.ToPointer(), _subCellIndex, (short)lParam, (short)(lParam >> 0x10)) != 0)
+            if (NativeMethods.CheckIfMouseOverOtherStuff((HWND__*)Handle.ToPointer(), _subCellIndex, (short)lParam, (short)(lParam >> 0x10)) != 0)
             {
                return false;
             }
@@ -325,7 +325,7 @@ namespace Leadtools.MedicalViewer
          {
             if (_actionStarted == MedicalViewerCurrentAction.Create)
             {
-               Module1.ClipCursor(null);
+               NativeMethods.ClipCursor(null);
 
                PolygonCreated();
 
@@ -588,10 +588,10 @@ namespace Leadtools.MedicalViewer
       {
          MedicalViewerProbeTool probe = StaticPropControl;
          probe.Parent = cell;
-         int subCellIndex = Module1.GetSubCellIndex((HWND__*)cell.Handle.ToPointer(), x, y);
+         int subCellIndex = NativeMethods.GetSubCellIndex((HWND__*)cell.Handle.ToPointer(), x, y);
          PointF point = subCellIndex == -1 ? PointF.Empty : cell.PointToImageF(x, y, subCellIndex);
          bool inside = subCellIndex != -1 && cell._image != null && point.X >= 0 && point.Y >= 0 && point.X < cell._image.Width && point.Y < cell._image.Height;
-         int value = inside ? Module1.GetGrayBitmapPixelColor((HWND__*)cell.Handle.ToPointer(), subCellIndex, (int)point.X, (int)point.Y) : 0;
+         int value = inside ? NativeMethods.GetGrayBitmapPixelColor((HWND__*)cell.Handle.ToPointer(), subCellIndex, (int)point.X, (int)point.Y) : 0;
          cell.UpdatePropText(point, subCellIndex, value, inside ? 1 : 0);
          probe.CheckTextSize();
          probe.Location = cell.PointToScreen(new Point(x + 16, y + 16));
@@ -683,7 +683,7 @@ namespace Leadtools.MedicalViewer
             case MedicalViewerCurrentAction.Modify:
                unsafe
                {
-                  Module1.ClipCursor(null);
+                  NativeMethods.ClipCursor(null);
                }
 
                // Once a thickness or vertex drag ends, the host is asked once to create or refresh
@@ -850,7 +850,7 @@ namespace Leadtools.MedicalViewer
                   _imagePoint1 = PointToImageF((int)(imageList1[0].X + 0.5), (int)(imageList1[0].Y + 0.5), _subCellIndex);
                   _imagePoint2 = PointToImageF((int)(imageList2[0].X + 0.5), (int)(imageList2[0].Y + 0.5), _subCellIndex);
 
-                  double distance = Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
+                  double distance = NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
                      ptt.X, ptt.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
 
                   // The distance from the base cut is rounded to the nearest whole spacing.
@@ -865,7 +865,7 @@ namespace Leadtools.MedicalViewer
 
                      PointF pt00 = PointToImageF((int)(imageList2[actualIndex].X + 0.5), (int)(imageList2[actualIndex].Y + 0.5), _subCellIndex);
 
-                     if (Module1.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, ptt.X, ptt.Y, pt0.X, pt0.Y, pt00.X, pt00.Y) < 4)
+                     if (NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, ptt.X, ptt.Y, pt0.X, pt0.Y, pt00.X, pt00.Y) < 4)
                      {
                         if (WithinLineBoundaries(ptt, pt0, pt00))
                         {
@@ -1042,7 +1042,7 @@ namespace Leadtools.MedicalViewer
                {
                   unsafe
                   {
-                     Module1.FreeEveryThingAndRequestNewFrames((HWND__*)_polygons[args.index].ParaxialCuts[i].Handle.ToPointer());
+                     NativeMethods.FreeEveryThingAndRequestNewFrames((HWND__*)_polygons[args.index].ParaxialCuts[i].Handle.ToPointer());
                   }
                }
             }
@@ -1056,7 +1056,7 @@ namespace Leadtools.MedicalViewer
                {
                   unsafe
                   {
-                     Module1.FreeEveryThingAndRequestNewFrames((HWND__*)paraxialCell.Handle.ToPointer());
+                     NativeMethods.FreeEveryThingAndRequestNewFrames((HWND__*)paraxialCell.Handle.ToPointer());
                   }
                }
             }
@@ -1087,7 +1087,7 @@ namespace Leadtools.MedicalViewer
                   {
                      unsafe
                      {
-                        Module1.FreeEveryThingAndRequestNewFrames((HWND__*)polygon.ParaxialCuts[i].Handle.ToPointer());
+                        NativeMethods.FreeEveryThingAndRequestNewFrames((HWND__*)polygon.ParaxialCuts[i].Handle.ToPointer());
                      }
                   }
 
@@ -1109,7 +1109,7 @@ namespace Leadtools.MedicalViewer
                   {
                      unsafe
                      {
-                        Module1.FreeEveryThingAndRequestNewFrames((HWND__*)paraxialCell.Handle.ToPointer());
+                        NativeMethods.FreeEveryThingAndRequestNewFrames((HWND__*)paraxialCell.Handle.ToPointer());
                      }
                   }
                }

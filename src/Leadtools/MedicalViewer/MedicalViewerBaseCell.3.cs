@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.InteropServices;
 using System.Windows.Forms;
-using NativeMethods = Module1;
 
 using Leadtools;
 using Leadtools.Annotations.Designers;

@@ -63,13 +63,13 @@ namespace Leadtools.MedicalViewer
             HWND__* hWnd = (HWND__*)Handle.ToPointer();
             // Zeros are passed for both values here. The cell's real calibration comes from the
             // ruler pass above, not from this call.
-            Module1.SetRulerMeasurment(hWnd, index, 0.0f, 0.0f);
+            NativeMethods.SetRulerMeasurment(hWnd, index, 0.0f, 0.0f);
 
             // Callers that calibrate several cells in a row can pass false and repaint once at the
             // end.
             if (repaint)
             {
-                Module1.L_DispContainerRepaintCell(hWnd, 0);
+                NativeMethods.L_DispContainerRepaintCell(hWnd, 0);
             }
         }
         #endregion Internal Methods
@@ -479,7 +479,7 @@ namespace Leadtools.MedicalViewer
             HWND__* hWnd = (HWND__*)Handle.ToPointer();
             // The pointers must point to writable floats for the duration of the call, because the
             // native code writes both DPI values through them.
-            Module1.GetRulerMeasurment(hWnd, nSubCellIndex, fDpiX, fDpiY);
+            NativeMethods.GetRulerMeasurment(hWnd, nSubCellIndex, fDpiX, fDpiY);
         }
 
         private void UpdateEditDesigner(AnnEditDesigner editDesigner)
@@ -558,7 +558,7 @@ namespace Leadtools.MedicalViewer
             else
             {
                 HWND__* hWnd = (HWND__*)Handle.ToPointer();
-                scale = Module1.GetImageScale(hWnd, _subCellIndex);
+                scale = NativeMethods.GetImageScale(hWnd, _subCellIndex);
             }
             LeadLengthD thickness = obj.Stroke.StrokeThickness;
 

@@ -417,13 +417,13 @@ namespace Leadtools.MedicalViewer
          if ((flags & (RasterImageChangedFlags)128) != 0)
          {
             IntPtr thisPtr2 = this.Handle;
-            Module1.RecalcalculateRegionCount((HWND__*)thisPtr2.ToPointer());
+            NativeMethods.RecalcalculateRegionCount((HWND__*)thisPtr2.ToPointer());
          }
 
          if ((flags & (RasterImageChangedFlags)2) != 0)
          {
             IntPtr thisPtr2 = this.Handle;
-            Module1.L_DispContainerUpdateCellView((HWND__*)thisPtr2.ToPointer(), 0);
+            NativeMethods.L_DispContainerUpdateCellView((HWND__*)thisPtr2.ToPointer(), 0);
          }
 
          // This one compares for equality, so it fires only when this is the sole flag set.
@@ -431,7 +431,7 @@ namespace Leadtools.MedicalViewer
          {
             IntPtr thisPtr2 = this.Handle;
             // Page is 1-based, and the native call takes a 0-based index.
-            Module1.UpdateViewPerspectiveData((HWND__*)thisPtr2.ToPointer(), ((RasterImage)sender).Page - 1);
+            NativeMethods.UpdateViewPerspectiveData((HWND__*)thisPtr2.ToPointer(), ((RasterImage)sender).Page - 1);
          }
       }
 
@@ -456,7 +456,7 @@ namespace Leadtools.MedicalViewer
                index = startIndex;
 
             IntPtr thisPtr2 = this.Handle;
-            Module1.UpdateCellData((HWND__*)thisPtr2.ToPointer(), (int)e.Action, index, e.Count);
+            NativeMethods.UpdateCellData((HWND__*)thisPtr2.ToPointer(), (int)e.Action, index, e.Count);
          }
       }
 
@@ -502,13 +502,13 @@ namespace Leadtools.MedicalViewer
          get
          {
             int index = 0;
-            Module1.L_DispContainerGetActiveSubCell((HWND__*)Handle.ToPointer(), &index, 0);
+            NativeMethods.L_DispContainerGetActiveSubCell((HWND__*)Handle.ToPointer(), &index, 0);
             return index;
          }
          set
          {
             IntPtr thisPtr2 = this.Handle;
-            Module1.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, InflateDirectionEnum.None, 1, 1);
+            NativeMethods.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, InflateDirectionEnum.None, 1, 1);
          }
       }
 
@@ -612,8 +612,8 @@ namespace Leadtools.MedicalViewer
 
          foreach (AnnObject child in container.Children)
          {
-            // Children for which Module1.mw returns true are never candidates.
-            if (Module1.mw(child) != false)
+            // Children for which NativeMethods.mw returns true are never candidates.
+            if (NativeMethods.mw(child) != false)
                continue;
 
             System.Drawing.Rectangle rect = rectangle;
@@ -659,7 +659,7 @@ namespace Leadtools.MedicalViewer
       private unsafe void EndDrawDesigner()
       {
          // The cursor clip is released even when no draw designer is active.
-         Module1.ClipCursor(null);
+         NativeMethods.ClipCursor(null);
 
          if (_drawDesigner != null)
          {

@@ -116,7 +116,7 @@ namespace Leadtools.MedicalViewer
         private unsafe bool UpdateCursor(int lParam, [MarshalAs(UnmanagedType.U1)] bool calculateSubCellIndexAgain)
         {
             if (calculateSubCellIndexAgain)
-                _subCellIndex = Module1.GetSubCellIndex((HWND__*)Handle.ToPointer(), (short)(lParam & 0xffff), (short)((lParam >> 16) & 0xffff));
+                _subCellIndex = NativeMethods.GetSubCellIndex((HWND__*)Handle.ToPointer(), (short)(lParam & 0xffff), (short)((lParam >> 16) & 0xffff));
             return UpdateActionCursor(lParam);
         }
 
@@ -163,7 +163,7 @@ namespace Leadtools.MedicalViewer
             if (e is MedicalViewerPaintEventArgs)
                 base.OnPaint(e);
             else
-                Module1.EnginePaint(this, e);
+                NativeMethods.EnginePaint(this, e);
         }
 
         protected override unsafe void OnKeyDown(System.Windows.Forms.KeyEventArgs e)
@@ -209,7 +209,7 @@ namespace Leadtools.MedicalViewer
                             while (j < _parentViewer.Cells.Count)
                             {
                                 // Make sure that the cell is valid
-                                if (Module1.IsDerivedFromBaseCell((HWND__*)_parentViewer.Cells[j].Handle.ToPointer(), 0) != 0)
+                                if (NativeMethods.IsDerivedFromBaseCell((HWND__*)_parentViewer.Cells[j].Handle.ToPointer(), 0) != 0)
                                 {
                                     MedicalViewerBaseCell childCell = _parentViewer.Cells[j];
 
@@ -324,7 +324,7 @@ namespace Leadtools.MedicalViewer
         {
             if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < 14 || actionType > 23) && actionType != (int)MedicalViewerActionType.SpyGlass)
                 return null;
-            byte* structure = (byte*)Module1.@new((uint)ActionBlockSize);
+            byte* structure = (byte*)NativeMethods.@new((uint)ActionBlockSize);
             for (int i = 0; i < ActionBlockSize; i++)
                 structure[i] = 0;
             return structure;
@@ -418,7 +418,7 @@ namespace Leadtools.MedicalViewer
         // The engine keeps its own copy of a block, so the block is freed whatever the level.
         internal unsafe void FreeStructure(MedicalViewerActionType actionType, void* structure, int level)
         {
-            Module1.delete(structure);
+            NativeMethods.delete(structure);
         }
 
         // Converts the unmanaged action structure of the given action type into its managed action object.
@@ -623,7 +623,7 @@ namespace Leadtools.MedicalViewer
         {
             IntPtr intPtr = Handle;
             // The native call signals success with 1; any other value is reported as an exception.
-            if (Module1.L_DispContainerResetWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, 0) != 1)
+            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, 0) != 1)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -631,7 +631,7 @@ namespace Leadtools.MedicalViewer
         {
             IntPtr intPtr = Handle;
 
-            if (Module1.L_DispContainerSetDefaultWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, width, center, 0) != 1)
+            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, width, center, 0) != 1)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -700,7 +700,7 @@ namespace Leadtools.MedicalViewer
             try
             {
                 IntPtr intPtr = Handle;
-                Module1.L_DispContainerRepaintCell((HWND__*)intPtr.ToPointer(), 0);
+                NativeMethods.L_DispContainerRepaintCell((HWND__*)intPtr.ToPointer(), 0);
             }
             finally
             {
@@ -741,12 +741,12 @@ namespace Leadtools.MedicalViewer
             for (; i < iteration; i++)
             {
                 IntPtr intPtr = Handle;
-                Module1.L_RotateLabels((HWND__*)intPtr.ToPointer());
+                NativeMethods.L_RotateLabels((HWND__*)intPtr.ToPointer());
             }
 
             IntPtr intPtr2 = Handle;
             // Repaint once after all steps instead of after each quarter turn.
-            Module1.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
         }
 
         /// <summary>
@@ -760,9 +760,9 @@ namespace Leadtools.MedicalViewer
         public unsafe void FlipLabels()
         {
             IntPtr intPtr = Handle;
-            Module1.L_FlipLabels((HWND__*)intPtr.ToPointer());
+            NativeMethods.L_FlipLabels((HWND__*)intPtr.ToPointer());
             IntPtr intPtr2 = Handle;
-            Module1.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
         }
 
         /// <summary>
@@ -776,9 +776,9 @@ namespace Leadtools.MedicalViewer
         public unsafe void ReverseLabels()
         {
             IntPtr intPtr = Handle;
-            Module1.L_ReverseLabels((HWND__*)intPtr.ToPointer());
+            NativeMethods.L_ReverseLabels((HWND__*)intPtr.ToPointer());
             IntPtr intPtr2 = Handle;
-            Module1.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
         }
 
         public void DeclareActionAsAnnotation(MedicalViewerActionType action, Type annotationObjectType)
@@ -849,7 +849,7 @@ namespace Leadtools.MedicalViewer
             {
                 // The GDI check runs before the handle is requested, so a low-resource system
                 // fails with a clear message instead of at window creation.
-                if (Module1.TestAvailabeGDIMemory() == 0)
+                if (NativeMethods.TestAvailabeGDIMemory() == 0)
                 {
                     throw new System.Exception("Not enough GDI handles to allocate this cell");
                 }
@@ -890,7 +890,7 @@ namespace Leadtools.MedicalViewer
 
             try
             {
-                if (Module1.TestAvailabeGDIMemory() == 0)
+                if (NativeMethods.TestAvailabeGDIMemory() == 0)
                 {
                     throw new System.Exception("Not enough GDI handles to allocate this cell");
                 }
@@ -929,8 +929,8 @@ namespace Leadtools.MedicalViewer
             {
                 // The thunk is torn down and freed and the field set to null, so a second release
                 // call skips it.
-                global::Module1.MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(pThunk);
-                global::Module1.delete(pThunk);
+                global::NativeMethods.MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(pThunk);
+                global::NativeMethods.delete(pThunk);
                 _thunk = null;
             }
 
@@ -947,19 +947,19 @@ namespace Leadtools.MedicalViewer
         unsafe public void FlipOrientation()
         {
             IntPtr intPtr = Handle;
-            Module1.L_DispContainerFlipOrientation((HWND__*)intPtr.ToPointer(), -1);
+            NativeMethods.L_DispContainerFlipOrientation((HWND__*)intPtr.ToPointer(), -1);
         }
 
         unsafe public void ReverseOrientation()
         {
             IntPtr intPtr = Handle;
-            Module1.L_DispContainerReverseOrientation((HWND__*)intPtr.ToPointer(), -1);
+            NativeMethods.L_DispContainerReverseOrientation((HWND__*)intPtr.ToPointer(), -1);
         }
 
         unsafe public void RotateOrientation(int angle)
         {
             IntPtr intPtr = Handle;
-            Module1.L_DispContainerRotateOrientation((HWND__*)intPtr.ToPointer(), -1, angle);
+            NativeMethods.L_DispContainerRotateOrientation((HWND__*)intPtr.ToPointer(), -1, angle);
         }
 
         public unsafe MedicalViewer ParentViewer
@@ -981,7 +981,7 @@ namespace Leadtools.MedicalViewer
         public virtual unsafe void RemoveAction(MedicalViewerActionType actionType)
         {
             IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerRemoveAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerRemoveAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
         }
 
 
@@ -1004,7 +1004,7 @@ namespace Leadtools.MedicalViewer
         public virtual unsafe void AddAction(MedicalViewerActionType actionType)
         {
             IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerAddAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerAddAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
         }
 
         /// <summary>
@@ -1030,7 +1030,7 @@ namespace Leadtools.MedicalViewer
             {
                 IntPtr intPtr = Handle;
                 PrivateUtilities.CheckTheReturnValueForErrors(
-                    Module1.L_DispContainerSetAction((HWND__*)intPtr.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
+                    NativeMethods.L_DispContainerSetAction((HWND__*)intPtr.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
 
                 if (IsAnnotationAction((uint)actionType))
                 {

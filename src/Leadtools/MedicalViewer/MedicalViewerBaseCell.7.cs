@@ -8,7 +8,6 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Diagnostics.CodeAnalysis;
-using MedicalViewerMethods = Module1;
 
 using Leadtools;
 using Leadtools.Drawing;
@@ -33,7 +32,7 @@ namespace Leadtools.MedicalViewer
       {
          // The trailing 0 is passed as the native sub-index argument. The result counts as true
          // only when the call returns exactly 1.
-         return MedicalViewerMethods.L_DispContainerIsActionActive((HWND__*)(void*)Handle, (int)actionType, 0) == 1;
+         return NativeMethods.L_DispContainerIsActionActive((HWND__*)(void*)Handle, (int)actionType, 0) == 1;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
@@ -46,7 +45,7 @@ namespace Leadtools.MedicalViewer
             actionType = MedicalViewerActionType.AnnotationRectangle;
          }
 
-         return MedicalViewerMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)mouseButton, (uint)applyingOperation) == 1;
+         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)mouseButton, (uint)applyingOperation) == 1;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
@@ -59,7 +58,7 @@ namespace Leadtools.MedicalViewer
 
          // A mouse button of 0 leaves the button out of the check, and only the applying flags are
          // tested.
-         return MedicalViewerMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, 0, (uint)applyingOperation) == 1;
+         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, 0, (uint)applyingOperation) == 1;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
@@ -71,7 +70,7 @@ namespace Leadtools.MedicalViewer
          }
 
          // Flags of 0 leave the flags out of the check, and only the button is tested.
-         return MedicalViewerMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)mouseButton, 0) == 1;
+         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)mouseButton, 0) == 1;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
@@ -246,7 +245,7 @@ namespace Leadtools.MedicalViewer
             {
                // For Both, level 0 is written first. The same unmanaged structure is then reused
                // for level 1, so it must stay allocated between the two calls.
-               int x = MedicalViewerMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
+               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
 
                if (x != (int)MedicalViewerRetCode.SUCCESS)
                {
@@ -257,7 +256,7 @@ namespace Leadtools.MedicalViewer
                }
 
                // The result of the level 1 write is not checked.
-               MedicalViewerMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+               NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
 
                // Flag 1 is passed when freeing after a successful write, which differs from the
                // flag 0 used on the failure path above.
@@ -268,7 +267,7 @@ namespace Leadtools.MedicalViewer
                // The native level index is the applying level minus one, so a single-level request
                // writes only that level. The structure is freed right after the call, whatever the
                // result.
-               int x = MedicalViewerMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, (uint)actionProperties.ActionApplyingLevel - 1);
+               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, (uint)actionProperties.ActionApplyingLevel - 1);
                FreeStructure(actionType, (void*)structure, 1);
 
                PrivateUtilities.CheckTheReturnValueForErrors(x);
@@ -294,8 +293,8 @@ namespace Leadtools.MedicalViewer
 
          // Both levels are read into one structure, so the level 1 read overwrites fields that
          // both levels share. The managed copy then reflects level 1 for those fields.
-         MedicalViewerMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
-         MedicalViewerMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
+         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
 
          MedicalViewerBaseAction m = UnmanagedToManaged(actionType, (void*)structure);
 
@@ -381,7 +380,7 @@ namespace Leadtools.MedicalViewer
       {
          IntPtr hWnd = Handle;
          // Window-level values are set on native level 0 only.
-         if (MedicalViewerMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
          {
             throw new Exception("Invalid paramter passed");
          }
@@ -492,40 +491,40 @@ namespace Leadtools.MedicalViewer
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyRuler);
          }
-         else if (Module1.IsCrossProductObject(selectedObject))
+         else if (NativeMethods.IsCrossProductObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationCrossProduct);
          }
-         else if (Module1.IsRedactionObject(selectedObject))
+         else if (NativeMethods.IsRedactionObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRedaction);
          }
-         else if (Module1.IsEncryptObject(selectedObject))
+         else if (NativeMethods.IsEncryptObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationEncrypt);
          }
-         else if (Module1.IsAudioObject(selectedObject))
+         else if (NativeMethods.IsAudioObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationAudio);
          }
-         else if (Module1.IsTextObject(selectedObject))
+         else if (NativeMethods.IsTextObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationText);
          }
          // The line tool's polylines carry its object id, -2.
-         else if (Module1.IsPolylineObject(selectedObject) && selectedObject.Id == -2)
+         else if (NativeMethods.IsPolylineObject(selectedObject) && selectedObject.Id == -2)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationLine);
          }
-         else if (Module1.IsPolylineObject(selectedObject) && !Module1.IsPointerObject(selectedObject))
+         else if (NativeMethods.IsPolylineObject(selectedObject) && !NativeMethods.IsPointerObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyline);
          }
-         else if (Module1.IsPointerObject(selectedObject))
+         else if (NativeMethods.IsPointerObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationArrow);
          }
-         else if (Module1.IsRectangleObject(selectedObject))
+         else if (NativeMethods.IsRectangleObject(selectedObject))
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
          }
@@ -539,7 +538,7 @@ namespace Leadtools.MedicalViewer
       internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex, MedicalViewerCalibrationAxis axis)
       {
          IntPtr hWnd = Handle;
-         MedicalViewerMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
          // Rulers are refreshed after calibration so that they show the new scale on the
          // calibrated axis.
          UpdateRulers(subCellIndex, axis);
@@ -548,7 +547,7 @@ namespace Leadtools.MedicalViewer
       {
          IntPtr hWnd = Handle;
          // This overload always calibrates both axes.
-         MedicalViewerMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
          UpdateRulers(subCellIndex, MedicalViewerCalibrationAxis.Both);
       }
       internal unsafe void SubCell_ResetWindowLevelValues(int subCellIndex)
@@ -556,7 +555,7 @@ namespace Leadtools.MedicalViewer
          IntPtr hWnd = Handle;
          // The reset applies to native level 0 only. Any non-success return becomes a generic
          // exception.
-         if (MedicalViewerMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
          {
             throw new Exception("Invalid paramter passed");
          }
@@ -566,7 +565,7 @@ namespace Leadtools.MedicalViewer
       {
          tagRECT rect;
          rect.left = rect.top = rect.right = rect.bottom = 0;
-         Module1.L_DispContainerGetDisplayRectangle((HWND__*)Handle.ToPointer(), subCellIndex, &rect, 0);
+         NativeMethods.L_DispContainerGetDisplayRectangle((HWND__*)Handle.ToPointer(), subCellIndex, &rect, 0);
          return Tools.ConvertRect(&rect);
       }
 
@@ -609,7 +608,7 @@ namespace Leadtools.MedicalViewer
       internal unsafe void SubCell_DeleteTag(int subCellIndex, int row, MedicalViewerTagAlignment alignment)
       {
          IntPtr hWnd = Handle;
-         if ((int)MedicalViewerRetCode.SUCCESS != MedicalViewerMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)hWnd, subCellIndex, (uint)row, (uint)alignment, 0))
+         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)hWnd, subCellIndex, (uint)row, (uint)alignment, 0))
          {
             throw new Exception("Invalid Parameter Passed");
          }
@@ -618,7 +617,7 @@ namespace Leadtools.MedicalViewer
       internal unsafe void SubCell_SetTag(int subCellIndex, MedicalViewerTagInformation tagInformation)
       {
          char* pText = PrivateUtilities.StringToCharArray(tagInformation.Text);
-         int ret = MedicalViewerMethods.L_DispContainerSetSubCellTag((HWND__*)Handle.ToPointer(), subCellIndex, (uint)tagInformation.Position, (uint)tagInformation.Alignment, (uint)tagInformation.Type, pText, 0);
+         int ret = NativeMethods.L_DispContainerSetSubCellTag((HWND__*)Handle.ToPointer(), subCellIndex, (uint)tagInformation.Position, (uint)tagInformation.Alignment, (uint)tagInformation.Type, pText, 0);
          Marshal.FreeCoTaskMem(new IntPtr(pText));
          PrivateUtilities.CheckTheReturnValueForErrors(ret);
       }
@@ -706,7 +705,7 @@ namespace Leadtools.MedicalViewer
          // delete then fails and throws.
          SendTagEvent(row, alignment, 14);
          IntPtr hWnd = Handle;
-         if ((int)MedicalViewerRetCode.SUCCESS != MedicalViewerMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)hWnd, (uint)row, (uint)alignment, 0))
+         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)hWnd, (uint)row, (uint)alignment, 0))
          {
             throw new Exception("Invalid Parameter Passed");
          }
@@ -719,7 +718,7 @@ namespace Leadtools.MedicalViewer
       public unsafe void SetTag(MedicalViewerTagInformation tagInformation)
       {
          char* pText = PrivateUtilities.StringToCharArray(tagInformation.Text);
-         int ret = MedicalViewerMethods.L_DispContainerSetCellTag((HWND__*)Handle.ToPointer(), (uint)tagInformation.Position, (uint)tagInformation.Alignment, (uint)tagInformation.Type, pText, 0);
+         int ret = NativeMethods.L_DispContainerSetCellTag((HWND__*)Handle.ToPointer(), (uint)tagInformation.Position, (uint)tagInformation.Alignment, (uint)tagInformation.Type, pText, 0);
          Marshal.FreeCoTaskMem(new IntPtr(pText));
          PrivateUtilities.CheckTheReturnValueForErrors(ret);
       }
@@ -730,7 +729,7 @@ namespace Leadtools.MedicalViewer
       public unsafe MedicalViewerTagInformation GetTag(int row, MedicalViewerTagAlignment alignment)
       {
          tagDISPCELLTAGINFO info = new tagDISPCELLTAGINFO();
-         PrivateUtilities.CheckTheReturnValueForErrors(MedicalViewerMethods.L_DispContainerGetCellTag((HWND__*)Handle.ToPointer(), (uint)row, (uint)alignment, &info, 0));
+         PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerGetCellTag((HWND__*)Handle.ToPointer(), (uint)row, (uint)alignment, &info, 0));
          string text = Marshal.PtrToStringAuto(new IntPtr(info.pszText));
          Marshal.FreeCoTaskMem(new IntPtr(info.pszText));
          return new MedicalViewerTagInformation(info.nRow, (MedicalViewerTagAlignment)info.uAlign, text, (MedicalViewerTagType)info.uType);
@@ -743,7 +742,7 @@ namespace Leadtools.MedicalViewer
       public unsafe void EditTag(int row, MedicalViewerTagAlignment alignment, MedicalViewerTagInformation tagInformation)
       {
          tagDISPCELLTAGINFO info = new tagDISPCELLTAGINFO { uFlags = (uint)tagInformation._flag, nRow = tagInformation.Position, uAlign = (uint)tagInformation.Alignment, uType = (uint)tagInformation.Type, pszText = PrivateUtilities.StringToCharArray(tagInformation.Text) };
-         int ret = MedicalViewerMethods.L_DispContainerEditCellTag((HWND__*)Handle.ToPointer(), (uint)row, (uint)alignment, &info, 0);
+         int ret = NativeMethods.L_DispContainerEditCellTag((HWND__*)Handle.ToPointer(), (uint)row, (uint)alignment, &info, 0);
          Marshal.FreeCoTaskMem(new IntPtr(info.pszText));
          PrivateUtilities.CheckTheReturnValueForErrors(ret);
       }

@@ -131,7 +131,7 @@ namespace Leadtools.MedicalViewer
 					// creation.
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native callback for this window.
-					Module1.L_DispContainerSetBuiltInTagCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					NativeMethods.L_DispContainerSetBuiltInTagCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}
@@ -168,7 +168,7 @@ namespace Leadtools.MedicalViewer
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native selection-change callback once no
 					// subscribers remain.
-					Module1.L_DispContainerSetSelectedSubCellChangedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					NativeMethods.L_DispContainerSetSelectedSubCellChangedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}
@@ -309,7 +309,7 @@ namespace Leadtools.MedicalViewer
 			Point point = new Point(args.X, args.Y);
 			Point pointInControl = this.PointToClient(point);
 			IntPtr hwnd = this.Handle;
-			subCellIndex = Module1.GetSubCell((HWND__*)hwnd.ToPointer(), pointInControl.X, pointInControl.Y);
+			subCellIndex = NativeMethods.GetSubCell((HWND__*)hwnd.ToPointer(), pointInControl.X, pointInControl.Y);
 
 			// The original screen X and Y are passed on unchanged. Only the sub-cell lookup uses
 			// client coordinates.
@@ -376,7 +376,7 @@ namespace Leadtools.MedicalViewer
 					IntPtr hwnd = this.Handle;
 					// Passing 0 and null unregisters the native magnifier callback once no
 					// subscribers remain.
-					Module1.L_DispContainerSetSpyGlassStartedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					NativeMethods.L_DispContainerSetSpyGlassStartedCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}
@@ -629,7 +629,7 @@ namespace Leadtools.MedicalViewer
 				{
 					IntPtr hwnd = this.Handle;
 
-					Module1.L_DispContainerSetChangingWindowLevelCallBack((HWND__*)hwnd.ToPointer(), 0, null);
+					NativeMethods.L_DispContainerSetChangingWindowLevelCallBack((HWND__*)hwnd.ToPointer(), 0, null);
 				}
 			}
 		}

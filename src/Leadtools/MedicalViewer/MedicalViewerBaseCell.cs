@@ -211,7 +211,7 @@ namespace Leadtools.MedicalViewer
             {
                // The native call takes an int flag instead of a bool.
                int val = value ? 1 : 0;
-               Module1.L_DispContainerSetCellScrollAlignLeft((HWND__*)Handle.ToPointer(), val);
+               NativeMethods.L_DispContainerSetCellScrollAlignLeft((HWND__*)Handle.ToPointer(), val);
             }
          }
       }
@@ -429,7 +429,7 @@ namespace Leadtools.MedicalViewer
          int cCount;
          // Only derivative containers get a real resolution. Otherwise w and h stay at -1, and the
          // loop below resets and restores each transform without remapping.
-         if (Module1.L_DispContainerIsDerivative((HWND__*)Handle.ToPointer(), 0) != 0)
+         if (NativeMethods.L_DispContainerIsDerivative((HWND__*)Handle.ToPointer(), 0) != 0)
          {
             MedicalViewerCell cell = (MedicalViewerCell)this;
             // Pixel spacing is in millimetres and an inch is 25.4 mm, so this gives pixels per
@@ -469,25 +469,25 @@ namespace Leadtools.MedicalViewer
 
       unsafe void StopMangnifyGlass(HWND__* hWnd, int lParam)
       {
-         Module1.API_StopMangnifyGlass(hWnd, lParam);
+         NativeMethods.API_StopMangnifyGlass(hWnd, lParam);
       }
 
       unsafe void MoveMangnifyGlass(HWND__* hWnd, int lParam)
       {
-         Module1.API_MoveMangnifyGlass(hWnd, lParam);
+         NativeMethods.API_MoveMangnifyGlass(hWnd, lParam);
       }
 
       unsafe void ShowMangnifyGlass(HWND__* hWnd, int lParam)
       {
-         Module1.InvalidateRect(hWnd, null, 0);
-         Module1.UpdateWindow(hWnd);
+         NativeMethods.InvalidateRect(hWnd, null, 0);
+         NativeMethods.UpdateWindow(hWnd);
 
-         Module1.API_ShowMangnifyGlass(hWnd, lParam);
+         NativeMethods.API_ShowMangnifyGlass(hWnd, lParam);
       }
 
       bool IsDoubleClickAllowed(uint uAction, int lParam)
       {
-         bool isDouble = Module1.IsMultipleClickAction((int)uAction) != 0;
+         bool isDouble = NativeMethods.IsMultipleClickAction((int)uAction) != 0;
          // When there are several sub-cells or the viewer is fully exploded, a double click is
          // always allowed and no hit test is done.
          if (_columns * _rows > 1 || _parentViewer.FullExplode)
@@ -696,7 +696,7 @@ namespace Leadtools.MedicalViewer
             }
 
 
-            float imageRatio = Module1.GetBitmapDisplayRatio((HWND__*)Handle.ToPointer());
+            float imageRatio = NativeMethods.GetBitmapDisplayRatio((HWND__*)Handle.ToPointer());
 
             // Labeled lines begin a quarter of the way down the cell. Unlabeled lines start a
             // further 1/20 of the height lower, so they look shorter.
@@ -812,7 +812,7 @@ namespace Leadtools.MedicalViewer
       {
          // The scale is read from frame 0 of the source cell and applied to every frame of this
          // cell. Actions other than Scale are ignored.
-         int framesCount = Module1.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
+         int framesCount = NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          if (action == MedicalViewerActionType.Scale)
          {
             MedicalViewerScale scale = (MedicalViewerScale)sourceCell.GetCellActionProperties(MedicalViewerActionType.Scale, 0);

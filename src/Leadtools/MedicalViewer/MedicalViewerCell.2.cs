@@ -409,23 +409,23 @@ namespace Leadtools.MedicalViewer
           break;
         case ANNECB.ANNECB_SETZOOM:
           {
-            double Height = ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->Height;
-            double Width = ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->Width;
-            int CellIndex = ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->CellIndex;
+            double Height = ((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->Height;
+            double Width = ((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->Width;
+            int CellIndex = ((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->CellIndex;
 
             AnnContainer Container = _subCells[CellIndex]._container;
             LeadMatrix matrix = Container.Mapper.Transform;
             LeadMatrix NewMatrix = matrix.Clone();
 
-            if (((Module1.tagSETCELLINFOSTRUCT*)pStruct)->DoUpdate != 0)
+            if (((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->DoUpdate != 0)
             {
               NewMatrix.SetIdentity();
               // Height and width arrive as percentages, so 200 becomes a scale of 2.0. The
               // translation is applied after the scale.
               NewMatrix.Scale((float)Height / 100d, (float)Width / 100d);
 
-              NewMatrix.Translate(((Module1.tagSETCELLINFOSTRUCT*)pStruct)->x,
-                                  ((Module1.tagSETCELLINFOSTRUCT*)pStruct)->y);
+              NewMatrix.Translate(((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->x,
+                                  ((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->y);
             }
             else
             {
@@ -441,22 +441,22 @@ namespace Leadtools.MedicalViewer
           break;
         case ANNECB.ANNECB_UPDATEFACTOR:
           {
-            AnnContainer Container = _subCells[((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex]._container;
+            AnnContainer Container = _subCells[((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex]._container;
 
             // The sub-cell bounds start at the origin and the container offset is reset to zero,
             // so all placement comes from the mapper transform.
-            LeadRectD LeadRect = new LeadRectD(0, 0, (float)(((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Width), (float)(((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Height));
-            _subCells[((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex].Bounds = LeadRect;
+            LeadRectD LeadRect = new LeadRectD(0, 0, (float)(((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Width), (float)(((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Height));
+            _subCells[((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex].Bounds = LeadRect;
 
             LeadPointD LeadPoint = new LeadPointD(0, 0);
             Container.Offset = LeadPoint;
 
             UpdateContainer(Container,
-                            ((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex,
-                            ((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Width,
-                            ((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Height,
-                            (float)((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Height,
-                            (float)((Module1.tagUPDATEFACTORSTRUCT*)pStruct)->Width);
+                            ((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex,
+                            ((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Width,
+                            ((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Height,
+                            (float)((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Height,
+                            (float)((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Width);
           }
           break;
         case ANNECB.ANNECB_CHANGE:
@@ -482,7 +482,7 @@ namespace Leadtools.MedicalViewer
             RasterImage Source = _image;
             if (Source != null)
             {
-              int iPage = ((Module1.tagROTATESTRUCT*)pStruct)->Page;
+              int iPage = ((NativeMethods.tagROTATESTRUCT*)pStruct)->Page;
               // The page from the native side counts from 0. A page past the last one is ignored
               // without touching the image, and the valid page is converted to a 1-based raster
               // page.
@@ -490,7 +490,7 @@ namespace Leadtools.MedicalViewer
                 return 1;
 
               _image.Page = iPage + 1;
-              _image.RotateViewPerspective(((Module1.tagROTATESTRUCT*)pStruct)->Angle);
+              _image.RotateViewPerspective(((NativeMethods.tagROTATESTRUCT*)pStruct)->Angle);
             }
           }
           break;
@@ -499,12 +499,12 @@ namespace Leadtools.MedicalViewer
             RasterImage Source = _image;
             if (Source != null)
             {
-              int iPage = ((Module1.tagSETPERSPECTIVESTRUCT*)pStruct)->Page;
+              int iPage = ((NativeMethods.tagSETPERSPECTIVESTRUCT*)pStruct)->Page;
               if (iPage >= Source.PageCount)
                 return 1;
 
               // The page is passed 1-based, matching RasterImage.Page.
-              ApplyImagePerspective(iPage + 1, (uint)((Module1.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
+              ApplyImagePerspective(iPage + 1, (uint)((NativeMethods.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
             }
           }
           break;
@@ -514,13 +514,13 @@ namespace Leadtools.MedicalViewer
         case ANNECB.ANNECB_POSTKEYDOWN:
           break;
         case ANNECB.ANNECB_DRAWMAGNIFYGLASS:
-          DrawAnnotationOverMagnifyGlass((Module1.tagANNOTATIONSTRUCT*)pStruct);
+          DrawAnnotationOverMagnifyGlass((NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           break;
         case ANNECB.ANNECB_APIADDGRADIENTTOLOOKUPTABLE:
-          API_AddGradientToLookupTable((Module1.tagUPDATEIMAGESTRUCT*)pStruct);
+          API_AddGradientToLookupTable((NativeMethods.tagUPDATEIMAGESTRUCT*)pStruct);
           break;
         case ANNECB.ANNECB_RENDERFUSEDIMAGES:
-          RenderFusedImages((Module1.tagANNOTATIONSTRUCT*)pStruct);
+          RenderFusedImages((NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           break;
         case ANNECB.ANNECB_UPDATESUBCELLSVISIBILITY:
           {
@@ -536,7 +536,7 @@ namespace Leadtools.MedicalViewer
               // Each container's visibility and enabled state follow the native sub-cell
               // visibility. The active sub-cell's container becomes the automation's active
               // container even when it is hidden.
-              bool bValue = Module1.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0 ? true : false;
+              bool bValue = NativeMethods.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0 ? true : false;
 
               container.IsVisible = bValue;
               container.IsEnabled = bValue;
@@ -547,37 +547,37 @@ namespace Leadtools.MedicalViewer
           }
           break;
         case ANNECB.ANNECB_FREEFUSEDIMAGE:
-          FreeFusedImage((Module1.tagANNOTATIONSTRUCT*)pStruct);
+          FreeFusedImage((NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           break;
         case ANNECB.ANNECB_DISPLAYSPYGLASSTEXTINFO:
           // The top and bottom spy-glass texts are independent, so one callback may show either or
           // both.
-          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
+          if (((NativeMethods.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
           {
-            ShowSpyGlassText(ref SpyGlassTopText, true, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+            ShowSpyGlassText(ref SpyGlassTopText, true, (NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           }
 
-          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bBottom != 0)
+          if (((NativeMethods.tagANNOTATIONSTRUCT*)pStruct)->bBottom != 0)
           {
-            ShowSpyGlassText(ref SpyGlassBottomText, false, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+            ShowSpyGlassText(ref SpyGlassBottomText, false, (NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           }
           break;
         case ANNECB.ANNECB_UPDATESPYGLASSTEXTINFO:
-          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
+          if (((NativeMethods.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
           {
-            UpdateSpyGlassText(SpyGlassTopText, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+            UpdateSpyGlassText(SpyGlassTopText, (NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           }
 
-          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bBottom != 0)
+          if (((NativeMethods.tagANNOTATIONSTRUCT*)pStruct)->bBottom != 0)
           {
-            UpdateSpyGlassText(SpyGlassBottomText, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+            UpdateSpyGlassText(SpyGlassBottomText, (NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           }
           break;
         // Only the top text is refreshed for this message. The bottom flag is not read here.
         case ANNECB.ANNECB_SETSPYGLASSTEXTINFO:
-          if (((Module1.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
+          if (((NativeMethods.tagANNOTATIONSTRUCT*)pStruct)->bTop != 0)
           {
-            UpdateSpyGlassText(SpyGlassTopText, (Module1.tagANNOTATIONSTRUCT*)pStruct);
+            UpdateSpyGlassText(SpyGlassTopText, (NativeMethods.tagANNOTATIONSTRUCT*)pStruct);
           }
           break;
         case ANNECB.ANNECB_SIZE:
@@ -652,7 +652,7 @@ namespace Leadtools.MedicalViewer
     }
 
     // The engine built a lookup table of its own; the palette of the sub-cell is added to it.
-    internal unsafe void API_AddGradientToLookupTable(Module1.tagUPDATEIMAGESTRUCT* pStruct)
+    internal unsafe void API_AddGradientToLookupTable(NativeMethods.tagUPDATEIMAGESTRUCT* pStruct)
     {
       RasterColor* pLookupTable = (RasterColor*)pStruct->pLookupTable;
       RasterColor[] lut = new RasterColor[pStruct->nLookupTableSize];
@@ -683,7 +683,7 @@ namespace Leadtools.MedicalViewer
     }
 
     // Before the engine blends the fused images of a sub-cell, each gets its working copy.
-    internal unsafe void RenderFusedImages(Module1.tagANNOTATIONSTRUCT* pStruct)
+    internal unsafe void RenderFusedImages(NativeMethods.tagANNOTATIONSTRUCT* pStruct)
     {
       foreach (MedicalViewerFusion fusion in _subCells[pStruct->CellIndex].Fusion)
       {
@@ -693,7 +693,7 @@ namespace Leadtools.MedicalViewer
     }
 
     // The engine is done with the fused images of a sub-cell; their working copies go.
-    internal unsafe void FreeFusedImage(Module1.tagANNOTATIONSTRUCT* pStruct)
+    internal unsafe void FreeFusedImage(NativeMethods.tagANNOTATIONSTRUCT* pStruct)
     {
       foreach (MedicalViewerFusion fusion in _subCells[pStruct->CellIndex].Fusion)
       {
@@ -703,7 +703,7 @@ namespace Leadtools.MedicalViewer
     }
 
     // Shows a text window above (top) or below the spy glass, made on first use.
-    internal unsafe void ShowSpyGlassText(ref MedicalViewerSpyGlassAccessories accessory, bool top, Module1.tagANNOTATIONSTRUCT* pStruct)
+    internal unsafe void ShowSpyGlassText(ref MedicalViewerSpyGlassAccessories accessory, bool top, NativeMethods.tagANNOTATIONSTRUCT* pStruct)
     {
       if (accessory == null)
         accessory = new MedicalViewerSpyGlassAccessories(top);
@@ -713,7 +713,7 @@ namespace Leadtools.MedicalViewer
     }
 
     // Moves the text with the glass: the zoom above it, the image position under it below.
-    internal unsafe void UpdateSpyGlassText(MedicalViewerSpyGlassAccessories accessory, Module1.tagANNOTATIONSTRUCT* pStruct)
+    internal unsafe void UpdateSpyGlassText(MedicalViewerSpyGlassAccessories accessory, NativeMethods.tagANNOTATIONSTRUCT* pStruct)
     {
       if (accessory == null)
         return;
@@ -737,25 +737,25 @@ namespace Leadtools.MedicalViewer
     #endregion
 
     #region DrawAnnotationOverMagnifyGlass
-    internal unsafe int DrawAnnotationOverMagnifyGlass(Module1.tagANNOTATIONSTRUCT* pStructs)
+    internal unsafe int DrawAnnotationOverMagnifyGlass(NativeMethods.tagANNOTATIONSTRUCT* pStructs)
     {
-      IntPtr hMemDC = new IntPtr(((Module1.tagANNOTATIONSTRUCT*)pStructs)->hMemDC);
+      IntPtr hMemDC = new IntPtr(((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->hMemDC);
 
       Graphics Graphics = Graphics.FromHdc(hMemDC);
 
-      double CellFactorHeight = (double)((Module1.tagANNOTATIONSTRUCT*)pStructs)->Height;
-      double CellFactorWidth = (double)((Module1.tagANNOTATIONSTRUCT*)pStructs)->Width;
-      int CellNewLocationOffsetX = (int)((Module1.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetX;
-      int CellNewLocationOffsetY = (int)((Module1.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetY;
+      double CellFactorHeight = (double)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->Height;
+      double CellFactorWidth = (double)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->Width;
+      int CellNewLocationOffsetX = (int)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetX;
+      int CellNewLocationOffsetY = (int)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetY;
 
-      int MovableWidth = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.right -
-                         ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.left;
+      int MovableWidth = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.right -
+                         ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.left;
       // Half the move-rectangle width is added to the X translation. A 200-pixel-wide rectangle
       // moves annotations right by 100.
       MovableWidth = MovableWidth >> 1;
 
-      int MovableHeight = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.bottom -
-                          ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcMove.top;
+      int MovableHeight = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.bottom -
+                          ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.top;
 
       int MovableHeightTemp = MovableHeight;
       // The height is made positive before use, and half of it is applied to Y, so a rectangle
@@ -766,7 +766,7 @@ namespace Leadtools.MedicalViewer
       LeadMatrix Matrix2;
       LeadMatrix Matrix3;
 
-      AnnContainer Container = _subCells[((Module1.tagANNOTATIONSTRUCT*)pStructs)->CellIndex]._container;
+      AnnContainer Container = _subCells[((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->CellIndex]._container;
 
       // The current transform is cloned before the temporary magnifier transform is installed, and
       // it is restored after rendering.
@@ -780,10 +780,10 @@ namespace Leadtools.MedicalViewer
       // The zoom percentages become scale factors as in ANNECB_SETZOOM, so 150 gives 1.5.
       Matrix3.Scale((CellFactorHeight / 100), (CellFactorWidth / 100));
 
-      int MoveSize = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->StretchSize;
+      int MoveSize = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->StretchSize;
 
-      int x = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->x;
-      int y = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->y;
+      int x = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->x;
+      int y = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->y;
 
       // StretchSize is a percentage of magnification. At 200, a point 10 pixels from the cell
       // offset lands 20 pixels from it.
@@ -795,8 +795,8 @@ namespace Leadtools.MedicalViewer
 
       Container.Mapper.UpdateTransform(Matrix3);
 
-      int Bottom1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.bottom;
-      int Top1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.top;
+      int Bottom1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.bottom;
+      int Top1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.top;
 
       int Height1 = Bottom1 - Top1;
 
@@ -810,8 +810,8 @@ namespace Leadtools.MedicalViewer
 
 
 
-      int Left1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.left;
-      int Right1 = ((Module1.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.right;
+      int Left1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.left;
+      int Right1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.right;
 
       int Width1 = Right1 - Left1;
 

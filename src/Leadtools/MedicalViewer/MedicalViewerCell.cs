@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using Leadtools.Annotations.Engine;
-using NativeMethods = Module1;
 
 #pragma warning disable 1591 // Missing XML comment for publicly visible type or member
 
@@ -1150,7 +1149,7 @@ namespace Leadtools.MedicalViewer
          if (hBitmap == null)
             return null;
          Image image = System.Drawing.Image.FromHbitmap(new IntPtr(hBitmap));
-         Module1.DeleteObject(hBitmap);
+         NativeMethods.DeleteObject(hBitmap);
          return image;
       }
 

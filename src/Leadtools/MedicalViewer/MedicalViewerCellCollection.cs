@@ -38,7 +38,7 @@ namespace Leadtools.MedicalViewer
          parent.Controls.SetChildIndex(cell, index);
          unsafe
          {
-            Module1.L_DispContainerInsertCellForDotNetVersion((HWND__*)cell.Handle.ToPointer(), parent.hContainer.ToPointer(), index, 0U, cell._rows, cell._columns, 0U);
+            NativeMethods.L_DispContainerInsertCellForDotNetVersion((HWND__*)cell.Handle.ToPointer(), parent.hContainer.ToPointer(), index, 0U, cell._rows, cell._columns, 0U);
          }
       }
       internal void DeAttachFromParent(MedicalViewerBaseCell control)
@@ -54,7 +54,7 @@ namespace Leadtools.MedicalViewer
             unsafe
             {
                {
-                  Module1.L_DispContainerRemoveCell((this._parent.hContainer).ToPointer(), this.Index, 0U);
+                  NativeMethods.L_DispContainerRemoveCell((this._parent.hContainer).ToPointer(), this.Index, 0U);
                }
             }
          }
@@ -108,7 +108,7 @@ namespace Leadtools.MedicalViewer
          unsafe
          {
             {
-               Module1.L_DispContainerRemoveCell((this._parent.hContainer).ToPointer(), APIIndex, 0U);
+               NativeMethods.L_DispContainerRemoveCell((this._parent.hContainer).ToPointer(), APIIndex, 0U);
                this._parent.Controls.RemoveAt(APIIndex);
             }
          }
@@ -174,7 +174,7 @@ namespace Leadtools.MedicalViewer
             {
                // A single call on the first cell uses a flag that applies to all cells in the
                // container. An empty collection does nothing.
-               PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerSelectCell((HWND__*)this[0].Handle.ToPointer(), (select ? 1 : 0), 268435456U));
+               PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSelectCell((HWND__*)this[0].Handle.ToPointer(), (select ? 1 : 0), 268435456U));
             }
          }
          finally
@@ -192,9 +192,9 @@ namespace Leadtools.MedicalViewer
             {
                // Reads the current state and asks for the opposite one. Each cell is handled
                // separately.
-               int selected = Module1.L_DispContainerIsCellSelected((HWND__*)this[i].Handle.ToPointer(), 0U) == 0 ? 1 : 0;
+               int selected = NativeMethods.L_DispContainerIsCellSelected((HWND__*)this[i].Handle.ToPointer(), 0U) == 0 ? 1 : 0;
                
-                  PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerSelectCell((HWND__*)this[i].Handle.ToPointer(), selected, 0U));
+                  PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSelectCell((HWND__*)this[i].Handle.ToPointer(), selected, 0U));
 
             }
          }
@@ -212,7 +212,7 @@ namespace Leadtools.MedicalViewer
          {
             if (base.Count != 0)
             {
-               PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerFreezeCell((HWND__*)this[0].Handle.ToPointer(), (freeze ? 1 : 0), 268435456U));
+               PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerFreezeCell((HWND__*)this[0].Handle.ToPointer(), (freeze ? 1 : 0), 268435456U));
             }
          }
          finally
@@ -230,7 +230,7 @@ namespace Leadtools.MedicalViewer
             if (base.Count != 0)
             {
                // A different flag from FreezeAll, which limits the change to selected cells.
-               PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerFreezeCell((HWND__*)this[0].Handle.ToPointer(), (freeze ? 1 : 0), 536870912U));
+               PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerFreezeCell((HWND__*)this[0].Handle.ToPointer(), (freeze ? 1 : 0), 536870912U));
             }
          }
          finally

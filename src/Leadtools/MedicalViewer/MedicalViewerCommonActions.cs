@@ -40,7 +40,7 @@ namespace Leadtools.MedicalViewer
       private unsafe void ReleaseActionCursor()
       {
          if (_actionCursor != null)
-            Module1.DestroyCursor((HICON__*)_actionCursor.Handle.ToPointer());
+            NativeMethods.DestroyCursor((HICON__*)_actionCursor.Handle.ToPointer());
       }
 
       /// <summary>
@@ -102,7 +102,7 @@ namespace Leadtools.MedicalViewer
          if (disposing)
          {
             if (_actionCursor != null)
-               Module1.DestroyCursor((HICON__*)_actionCursor.Handle.ToPointer());
+               NativeMethods.DestroyCursor((HICON__*)_actionCursor.Handle.ToPointer());
          }
       }
 

@@ -149,8 +149,8 @@ namespace Leadtools.MedicalViewer
                   // A line not in the list gives -1, which is passed on to the engine as it
                   // stands.
                   Int32 index = _parentCell.ReferenceLine.CutLines.IndexOf(this);
-                  Int32 tempIndex = Module1.GetGeneratorIndexInAPI(tempHandle, index, 0, 0);
-                  Module1.L_SetReferenceLineThickness(tempHandle, tempIndex, value);
+                  Int32 tempIndex = NativeMethods.GetGeneratorIndexInAPI(tempHandle, index, 0, 0);
+                  NativeMethods.L_SetReferenceLineThickness(tempHandle, tempIndex, value);
                }
             }
          }

@@ -34,7 +34,7 @@ namespace Leadtools.MedicalViewer
             // When the subcell is not visible, nothing is copied or repainted; the change is
             // stored and shown on a later update.
             var wnd = (HWND__*)subCell._parent.Handle.ToPointer();
-            if (Module1.SubCellVisible(wnd, i) == 0)
+            if (NativeMethods.SubCellVisible(wnd, i) == 0)
                return;
          }
 
@@ -52,7 +52,7 @@ namespace Leadtools.MedicalViewer
             // The cell repaints its active subcell, which is not always the subcell that owns this
             // fusion.
             if (subCell._parent != null)
-               Module1.RepaintCell((HWND__*)subCell._parent.Handle.ToPointer(), this.Parent._parent.Base_ActiveSubCell);
+               NativeMethods.RepaintCell((HWND__*)subCell._parent.Handle.ToPointer(), this.Parent._parent.Base_ActiveSubCell);
          }
       }
 

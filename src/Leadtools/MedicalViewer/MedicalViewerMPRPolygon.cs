@@ -74,8 +74,8 @@ namespace Leadtools.MedicalViewer
          unsafe
          {
             {
-               Module1.UpdateImage((HWND__*)panoramicRepresentation.Handle.ToPointer(), 0, (HBITMAPLIST__*)image.BitmapList.ToPointer());
-               Module1.L_DispContainerUpdateCellView((HWND__*)panoramicRepresentation.Handle.ToPointer(), 0);
+               NativeMethods.UpdateImage((HWND__*)panoramicRepresentation.Handle.ToPointer(), 0, (HBITMAPLIST__*)image.BitmapList.ToPointer());
+               NativeMethods.L_DispContainerUpdateCellView((HWND__*)panoramicRepresentation.Handle.ToPointer(), 0);
             }
          }
       }

@@ -32,7 +32,7 @@ namespace Leadtools.MedicalViewer
             // Reads _polygon directly, so a cut with no polygon throws here.
             MedicalViewerMPRPolygon p = _polygon;
             _polygon.Parent.GetParaxialPages(p.Parent._polygons.IndexOf(p), this.PolygonLineIndex, e.RequestedFramesIndexes);
-            Module1.RecalculateCellImageDimensions((HWND__*)Handle.ToPointer());
+            NativeMethods.RecalculateCellImageDimensions((HWND__*)Handle.ToPointer());
             EndUpdate();
          }
       }

@@ -116,7 +116,7 @@ namespace Leadtools.MedicalViewer
                Int32 index = GetGeneratorIndex();
 
                temp = _parentCell.Handle;
-               Module1.L_DispContainerMoveReferenceBy((HWND__*)temp.ToPointer(), index, point.X, point.Y);
+               NativeMethods.L_DispContainerMoveReferenceBy((HWND__*)temp.ToPointer(), index, point.X, point.Y);
                // Store the new center only after the move, so the next offset is measured from it.
                _center = value;
             }
@@ -138,7 +138,7 @@ namespace Leadtools.MedicalViewer
             {
                System.IntPtr tempHandle = _parentCell.Handle;
                void* tempHandleVoid = tempHandle.ToPointer();
-               return Module1.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
+               return NativeMethods.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
                   _parentCell.ReferenceLine.CutLines.IndexOf((MedicalViewerPlaneCutLine)this), 0, 0);
             }
          }
@@ -148,7 +148,7 @@ namespace Leadtools.MedicalViewer
             {
                System.IntPtr tempHandle = _parentCell.Handle;
                void* tempHandleVoid = tempHandle.ToPointer();
-               return Module1.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
+               return NativeMethods.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
                   _parentCell.ReferenceLine.DoubleCutLines.IndexOf((MedicalViewerDoublePlaneCutLine)this), 1, 0);
             }
          }
@@ -173,7 +173,7 @@ namespace Leadtools.MedicalViewer
          tagGENERATORREFERENCELINE properties = new tagGENERATORREFERENCELINE();
          properties.Color = (uint)System.Drawing.ColorTranslator.ToWin32(derivative.ReferenceLine.Color);
          if (!(line == 0 ? generator.ReferenceLine.CutLines._alreadyCreatedInAPI : generator.ReferenceLine.DoubleCutLines._alreadyCreatedInAPI))
-            Module1.L_DispContainerAddGeneratorLine(_parentViewer.hContainer.ToPointer(), _parentViewer.Cells.IndexOf(generator), (HWND__*)derivative.Handle.ToPointer(), &properties, line, 0);
+            NativeMethods.L_DispContainerAddGeneratorLine(_parentViewer.hContainer.ToPointer(), _parentViewer.Cells.IndexOf(generator), (HWND__*)derivative.Handle.ToPointer(), &properties, line, 0);
       }
       #endregion
    }

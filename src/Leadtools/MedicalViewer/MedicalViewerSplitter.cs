@@ -45,7 +45,7 @@ namespace Leadtools.MedicalViewer
                   double maxLimit = index == _parent.Count - 1 ? 0.99 : Math.Max(0, _parent[index + 1].Position - 0.01);
                   if ((value >= minLimit) && (value <= maxLimit))
                   {
-                     Module1.L_DispContainerSetPosition(_parent.Parent.hContainer.ToPointer(), _parent.Horizontal ? 1 : 0, index, value);
+                     NativeMethods.L_DispContainerSetPosition(_parent.Parent.hContainer.ToPointer(), _parent.Horizontal ? 1 : 0, index, value);
                   }
                   else
                   {

@@ -125,7 +125,7 @@ namespace Leadtools.MedicalViewer
             if (value != null)
             {
                value.Parent = this;
-               var r = Module1.L_DispContainerSetWindowLevelBounds(
+               var r = NativeMethods.L_DispContainerSetWindowLevelBounds(
                   (HWND__*)_parent.Handle.ToPointer(),
                   _parent.SubCells.IndexOf(this),
                   1, _windowLevelRange.MinimumCenter,
@@ -136,7 +136,7 @@ namespace Leadtools.MedicalViewer
             }
             else
             {
-               Module1.L_DispContainerSetWindowLevelBounds(
+               NativeMethods.L_DispContainerSetWindowLevelBounds(
                   (HWND__*)_parent.Handle.ToPointer(),
                   _parent.SubCells.IndexOf(this),
                   0, 0, 0, 0, 0);
@@ -269,7 +269,7 @@ namespace Leadtools.MedicalViewer
       {
          e.Item.Parent = this;
          if (_parent != null)
-            Module1.RepaintCell((HWND__*)_parent.Handle.ToPointer(), _parent.SubCells.IndexOf(this));
+            NativeMethods.RepaintCell((HWND__*)_parent.Handle.ToPointer(), _parent.SubCells.IndexOf(this));
       }
 
       private unsafe void FusedImageRemoved(object sender, MedicalViewerCollectionEventArgs<MedicalViewerFusion> e)
@@ -279,7 +279,7 @@ namespace Leadtools.MedicalViewer
          // left alone.
          PrivateUtilities.CallDispose(e.Item.FusedCopy);
          if (_parent != null)
-            Module1.RepaintCell((HWND__*)_parent.Handle.ToPointer(), _parent.SubCells.IndexOf(this));
+            NativeMethods.RepaintCell((HWND__*)_parent.Handle.ToPointer(), _parent.SubCells.IndexOf(this));
       }
 
       /// <summary>
@@ -299,8 +299,8 @@ namespace Leadtools.MedicalViewer
                   int subCellIndex = parent.SubCells.IndexOf(this);
 
                   // When the view cannot be updated, the new palette is only stored.
-                  if (Module1.CanUpdateView((HWND__*)_parent.Handle.ToPointer()) != 0)
-                     Module1.RepaintCellAndApplyWindowLevel((HWND__*)_parent.Handle.ToPointer(), subCellIndex);
+                  if (NativeMethods.CanUpdateView((HWND__*)_parent.Handle.ToPointer()) != 0)
+                     NativeMethods.RepaintCellAndApplyWindowLevel((HWND__*)_parent.Handle.ToPointer(), subCellIndex);
                }
             }
          }

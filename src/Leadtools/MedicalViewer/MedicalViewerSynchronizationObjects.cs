@@ -27,7 +27,7 @@ namespace Leadtools.MedicalViewer
             {
                 foreach (MedicalViewerBaseCell baseCell in _cells)
                 {
-                    Module1.AlignCellWithThis((HWND__*)baseCell.Handle.ToPointer(), (HWND__*)_parent.Handle.ToPointer());
+                    NativeMethods.AlignCellWithThis((HWND__*)baseCell.Handle.ToPointer(), (HWND__*)_parent.Handle.ToPointer());
 
                 }
             }
@@ -150,7 +150,7 @@ namespace Leadtools.MedicalViewer
 
                     unsafe
                     {
-                        Module1.AlignCellWithThis((HWND__*)cell.Handle.ToPointer(), (HWND__*)senderCell.Handle.ToPointer());
+                        NativeMethods.AlignCellWithThis((HWND__*)cell.Handle.ToPointer(), (HWND__*)senderCell.Handle.ToPointer());
 
                     }
 

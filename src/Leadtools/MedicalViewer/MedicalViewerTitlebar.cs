@@ -50,7 +50,7 @@ namespace Leadtools.MedicalViewer
                     {
                         // The native call takes the cell's window handle and a 1 or 0 flag for
                         // show or hide.
-                        Module1.L_DispContainerShowTitlebar((HWND__*)ptr.ToPointer(), (value ? 1u : 0u), 0);
+                        NativeMethods.L_DispContainerShowTitlebar((HWND__*)ptr.ToPointer(), (value ? 1u : 0u), 0);
                     }
                 }
             }

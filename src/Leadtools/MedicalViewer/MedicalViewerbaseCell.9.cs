@@ -92,7 +92,7 @@ namespace Leadtools.MedicalViewer
          // The native update is skipped while a batch update is open (_beginUpdate). The
          // annotations are still refreshed below.
          if (!_beginUpdate)
-            Module1.UpdateNetAnnotation((HWND__*)Handle.ToPointer());
+            NativeMethods.UpdateNetAnnotation((HWND__*)Handle.ToPointer());
          RefreshAnnotation();
       }
 
@@ -190,7 +190,7 @@ namespace Leadtools.MedicalViewer
             _annotationCreatedSubClassed++ ;
             _annotationCreated += value;
 
-            Module1.L_DispContainerSetAnnotationCreatedCallBack(Handle.ToPointer(), 1, 0);
+            NativeMethods.L_DispContainerSetAnnotationCreatedCallBack(Handle.ToPointer(), 1, 0);
          }
          remove
          {
@@ -203,7 +203,7 @@ namespace Leadtools.MedicalViewer
                _annotationCreatedSubClassed = 0;
 
             if (_annotationCreatedSubClassed == 0)
-               Module1.L_DispContainerSetAnnotationCreatedCallBack(Handle.ToPointer(), 0, 0);
+               NativeMethods.L_DispContainerSetAnnotationCreatedCallBack(Handle.ToPointer(), 0, 0);
          }
       }
 
@@ -252,9 +252,9 @@ namespace Leadtools.MedicalViewer
       {
          // After the native calibration, the rulers of every frame are redrawn for the calibrated
          // axis only.
-         Module1.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
 
-         int framesCount = Module1.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
+         int framesCount = NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          for (int frameIndex = 0; frameIndex < framesCount; frameIndex++)
             UpdateRulers(frameIndex, axis);
       }
@@ -268,9 +268,9 @@ namespace Leadtools.MedicalViewer
       {
          // The native call receives 0 as the axis value here, and each frame's rulers are redrawn
          // for both axes.
-         Module1.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, 0);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, 0);
 
-         int framesCount = Module1.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
+         int framesCount = NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          for (int frameIndex = 0; frameIndex < framesCount; frameIndex++)
             UpdateRulers(frameIndex, MedicalViewerCalibrationAxis.Both);
       }
@@ -289,7 +289,7 @@ namespace Leadtools.MedicalViewer
          {
             // The getter reads the native selection state and updates the cached field with it, so
             // the field follows changes made natively.
-            bool result = (Module1.L_DispContainerIsCellSelected((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
+            bool result = (NativeMethods.L_DispContainerIsCellSelected((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
             _selected = result;
             return result;
          }
@@ -300,7 +300,7 @@ namespace Leadtools.MedicalViewer
             _selected = value;
             // The native state is set first, and then the cell information is sent with the new
             // selection.
-            Module1.L_DispContainerSelectCell((HWND__*)Handle.ToPointer(), (_selected == true ? 1 : 0), 0);
+            NativeMethods.L_DispContainerSelectCell((HWND__*)Handle.ToPointer(), (_selected == true ? 1 : 0), 0);
             SendCellInformation();
          }
       }
@@ -328,7 +328,7 @@ namespace Leadtools.MedicalViewer
          get
          {
             // The getter reads the native freeze state and updates the cached field with it.
-            bool result = (Module1.L_DispContainerIsCellFrozen((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
+            bool result = (NativeMethods.L_DispContainerIsCellFrozen((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
             _frozen = result;
             return result;
          }
@@ -337,7 +337,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             _frozen = value;
-            Module1.L_DispContainerFreezeCell((HWND__*)Handle.ToPointer(), (_frozen == true ? 1 : 0), 0);
+            NativeMethods.L_DispContainerFreezeCell((HWND__*)Handle.ToPointer(), (_frozen == true ? 1 : 0), 0);
          }
       }
 
@@ -453,7 +453,7 @@ namespace Leadtools.MedicalViewer
          {
             // The native return value is checked before the cached unit changes. The annotations
             // and cell information are then updated to match.
-            PrivateUtilities.CheckTheReturnValueForErrors(Module1.L_DispContainerSetRulerUnit((HWND__*)Handle.ToPointer(), (uint)value, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerSetRulerUnit((HWND__*)Handle.ToPointer(), (uint)value, 0));
             _measurementUnit = value;
             UpdateAnnotationMeasurementUnit();
             SendCellInformation();
@@ -586,45 +586,45 @@ namespace Leadtools.MedicalViewer
             _annotationMap = new int[(int)MedicalViewerMouseButtons.Xbutton2 + 1];
             InitSynchronization();
             InitAnnotationUI();
-            _thunk = Module1.MedicalViewerBaseCellThunk_Wrap((MedicalViewerBaseCellThunk*)Module1.@new((uint)sizeof(MedicalViewerBaseCellThunk)), this);
+            _thunk = NativeMethods.MedicalViewerBaseCellThunk_Wrap((MedicalViewerBaseCellThunk*)NativeMethods.@new((uint)sizeof(MedicalViewerBaseCellThunk)), this);
          }
 
          void* hWnd = Handle.ToPointer();
          void* user = _thunk;
-         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_UserTagCallback), (delegate*<HWND__*, int, HDC__*, tagRECT*, void*, int>)&Module1.MedicalViewerBaseCell_UserTagCallback, user);
-         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_AnnotationClickedCallback), (delegate*<HWND__*, uint, int, int, int, int, void*, int>)&Module1.MedicalViewerBaseCell_AnnotationClickedCallback, user);
-         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_ChangingWindowLevelCallBack), (delegate*<int, int, int, int, int, void*, int>)&Module1.MedicalViewerBaseCell_ChangingWindowLevelCallBack, user);
-         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_AnnotationCreatedCallback), (delegate*<int, int, uint, void*, int>)&Module1.MedicalViewerBaseCell_AnnotationCreatedCallback, user);
-         Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerBaseCell_BuiltInTagCallBack), (delegate*<HWND__*, int, uint, char*, void*, char*>)&Module1.MedicalViewerBaseCell_BuiltInTagCallBack, user);
+         NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerBaseCell_UserTagCallback), (delegate*<HWND__*, int, HDC__*, tagRECT*, void*, int>)&NativeMethods.MedicalViewerBaseCell_UserTagCallback, user);
+         NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerBaseCell_AnnotationClickedCallback), (delegate*<HWND__*, uint, int, int, int, int, void*, int>)&NativeMethods.MedicalViewerBaseCell_AnnotationClickedCallback, user);
+         NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerBaseCell_ChangingWindowLevelCallBack), (delegate*<int, int, int, int, int, void*, int>)&NativeMethods.MedicalViewerBaseCell_ChangingWindowLevelCallBack, user);
+         NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerBaseCell_AnnotationCreatedCallback), (delegate*<int, int, uint, void*, int>)&NativeMethods.MedicalViewerBaseCell_AnnotationCreatedCallback, user);
+         NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerBaseCell_BuiltInTagCallBack), (delegate*<HWND__*, int, uint, char*, void*, char*>)&NativeMethods.MedicalViewerBaseCell_BuiltInTagCallBack, user);
          if (this is MedicalViewerCell)
          {
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_Request3DFrameCallback), (delegate*<tagDATA3DINFORMATION*, void*, int>)&Module1.MedicalViewerCell_Request3DFrameCallback, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_Request3DDataCallback), (delegate*<tagDATA3DINFORMATION*, void*, int>)&Module1.MedicalViewerCell_Request3DDataCallback, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_PrePaintCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_PrePaintCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_PostPaintCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_PostPaintCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_PaintImageCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_PaintImageCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_DotNetCallBack), (delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)&Module1.MedicalViewerCell_DotNetCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_WindowLevelDotNetCallBack), (delegate*<int, int, int, int, uint, uint, int, int, int, int, int, uint, void*, int, double, double, int>)&Module1.MedicalViewerCell_WindowLevelDotNetCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_AnnotationDotNetCallBack), (delegate*<int, void*, uint, void*, int>)&Module1.MedicalViewerCell_AnnotationDotNetCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_UIChangedCallBack), (delegate*<int, int, int, int, int, uint, void*, int>)&Module1.MedicalViewerCell_UIChangedCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_GenerateCellCallBack), (delegate*<int, int, void*, HWND__**, int, uint, int>)&Module1.MedicalViewerCell_GenerateCellCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_GeneratorCreatedCallBack), (delegate*<int, int, tagGENERATORREFERENCELINE*, void*, uint, int>)&Module1.MedicalViewerCell_GeneratorCreatedCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_GeneratorClickedCallBack), (delegate*<int, int, int, int, int, void*, int>)&Module1.MedicalViewerCell_GeneratorClickedCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_AnimationStartedCallBack), (delegate*<HWND__*, int, void*, int>)&Module1.MedicalViewerCell_AnimationStartedCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_AnimationStoppedCallBack), (delegate*<HWND__*, int, void*, int>)&Module1.MedicalViewerCell_AnimationStoppedCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_LowMemoryUsageCallBack), (delegate*<int, uint*, uint, void*, int>)&Module1.MedicalViewerCell_LowMemoryUsageCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_FramesLoadedCallBack), (delegate*<int, uint*, uint, void*, int>)&Module1.MedicalViewerCell_FramesLoadedCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_UserActionCallback), (delegate*<HBITMAPLIST__**, uint, int, uint, uint, tagPOINT*, void*, int>)&Module1.MedicalViewerCell_UserActionCallback, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_RegionCreatedCallback), (delegate*<HWND__*, HRGN__*, int, int, uint, void*, int>)&Module1.MedicalViewerCell_RegionCreatedCallback, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_MouseCallBack), (delegate*<HWND__*, uint, tagDISPCONTAINERCELLINFO*, void*, int>)&Module1.MedicalViewerCell_MouseCallBack, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_CustomPaintCallback), (delegate*<HWND__*, HDC__*, tagRECT*, int, int, void*, int>)&Module1.MedicalViewerCell_CustomPaintCallback, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_SelectedSubCellChangedCallback), (delegate*<HWND__*, int, int, int, void*, int>)&Module1.MedicalViewerCell_SelectedSubCellChangedCallback, user);
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerCell_SpyGlassStartedCallback), (delegate*<HWND__*, int, int, _BITMAPHANDLE*, _BITMAPHANDLE*, void*, _BITMAPHANDLE*>)&Module1.MedicalViewerCell_SpyGlassStartedCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_Request3DFrameCallback), (delegate*<tagDATA3DINFORMATION*, void*, int>)&NativeMethods.MedicalViewerCell_Request3DFrameCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_Request3DDataCallback), (delegate*<tagDATA3DINFORMATION*, void*, int>)&NativeMethods.MedicalViewerCell_Request3DDataCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_PrePaintCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&NativeMethods.MedicalViewerCell_PrePaintCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_PostPaintCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&NativeMethods.MedicalViewerCell_PostPaintCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_PaintImageCallBack), (delegate*<HWND__*, tagDISPCONTAINERCELLINFO*, void*, int>)&NativeMethods.MedicalViewerCell_PaintImageCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_DotNetCallBack), (delegate*<HRGN__*, _RGNXFORM*, int, int, void*, int>)&NativeMethods.MedicalViewerCell_DotNetCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_WindowLevelDotNetCallBack), (delegate*<int, int, int, int, uint, uint, int, int, int, int, int, uint, void*, int, double, double, int>)&NativeMethods.MedicalViewerCell_WindowLevelDotNetCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_AnnotationDotNetCallBack), (delegate*<int, void*, uint, void*, int>)&NativeMethods.MedicalViewerCell_AnnotationDotNetCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_UIChangedCallBack), (delegate*<int, int, int, int, int, uint, void*, int>)&NativeMethods.MedicalViewerCell_UIChangedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_GenerateCellCallBack), (delegate*<int, int, void*, HWND__**, int, uint, int>)&NativeMethods.MedicalViewerCell_GenerateCellCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_GeneratorCreatedCallBack), (delegate*<int, int, tagGENERATORREFERENCELINE*, void*, uint, int>)&NativeMethods.MedicalViewerCell_GeneratorCreatedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_GeneratorClickedCallBack), (delegate*<int, int, int, int, int, void*, int>)&NativeMethods.MedicalViewerCell_GeneratorClickedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_AnimationStartedCallBack), (delegate*<HWND__*, int, void*, int>)&NativeMethods.MedicalViewerCell_AnimationStartedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_AnimationStoppedCallBack), (delegate*<HWND__*, int, void*, int>)&NativeMethods.MedicalViewerCell_AnimationStoppedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_LowMemoryUsageCallBack), (delegate*<int, uint*, uint, void*, int>)&NativeMethods.MedicalViewerCell_LowMemoryUsageCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_FramesLoadedCallBack), (delegate*<int, uint*, uint, void*, int>)&NativeMethods.MedicalViewerCell_FramesLoadedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_UserActionCallback), (delegate*<HBITMAPLIST__**, uint, int, uint, uint, tagPOINT*, void*, int>)&NativeMethods.MedicalViewerCell_UserActionCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_RegionCreatedCallback), (delegate*<HWND__*, HRGN__*, int, int, uint, void*, int>)&NativeMethods.MedicalViewerCell_RegionCreatedCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_MouseCallBack), (delegate*<HWND__*, uint, tagDISPCONTAINERCELLINFO*, void*, int>)&NativeMethods.MedicalViewerCell_MouseCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_CustomPaintCallback), (delegate*<HWND__*, HDC__*, tagRECT*, int, int, void*, int>)&NativeMethods.MedicalViewerCell_CustomPaintCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_SelectedSubCellChangedCallback), (delegate*<HWND__*, int, int, int, void*, int>)&NativeMethods.MedicalViewerCell_SelectedSubCellChangedCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerCell_SpyGlassStartedCallback), (delegate*<HWND__*, int, int, _BITMAPHANDLE*, _BITMAPHANDLE*, void*, _BITMAPHANDLE*>)&NativeMethods.MedicalViewerCell_SpyGlassStartedCallback, user);
          }
          if (this is MedicalViewerMultiCell)
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerMultiCell_ActiveSubCellChangedCallback), (delegate*<HWND__*, int, int, int, void*, int>)&Module1.MedicalViewerMultiCell_ActiveSubCellChangedCallback, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerMultiCell_ActiveSubCellChangedCallback), (delegate*<HWND__*, int, int, int, void*, int>)&NativeMethods.MedicalViewerMultiCell_ActiveSubCellChangedCallback, user);
          if (this is MedicalViewerMPRCell)
-            Module1.L_DispContainerSetCallBack(hWnd, nameof(Module1.MedicalViewerMPRCell_MPRDataRequestedCallBack), (delegate*<uint, void*, int>)&Module1.MedicalViewerMPRCell_MPRDataRequestedCallBack, user);
+            NativeMethods.L_DispContainerSetCallBack(hWnd, nameof(NativeMethods.MedicalViewerMPRCell_MPRDataRequestedCallBack), (delegate*<uint, void*, int>)&NativeMethods.MedicalViewerMPRCell_MPRDataRequestedCallBack, user);
       }
 
       // Gets the inner color of the ruler
@@ -728,7 +728,7 @@ namespace Leadtools.MedicalViewer
             float emSize = value == null ? 0f : value.Size;
 
             // -1 applies the font to the tags of all subcells.
-            Module1.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), -1, fontNameArray, (int)operations, emSize);
+            NativeMethods.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), -1, fontNameArray, (int)operations, emSize);
          }
       }
 
@@ -957,7 +957,7 @@ namespace Leadtools.MedicalViewer
             _scaleTagType = value;
             // The cached value is stored before the native call, so the getter returns it whatever
             // the native side does.
-            Module1.L_DispContainerSetScaleTagType((HWND__*)Handle.ToPointer(), (uint)_scaleTagType);
+            NativeMethods.L_DispContainerSetScaleTagType((HWND__*)Handle.ToPointer(), (uint)_scaleTagType);
          }
       }
 
@@ -1080,7 +1080,7 @@ namespace Leadtools.MedicalViewer
             _annotationClickedSubclassed++ ;
             _annotationClicked += value;
 
-            Module1.L_DispContainerSetAnnotationCallBack(Handle.ToPointer(), 1, 0);
+            NativeMethods.L_DispContainerSetAnnotationCallBack(Handle.ToPointer(), 1, 0);
          }
          remove
          {
@@ -1093,7 +1093,7 @@ namespace Leadtools.MedicalViewer
                _annotationClickedSubclassed = 0;
 
             if (_annotationClickedSubclassed == 0)
-               Module1.L_DispContainerSetAnnotationCallBack(Handle.ToPointer(), 0, 0);
+               NativeMethods.L_DispContainerSetAnnotationCallBack(Handle.ToPointer(), 0, 0);
          }
       }
 
@@ -1166,7 +1166,7 @@ namespace Leadtools.MedicalViewer
             _userTagSubclassed++ ;
             _userTag += value;
 
-            Module1.L_DispContainerSetTagCallBack(Handle.ToPointer(), 1, 0);
+            NativeMethods.L_DispContainerSetTagCallBack(Handle.ToPointer(), 1, 0);
          }
          remove
          {
@@ -1179,7 +1179,7 @@ namespace Leadtools.MedicalViewer
                _userTagSubclassed = 0;
 
             if (_userTagSubclassed == 0)
-               Module1.L_DispContainerSetTagCallBack(Handle.ToPointer(), 0, 0);
+               NativeMethods.L_DispContainerSetTagCallBack(Handle.ToPointer(), 0, 0);
          }
       }
 

@@ -470,7 +470,7 @@ namespace Leadtools.MedicalViewer
 				MedicalViewerPlaneCutLine item = e.Item;
 				// The removal uses Index, which RemoveAt and Remove set; Clear sets it to 0, since
 				// it removes the first item each time.
-				Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(),this.Index,0);
+				NativeMethods.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(),this.Index,0);
 				MedicalViewerCell source =	item._derivativeCell.GeneratorCell;
 				// Cut-plane data on the generator is disposed only when it has no single or double
 				// cut lines left and automatic deletion is on.
@@ -484,7 +484,7 @@ namespace Leadtools.MedicalViewer
 
 		internal unsafe void RemoveCutlineOnly(int index)
 		{
-			if ( Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(),index,0) < 0)
+			if ( NativeMethods.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(),index,0) < 0)
 				throw new Exception("Error deleting a cutplane. Contact Brightvale");
 			else
 			{
@@ -501,10 +501,10 @@ namespace Leadtools.MedicalViewer
 		//--------------------------------------------------------
 		public override unsafe void Add(MedicalViewerPlaneCutLine item)
 		{
-			int potentialNumberOfHandles = Module1.GetPotentialNumberOfHandles((global::HWND__*)this._parent.Handle.ToPointer());
+			int potentialNumberOfHandles = NativeMethods.GetPotentialNumberOfHandles((global::HWND__*)this._parent.Handle.ToPointer());
 			// Adding a cut plane is refused up front if the window cannot get enough USER objects
 			// for it.
-			if (Module1.IsThereEnoughUserObjects((global::HWND__*)this._parent.Handle.ToPointer(), potentialNumberOfHandles) == 0)
+			if (NativeMethods.IsThereEnoughUserObjects((global::HWND__*)this._parent.Handle.ToPointer(), potentialNumberOfHandles) == 0)
 			{
 				throw new Exception("Not enough USER Objects available to create a cut-plane");
 			}
@@ -641,8 +641,8 @@ namespace Leadtools.MedicalViewer
 					index = this._parentCell.ReferenceLine.DoubleCutLines.IndexOf(this);
 					// The third argument picks line 1 of the double cut plane;
 					// SecondSliceThickness passes 2.
-					GeneratorIndexInAPI = Module1.GetGeneratorIndexInAPI(h, index, 1,0 );
-					Module1.L_SetReferenceLineThickness(h, GeneratorIndexInAPI, value);
+					GeneratorIndexInAPI = NativeMethods.GetGeneratorIndexInAPI(h, index, 1,0 );
+					NativeMethods.L_SetReferenceLineThickness(h, GeneratorIndexInAPI, value);
 				}
 			}
 
@@ -659,8 +659,8 @@ namespace Leadtools.MedicalViewer
 					int index;
 					h = (global::HWND__*)parentCell.Handle.ToPointer();
 					index = this._parentCell.ReferenceLine.DoubleCutLines.IndexOf(this);
-					GeneratorIndexInAPI = Module1.GetGeneratorIndexInAPI(h, index, 2,0 );
-					Module1.L_SetReferenceLineThickness(h, GeneratorIndexInAPI, value);
+					GeneratorIndexInAPI = NativeMethods.GetGeneratorIndexInAPI(h, index, 2,0 );
+					NativeMethods.L_SetReferenceLineThickness(h, GeneratorIndexInAPI, value);
 
 				}
 
@@ -691,9 +691,9 @@ namespace Leadtools.MedicalViewer
     //--------------------------------------------
     public override unsafe void Add(MedicalViewerDoublePlaneCutLine item)
     {
-       int potentialNumberOfHandles = Module1.GetPotentialNumberOfHandles((global::HWND__*)this._parent.Handle.ToPointer());
+       int potentialNumberOfHandles = NativeMethods.GetPotentialNumberOfHandles((global::HWND__*)this._parent.Handle.ToPointer());
        // A double cut plane makes two lines, so twice the handle count is checked.
-       if (Module1.IsThereEnoughUserObjects((global::HWND__*)this._parent.Handle.ToPointer(), potentialNumberOfHandles << 1) == 0)
+       if (NativeMethods.IsThereEnoughUserObjects((global::HWND__*)this._parent.Handle.ToPointer(), potentialNumberOfHandles << 1) == 0)
         {
             throw new Exception("Not enough USER Objects available to create a double cut-plane");
         }
@@ -722,12 +722,12 @@ namespace Leadtools.MedicalViewer
         MedicalViewerDoublePlaneCutLine doublePlane = e.Item;
         // Native lines 1 and 2 both come from the same Index, so Index must already hold the
         // removed item's position.
-        Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)_parent.Handle.ToPointer(), this.Index, 1);
+        NativeMethods.L_DispContainerRemoveCutPlaneLines((global::HWND__*)_parent.Handle.ToPointer(), this.Index, 1);
         // The generator is read before CleanDerivativeInformation runs on the first derivative
         // cell.
         MedicalViewerCell cell = doublePlane.FirstDerivativeCell.GeneratorCell;
         doublePlane.FirstDerivativeCell.CleanDerivativeInformation();
-        Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)_parent.Handle.ToPointer(), this.Index, 2);
+        NativeMethods.L_DispContainerRemoveCutPlaneLines((global::HWND__*)_parent.Handle.ToPointer(), this.Index, 2);
         doublePlane.SecondDerivativeCell.CleanDerivativeInformation();
         if (cell != null && cell.ReferenceLine.DoubleCutLines.Count == 0 && cell.ReferenceLine.CutLines.Count == 0 && cell.AutoCutLineDataDelete)
         {
@@ -752,11 +752,11 @@ namespace Leadtools.MedicalViewer
       int secondItemIndex;
 
       // Each native removal returns the viewer cell index to drop, or -1 when there is none.
-      itemIndex = Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(), index, 1);
+      itemIndex = NativeMethods.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(), index, 1);
       if (itemIndex != -1)
       {
         this._parent.ParentViewer.Controls.RemoveAt(itemIndex);
-        Module1.L_DispContainerRemoveCell(this._parent._parentViewer.hContainer.ToPointer(), itemIndex, 0);
+        NativeMethods.L_DispContainerRemoveCell(this._parent._parentViewer.hContainer.ToPointer(), itemIndex, 0);
         // Only one of the two derivative cells is also removed from the viewer's Cells list,
         // chosen by bFirst; the other keeps its managed entry.
         if (!bFirst)
@@ -764,11 +764,11 @@ namespace Leadtools.MedicalViewer
           this._parent.ParentViewer.Cells.RemoveAtWithoutOnItemRemoved(itemIndex);
         }
       }
-      secondItemIndex = Module1.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(), index, 0);
+      secondItemIndex = NativeMethods.L_DispContainerRemoveCutPlaneLines((global::HWND__*)this._parent.Handle.ToPointer(), index, 0);
       if (secondItemIndex != -1)
       {
         this._parent.ParentViewer.Controls.RemoveAt(secondItemIndex);
-        Module1.L_DispContainerRemoveCell(this._parent._parentViewer.hContainer.ToPointer(), secondItemIndex, 0);
+        NativeMethods.L_DispContainerRemoveCell(this._parent._parentViewer.hContainer.ToPointer(), secondItemIndex, 0);
         if (bFirst)
         {
           this._parent.ParentViewer.Cells.RemoveAtWithoutOnItemRemoved(secondItemIndex);

@@ -105,7 +105,7 @@ namespace Leadtools.MedicalViewer
 					}
 					else
 					{
-						return Module1.L_DispContainerIsFrameLoaded((global::HWND__*)this._parent.Handle.ToPointer(), virtualImageIndex) != 0;
+						return NativeMethods.L_DispContainerIsFrameLoaded((global::HWND__*)this._parent.Handle.ToPointer(), virtualImageIndex) != 0;
 					}
 				}
 				else
@@ -125,7 +125,7 @@ namespace Leadtools.MedicalViewer
 				{
 					bool flag;
 					int subcell = this._parent.VirtualImage.IndexOf(this);
-					flag = Module1.IsRegionExist((global::HWND__*)this._parent.Handle.ToPointer(), subcell) != 0;
+					flag = NativeMethods.IsRegionExist((global::HWND__*)this._parent.Handle.ToPointer(), subcell) != 0;
 					return flag;
 				}
 				else
@@ -193,7 +193,7 @@ namespace Leadtools.MedicalViewer
 			  {
 				 // Packed as a COLORREF, red in the low byte: for example, yellow (255, 255, 0)
 				 // becomes 0x0000FFFF; alpha is dropped.
-				 Module1.APISetReferenceColor((global::HWND__*)this._parent.Handle.ToPointer(), (((uint)value.R) | ((((uint)value.G) << 8) | (((uint)value.B) << 8) << 8)));
+				 NativeMethods.APISetReferenceColor((global::HWND__*)this._parent.Handle.ToPointer(), (((uint)value.R) | ((((uint)value.G) << 8) | (((uint)value.B) << 8) << 8)));
 			  }
 			}
 		}
@@ -209,7 +209,7 @@ namespace Leadtools.MedicalViewer
 			 _enabled = value;
 			 // Without a parent cell, the value is only stored and no native call is made.
 			 if (this._parent != null)
-				Module1.APIEnabledReferenceLine((global::HWND__*)this._parent.Handle.ToPointer(), (value) ? 1 : 0);
+				NativeMethods.APIEnabledReferenceLine((global::HWND__*)this._parent.Handle.ToPointer(), (value) ? 1 : 0);
 		  }
 		}
 
@@ -225,7 +225,7 @@ namespace Leadtools.MedicalViewer
 		  {
 			 _showFirstAndLast = value;
 			 if (this._parent != null)
-				Module1.L_SetFirstAndLastFlag((global::HWND__*)this._parent.Handle.ToPointer(), value ? 1 : 0);
+				NativeMethods.L_SetFirstAndLastFlag((global::HWND__*)this._parent.Handle.ToPointer(), value ? 1 : 0);
 		  }
 		}
 		//-----------------------------------------------------------------
@@ -243,7 +243,7 @@ namespace Leadtools.MedicalViewer
 			{
 				this._movable = value;
 				if (this._parent != null)
-					Module1.L_APISetReferenceLineMovable((global::HWND__*)this._parent.Handle.ToPointer(), value ? 1 : 0);
+					NativeMethods.L_APISetReferenceLineMovable((global::HWND__*)this._parent.Handle.ToPointer(), value ? 1 : 0);
 			}
 		}
 	}

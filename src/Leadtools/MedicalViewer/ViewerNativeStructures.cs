@@ -43,7 +43,7 @@ namespace Leadtools.MedicalViewer
                 // instance rather than one for a copy.
                 fixed (AnnStreamRedirectThunk* pThunk = &this)
                 {
-                    Module1.AnnStreamRedirectThunk_Destroy(pThunk);
+                    NativeMethods.AnnStreamRedirectThunk_Destroy(pThunk);
                 }
             }
         }
@@ -74,7 +74,7 @@ namespace Leadtools.MedicalViewer
             {
                 fixed (MedicalViewerBaseCellThunk* pThunk = &this)
                 {
-                    Module1.MedicalViewerBaseCellThunk_Destroy(pThunk);
+                    NativeMethods.MedicalViewerBaseCellThunk_Destroy(pThunk);
                 }
             }
         }
@@ -105,7 +105,7 @@ namespace Leadtools.MedicalViewer
             {
                 fixed (MedicalViewerCellThunk* pThunk = &this)
                 {
-                    Module1.MedicalViewerCellThunk_Destroy(pThunk);
+                    NativeMethods.MedicalViewerCellThunk_Destroy(pThunk);
                 }
             }
         }
@@ -136,7 +136,7 @@ namespace Leadtools.MedicalViewer
             {
                 fixed (MedicalViewerMPRCellThunk* pThunk = &this)
                 {
-                    Module1.MedicalViewerMPRCellThunk_Destroy(pThunk);
+                    NativeMethods.MedicalViewerMPRCellThunk_Destroy(pThunk);
                 }
             }
         }
@@ -167,7 +167,7 @@ namespace Leadtools.MedicalViewer
             {
                 fixed (MedicalViewerMultiCellThunk* pThunk = &this)
                 {
-                    Module1.MedicalViewerMultiCellThunk_Destroy(pThunk);
+                    NativeMethods.MedicalViewerMultiCellThunk_Destroy(pThunk);
                 }
             }
         }

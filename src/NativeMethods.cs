@@ -19,7 +19,7 @@ using Leadtools.MedicalViewer;
 /* Static Global Functions                                      */
 /****************************************************************/
 
-internal partial class Module1
+internal partial class NativeMethods
 {
     /****************************************************************/
     /* AnnStreamRedirect Functions                                  */
