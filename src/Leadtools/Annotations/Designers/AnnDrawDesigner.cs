@@ -1,21 +1,23 @@
+using Leadtools.Annotations.Engine;
+
 namespace Leadtools.Annotations.Designers
 {
    public abstract class AnnDrawDesigner : AnnDesigner
    {
       private LeadRectD _invalidateRect;
 
-      private Leadtools.Annotations.Engine.AnnDesignerOperationStatus _operationStatus;
+      private AnnDesignerOperationStatus _operationStatus;
 
-      private System.EventHandler<Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs> _draw;
+      private System.EventHandler<AnnDrawDesignerEventArgs> _draw;
 
       private bool _isTargetObjectAdded;
 
       private bool _extendedMode;
-      private Leadtools.Annotations.Engine.AnnKeys _extendedModeModifierKey;
+      private AnnKeys _extendedModeModifierKey;
       /// <summary>
       /// The stage the drawing has reached: Start, Working, End or Canceled.
       /// </summary>
-      public Leadtools.Annotations.Engine.AnnDesignerOperationStatus OperationStatus
+      public AnnDesignerOperationStatus OperationStatus
       {
          get
          {
@@ -27,7 +29,7 @@ namespace Leadtools.Annotations.Designers
       /// <summary>
       /// Draw event
       /// </summary>
-      public event System.EventHandler<Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs> Draw
+      public event System.EventHandler<AnnDrawDesignerEventArgs> Draw
       {
          add
          {
@@ -39,7 +41,7 @@ namespace Leadtools.Annotations.Designers
          }
       }
 
-      protected AnnDrawDesigner(Leadtools.Annotations.Engine.IAnnAutomationControl automationControl, Leadtools.Annotations.Engine.AnnContainer container, Leadtools.Annotations.Engine.AnnObject annObject)
+      protected AnnDrawDesigner(IAnnAutomationControl automationControl, AnnContainer container, AnnObject annObject)
          : base(automationControl, container, annObject)
       {
       }
@@ -54,15 +56,15 @@ namespace Leadtools.Annotations.Designers
       /// </summary>
       public override void End()
       {
-         if (HasStarted && _isTargetObjectAdded && _operationStatus != Leadtools.Annotations.Engine.AnnDesignerOperationStatus.End)
+         if (HasStarted && _isTargetObjectAdded && _operationStatus != AnnDesignerOperationStatus.End)
             Cancel();
          base.End();
       }
 
       [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1062:Validate arguments of public methods", MessageId = "0")]
-      protected virtual void OnDraw(Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs e)
+      protected virtual void OnDraw(AnnDrawDesignerEventArgs e)
       {
-         System.EventHandler<Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs> handler = _draw;
+         System.EventHandler<AnnDrawDesignerEventArgs> handler = _draw;
          if (handler != null)
             handler(this, e);
       }
@@ -93,12 +95,12 @@ namespace Leadtools.Annotations.Designers
             Container.Children.Add(TargetObject);
             _isTargetObjectAdded = true;
          }
-         return RaiseOrCancel(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Start);
+         return RaiseOrCancel(AnnDesignerOperationStatus.Start);
       }
 
       protected virtual bool Working()
       {
-         return RaiseOrCancel(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Working);
+         return RaiseOrCancel(AnnDesignerOperationStatus.Working);
       }
 
       /// <summary>
@@ -111,18 +113,18 @@ namespace Leadtools.Annotations.Designers
             Container.Children.Remove(TargetObject);
             _isTargetObjectAdded = false;
          }
-         Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.Canceled, TargetObject);
+         Raise(AnnDesignerOperationStatus.Canceled, TargetObject);
          base.End();
       }
 
       protected virtual bool EndWorking()
       {
-         Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus.End, FinalTargetObject);
+         Raise(AnnDesignerOperationStatus.End, FinalTargetObject);
          base.End();
          return true;
       }
 
-      private bool RaiseOrCancel(Leadtools.Annotations.Engine.AnnDesignerOperationStatus status)
+      private bool RaiseOrCancel(AnnDesignerOperationStatus status)
       {
          if (Raise(status, TargetObject))
             return true;
@@ -130,13 +132,13 @@ namespace Leadtools.Annotations.Designers
          return false;
       }
 
-      private bool Raise(Leadtools.Annotations.Engine.AnnDesignerOperationStatus status, Leadtools.Annotations.Engine.AnnObject annObject)
+      private bool Raise(AnnDesignerOperationStatus status, AnnObject annObject)
       {
          _operationStatus = status;
          if (annObject != null)
             _invalidateRect = annObject.Bounds;
          Invalidate(_invalidateRect);
-         Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs e = new Leadtools.Annotations.Engine.AnnDrawDesignerEventArgs(annObject, status);
+         AnnDrawDesignerEventArgs e = new AnnDrawDesignerEventArgs(annObject, status);
          OnDraw(e);
          return !e.Cancel;
       }
@@ -157,7 +159,7 @@ namespace Leadtools.Annotations.Designers
          }
       }
 
-      public virtual Leadtools.Annotations.Engine.AnnKeys ExtendedModeModifierKey
+      public virtual AnnKeys ExtendedModeModifierKey
       {
          get
          {
@@ -177,7 +179,7 @@ namespace Leadtools.Annotations.Designers
       {
          get
          {
-            return _extendedMode || (_extendedModeModifierKey != Leadtools.Annotations.Engine.AnnKeys.None && ((int)System.Windows.Forms.Control.ModifierKeys & (int)_extendedModeModifierKey) == (int)_extendedModeModifierKey);
+            return _extendedMode || (_extendedModeModifierKey != AnnKeys.None && ((int)System.Windows.Forms.Control.ModifierKeys & (int)_extendedModeModifierKey) == (int)_extendedModeModifierKey);
          }
       }
    }

@@ -1,19 +1,21 @@
+using Leadtools.Annotations.Engine;
+
 namespace Leadtools.Annotations.Designers
 {
    public class AnnFreeHandSelectionDrawDesigner : AnnFreehandDrawDesigner
    {
-      private Leadtools.Annotations.Engine.AnnRectangleObject _annRectSelectionObject;
+      private AnnRectangleObject _annRectSelectionObject;
       /// <summary>
       /// One shared polyline built once for every instance, so changing its stroke changes the
       /// lasso outline drawn by all of them.
       /// </summary>
-      private static Leadtools.Annotations.Engine.AnnPolylineObject _dummyFreehand;
+      private static AnnPolylineObject _dummyFreehand;
 
       /// <summary>
       /// Once drawing ends: a rectangle around the objects inside the lasso, or null when it holds
       /// none.
       /// </summary>
-      public override Leadtools.Annotations.Engine.AnnObject FinalTargetObject
+      public override AnnObject FinalTargetObject
       {
          get
          {
@@ -21,19 +23,19 @@ namespace Leadtools.Annotations.Designers
          }
       }
 
-      public AnnFreeHandSelectionDrawDesigner(Leadtools.Annotations.Engine.IAnnAutomationControl automationControl, Leadtools.Annotations.Engine.AnnContainer container)
+      public AnnFreeHandSelectionDrawDesigner(IAnnAutomationControl automationControl, AnnContainer container)
          : base(automationControl, container, _dummyFreehand)
       {
       }
 
       static AnnFreeHandSelectionDrawDesigner()
       {
-         _dummyFreehand = new Leadtools.Annotations.Engine.AnnPolylineObject();
+         _dummyFreehand = new AnnPolylineObject();
          // The fixed negative id keeps this shared outline apart from real marks, which carry
          // their own ids.
          _dummyFreehand.SetId(-10);
 
-         Leadtools.Annotations.Engine.AnnStroke annStroke = Leadtools.Annotations.Engine.AnnStroke.Create(Leadtools.Annotations.Engine.AnnSolidColorBrush.Create("darkgreen"), LeadLengthDExtensions.Create(1d));
+         AnnStroke annStroke = AnnStroke.Create(AnnSolidColorBrush.Create("darkgreen"), LeadLengthDExtensions.Create(1d));
          // Dash pattern of 4 then 2 repeated, in stroke units: one long dash followed by two short
          // ones, 14 units per cycle.
          annStroke.StrokeDashArray = new double[] { 4, 2, 2, 2, 2, 2 };
@@ -52,14 +54,14 @@ namespace Leadtools.Annotations.Designers
       protected override bool EndWorking()
       {
          Container.Children.Remove(_dummyFreehand);
-         Leadtools.Annotations.Engine.AnnObjectCollection inside = GetObjectsInsidePolyline(_dummyFreehand, Container.Children);
+         AnnObjectCollection inside = GetObjectsInsidePolyline(_dummyFreehand, Container.Children);
          if (inside.Count > 0)
          {
             // A selection's bounds are those of all its objects together.
-            Leadtools.Annotations.Engine.AnnSelectionObject selection = new Leadtools.Annotations.Engine.AnnSelectionObject();
-            foreach (Leadtools.Annotations.Engine.AnnObject annObject in inside)
+            AnnSelectionObject selection = new AnnSelectionObject();
+            foreach (AnnObject annObject in inside)
                selection.SelectedObjects.Add(annObject);
-            _annRectSelectionObject = new Leadtools.Annotations.Engine.AnnRectangleObject();
+            _annRectSelectionObject = new AnnRectangleObject();
             _annRectSelectionObject.Rect = selection.Bounds;
          }
          return base.EndWorking();
@@ -69,10 +71,10 @@ namespace Leadtools.Annotations.Designers
       /// The objects of coll whose bounds lie wholly inside the polyline, closed from its last
       /// point back to its first; an empty collection when there are none.
       /// </summary>
-      private Leadtools.Annotations.Engine.AnnObjectCollection GetObjectsInsidePolyline(Leadtools.Annotations.Engine.AnnPolylineObject polyline, Leadtools.Annotations.Engine.AnnObjectCollection coll)
+      private AnnObjectCollection GetObjectsInsidePolyline(AnnPolylineObject polyline, AnnObjectCollection coll)
       {
-         Leadtools.Annotations.Engine.AnnObjectCollection inside = new Leadtools.Annotations.Engine.AnnObjectCollection();
-         foreach (Leadtools.Annotations.Engine.AnnObject annObject in coll)
+         AnnObjectCollection inside = new AnnObjectCollection();
+         foreach (AnnObject annObject in coll)
          {
             LeadRectD r = annObject.Bounds;
             if (annObject != polyline && IsInside(polyline, r.Left, r.Top) && IsInside(polyline, r.Right, r.Top) && IsInside(polyline, r.Right, r.Bottom) && IsInside(polyline, r.Left, r.Bottom))
@@ -82,7 +84,7 @@ namespace Leadtools.Annotations.Designers
       }
 
       // Even-odd rule: a ray from the point crosses the outline an odd number of times.
-      private static bool IsInside(Leadtools.Annotations.Engine.AnnPolylineObject polyline, double x, double y)
+      private static bool IsInside(AnnPolylineObject polyline, double x, double y)
       {
          bool inside = false;
          for (int i = 0, j = polyline.Points.Count - 1; i < polyline.Points.Count; j = i++)
