@@ -64,8 +64,8 @@ namespace Leadtools.MedicalViewer
                   // Re-reads the state from the engine on every get, so the cached field follows
                   // the control even when playback is started or stopped elsewhere; a null handle
                   // reads as not animated.
-                  _animated = this._parentCell.Handle.ToPointer() == null ? false :
-                     NativeMethods.L_DispContainerIsCellAnimated((HWND__*)_parentCell.Handle.ToPointer(), (uint)0) == 0 ? false : true;
+                  _animated = this._parentCell.Handle.ToPointer() != null &&
+                     NativeMethods.L_DispContainerIsCellAnimated((HWND__*)_parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0;
                }
                finally
                {
@@ -78,7 +78,6 @@ namespace Leadtools.MedicalViewer
          {
             unsafe
             {
-               System.IntPtr temp;
                try
                {
                   // The field is updated before the native call, so it changes even if that call
@@ -86,16 +85,14 @@ namespace Leadtools.MedicalViewer
                   _animated = value;
                   if (value)
                   {
-                     temp = this._parentCell.Handle;
                      // Start uses the current start frame, frame count and subcell choice, so set
                      // those before setting Animated to true.
-                     NativeMethods.L_DispContainerStartAnimation((HWND__*)temp.ToPointer(),
-                        _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+                     NativeMethods.L_DispContainerStartAnimation((HWND__*)this._parentCell.Handle.ToPointer(),
+                        _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, ReturnedMapFlags.DONTMAP);
                   }
                   else
                   {
-                     temp = this._parentCell.Handle;
-                     NativeMethods.L_DispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
+                     NativeMethods.L_DispContainerStopAnimation((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP);
                   }
                }
                finally
@@ -118,20 +115,14 @@ namespace Leadtools.MedicalViewer
                // the next start.
                _startFrame = value;
 
-               System.IntPtr temp = this._parentCell.Handle;
-
                // If the cell is playing, it is stopped and restarted so the new parameters take
                // effect at once; a stopped cell stays stopped.
-               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
                {
-                  temp = this._parentCell.Handle;
+                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP);
 
-                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
-
-                  temp = this._parentCell.Handle;
-
-                  NativeMethods.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
-                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+                  NativeMethods.DispContainerStartAnimation((HWND__*)this._parentCell.Handle.ToPointer(),
+                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, ReturnedMapFlags.DONTMAP);
                }
             }
          }
@@ -149,18 +140,12 @@ namespace Leadtools.MedicalViewer
             {
                _frameCount = value;
 
-               System.IntPtr temp = this._parentCell.Handle;
-
-               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
                {
-                  temp = this._parentCell.Handle;
+                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP);
 
-                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
-
-                  temp = this._parentCell.Handle;
-
-                  NativeMethods.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
-                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+                  NativeMethods.DispContainerStartAnimation((HWND__*)this._parentCell.Handle.ToPointer(),
+                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, ReturnedMapFlags.DONTMAP);
                }
             }
          }
@@ -178,18 +163,12 @@ namespace Leadtools.MedicalViewer
             {
                _animateAllSubCells = value;
 
-               System.IntPtr temp = this._parentCell.Handle;
-
-               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)temp.ToPointer(), (uint)0) != 0)
+               if (NativeMethods.L_DispContainerIsCellAnimated((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP) != 0)
                {
-                  temp = this._parentCell.Handle;
+                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)this._parentCell.Handle.ToPointer(), ReturnedMapFlags.DONTMAP);
 
-                  NativeMethods.L_IntDispContainerStopAnimation((HWND__*)temp.ToPointer(), (uint)0);
-
-                  temp = this._parentCell.Handle;
-
-                  NativeMethods.DispContainerStartAnimation((HWND__*)temp.ToPointer(),
-                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, (uint)0);
+                  NativeMethods.DispContainerStartAnimation((HWND__*)this._parentCell.Handle.ToPointer(),
+                     _startFrame, _frameCount, _animateAllSubCells ? 1 : 0, ReturnedMapFlags.DONTMAP);
                }
             }
          }
