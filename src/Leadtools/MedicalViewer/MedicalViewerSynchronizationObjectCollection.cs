@@ -31,13 +31,13 @@ namespace Leadtools.MedicalViewer
             {
                 // Finds the first object of the given type, returning null when the cell has none
                 // of that type.
-                int ret = FindObject(type);
+                int index = FindObject(type);
                 MedicalViewerSynchronizationObject obj;
 
-                if (ret == -1)
+                if (index == -1)
                     obj = null;
                 else
-                    obj = this[ret];
+                    obj = this[index];
 
                 return obj;
             }
@@ -76,13 +76,13 @@ namespace Leadtools.MedicalViewer
         /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerSynchronizationObjectCollection{T}"]/Method[@name="IsSynchronized|MedicalViewerActionType"]/*' />
         public bool IsSynchronized(MedicalViewerActionType type)
         {
-            return (FindObject(type) == -1 ? false : true);
+            return FindObject(type) != -1;
         }
         /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerSynchronizationObjectCollection{T}"]/Method[@name="CanSynchronize|MedicalViewerActionType"]/*' />
         public bool CanSynchronize(MedicalViewerActionType action)
         {
             // Only stack synchronization is supported; every other action type reports false.
-            return (action == MedicalViewerActionType.Stack ? true : false);
+            return action == MedicalViewerActionType.Stack;
         }
 
         private bool AddCellToObject(MedicalViewerSynchronizationObject item)
@@ -140,25 +140,22 @@ namespace Leadtools.MedicalViewer
         {
             // The back link is written first; when it is refused nothing is added and an exception
             // names the duplicate type.
-            bool bRet = AddCellToObject(item);
-            if (bRet)
+            if (AddCellToObject(item))
                 base.Add(item);
             else
                 throw(new Exception(
-                    string.Format("A Synchronization Object of type \" {0} \" Is already added to this cell", (MedicalViewerActionType)item.Type))
+                    string.Format("A Synchronization Object of type \" {0} \" Is already added to this cell", item.Type))
                     ); 
 
         }
         /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerSynchronizationObjectCollection{T}"]/Method[@name="Insert|System.Int32|MedicalViewerSynchronizationObject"]/*' />
         public override void Insert(int index, MedicalViewerSynchronizationObject item)
         {
-            bool bRet = AddCellToObject(item);
-
-            if (bRet)
+            if (AddCellToObject(item))
                 base.Insert(index, item);
             else
                 throw(new Exception(
-                    string.Format("A Synchronization Object of type \" {0} \" Is already added to this cell", (MedicalViewerActionType)item.Type))
+                    string.Format("A Synchronization Object of type \" {0} \" Is already added to this cell", item.Type))
                     );
         }
         /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerSynchronizationObjectCollection{T}"]/Method[@name="Clear"]/*' />

@@ -93,25 +93,23 @@ namespace Leadtools.MedicalViewer
         public override void Add(MedicalViewerBaseCell item)
         {
             // The back link is written before base.Add, so a refused cell changes neither side.
-            bool bRet = AddObjectToCell(item);
-            if (bRet)
+            if (AddObjectToCell(item))
                 base.Add(item);
             else
                 throw(new Exception(
                     string.Format(
-                        @"The cell is already synchronized to "" {0} "" ", (MedicalViewerActionType)_object.Type)
+                        @"The cell is already synchronized to "" {0} "" ", _object.Type)
                         ));
         }
         /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerSynchronizedCellCollection{T}"]/Method[@name="Insert|System.Int32|MedicalViewerBaseCell"]/*' />
         public override void Insert(int index, MedicalViewerBaseCell item)
         {
-            bool bRet = AddObjectToCell(item);
-            if (bRet)
+            if (AddObjectToCell(item))
                 base.Insert(index, item);
             else
                 throw (new Exception(
                     string.Format(
-                        @"The cell is already synchronized to "" {0} "" ", (MedicalViewerActionType)_object.Type)
+                        @"The cell is already synchronized to "" {0} "" ", _object.Type)
                         ));
         }
         /// <include file='Help\Classes.xml' path='topics/class[@name="MedicalViewerSynchronizedCellCollection{T}"]/Method[@name="Clear"]/*' />
