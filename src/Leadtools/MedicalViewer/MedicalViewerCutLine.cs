@@ -144,13 +144,12 @@ namespace Leadtools.MedicalViewer
                // the value is dropped and nothing stores it.
                if (_parentCell != null && _type == MedicalViewerReferenceLineType.Cut)
                {
-                  System.IntPtr temp = _parentCell.Handle;
-                  HWND__* tempHandle = (HWND__*)temp.ToPointer();
+                  HWND__* cellHandle = (HWND__*)_parentCell.Handle.ToPointer();
                   // A line not in the list gives -1, which is passed on to the engine as it
                   // stands.
                   Int32 index = _parentCell.ReferenceLine.CutLines.IndexOf(this);
-                  Int32 tempIndex = NativeMethods.GetGeneratorIndexInAPI(tempHandle, index, 0, 0);
-                  NativeMethods.L_SetReferenceLineThickness(tempHandle, tempIndex, value);
+                  Int32 generatorIndex = NativeMethods.GetGeneratorIndexInAPI(cellHandle, index, 0, 0);
+                  NativeMethods.L_SetReferenceLineThickness(cellHandle, generatorIndex, value);
                }
             }
          }

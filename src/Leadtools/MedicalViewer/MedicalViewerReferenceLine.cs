@@ -107,16 +107,13 @@ namespace Leadtools.MedicalViewer
          {
             unsafe
             {
-               System.IntPtr temp;
                // The engine moves the line by an offset rather than to a point, so the new center
                // minus the old one is sent. Example: old (10,10), new (4,6) gives (-6,-4).
-               Point2D tempPoint = new Point2D(value.X - _center.X, value.Y - _center.Y);
+               Point2D point = new Point2D(value.X - _center.X, value.Y - _center.Y);
 
-               Point2D point = tempPoint;
                Int32 index = GetGeneratorIndex();
 
-               temp = _parentCell.Handle;
-               NativeMethods.L_DispContainerMoveReferenceBy((HWND__*)temp.ToPointer(), index, point.X, point.Y);
+               NativeMethods.L_DispContainerMoveReferenceBy((HWND__*)_parentCell.Handle.ToPointer(), index, point.X, point.Y);
                // Store the new center only after the move, so the next offset is measured from it.
                _center = value;
             }
@@ -136,9 +133,7 @@ namespace Leadtools.MedicalViewer
          {
             unsafe
             {
-               System.IntPtr tempHandle = _parentCell.Handle;
-               void* tempHandleVoid = tempHandle.ToPointer();
-               return NativeMethods.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
+               return NativeMethods.GetGeneratorIndexInAPI((HWND__*)_parentCell.Handle.ToPointer(),
                   _parentCell.ReferenceLine.CutLines.IndexOf((MedicalViewerPlaneCutLine)this), 0, 0);
             }
          }
@@ -146,9 +141,7 @@ namespace Leadtools.MedicalViewer
          {
             unsafe
             {
-               System.IntPtr tempHandle = _parentCell.Handle;
-               void* tempHandleVoid = tempHandle.ToPointer();
-               return NativeMethods.GetGeneratorIndexInAPI((HWND__*)tempHandleVoid,
+               return NativeMethods.GetGeneratorIndexInAPI((HWND__*)_parentCell.Handle.ToPointer(),
                   _parentCell.ReferenceLine.DoubleCutLines.IndexOf((MedicalViewerDoublePlaneCutLine)this), 1, 0);
             }
          }
