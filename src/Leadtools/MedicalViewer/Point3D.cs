@@ -81,8 +81,7 @@ namespace Leadtools.MedicalViewer
       {
          get
          {
-            Point3D empty = new Point3D(0, 0, 0);
-            return empty;
+            return new Point3D(0, 0, 0);
          }
       }
 
@@ -99,8 +98,7 @@ namespace Leadtools.MedicalViewer
       {
          // The array needs at least three elements, otherwise it throws IndexOutOfRangeException.
          // Elements after the third are ignored.
-         Point3D point = new Point3D((float)doubleArray[0], (float)doubleArray[1], (float)doubleArray[2]);
-         return point;
+         return new Point3D(doubleArray[0], doubleArray[1], doubleArray[2]);
       }
       #endregion
 
@@ -109,9 +107,9 @@ namespace Leadtools.MedicalViewer
       internal static bool PointsAreEqual(Point3D point1, Point3D point2)
       {
          // Every coordinate must match exactly, and any difference at all returns false.
-         if (Math.Abs((float)(point1.X - point2.X)) == 0)
-            if (Math.Abs((float)(point1.Y - point2.Y)) == 0)
-               if (Math.Abs((float)(point1.Z - point2.Z)) == 0)
+         if (Math.Abs(point1.X - point2.X) == 0)
+            if (Math.Abs(point1.Y - point2.Y) == 0)
+               if (Math.Abs(point1.Z - point2.Z) == 0)
                   return true;
 
          return false;
