@@ -17,8 +17,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public int Compare(MedicalViewerBaseCell cell1, MedicalViewerBaseCell cell2)
       {
-         int priority = cell1.OverlapPriority;
-         return priority.CompareTo(cell2.OverlapPriority);
+         return cell1.OverlapPriority.CompareTo(cell2.OverlapPriority);
       }
    }
 }

@@ -29,12 +29,11 @@ namespace Leadtools.MedicalViewer
          MedicalViewerSubCell subCell = this.Parent;
          if (subCell != null)
          {
-            var medicalViewerBaseCell = subCell._parent;
-            var i = medicalViewerBaseCell.SubCells.IndexOf(subCell);
+            var subCellIndex = subCell._parent.SubCells.IndexOf(subCell);
             // When the subcell is not visible, nothing is copied or repainted; the change is
             // stored and shown on a later update.
             var wnd = (HWND__*)subCell._parent.Handle.ToPointer();
-            if (NativeMethods.SubCellVisible(wnd, i) == 0)
+            if (NativeMethods.SubCellVisible(wnd, subCellIndex) == 0)
                return;
          }
 

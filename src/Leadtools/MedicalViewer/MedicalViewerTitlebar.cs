@@ -45,12 +45,11 @@ namespace Leadtools.MedicalViewer
                 // the stored flag changes.
                 if (_parent != null)
                 {
-                    IntPtr ptr = _parent.Handle;
                     unsafe
                     {
                         // The native call takes the cell's window handle and a 1 or 0 flag for
                         // show or hide.
-                        NativeMethods.L_DispContainerShowTitlebar((HWND__*)ptr.ToPointer(), (value ? 1u : 0u), 0);
+                        NativeMethods.L_DispContainerShowTitlebar((HWND__*)_parent.Handle.ToPointer(), (value ? 1u : 0u), ReturnedMapFlags.DONTMAP);
                     }
                 }
             }

@@ -115,11 +115,11 @@ namespace Leadtools.MedicalViewer
          {
             // The flag 1 turns the bounds on; the subcell's setter passes 0 when the range is
             // cleared.
-            var r = NativeMethods.L_DispContainerSetWindowLevelBounds((HWND__*)subCell._parent.Handle.ToPointer(),
+            var ret = NativeMethods.L_DispContainerSetWindowLevelBounds((HWND__*)subCell._parent.Handle.ToPointer(),
                _parent._parent.SubCells.IndexOf(_parent),
                1, MinimumCenter, MaximumCenter, MinimumWidth, MaximumWidth);
             // A native error code returned here is passed to CheckTheReturnValueForErrors.
-            PrivateUtilities.CheckTheReturnValueForErrors(r);
+            PrivateUtilities.CheckTheReturnValueForErrors(ret);
          }
       }
    }
