@@ -12,24 +12,24 @@ using Leadtools.Kernel.Annotations;
 internal partial class NativeMethods {
         [SecurityCriticalAttribute()]
         [DebuggerStepThroughAttribute()]
-        internal static unsafe void FreeCellRoot(an* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; e.Free(); *(int*)(c) = 0; }
+        internal static unsafe void FreeCellRoot(CellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); handle.Free(); *(int*)(root) = 0; }
         /// <summary>
         /// Allocates a normal GCHandle so the multi cell stays reachable while native code holds
         /// only the stored integer. The handle is written into the first four bytes of the
         /// receiver, and the same pointer is returned so the call can be chained. The handle stays
         /// allocated until FreeMultiCellRoot is called on this memory.
         /// </summary>
-        internal static unsafe LM_Namespace.aj* InitMultiCellReceiver(LM_Namespace.aj* c, MedicalViewerMultiCell receiver) { IntPtr d = (IntPtr)GCHandle.Alloc(receiver); *(int*)(c) = (int)d.ToPointer(); return c; }
+        internal static unsafe NativeReceivers.MultiCellReceiver* InitMultiCellReceiver(NativeReceivers.MultiCellReceiver* root, MedicalViewerMultiCell receiver) { IntPtr handle = (IntPtr)GCHandle.Alloc(receiver); *(int*)(root) = (int)handle.ToPointer(); return root; }
         /// <summary>
-        /// Reinterprets the receiver as an ao root. This works only because both layouts keep the
+        /// Reinterprets the receiver as a MultiCellRoot. This works only because both layouts keep the
         /// handle in their first four bytes, as InitMultiCellReceiver writes it.
         /// </summary>
-        internal static unsafe MedicalViewerMultiCell GetMultiCellReceiver(LM_Namespace.aj* c) { return GetMultiCell((ao*)(c)); }
+        internal static unsafe MedicalViewerMultiCell GetMultiCellReceiver(NativeReceivers.MultiCellReceiver* root) { return GetMultiCell((MultiCellRoot*)(root)); }
         /// <summary>
         /// Only casts the pointer. The user data must point at memory that InitMultiCellReceiver
         /// has filled, or the later handle read is meaningless.
         /// </summary>
-        internal static unsafe LM_Namespace.aj* ToMultiCellUserData(void* userData) { return (LM_Namespace.aj*)userData; }
+        internal static unsafe NativeReceivers.MultiCellReceiver* ToMultiCellUserData(void* userData) { return (NativeReceivers.MultiCellReceiver*)userData; }
 
         /// <summary>
         /// Must run exactly once for each InitMultiCellRoot or InitMultiCellReceiver. Without it
@@ -38,15 +38,15 @@ internal partial class NativeMethods {
         /// </summary>
         [SecurityCriticalAttribute()]
         [DebuggerStepThroughAttribute()]
-        internal static unsafe void FreeMultiCellRoot(ao* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; e.Free(); *(int*)(c) = 0; }
+        internal static unsafe void FreeMultiCellRoot(MultiCellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); handle.Free(); *(int*)(root) = 0; }
         /// <summary>
-        /// Reads the MPR cell through the ap layout. The handle must sit in the first four bytes.
+        /// Reads the MPR cell through the MprCellRoot layout. The handle must sit in the first four bytes.
         /// </summary>
-        internal static unsafe MedicalViewerMPRCell GetMprCellReceiver(LM_Namespace.ak* c) { return GetMprCell((ap*)(c)); }
+        internal static unsafe MedicalViewerMPRCell GetMprCellReceiver(NativeReceivers.MprCellReceiver* root) { return GetMprCell((MprCellRoot*)(root)); }
         /// <summary>
         /// A pointer cast only. Nothing is allocated or checked.
         /// </summary>
-        internal static unsafe LM_Namespace.ak* ToMprCellUserData(void* userData) { return (LM_Namespace.ak*)userData; }
+        internal static unsafe NativeReceivers.MprCellReceiver* ToMprCellUserData(void* userData) { return (NativeReceivers.MprCellReceiver*)userData; }
 
         /// <summary>
         /// Frees the handle behind GetMprCell and clears the slot. The cell must not be read
@@ -54,50 +54,50 @@ internal partial class NativeMethods {
         /// </summary>
         [SecurityCriticalAttribute()]
         [DebuggerStepThroughAttribute()]
-        internal static unsafe void FreeMprCellRoot(ap* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; e.Free(); *(int*)(c) = 0; }
+        internal static unsafe void FreeMprCellRoot(MprCellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); handle.Free(); *(int*)(root) = 0; }
         /// <summary>
         /// Keeps the stream redirects object alive for native callers until its handle is freed.
         /// The handle lives in the first four bytes of the root, and the root pointer is returned
         /// unchanged.
         /// </summary>
-        internal static unsafe j* InitStreamRedirectsRoot(j* c, AnnStreamRedirects t) { IntPtr d = (IntPtr)GCHandle.Alloc(t); *(int*)(c) = (int)d.ToPointer(); return c; }
+        internal static unsafe StreamRedirectsRoot* InitStreamRedirectsRoot(StreamRedirectsRoot* root, AnnStreamRedirects redirects) { IntPtr handle = (IntPtr)GCHandle.Alloc(redirects); *(int*)(root) = (int)handle.ToPointer(); return root; }
         /// <summary>
         /// Same pinning rule as the other roots, here for any base cell. The handle is freed only
         /// by code that releases this root.
         /// </summary>
-        internal static unsafe al* InitBaseCellRoot(al* c, MedicalViewerBaseCell t) { IntPtr d = (IntPtr)GCHandle.Alloc(t); *(int*)(c) = (int)d.ToPointer(); return c; }
+        internal static unsafe BaseCellRoot* InitBaseCellRoot(BaseCellRoot* root, MedicalViewerBaseCell cell) { IntPtr handle = (IntPtr)GCHandle.Alloc(cell); *(int*)(root) = (int)handle.ToPointer(); return root; }
         /// <summary>
         /// The cast throws if the stored handle refers to an object that is not a base cell. A
         /// zeroed slot throws when it is converted to a GCHandle.
         /// </summary>
         [SecuritySafeCriticalAttribute()]
-        internal static unsafe MedicalViewerBaseCell GetBaseCell(al* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; return (MedicalViewerBaseCell)e.Target; }
+        internal static unsafe MedicalViewerBaseCell GetBaseCell(BaseCellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); return (MedicalViewerBaseCell)handle.Target; }
         /// <summary>
         /// Allocates the handle that FreeCellRoot later releases. Each call allocates a new handle,
         /// so calling it twice on one root loses the first handle.
         /// </summary>
-        internal static unsafe an* InitCellRoot(an* c, MedicalViewerCell t) { IntPtr d = (IntPtr)GCHandle.Alloc(t); *(int*)(c) = (int)d.ToPointer(); return c; }
+        internal static unsafe CellRoot* InitCellRoot(CellRoot* root, MedicalViewerCell cell) { IntPtr handle = (IntPtr)GCHandle.Alloc(cell); *(int*)(root) = (int)handle.ToPointer(); return root; }
         /// <summary>
         /// The root must still hold a live handle from InitCellRoot. After FreeCellRoot the slot is
         /// zero and this call throws.
         /// </summary>
         [SecuritySafeCriticalAttribute()]
-        internal static unsafe MedicalViewerCell GetCell(an* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; return (MedicalViewerCell)e.Target; }
+        internal static unsafe MedicalViewerCell GetCell(CellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); return (MedicalViewerCell)handle.Target; }
         /// <summary>
-        /// Pairs with FreeMultiCellRoot. The returned pointer is the same c that was passed in.
+        /// Pairs with FreeMultiCellRoot. The returned pointer is the same root that was passed in.
         /// </summary>
-        internal static unsafe ao* InitMultiCellRoot(ao* c, MedicalViewerMultiCell t) { IntPtr d = (IntPtr)GCHandle.Alloc(t); *(int*)(c) = (int)d.ToPointer(); return c; }
+        internal static unsafe MultiCellRoot* InitMultiCellRoot(MultiCellRoot* root, MedicalViewerMultiCell cell) { IntPtr handle = (IntPtr)GCHandle.Alloc(cell); *(int*)(root) = (int)handle.ToPointer(); return root; }
         /// <summary>
         /// Throws an invalid cast if the handle targets something other than a multi cell.
         /// </summary>
         [SecuritySafeCriticalAttribute()]
-        internal static unsafe MedicalViewerMultiCell GetMultiCell(ao* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; return (MedicalViewerMultiCell)e.Target; }
+        internal static unsafe MedicalViewerMultiCell GetMultiCell(MultiCellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); return (MedicalViewerMultiCell)handle.Target; }
         /// <summary>
         /// The object must be an MPR cell, or the cast throws. A plain MedicalViewerCell root
         /// cannot be read this way.
         /// </summary>
         [SecuritySafeCriticalAttribute()]
-        internal static unsafe MedicalViewerMPRCell GetMprCell(ap* c) { IntPtr d = new IntPtr(*(int*)(c)); GCHandle e = (GCHandle)d; return (MedicalViewerMPRCell)e.Target; }
+        internal static unsafe MedicalViewerMPRCell GetMprCell(MprCellRoot* root) { GCHandle handle = (GCHandle)new IntPtr(*(int*)(root)); return (MedicalViewerMPRCell)handle.Target; }
         /// <summary>
         /// Returned as a single byte so native callers see a one-byte bool. A null cell gives
         /// false.

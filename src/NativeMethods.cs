@@ -73,16 +73,16 @@ internal partial class NativeMethods
         return 1;
     }
 
-    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(LM_Namespace.AnnStreamRedirect* c)
+    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(NativeReceivers.AnnStreamRedirect* c)
     {
         // The native redirect struct is reinterpreted as the wrapper, so both must begin with the
         // same receiver field.
         return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)c);
     }
 
-    internal static unsafe LM_Namespace.AnnStreamRedirect* LMAnnStreamRedirect_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.AnnStreamRedirect* LMAnnStreamRedirect_FromUserData(void* userData)
     {
-        return (LM_Namespace.AnnStreamRedirect*)userData;
+        return (NativeReceivers.AnnStreamRedirect*)userData;
     }
 
     [SecuritySafeCritical]
@@ -147,9 +147,9 @@ internal partial class NativeMethods
         return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)pUserData).GenericCallBack(Struct, uFlags, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerThunk_Free(LM_Namespace.MedicalViewerThunk* c)
+    internal static unsafe void LMMedicalViewerThunk_Free(NativeReceivers.MedicalViewerThunk* c)
     {
-        // The LM struct is reinterpreted as the wrapper, so it must share its receiver layout.
+        // The NativeReceivers struct is reinterpreted as the wrapper, so it must share its receiver layout.
         MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
     }
 
@@ -280,8 +280,8 @@ internal partial class NativeMethods
         return double.Parse(inputString, provider);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerThunk* LMMedicalViewerThunk_Wrap(
-    LM_Namespace.MedicalViewerThunk* c,
+    internal static unsafe NativeReceivers.MedicalViewerThunk* LMMedicalViewerThunk_Wrap(
+    NativeReceivers.MedicalViewerThunk* c,
     MedicalViewer receiver)
     {
         // Each call allocates a new handle; it must be released by the matching free call, or the
@@ -293,14 +293,14 @@ internal partial class NativeMethods
         return c;
     }
 
-    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(LM_Namespace.MedicalViewerThunk* c)
+    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(NativeReceivers.MedicalViewerThunk* c)
     {
         return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)c);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerThunk* LMMedicalViewerThunk_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.MedicalViewerThunk* LMMedicalViewerThunk_FromUserData(void* userData)
     {
-        return (LM_Namespace.MedicalViewerThunk*)userData;
+        return (NativeReceivers.MedicalViewerThunk*)userData;
     }
 
     [SecurityCritical]
@@ -470,7 +470,7 @@ internal partial class NativeMethods
         return c;
     }
 
-    internal static unsafe void LMAnnStreamRedirect_Free(LM_Namespace.AnnStreamRedirect* c)
+    internal static unsafe void LMAnnStreamRedirect_Free(NativeReceivers.AnnStreamRedirect* c)
     {
         AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
     }
@@ -551,9 +551,9 @@ internal partial class NativeMethods
         return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).BuiltInTagCallBack(nSubCellIndex, uTagType, pString, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* c)
     {
-        // Shares the base cell wrapper layout, so the LM struct must start with receiver.
+        // Shares the base cell wrapper layout, so the NativeReceivers struct must start with receiver.
         MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
     }
 
@@ -836,7 +836,7 @@ internal partial class NativeMethods
         return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).SpyGlassStartedCallback(nCellIndex, nSubCellIndex, pBitmap, pUpdatedBitmap, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(LM_Namespace.MedicalViewerCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(NativeReceivers.MedicalViewerCellPlusCallbacks* c)
     {
         MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
     }
@@ -882,7 +882,7 @@ internal partial class NativeMethods
         return MedicalViewerMultiCell_MarshalFromNative((MedicalViewerMultiCell_Wrapper*)pUserData).ActiveSubCellChangedCallback(nCellIndex, nSubCellIndex, nPreviousSubCellIndex, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMultiCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMultiCellPlusCallbacks* c)
     {
         MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
     }
@@ -910,7 +910,7 @@ internal partial class NativeMethods
         return MedicalViewerMPRCell_MarshalFromNative((MedicalViewerMPRCell_Wrapper*)pUserData).MPRDataRequestedCallBack(uRequestType, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMPRCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMPRCellPlusCallbacks* c)
     {
         MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
     }
@@ -1097,8 +1097,8 @@ internal partial class NativeMethods
     /* Native Wrapper Data                                          */
     /****************************************************************/
 
-    internal static unsafe LM_Namespace.AnnStreamRedirect* LMAnnStreamRedirect_Wrap(
-    LM_Namespace.AnnStreamRedirect* c,
+    internal static unsafe NativeReceivers.AnnStreamRedirect* LMAnnStreamRedirect_Wrap(
+    NativeReceivers.AnnStreamRedirect* c,
     AnnStreamRedirects receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
@@ -1121,8 +1121,8 @@ internal partial class NativeMethods
         c->receiver = null;
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_Wrap(
-    LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c,
+    internal static unsafe NativeReceivers.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_Wrap(
+    NativeReceivers.MedicalViewerBaseCellPlusCallbacks* c,
     MedicalViewerBaseCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
@@ -1132,14 +1132,14 @@ internal partial class NativeMethods
         return c;
     }
 
-    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c)
+    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* c)
     {
         return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_FromUserData(void* userData)
     {
-        return (LM_Namespace.MedicalViewerBaseCellPlusCallbacks*)userData;
+        return (NativeReceivers.MedicalViewerBaseCellPlusCallbacks*)userData;
     }
 
     [SecurityCritical]
@@ -1154,8 +1154,8 @@ internal partial class NativeMethods
         c->receiver = null;
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_Wrap(
-    LM_Namespace.MedicalViewerCellPlusCallbacks* c,
+    internal static unsafe NativeReceivers.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_Wrap(
+    NativeReceivers.MedicalViewerCellPlusCallbacks* c,
     MedicalViewerCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
@@ -1165,13 +1165,13 @@ internal partial class NativeMethods
         return c;
     }
 
-    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(LM_Namespace.MedicalViewerCellPlusCallbacks* c)
+    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerCellPlusCallbacks* c)
     {
         return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)c);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_FromUserData(void* userData)
     {
-        return (LM_Namespace.MedicalViewerCellPlusCallbacks*)userData;
+        return (NativeReceivers.MedicalViewerCellPlusCallbacks*)userData;
     }
 }

@@ -154,13 +154,13 @@ public unsafe struct MedicalViewerMPRCell_Wrapper { public void* receiver; }
 public unsafe struct AnnStreamRedirects_Wrapper { public void* receiver; }
 
 // Roots keep the GCHandle in their first four bytes.
-public struct al { public int root; }
-public struct an { public int root; }
-public struct ao { public int root; }
-public struct ap { public int root; }
-public struct j { public int root; }
+public struct BaseCellRoot { public int root; }
+public struct CellRoot { public int root; }
+public struct MultiCellRoot { public int root; }
+public struct MprCellRoot { public int root; }
+public struct StreamRedirectsRoot { public int root; }
 
-namespace LM_Namespace
+namespace NativeReceivers
 {
     [StructLayout(LayoutKind.Sequential)]
     public unsafe struct MedicalViewerThunk { public void* receiver; }
@@ -174,8 +174,8 @@ namespace LM_Namespace
     public unsafe struct MedicalViewerMultiCellPlusCallbacks { public void* receiver; }
     [StructLayout(LayoutKind.Sequential)]
     public unsafe struct MedicalViewerMPRCellPlusCallbacks { public void* receiver; }
-    public struct aj { public int root; }
-    public struct ak { public int root; }
+    public struct MultiCellReceiver { public int root; }
+    public struct MprCellReceiver { public int root; }
 }
 
 namespace std
