@@ -103,77 +103,77 @@ internal partial class NativeMethods {
         /// false.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsMprCell(MedicalViewerCell u) { return u as MedicalViewerMPRCell == null ? false : true; }
+        internal static bool IsMprCell(MedicalViewerCell cell) { return cell is MedicalViewerMPRCell; }
         /// <summary>
         /// Only a null test, with no type check.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool HasBaseCell(MedicalViewerBaseCell u) { return u == null ? false : true; }
+        internal static bool HasBaseCell(MedicalViewerBaseCell cell) { return cell != null; }
         /// <summary>
         /// Each of the type tests below returns false for null and true for the named type or any
         /// subclass of it.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsSelectionObject(AnnObject u) { return (u as AnnSelectionObject == null) ? false : true; }
+        internal static bool IsSelectionObject(AnnObject annObject) { return annObject is AnnSelectionObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsPolyRulerObject(AnnObject u) { return (u as AnnPolyRulerObject == null) ? false : true; }
+        internal static bool IsPolyRulerObject(AnnObject annObject) { return annObject is AnnPolyRulerObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsEllipseObject(AnnObject u) { return (u as AnnEllipseObject == null) ? false : true; }
+        internal static bool IsEllipseObject(AnnObject annObject) { return annObject is AnnEllipseObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsProtractorObject(AnnObject u) { return (u as AnnProtractorObject == null) ? false : true; }
+        internal static bool IsProtractorObject(AnnObject annObject) { return annObject is AnnProtractorObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsHiliteObject(AnnObject u) { return (u as AnnHiliteObject == null) ? false : true; }
+        internal static bool IsHiliteObject(AnnObject annObject) { return annObject is AnnHiliteObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsCurveObject(AnnObject u) { return (u as AnnCurveObject == null) ? false : true; }
+        internal static bool IsCurveObject(AnnObject annObject) { return annObject is AnnCurveObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsNoteObject(AnnObject u) { return (u as AnnNoteObject == null) ? false : true; }
+        internal static bool IsNoteObject(AnnObject annObject) { return annObject is AnnNoteObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsRubberStampObject(AnnObject u) { return (u as AnnRubberStampObject == null) ? false : true; }
+        internal static bool IsRubberStampObject(AnnObject annObject) { return annObject is AnnRubberStampObject; }
         /// <summary>
         /// A freehand hotspot that derives from the hotspot type also passes IsHotspotObject.
         /// Callers that need to tell them apart must test this one first.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsFreehandHotspotObject(AnnObject u) { return (u as AnnFreehandHotspotObject == null) ? false : true; }
+        internal static bool IsFreehandHotspotObject(AnnObject annObject) { return annObject is AnnFreehandHotspotObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsHotspotObject(AnnObject u) { return (u as AnnHotspotObject == null) ? false : true; }
+        internal static bool IsHotspotObject(AnnObject annObject) { return annObject is AnnHotspotObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsPointObject(AnnObject u) { return (u as AnnPointObject == null) ? false : true; }
+        internal static bool IsPointObject(AnnObject annObject) { return annObject is AnnPointObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsCrossProductObject(AnnObject u) { return (u as AnnCrossProductObject == null) ? false : true; }
+        internal static bool IsCrossProductObject(AnnObject annObject) { return annObject is AnnCrossProductObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsRedactionObject(AnnObject u) { return (u as AnnRedactionObject == null) ? false : true; }
+        internal static bool IsRedactionObject(AnnObject annObject) { return annObject is AnnRedactionObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsEncryptObject(AnnObject u) { return (u as AnnEncryptObject == null) ? false : true; }
+        internal static bool IsEncryptObject(AnnObject annObject) { return annObject is AnnEncryptObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsPolylineObject(AnnObject u) { return (u as AnnPolylineObject == null) ? false : true; }
+        internal static bool IsPolylineObject(AnnObject annObject) { return annObject is AnnPolylineObject; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsPointerObject(AnnObject u) { return (u as AnnPointerObject == null) ? false : true; }
+        internal static bool IsPointerObject(AnnObject annObject) { return annObject is AnnPointerObject; }
 
         /// <summary>
         /// The same test as IsMprCell, but it accepts the base cell type, so callers holding only a
         /// base reference can use it.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsMprBaseCell(MedicalViewerBaseCell u) { return u as MedicalViewerMPRCell == null ? false : true; }
+        internal static bool IsMprBaseCell(MedicalViewerBaseCell cell) { return cell is MedicalViewerMPRCell; }
         /// <summary>
         /// False for null and for any control that is not a MedicalViewer.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsMedicalViewer(Control u) { return u as MedicalViewer == null ? false : true; }
+        internal static bool IsMedicalViewer(Control control) { return control is MedicalViewer; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsPanoramicCell(MedicalViewerBaseCell u) { return u as MedicalViewerPanoramicCell == null ? false : true; }
+        internal static bool IsPanoramicCell(MedicalViewerBaseCell cell) { return cell is MedicalViewerPanoramicCell; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsParaxialCutCell(MedicalViewerCell u) { return (u as MedicalViewerParaxialCutCell == null) ? false : true; }
+        internal static bool IsParaxialCutCell(MedicalViewerCell cell) { return cell is MedicalViewerParaxialCutCell; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool HasCell(MedicalViewerCell u) { return (u == null) ? false : true; }
+        internal static bool HasCell(MedicalViewerCell cell) { return cell != null; }
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsTextBox(Control u) { return (u as TextBox == null) ? false : true; }
+        internal static bool IsTextBox(Control control) { return control is TextBox; }
         /// <summary>
         /// Accepts any object, not only annotations. Strings, cells or null give false.
         /// </summary>
         [return: MarshalAs(UnmanagedType.U1)]
-        internal static bool IsPolylineInstance(Object u) { return (u as AnnPolylineObject == null) ? false : true; }
+        internal static bool IsPolylineInstance(Object obj) { return obj is AnnPolylineObject; }
 
         /// <summary>
         /// The line and file name are passed through unchanged to the toolkit with every resource

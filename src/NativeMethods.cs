@@ -344,60 +344,60 @@ internal partial class NativeMethods
     /****************************************************************/
 
     // The selection object that groups the selected annotations is never picked itself.
-    internal static bool mw(AnnObject u)
+    internal static bool IsAnnSelectionObject(AnnObject annObject)
     {
-        return (u as AnnSelectionObject) != null;
+        return annObject is AnnSelectionObject;
     }
 
-    internal static bool IsGroupObject(AnnObject u)
+    internal static bool IsGroupObject(AnnObject annObject)
     {
-        // Uses the 'as' cast, so a null argument gives false rather than throwing.
-        return (u as AnnGroupObject) != null;
+        // Uses the 'is' test, so a null argument gives false rather than throwing.
+        return annObject is AnnGroupObject;
     }
 
-    internal static bool IsAudioObject(AnnObject u)
+    internal static bool IsAudioObject(AnnObject annObject)
     {
-        return (u as AnnAudioObject) != null;
+        return annObject is AnnAudioObject;
     }
 
-    internal static bool IsTextRollupObject(AnnObject u)
+    internal static bool IsTextRollupObject(AnnObject annObject)
     {
-        return (u as AnnTextRollupObject) != null;
+        return annObject is AnnTextRollupObject;
     }
 
-    internal static bool IsTextEditDesigner(AnnEditDesigner u)
+    internal static bool IsTextEditDesigner(AnnEditDesigner designer)
     {
-        return (u as AnnTextEditDesigner) != null;
+        return designer is AnnTextEditDesigner;
     }
 
-    internal static bool IsTextObject(AnnObject u)
+    internal static bool IsTextObject(AnnObject annObject)
     {
-        return (u as AnnTextObject) != null;
+        return annObject is AnnTextObject;
     }
 
-    internal static bool IsTextPointerObject(AnnObject u)
+    internal static bool IsTextPointerObject(AnnObject annObject)
     {
-        return (u as AnnTextPointerObject) != null;
+        return annObject is AnnTextPointerObject;
     }
 
-    internal static bool IsEditDesigner(AnnDesigner u)
+    internal static bool IsEditDesigner(AnnDesigner designer)
     {
-        return (u as AnnEditDesigner) != null;
+        return designer is AnnEditDesigner;
     }
 
-    internal static bool IsMedicalViewerCell(MedicalViewerBaseCell u)
+    internal static bool IsMedicalViewerCell(MedicalViewerBaseCell cell)
     {
-        return (u as MedicalViewerCell) != null;
+        return cell is MedicalViewerCell;
     }
 
-    internal static bool IsRectangleObject(AnnObject u)
+    internal static bool IsRectangleObject(AnnObject annObject)
     {
-        return (u as AnnRectangleObject) != null;
+        return annObject is AnnRectangleObject;
     }
 
-    internal static bool IsParaxialCutCell(MedicalViewerBaseCell u)
+    internal static bool IsParaxialCutCell(MedicalViewerBaseCell cell)
     {
-        return (u as MedicalViewerParaxialCutCell) != null;
+        return cell is MedicalViewerParaxialCutCell;
     }
 
     /****************************************************************/
@@ -930,7 +930,7 @@ internal partial class NativeMethods
     internal static bool IsDerivedCell(MedicalViewerCell cell)
     {
         // Throws on a null cell, because Derivative is read unless the cell is an MPR cell.
-        return (cell as MedicalViewerMPRCell) != null || cell.Derivative;
+        return cell is MedicalViewerMPRCell || cell.Derivative;
     }
 
     internal static int FontStyleToFlags(FontStyle style)

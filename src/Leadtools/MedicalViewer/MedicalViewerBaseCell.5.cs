@@ -612,8 +612,8 @@ namespace Leadtools.MedicalViewer
 
          foreach (AnnObject child in container.Children)
          {
-            // Children for which NativeMethods.mw returns true are never candidates.
-            if (NativeMethods.mw(child) != false)
+            // Children for which NativeMethods.IsAnnSelectionObject returns true are never candidates.
+            if (NativeMethods.IsAnnSelectionObject(child) != false)
                continue;
 
             System.Drawing.Rectangle rect = rectangle;
