@@ -73,11 +73,11 @@ internal partial class NativeMethods
         return 1;
     }
 
-    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(NativeReceivers.AnnStreamRedirect* c)
+    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(NativeReceivers.AnnStreamRedirect* redirect)
     {
         // The native redirect struct is reinterpreted as the wrapper, so both must begin with the
         // same receiver field.
-        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)c);
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)redirect);
     }
 
     internal static unsafe NativeReceivers.AnnStreamRedirect* LMAnnStreamRedirect_FromUserData(void* userData)
@@ -86,10 +86,10 @@ internal partial class NativeMethods
     }
 
     [SecuritySafeCritical]
-    internal unsafe static AnnStreamRedirects AnnStreamRedirects_MarshalFromNative(AnnStreamRedirects_Wrapper* c)
+    internal unsafe static AnnStreamRedirects AnnStreamRedirects_MarshalFromNative(AnnStreamRedirects_Wrapper* wrapper)
     {
         // AnnStreamRedirects is a class.  That class is embedded as a void* in the wrapper data structure
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         // Turns the stored pointer back into the handle; this is valid only while the handle has
         // not been freed.
         GCHandle handle = (GCHandle)addr;
@@ -98,9 +98,9 @@ internal partial class NativeMethods
     }
 
     internal static unsafe tagDATA3DINFORMATION* IdentityData3DInformation(
-        tagDATA3DINFORMATION* c)
+        tagDATA3DINFORMATION* info)
     {
-        return c;
+        return info;
     }
 
     /****************************************************************/
@@ -108,16 +108,15 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerThunk* MedicalViewerThunk_Wrap(
-    MedicalViewerThunk* c,
+    MedicalViewerThunk* thunk,
     MedicalViewer receiver)
     {
         // The handle is a normal one, not pinned; it keeps the viewer alive until it is freed, and
         // each call allocates a new handle, so wrapping twice without freeing leaks the first.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
     internal unsafe static int MedicalViewer_ViewerScrollCallBack(
@@ -147,10 +146,10 @@ internal partial class NativeMethods
         return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)pUserData).GenericCallBack(Struct, uFlags, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerThunk_Free(NativeReceivers.MedicalViewerThunk* c)
+    internal static unsafe void LMMedicalViewerThunk_Free(NativeReceivers.MedicalViewerThunk* thunk)
     {
         // The NativeReceivers struct is reinterpreted as the wrapper, so it must share its receiver layout.
-        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)thunk);
     }
 
     internal static MouseButtons WParamToMouseButtons(
@@ -254,22 +253,22 @@ internal partial class NativeMethods
         }
     }
 
-    internal static unsafe void* MedicalViewerThunk_DeletingDestroy(MedicalViewerThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerThunk_DeletingDestroy(MedicalViewerThunk* thunk, uint flags)
     {
-        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)thunk);
         // Bit 1 of flags asks for the memory to be deleted as well; in either case the handle is
         // freed first, while the struct is still readable.
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
         // The pointer is returned even when deleted, so callers must not dereference it.
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerThunk_Destroy(MedicalViewerThunk* c)
+    internal static unsafe void MedicalViewerThunk_Destroy(MedicalViewerThunk* thunk)
     {
-        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)thunk);
     }
 
     internal static double atof(string inputString)
@@ -281,21 +280,20 @@ internal partial class NativeMethods
     }
 
     internal static unsafe NativeReceivers.MedicalViewerThunk* LMMedicalViewerThunk_Wrap(
-    NativeReceivers.MedicalViewerThunk* c,
+    NativeReceivers.MedicalViewerThunk* thunk,
     MedicalViewer receiver)
     {
         // Each call allocates a new handle; it must be released by the matching free call, or the
         // viewer is never collected.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
-    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(NativeReceivers.MedicalViewerThunk* c)
+    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(NativeReceivers.MedicalViewerThunk* thunk)
     {
-        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)c);
+        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)thunk);
     }
 
     internal static unsafe NativeReceivers.MedicalViewerThunk* LMMedicalViewerThunk_FromUserData(void* userData)
@@ -306,34 +304,33 @@ internal partial class NativeMethods
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static void MedicalViewerThunk_FreeNativeData(
-        MedicalViewerThunk_Wrapper* c)
+        MedicalViewerThunk_Wrapper* wrapper)
     {
         // This must not run on a wrapper already freed: the null receiver would fail the cast, and
         // a freed handle cannot be freed again.
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         GCHandle handle = (GCHandle)addr;
         handle.Free();
         // Cleared so the stale handle value cannot be used again by a later marshal.
-        c->receiver = null;
+        wrapper->receiver = null;
     }
 
     internal static unsafe MedicalViewerThunk_Wrapper* MedicalViewerThunk_WrapReceiver(
-    MedicalViewerThunk_Wrapper* c,
+    MedicalViewerThunk_Wrapper* wrapper,
     MedicalViewer receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        wrapper->receiver = addr.ToPointer();
 
-        return c;
+        return wrapper;
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewer MedicalViewerThunk_MarshalFromNative(MedicalViewerThunk_Wrapper* c)
+    internal static unsafe MedicalViewer MedicalViewerThunk_MarshalFromNative(MedicalViewerThunk_Wrapper* wrapper)
     {
         // MedicalViewer is a class.  That class is embedded as a void* in the wrapper
         //  data structure.  Pull it out and use it's to get a reference to the receiver.
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         // The handle stays valid only between WrapReceiver and FreeNativeData.
         GCHandle handle = (GCHandle)addr;
         return (MedicalViewer)(handle.Target);
@@ -425,9 +422,9 @@ internal partial class NativeMethods
     }
 
     internal static unsafe D3DXVECTOR2* IdentityVector2(
-        D3DXVECTOR2* c)
+        D3DXVECTOR2* vector)
     {
-        return c;
+        return vector;
     }
 
     internal static float fabsf(
@@ -459,20 +456,19 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe AnnStreamRedirectThunk* AnnStreamRedirectThunk_Wrap(
-    AnnStreamRedirectThunk* c,
+    AnnStreamRedirectThunk* thunk,
     AnnStreamRedirects receiver)
     {
         // Each wrap adds one handle that AnnStreamRedirects_FreeNativeData must free.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
-    internal static unsafe void LMAnnStreamRedirect_Free(NativeReceivers.AnnStreamRedirect* c)
+    internal static unsafe void LMAnnStreamRedirect_Free(NativeReceivers.AnnStreamRedirect* redirect)
     {
-        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
+        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)redirect);
     }
 
     /****************************************************************/
@@ -480,19 +476,18 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerBaseCellThunk* MedicalViewerBaseCellThunk_Wrap(
-    MedicalViewerBaseCellThunk* c,
+    MedicalViewerBaseCellThunk* thunk,
     MedicalViewerBaseCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
 
     internal static unsafe int MedicalViewerBaseCell_UserTagCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     HDC__* hMemDC,
     tagRECT* lpRect,
@@ -505,7 +500,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerBaseCell_AnnotationClickedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     uint uMessage,
     int nX,
     int nY,
@@ -541,7 +536,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe char* MedicalViewerBaseCell_BuiltInTagCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nSubCellIndex,
     uint uTagType,
     char* pString,
@@ -551,24 +546,24 @@ internal partial class NativeMethods
         return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).BuiltInTagCallBack(nSubCellIndex, uTagType, pString, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* callbacks)
     {
         // Shares the base cell wrapper layout, so the NativeReceivers struct must start with receiver.
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)callbacks);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerBaseCell MedicalViewerBaseCell_MarshalFromNative(MedicalViewerBaseCell_Wrapper* c)
+    internal static unsafe MedicalViewerBaseCell MedicalViewerBaseCell_MarshalFromNative(MedicalViewerBaseCell_Wrapper* wrapper)
     {
         // The receiver holds the GCHandle of the cell that registered the callback.
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        GCHandle handle = (GCHandle)(IntPtr)(wrapper->receiver);
         return (MedicalViewerBaseCell)(handle.Target);
     }
 
     // The thunk's destructor: the handle is freed while the memory stays for delete.
-    internal static unsafe void MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(MedicalViewerBaseCellThunk* c)
+    internal static unsafe void MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(MedicalViewerBaseCellThunk* thunk)
     {
-        MedicalViewerBaseCellThunk_Destroy(c);
+        MedicalViewerBaseCellThunk_Destroy(thunk);
     }
 
     /****************************************************************/
@@ -576,15 +571,14 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerCellThunk* MedicalViewerCellThunk_Wrap(
-    MedicalViewerCellThunk* c,
+    MedicalViewerCellThunk* thunk,
     MedicalViewerCell receiver)
     {
         // This handle must be freed through MedicalViewerCellPlusCallbacks_FreeNativeData.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
 
@@ -607,7 +601,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_PrePaintCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
     {
@@ -616,7 +610,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_PostPaintCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
     {
@@ -625,7 +619,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_PaintImageCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
     {
@@ -728,7 +722,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_AnimationStartedCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     void* pAnimationStartedUserData)
     {
@@ -737,7 +731,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_AnimationStoppedCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     void* pAnimationStoppedUserData)
     {
@@ -780,7 +774,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_RegionCreatedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     HRGN__* hRgn,
     int nCellIndex,
     int nSubCellIndex,
@@ -792,7 +786,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_MouseCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     uint uMessage,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
@@ -802,7 +796,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_CustomPaintCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     HDC__* hMemDC,
     tagRECT* lpRect,
     int nCellIndex,
@@ -814,7 +808,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_SelectedSubCellChangedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     int nSubCellIndex,
     int nPreviousSubCellIndex,
@@ -825,7 +819,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe _BITMAPHANDLE* MedicalViewerCell_SpyGlassStartedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     int nSubCellIndex,
     _BITMAPHANDLE* pBitmap,
@@ -836,23 +830,23 @@ internal partial class NativeMethods
         return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).SpyGlassStartedCallback(nCellIndex, nSubCellIndex, pBitmap, pUpdatedBitmap, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(NativeReceivers.MedicalViewerCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(NativeReceivers.MedicalViewerCellPlusCallbacks* callbacks)
     {
-        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)callbacks);
     }
 
     // The wrappers share the base cell's layout. The cast throws if the cell behind the handle
     // is not a MedicalViewerCell.
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerCell MedicalViewerCell_MarshalFromNative(MedicalViewerCell_Wrapper* c)
+    internal static unsafe MedicalViewerCell MedicalViewerCell_MarshalFromNative(MedicalViewerCell_Wrapper* wrapper)
     {
-        return (MedicalViewerCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return (MedicalViewerCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     [SecurityCritical]
-    internal static unsafe void MedicalViewerCellPlusCallbacks_FreeNativeData(MedicalViewerCell_Wrapper* c)
+    internal static unsafe void MedicalViewerCellPlusCallbacks_FreeNativeData(MedicalViewerCell_Wrapper* wrapper)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     /****************************************************************/
@@ -860,20 +854,19 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerMultiCellThunk* MedicalViewerMultiCellThunk_Wrap(
-    MedicalViewerMultiCellThunk* c,
+    MedicalViewerMultiCellThunk* thunk,
     MedicalViewerMultiCell receiver)
     {
         // This handle must be freed through MedicalViewerMultiCellPlusCallbacks_FreeNativeData.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
 
     internal static unsafe int MedicalViewerMultiCell_ActiveSubCellChangedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     int nSubCellIndex,
     int nPreviousSubCellIndex,
@@ -882,21 +875,21 @@ internal partial class NativeMethods
         return MedicalViewerMultiCell_MarshalFromNative((MedicalViewerMultiCell_Wrapper*)pUserData).ActiveSubCellChangedCallback(nCellIndex, nSubCellIndex, nPreviousSubCellIndex, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMultiCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMultiCellPlusCallbacks* callbacks)
     {
-        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)callbacks);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerMultiCell MedicalViewerMultiCell_MarshalFromNative(MedicalViewerMultiCell_Wrapper* c)
+    internal static unsafe MedicalViewerMultiCell MedicalViewerMultiCell_MarshalFromNative(MedicalViewerMultiCell_Wrapper* wrapper)
     {
-        return (MedicalViewerMultiCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return (MedicalViewerMultiCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     [SecurityCritical]
-    internal static unsafe void MedicalViewerMultiCellPlusCallbacks_FreeNativeData(MedicalViewerMultiCell_Wrapper* c)
+    internal static unsafe void MedicalViewerMultiCellPlusCallbacks_FreeNativeData(MedicalViewerMultiCell_Wrapper* wrapper)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     /****************************************************************/
@@ -910,21 +903,21 @@ internal partial class NativeMethods
         return MedicalViewerMPRCell_MarshalFromNative((MedicalViewerMPRCell_Wrapper*)pUserData).MPRDataRequestedCallBack(uRequestType, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMPRCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMPRCellPlusCallbacks* callbacks)
     {
-        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)callbacks);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerMPRCell MedicalViewerMPRCell_MarshalFromNative(MedicalViewerMPRCell_Wrapper* c)
+    internal static unsafe MedicalViewerMPRCell MedicalViewerMPRCell_MarshalFromNative(MedicalViewerMPRCell_Wrapper* wrapper)
     {
-        return (MedicalViewerMPRCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return (MedicalViewerMPRCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     [SecurityCritical]
-    internal static unsafe void MedicalViewerMPRCellPlusCallbacks_FreeNativeData(MedicalViewerMPRCell_Wrapper* c)
+    internal static unsafe void MedicalViewerMPRCellPlusCallbacks_FreeNativeData(MedicalViewerMPRCell_Wrapper* wrapper)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     internal static bool IsDerivedCell(MedicalViewerCell cell)
@@ -957,79 +950,79 @@ internal partial class NativeMethods
     /* Thunk Destruction                                            */
     /****************************************************************/
 
-    internal static unsafe void AnnStreamRedirectThunk_Destroy(AnnStreamRedirectThunk* c)
+    internal static unsafe void AnnStreamRedirectThunk_Destroy(AnnStreamRedirectThunk* thunk)
     {
         // Unlike the other thunks, this has no deleting variant; the memory stays owned by the
         // caller.
-        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
+        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerCellThunk_DeletingDestroy(MedicalViewerCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerCellThunk_DeletingDestroy(MedicalViewerCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerCellThunk_Destroy(MedicalViewerCellThunk* c)
+    internal static unsafe void MedicalViewerCellThunk_Destroy(MedicalViewerCellThunk* thunk)
     {
-        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerMPRCellThunk_DeletingDestroy(MedicalViewerMPRCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerMPRCellThunk_DeletingDestroy(MedicalViewerMPRCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerMPRCellThunk_Destroy(MedicalViewerMPRCellThunk* c)
+    internal static unsafe void MedicalViewerMPRCellThunk_Destroy(MedicalViewerMPRCellThunk* thunk)
     {
-        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerMultiCellThunk_DeletingDestroy(MedicalViewerMultiCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerMultiCellThunk_DeletingDestroy(MedicalViewerMultiCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerMultiCellThunk_Destroy(MedicalViewerMultiCellThunk* c)
+    internal static unsafe void MedicalViewerMultiCellThunk_Destroy(MedicalViewerMultiCellThunk* thunk)
     {
-        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerBaseCellThunk_DeletingDestroy(MedicalViewerBaseCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerBaseCellThunk_DeletingDestroy(MedicalViewerBaseCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerBaseCellThunk_Destroy(MedicalViewerBaseCellThunk* c)
+    internal static unsafe void MedicalViewerBaseCellThunk_Destroy(MedicalViewerBaseCellThunk* thunk)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)thunk);
     }
 
     /****************************************************************/
@@ -1098,43 +1091,41 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe NativeReceivers.AnnStreamRedirect* LMAnnStreamRedirect_Wrap(
-    NativeReceivers.AnnStreamRedirect* c,
+    NativeReceivers.AnnStreamRedirect* redirect,
     AnnStreamRedirects receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        redirect->receiver = addr.ToPointer();
 
-        return c;
+        return redirect;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static void AnnStreamRedirects_FreeNativeData(
-        AnnStreamRedirects_Wrapper* c)
+        AnnStreamRedirects_Wrapper* wrapper)
     {
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         GCHandle handle = (GCHandle)addr;
         // Freeing twice or freeing a null receiver throws, so each wrap must be paired with
         // exactly one free.
         handle.Free();
-        c->receiver = null;
+        wrapper->receiver = null;
     }
 
     internal static unsafe NativeReceivers.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_Wrap(
-    NativeReceivers.MedicalViewerBaseCellPlusCallbacks* c,
+    NativeReceivers.MedicalViewerBaseCellPlusCallbacks* callbacks,
     MedicalViewerBaseCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        callbacks->receiver = addr.ToPointer();
 
-        return c;
+        return callbacks;
     }
 
-    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* c)
+    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* callbacks)
     {
-        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)callbacks);
     }
 
     internal static unsafe NativeReceivers.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_FromUserData(void* userData)
@@ -1145,29 +1136,28 @@ internal partial class NativeMethods
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static void MedicalViewerBaseCellPlusCallbacks_FreeNativeData(
-        MedicalViewerBaseCell_Wrapper* c)
+        MedicalViewerBaseCell_Wrapper* wrapper)
     {
         // The same one-free-per-wrap rule applies to cell handles.
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         GCHandle handle = (GCHandle)addr;
         handle.Free();
-        c->receiver = null;
+        wrapper->receiver = null;
     }
 
     internal static unsafe NativeReceivers.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_Wrap(
-    NativeReceivers.MedicalViewerCellPlusCallbacks* c,
+    NativeReceivers.MedicalViewerCellPlusCallbacks* callbacks,
     MedicalViewerCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        callbacks->receiver = addr.ToPointer();
 
-        return c;
+        return callbacks;
     }
 
-    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerCellPlusCallbacks* c)
+    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerCellPlusCallbacks* callbacks)
     {
-        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)c);
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)callbacks);
     }
 
     internal static unsafe NativeReceivers.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_FromUserData(void* userData)
