@@ -15,7 +15,7 @@ internal partial class NativeMethods
 	/// Fixed address, one per process, so native startup code can read and write it through a
 	/// pointer.
 	/// </summary>
-	[FixedAddressValueType] internal static b.Progress.State progress;
+	[FixedAddressValueType] internal static CrtImplementationDetails.Progress.State progress;
 	/// <summary>
 	/// Fixed address so the state is shared across application domains; native startup and shutdown
 	/// code read it through a pointer.
@@ -24,7 +24,7 @@ internal partial class NativeMethods
 	/// <summary>
 	/// Fixed address, shared by the whole process rather than held per application domain.
 	/// </summary>
-	[FixedAddressValueType] internal static b.Progress.State crtImageBase;
+	[FixedAddressValueType] internal static CrtImplementationDetails.Progress.State crtImageBase;
 	/// <summary>
 	/// Fixed address so native code can reach it through a pointer.
 	/// </summary>
@@ -32,11 +32,11 @@ internal partial class NativeMethods
 	/// <summary>
 	/// Fixed address, one per process, readable by native code through a pointer.
 	/// </summary>
-	[FixedAddressValueType] internal static b.Progress.State imageBase;
+	[FixedAddressValueType] internal static CrtImplementationDetails.Progress.State imageBase;
 	/// <summary>
 	/// Fixed address, shared across application domains.
 	/// </summary>
-	[FixedAddressValueType] internal static b.Progress.State moduleState;
+	[FixedAddressValueType] internal static CrtImplementationDetails.Progress.State moduleState;
 	/// <summary>
 	/// Capacity of the exit-handler table that the two pointers below bound. It counts entries, not
 	/// bytes, and must stay in step with the table's allocation.

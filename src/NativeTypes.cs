@@ -183,7 +183,7 @@ namespace std
     public struct nothrow_t { }
 }
 
-namespace b
+namespace CrtImplementationDetails
 {
     internal class Progress
     {
