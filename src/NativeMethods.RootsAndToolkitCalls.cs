@@ -246,12 +246,12 @@ internal partial class NativeMethods {
         /// <summary>
         /// Leaves the memory untouched. The vector keeps whatever bytes were already there.
         /// </summary>
-        internal static unsafe D3DXVECTOR3* InitVector3(D3DXVECTOR3* c) { return c; }
+        internal static unsafe D3DXVECTOR3* InitVector3(D3DXVECTOR3* vector) { return vector; }
         /// <summary>
         /// Writes x, y and z as consecutive floats at byte offsets 0, 4 and 8, which is the
         /// twelve-byte vector layout.
         /// </summary>
-        internal static unsafe D3DXVECTOR3* InitVector3(D3DXVECTOR3* c, float x, float y, float z) { *(float*)(c) = x; *(float*)((unchecked((nint) c) + 4)) = y; *(float*)((unchecked((nint) c) + 8)) = z; return c; }
+        internal static unsafe D3DXVECTOR3* InitVector3(D3DXVECTOR3* vector, float x, float y, float z) { *(float*)(vector) = x; *(float*)((unchecked((nint) vector) + 4)) = y; *(float*)((unchecked((nint) vector) + 8)) = z; return vector; }
 
         internal static unsafe int L_DestroyBitmapList(HBITMAPLIST__* hList) {
             return LtKrnExports.L_DestroyBitmapList(hList);
@@ -948,5 +948,5 @@ internal partial class NativeMethods {
         /// destination so assignments can be chained.
         /// </summary>
         [SpecialName]
-        internal static unsafe D3DXFLOAT16* AssignFloat16(D3DXFLOAT16* c, D3DXFLOAT16* e) { *(ushort*)(c) = *(ushort*)(e); return c; }
+        internal static unsafe D3DXFLOAT16* AssignFloat16(D3DXFLOAT16* destination, D3DXFLOAT16* source) { *(ushort*)(destination) = *(ushort*)(source); return destination; }
   }
