@@ -15,8 +15,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       static string GetComponant(int componant)
       {
-         string strTemp = ((componant) > 15 ? componant.ToString("X") : (string)("0" + componant.ToString("X")));
-         return strTemp;
+         return ((componant) > 15 ? componant.ToString("X") : ("0" + componant.ToString("X")));
       }
 
       /// <summary>
@@ -62,7 +61,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static bool PointsEqual(LeadPointD point1, LeadPointD point2)
       {
-         return ((point1.X == point2.X && point1.Y == point2.Y) ? true : false);
+         return (point1.X == point2.X && point1.Y == point2.Y);
       }
 
       public static void CallDispose(IDisposable obj)
