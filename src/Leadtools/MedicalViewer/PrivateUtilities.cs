@@ -75,11 +75,11 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static float Distance(double x1, double y1, double x2, double y2)
       {
-         double dyplus2 = ((x1) - (x2));
-         dyplus2 *= dyplus2;
-
-         double dxplus2 = ((y1) - (y2));
+         double dxplus2 = ((x1) - (x2));
          dxplus2 *= dxplus2;
+
+         double dyplus2 = ((y1) - (y2));
+         dyplus2 *= dyplus2;
 
          return (float)(Math.Sqrt(dxplus2 + dyplus2));
       }
@@ -90,11 +90,11 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static float Distance(int x1, int y1, int x2, int y2)
       {
-         double dyplus2 = ((float)x1 - (float)x2);
-         dyplus2 *= dyplus2;
-
-         double dxplus2 = ((float)y1 - (float)y2);
+         double dxplus2 = ((float)x1 - (float)x2);
          dxplus2 *= dxplus2;
+
+         double dyplus2 = ((float)y1 - (float)y2);
+         dyplus2 *= dyplus2;
 
          return (float)(Math.Sqrt(dxplus2 + dyplus2));
       }
