@@ -42,9 +42,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static unsafe char* StringToCharArray(string @string)
       {
-         IntPtr cacheMemory = Marshal.StringToCoTaskMemAuto(@string);
-
-         return (char*)cacheMemory.ToPointer();
+         return (char*)Marshal.StringToCoTaskMemAuto(@string).ToPointer();
       }
 
       /// <summary>
@@ -117,12 +115,10 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static Point GetCenterPoint(Rectangle rectangle)
       {
-         Point centerPoint;
          int halfHeight, halfWidth;
          halfHeight = rectangle.Height / 2;
          halfWidth = rectangle.Width / 2;
-         centerPoint = new Point((rectangle.Left + halfWidth), (rectangle.Top + halfHeight));
-         return centerPoint;
+         return new Point((rectangle.Left + halfWidth), (rectangle.Top + halfHeight));
       }
 
       /// <summary>
@@ -130,8 +126,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static bool DoubleValueIsZero(double value)
       {
-         double absoluteValue = Math.Abs(value);
-         if (absoluteValue < 0.00001)
+         if (Math.Abs(value) < 0.00001)
             return true;
          else
             return false;

@@ -68,9 +68,7 @@ namespace Leadtools.MedicalViewer
       {
          if (value != null)
          {
-            IntPtr hCursor;
-            hCursor = new IntPtr((void*)value);
-            return new Cursor(hCursor);
+            return new Cursor(new IntPtr(value));
          }
          else
             return null;
@@ -84,8 +82,7 @@ namespace Leadtools.MedicalViewer
       {
          if (value != null)
          {
-            IntPtr hCursor = value.CopyHandle();
-            return (HICON__*)hCursor.ToPointer();
+            return (HICON__*)value.CopyHandle().ToPointer();
          }
          else
          {
