@@ -202,27 +202,27 @@ internal partial class NativeMethods
         {
             case 513:		//  WM_LBUTTONDOWN
             case 514:		//  WM_LBUTTONUP
-                return 1;		// left button
+                return (int)MedicalViewerMouseButtons.Left;		// left button
 
             case 516:		//  WM_RBUTTONDOWN
             case 517:		//  WM_RBUTTONUP
-                return 2;		// right button
+                return (int)MedicalViewerMouseButtons.Right;		// right button
 
             case 519:		//  WM_MBUTTONDOWN
             case 520:		//  WM_MBUTTONUP
-                return 3;		// middle button
+                return (int)MedicalViewerMouseButtons.Middle;		// middle button
 
             // 4 is never returned; the codes skip it.
             case 555:
             case 556:
-                return 5;		// first extra button
+                return (int)MedicalViewerMouseButtons.Xbutton1;		// first extra button
 
             case 587:
             case 588:
-                return 6;		// second extra button
+                return (int)MedicalViewerMouseButtons.Xbutton2;		// second extra button
 
             default:
-                return 0;       // no mouse button
+                return (int)MedicalViewerMouseButtons.None;       // no mouse button
         }
     }
 
@@ -1063,22 +1063,22 @@ internal partial class NativeMethods
         // 4 and all unknown values give None.
         switch (uMessage)
         {
-            case 0:
+            case (uint)MedicalViewerMouseButtons.None:
                 return MouseButtons.None;
 
-            case 1:
+            case (uint)MedicalViewerMouseButtons.Left:
                 return MouseButtons.Left;
 
-            case 2:
+            case (uint)MedicalViewerMouseButtons.Right:
                 return MouseButtons.Right;
 
-            case 3:
+            case (uint)MedicalViewerMouseButtons.Middle:
                 return MouseButtons.Middle;
 
-            case 5:
+            case (uint)MedicalViewerMouseButtons.Xbutton1:
                 return MouseButtons.XButton1;
 
-            case 6:
+            case (uint)MedicalViewerMouseButtons.Xbutton2:
                 return MouseButtons.XButton2;
 
             default:
