@@ -438,7 +438,7 @@ internal partial class NativeMethods
         float _X)
     {
         // Takes a float despite the name, so double callers lose precision.
-        return (float)System.Math.Abs(_X);
+        return System.Math.Abs(_X);
     }
 
     internal static unsafe int L_GetBitmapListItem(
@@ -448,7 +448,7 @@ internal partial class NativeMethods
         uint uStructSize)
     {
         // uStructSize lets the library check the size of the struct it fills in.
-        return Leadtools.Internal.LtKrnExports.L_GetBitmapListItem((void*)hList, uIndex, (void*)pBitmap, uStructSize);
+        return Leadtools.Internal.LtKrnExports.L_GetBitmapListItem(hList, uIndex, pBitmap, uStructSize);
     }
 
     /****************************************************************/

@@ -105,8 +105,7 @@ namespace Leadtools.MedicalViewer
             format.Alignment = StringAlignment.Center;
             format.LineAlignment = StringAlignment.Far;
             Point p = new Point(400, 400);
-            PointF pf = p;
-            graphics.DrawString(angle.ToString() + "°", font, Brushes.Blue, pf, format);
+            graphics.DrawString(angle.ToString() + "°", font, Brushes.Blue, p, format);
          }
       }
 
