@@ -73,23 +73,23 @@ internal partial class NativeMethods
         return 1;
     }
 
-    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(LM_Namespace.AnnStreamRedirect* c)
+    internal static unsafe AnnStreamRedirects LMAnnStreamRedirect_MarshalFromNative(NativeReceivers.AnnStreamRedirect* redirect)
     {
         // The native redirect struct is reinterpreted as the wrapper, so both must begin with the
         // same receiver field.
-        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)c);
+        return AnnStreamRedirects_MarshalFromNative((AnnStreamRedirects_Wrapper*)redirect);
     }
 
-    internal static unsafe LM_Namespace.AnnStreamRedirect* LMAnnStreamRedirect_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.AnnStreamRedirect* LMAnnStreamRedirect_FromUserData(void* userData)
     {
-        return (LM_Namespace.AnnStreamRedirect*)userData;
+        return (NativeReceivers.AnnStreamRedirect*)userData;
     }
 
     [SecuritySafeCritical]
-    internal unsafe static AnnStreamRedirects AnnStreamRedirects_MarshalFromNative(AnnStreamRedirects_Wrapper* c)
+    internal unsafe static AnnStreamRedirects AnnStreamRedirects_MarshalFromNative(AnnStreamRedirects_Wrapper* wrapper)
     {
         // AnnStreamRedirects is a class.  That class is embedded as a void* in the wrapper data structure
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         // Turns the stored pointer back into the handle; this is valid only while the handle has
         // not been freed.
         GCHandle handle = (GCHandle)addr;
@@ -98,9 +98,9 @@ internal partial class NativeMethods
     }
 
     internal static unsafe tagDATA3DINFORMATION* IdentityData3DInformation(
-        tagDATA3DINFORMATION* c)
+        tagDATA3DINFORMATION* info)
     {
-        return c;
+        return info;
     }
 
     /****************************************************************/
@@ -108,16 +108,15 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerThunk* MedicalViewerThunk_Wrap(
-    MedicalViewerThunk* c,
+    MedicalViewerThunk* thunk,
     MedicalViewer receiver)
     {
         // The handle is a normal one, not pinned; it keeps the viewer alive until it is freed, and
         // each call allocates a new handle, so wrapping twice without freeing leaks the first.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
     internal unsafe static int MedicalViewer_ViewerScrollCallBack(
@@ -147,10 +146,10 @@ internal partial class NativeMethods
         return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)pUserData).GenericCallBack(Struct, uFlags, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerThunk_Free(LM_Namespace.MedicalViewerThunk* c)
+    internal static unsafe void LMMedicalViewerThunk_Free(NativeReceivers.MedicalViewerThunk* thunk)
     {
-        // The LM struct is reinterpreted as the wrapper, so it must share its receiver layout.
-        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        // The NativeReceivers struct is reinterpreted as the wrapper, so it must share its receiver layout.
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)thunk);
     }
 
     internal static MouseButtons WParamToMouseButtons(
@@ -203,27 +202,27 @@ internal partial class NativeMethods
         {
             case 513:		//  WM_LBUTTONDOWN
             case 514:		//  WM_LBUTTONUP
-                return 1;		// left button
+                return (int)MedicalViewerMouseButtons.Left;		// left button
 
             case 516:		//  WM_RBUTTONDOWN
             case 517:		//  WM_RBUTTONUP
-                return 2;		// right button
+                return (int)MedicalViewerMouseButtons.Right;		// right button
 
             case 519:		//  WM_MBUTTONDOWN
             case 520:		//  WM_MBUTTONUP
-                return 3;		// middle button
+                return (int)MedicalViewerMouseButtons.Middle;		// middle button
 
             // 4 is never returned; the codes skip it.
             case 555:
             case 556:
-                return 5;		// first extra button
+                return (int)MedicalViewerMouseButtons.Xbutton1;		// first extra button
 
             case 587:
             case 588:
-                return 6;		// second extra button
+                return (int)MedicalViewerMouseButtons.Xbutton2;		// second extra button
 
             default:
-                return 0;       // no mouse button
+                return (int)MedicalViewerMouseButtons.None;       // no mouse button
         }
     }
 
@@ -254,22 +253,22 @@ internal partial class NativeMethods
         }
     }
 
-    internal static unsafe void* MedicalViewerThunk_DeletingDestroy(MedicalViewerThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerThunk_DeletingDestroy(MedicalViewerThunk* thunk, uint flags)
     {
-        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)thunk);
         // Bit 1 of flags asks for the memory to be deleted as well; in either case the handle is
         // freed first, while the struct is still readable.
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
         // The pointer is returned even when deleted, so callers must not dereference it.
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerThunk_Destroy(MedicalViewerThunk* c)
+    internal static unsafe void MedicalViewerThunk_Destroy(MedicalViewerThunk* thunk)
     {
-        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)c);
+        MedicalViewerThunk_FreeNativeData((MedicalViewerThunk_Wrapper*)thunk);
     }
 
     internal static double atof(string inputString)
@@ -280,60 +279,58 @@ internal partial class NativeMethods
         return double.Parse(inputString, provider);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerThunk* LMMedicalViewerThunk_Wrap(
-    LM_Namespace.MedicalViewerThunk* c,
+    internal static unsafe NativeReceivers.MedicalViewerThunk* LMMedicalViewerThunk_Wrap(
+    NativeReceivers.MedicalViewerThunk* thunk,
     MedicalViewer receiver)
     {
         // Each call allocates a new handle; it must be released by the matching free call, or the
         // viewer is never collected.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
-    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(LM_Namespace.MedicalViewerThunk* c)
+    internal static unsafe MedicalViewer LMMedicalViewerThunk_MarshalFromNative(NativeReceivers.MedicalViewerThunk* thunk)
     {
-        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)c);
+        return MedicalViewerThunk_MarshalFromNative((MedicalViewerThunk_Wrapper*)thunk);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerThunk* LMMedicalViewerThunk_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.MedicalViewerThunk* LMMedicalViewerThunk_FromUserData(void* userData)
     {
-        return (LM_Namespace.MedicalViewerThunk*)userData;
+        return (NativeReceivers.MedicalViewerThunk*)userData;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static void MedicalViewerThunk_FreeNativeData(
-        MedicalViewerThunk_Wrapper* c)
+        MedicalViewerThunk_Wrapper* wrapper)
     {
         // This must not run on a wrapper already freed: the null receiver would fail the cast, and
         // a freed handle cannot be freed again.
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         GCHandle handle = (GCHandle)addr;
         handle.Free();
         // Cleared so the stale handle value cannot be used again by a later marshal.
-        c->receiver = null;
+        wrapper->receiver = null;
     }
 
     internal static unsafe MedicalViewerThunk_Wrapper* MedicalViewerThunk_WrapReceiver(
-    MedicalViewerThunk_Wrapper* c,
+    MedicalViewerThunk_Wrapper* wrapper,
     MedicalViewer receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        wrapper->receiver = addr.ToPointer();
 
-        return c;
+        return wrapper;
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewer MedicalViewerThunk_MarshalFromNative(MedicalViewerThunk_Wrapper* c)
+    internal static unsafe MedicalViewer MedicalViewerThunk_MarshalFromNative(MedicalViewerThunk_Wrapper* wrapper)
     {
         // MedicalViewer is a class.  That class is embedded as a void* in the wrapper
         //  data structure.  Pull it out and use it's to get a reference to the receiver.
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         // The handle stays valid only between WrapReceiver and FreeNativeData.
         GCHandle handle = (GCHandle)addr;
         return (MedicalViewer)(handle.Target);
@@ -344,60 +341,60 @@ internal partial class NativeMethods
     /****************************************************************/
 
     // The selection object that groups the selected annotations is never picked itself.
-    internal static bool mw(AnnObject u)
+    internal static bool IsAnnSelectionObject(AnnObject annObject)
     {
-        return (u as AnnSelectionObject) != null;
+        return annObject is AnnSelectionObject;
     }
 
-    internal static bool IsGroupObject(AnnObject u)
+    internal static bool IsGroupObject(AnnObject annObject)
     {
-        // Uses the 'as' cast, so a null argument gives false rather than throwing.
-        return (u as AnnGroupObject) != null;
+        // Uses the 'is' test, so a null argument gives false rather than throwing.
+        return annObject is AnnGroupObject;
     }
 
-    internal static bool IsAudioObject(AnnObject u)
+    internal static bool IsAudioObject(AnnObject annObject)
     {
-        return (u as AnnAudioObject) != null;
+        return annObject is AnnAudioObject;
     }
 
-    internal static bool IsTextRollupObject(AnnObject u)
+    internal static bool IsTextRollupObject(AnnObject annObject)
     {
-        return (u as AnnTextRollupObject) != null;
+        return annObject is AnnTextRollupObject;
     }
 
-    internal static bool IsTextEditDesigner(AnnEditDesigner u)
+    internal static bool IsTextEditDesigner(AnnEditDesigner designer)
     {
-        return (u as AnnTextEditDesigner) != null;
+        return designer is AnnTextEditDesigner;
     }
 
-    internal static bool IsTextObject(AnnObject u)
+    internal static bool IsTextObject(AnnObject annObject)
     {
-        return (u as AnnTextObject) != null;
+        return annObject is AnnTextObject;
     }
 
-    internal static bool IsTextPointerObject(AnnObject u)
+    internal static bool IsTextPointerObject(AnnObject annObject)
     {
-        return (u as AnnTextPointerObject) != null;
+        return annObject is AnnTextPointerObject;
     }
 
-    internal static bool IsEditDesigner(AnnDesigner u)
+    internal static bool IsEditDesigner(AnnDesigner designer)
     {
-        return (u as AnnEditDesigner) != null;
+        return designer is AnnEditDesigner;
     }
 
-    internal static bool IsMedicalViewerCell(MedicalViewerBaseCell u)
+    internal static bool IsMedicalViewerCell(MedicalViewerBaseCell cell)
     {
-        return (u as MedicalViewerCell) != null;
+        return cell is MedicalViewerCell;
     }
 
-    internal static bool IsRectangleObject(AnnObject u)
+    internal static bool IsRectangleObject(AnnObject annObject)
     {
-        return (u as AnnRectangleObject) != null;
+        return annObject is AnnRectangleObject;
     }
 
-    internal static bool IsParaxialCutCell(MedicalViewerBaseCell u)
+    internal static bool IsParaxialCutCell(MedicalViewerBaseCell cell)
     {
-        return (u as MedicalViewerParaxialCutCell) != null;
+        return cell is MedicalViewerParaxialCutCell;
     }
 
     /****************************************************************/
@@ -425,9 +422,9 @@ internal partial class NativeMethods
     }
 
     internal static unsafe D3DXVECTOR2* IdentityVector2(
-        D3DXVECTOR2* c)
+        D3DXVECTOR2* vector)
     {
-        return c;
+        return vector;
     }
 
     internal static float fabsf(
@@ -441,7 +438,7 @@ internal partial class NativeMethods
         float _X)
     {
         // Takes a float despite the name, so double callers lose precision.
-        return (float)System.Math.Abs(_X);
+        return System.Math.Abs(_X);
     }
 
     internal static unsafe int L_GetBitmapListItem(
@@ -451,7 +448,7 @@ internal partial class NativeMethods
         uint uStructSize)
     {
         // uStructSize lets the library check the size of the struct it fills in.
-        return Leadtools.Internal.LtKrnExports.L_GetBitmapListItem((void*)hList, uIndex, (void*)pBitmap, uStructSize);
+        return Leadtools.Internal.LtKrnExports.L_GetBitmapListItem(hList, uIndex, pBitmap, uStructSize);
     }
 
     /****************************************************************/
@@ -459,20 +456,19 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe AnnStreamRedirectThunk* AnnStreamRedirectThunk_Wrap(
-    AnnStreamRedirectThunk* c,
+    AnnStreamRedirectThunk* thunk,
     AnnStreamRedirects receiver)
     {
         // Each wrap adds one handle that AnnStreamRedirects_FreeNativeData must free.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
-    internal static unsafe void LMAnnStreamRedirect_Free(LM_Namespace.AnnStreamRedirect* c)
+    internal static unsafe void LMAnnStreamRedirect_Free(NativeReceivers.AnnStreamRedirect* redirect)
     {
-        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
+        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)redirect);
     }
 
     /****************************************************************/
@@ -480,19 +476,18 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerBaseCellThunk* MedicalViewerBaseCellThunk_Wrap(
-    MedicalViewerBaseCellThunk* c,
+    MedicalViewerBaseCellThunk* thunk,
     MedicalViewerBaseCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
 
     internal static unsafe int MedicalViewerBaseCell_UserTagCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     HDC__* hMemDC,
     tagRECT* lpRect,
@@ -505,7 +500,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerBaseCell_AnnotationClickedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     uint uMessage,
     int nX,
     int nY,
@@ -541,7 +536,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe char* MedicalViewerBaseCell_BuiltInTagCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nSubCellIndex,
     uint uTagType,
     char* pString,
@@ -551,24 +546,24 @@ internal partial class NativeMethods
         return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)pUserData).BuiltInTagCallBack(nSubCellIndex, uTagType, pString, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerBaseCellPlusCallbacks_Free(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* callbacks)
     {
-        // Shares the base cell wrapper layout, so the LM struct must start with receiver.
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        // Shares the base cell wrapper layout, so the NativeReceivers struct must start with receiver.
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)callbacks);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerBaseCell MedicalViewerBaseCell_MarshalFromNative(MedicalViewerBaseCell_Wrapper* c)
+    internal static unsafe MedicalViewerBaseCell MedicalViewerBaseCell_MarshalFromNative(MedicalViewerBaseCell_Wrapper* wrapper)
     {
         // The receiver holds the GCHandle of the cell that registered the callback.
-        GCHandle handle = (GCHandle)(IntPtr)(c->receiver);
+        GCHandle handle = (GCHandle)(IntPtr)(wrapper->receiver);
         return (MedicalViewerBaseCell)(handle.Target);
     }
 
     // The thunk's destructor: the handle is freed while the memory stays for delete.
-    internal static unsafe void MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(MedicalViewerBaseCellThunk* c)
+    internal static unsafe void MedicalViewerBaseCellThunk_MedicalViewerBaseCellThunk(MedicalViewerBaseCellThunk* thunk)
     {
-        MedicalViewerBaseCellThunk_Destroy(c);
+        MedicalViewerBaseCellThunk_Destroy(thunk);
     }
 
     /****************************************************************/
@@ -576,15 +571,14 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerCellThunk* MedicalViewerCellThunk_Wrap(
-    MedicalViewerCellThunk* c,
+    MedicalViewerCellThunk* thunk,
     MedicalViewerCell receiver)
     {
         // This handle must be freed through MedicalViewerCellPlusCallbacks_FreeNativeData.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
 
@@ -607,7 +601,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_PrePaintCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
     {
@@ -616,7 +610,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_PostPaintCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
     {
@@ -625,7 +619,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_PaintImageCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
     {
@@ -728,7 +722,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_AnimationStartedCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     void* pAnimationStartedUserData)
     {
@@ -737,7 +731,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_AnimationStoppedCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     void* pAnimationStoppedUserData)
     {
@@ -780,7 +774,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_RegionCreatedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     HRGN__* hRgn,
     int nCellIndex,
     int nSubCellIndex,
@@ -792,7 +786,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_MouseCallBack(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     uint uMessage,
     tagDISPCONTAINERCELLINFO* pCellInfo,
     void* pUserData)
@@ -802,7 +796,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_CustomPaintCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     HDC__* hMemDC,
     tagRECT* lpRect,
     int nCellIndex,
@@ -814,7 +808,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe int MedicalViewerCell_SelectedSubCellChangedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     int nSubCellIndex,
     int nPreviousSubCellIndex,
@@ -825,7 +819,7 @@ internal partial class NativeMethods
 
 
     internal static unsafe _BITMAPHANDLE* MedicalViewerCell_SpyGlassStartedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     int nSubCellIndex,
     _BITMAPHANDLE* pBitmap,
@@ -836,23 +830,23 @@ internal partial class NativeMethods
         return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)pUserData).SpyGlassStartedCallback(nCellIndex, nSubCellIndex, pBitmap, pUpdatedBitmap, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(LM_Namespace.MedicalViewerCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerCellPlusCallbacks_Free(NativeReceivers.MedicalViewerCellPlusCallbacks* callbacks)
     {
-        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)callbacks);
     }
 
     // The wrappers share the base cell's layout. The cast throws if the cell behind the handle
     // is not a MedicalViewerCell.
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerCell MedicalViewerCell_MarshalFromNative(MedicalViewerCell_Wrapper* c)
+    internal static unsafe MedicalViewerCell MedicalViewerCell_MarshalFromNative(MedicalViewerCell_Wrapper* wrapper)
     {
-        return (MedicalViewerCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return (MedicalViewerCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     [SecurityCritical]
-    internal static unsafe void MedicalViewerCellPlusCallbacks_FreeNativeData(MedicalViewerCell_Wrapper* c)
+    internal static unsafe void MedicalViewerCellPlusCallbacks_FreeNativeData(MedicalViewerCell_Wrapper* wrapper)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     /****************************************************************/
@@ -860,20 +854,19 @@ internal partial class NativeMethods
     /****************************************************************/
 
     internal static unsafe MedicalViewerMultiCellThunk* MedicalViewerMultiCellThunk_Wrap(
-    MedicalViewerMultiCellThunk* c,
+    MedicalViewerMultiCellThunk* thunk,
     MedicalViewerMultiCell receiver)
     {
         // This handle must be freed through MedicalViewerMultiCellPlusCallbacks_FreeNativeData.
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        thunk->receiver = addr.ToPointer();
 
-        return c;
+        return thunk;
     }
 
 
     internal static unsafe int MedicalViewerMultiCell_ActiveSubCellChangedCallback(
-    HWND__* __unnamed000,
+    HWND__* hWnd,
     int nCellIndex,
     int nSubCellIndex,
     int nPreviousSubCellIndex,
@@ -882,21 +875,21 @@ internal partial class NativeMethods
         return MedicalViewerMultiCell_MarshalFromNative((MedicalViewerMultiCell_Wrapper*)pUserData).ActiveSubCellChangedCallback(nCellIndex, nSubCellIndex, nPreviousSubCellIndex, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMultiCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerMultiCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMultiCellPlusCallbacks* callbacks)
     {
-        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)callbacks);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerMultiCell MedicalViewerMultiCell_MarshalFromNative(MedicalViewerMultiCell_Wrapper* c)
+    internal static unsafe MedicalViewerMultiCell MedicalViewerMultiCell_MarshalFromNative(MedicalViewerMultiCell_Wrapper* wrapper)
     {
-        return (MedicalViewerMultiCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return (MedicalViewerMultiCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     [SecurityCritical]
-    internal static unsafe void MedicalViewerMultiCellPlusCallbacks_FreeNativeData(MedicalViewerMultiCell_Wrapper* c)
+    internal static unsafe void MedicalViewerMultiCellPlusCallbacks_FreeNativeData(MedicalViewerMultiCell_Wrapper* wrapper)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     /****************************************************************/
@@ -910,27 +903,27 @@ internal partial class NativeMethods
         return MedicalViewerMPRCell_MarshalFromNative((MedicalViewerMPRCell_Wrapper*)pUserData).MPRDataRequestedCallBack(uRequestType, pUserData);
     }
 
-    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(LM_Namespace.MedicalViewerMPRCellPlusCallbacks* c)
+    internal static unsafe void LMMedicalViewerMPRCellPlusCallbacks_Free(NativeReceivers.MedicalViewerMPRCellPlusCallbacks* callbacks)
     {
-        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)callbacks);
     }
 
     [SecuritySafeCritical]
-    internal static unsafe MedicalViewerMPRCell MedicalViewerMPRCell_MarshalFromNative(MedicalViewerMPRCell_Wrapper* c)
+    internal static unsafe MedicalViewerMPRCell MedicalViewerMPRCell_MarshalFromNative(MedicalViewerMPRCell_Wrapper* wrapper)
     {
-        return (MedicalViewerMPRCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return (MedicalViewerMPRCell)MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     [SecurityCritical]
-    internal static unsafe void MedicalViewerMPRCellPlusCallbacks_FreeNativeData(MedicalViewerMPRCell_Wrapper* c)
+    internal static unsafe void MedicalViewerMPRCellPlusCallbacks_FreeNativeData(MedicalViewerMPRCell_Wrapper* wrapper)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)wrapper);
     }
 
     internal static bool IsDerivedCell(MedicalViewerCell cell)
     {
         // Throws on a null cell, because Derivative is read unless the cell is an MPR cell.
-        return (cell as MedicalViewerMPRCell) != null || cell.Derivative;
+        return cell is MedicalViewerMPRCell || cell.Derivative;
     }
 
     internal static int FontStyleToFlags(FontStyle style)
@@ -957,79 +950,79 @@ internal partial class NativeMethods
     /* Thunk Destruction                                            */
     /****************************************************************/
 
-    internal static unsafe void AnnStreamRedirectThunk_Destroy(AnnStreamRedirectThunk* c)
+    internal static unsafe void AnnStreamRedirectThunk_Destroy(AnnStreamRedirectThunk* thunk)
     {
         // Unlike the other thunks, this has no deleting variant; the memory stays owned by the
         // caller.
-        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)c);
+        AnnStreamRedirects_FreeNativeData((AnnStreamRedirects_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerCellThunk_DeletingDestroy(MedicalViewerCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerCellThunk_DeletingDestroy(MedicalViewerCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerCellThunk_Destroy(MedicalViewerCellThunk* c)
+    internal static unsafe void MedicalViewerCellThunk_Destroy(MedicalViewerCellThunk* thunk)
     {
-        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)c);
+        MedicalViewerCellPlusCallbacks_FreeNativeData((MedicalViewerCell_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerMPRCellThunk_DeletingDestroy(MedicalViewerMPRCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerMPRCellThunk_DeletingDestroy(MedicalViewerMPRCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerMPRCellThunk_Destroy(MedicalViewerMPRCellThunk* c)
+    internal static unsafe void MedicalViewerMPRCellThunk_Destroy(MedicalViewerMPRCellThunk* thunk)
     {
-        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)c);
+        MedicalViewerMPRCellPlusCallbacks_FreeNativeData((MedicalViewerMPRCell_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerMultiCellThunk_DeletingDestroy(MedicalViewerMultiCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerMultiCellThunk_DeletingDestroy(MedicalViewerMultiCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerMultiCellThunk_Destroy(MedicalViewerMultiCellThunk* c)
+    internal static unsafe void MedicalViewerMultiCellThunk_Destroy(MedicalViewerMultiCellThunk* thunk)
     {
-        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)c);
+        MedicalViewerMultiCellPlusCallbacks_FreeNativeData((MedicalViewerMultiCell_Wrapper*)thunk);
     }
 
-    internal static unsafe void* MedicalViewerBaseCellThunk_DeletingDestroy(MedicalViewerBaseCellThunk* c, uint flags)
+    internal static unsafe void* MedicalViewerBaseCellThunk_DeletingDestroy(MedicalViewerBaseCellThunk* thunk, uint flags)
     {
         // The handle is freed before the delete, because the receiver field is read from the
         // memory being deleted.
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)thunk);
         if ((flags & 1u) != 0u)
         {
-            delete((void*)c);
+            delete(thunk);
         }
-        return (void*)c;
+        return thunk;
     }
 
-    internal static unsafe void MedicalViewerBaseCellThunk_Destroy(MedicalViewerBaseCellThunk* c)
+    internal static unsafe void MedicalViewerBaseCellThunk_Destroy(MedicalViewerBaseCellThunk* thunk)
     {
-        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)c);
+        MedicalViewerBaseCellPlusCallbacks_FreeNativeData((MedicalViewerBaseCell_Wrapper*)thunk);
     }
 
     /****************************************************************/
@@ -1070,22 +1063,22 @@ internal partial class NativeMethods
         // 4 and all unknown values give None.
         switch (uMessage)
         {
-            case 0:
+            case (uint)MedicalViewerMouseButtons.None:
                 return MouseButtons.None;
 
-            case 1:
+            case (uint)MedicalViewerMouseButtons.Left:
                 return MouseButtons.Left;
 
-            case 2:
+            case (uint)MedicalViewerMouseButtons.Right:
                 return MouseButtons.Right;
 
-            case 3:
+            case (uint)MedicalViewerMouseButtons.Middle:
                 return MouseButtons.Middle;
 
-            case 5:
+            case (uint)MedicalViewerMouseButtons.Xbutton1:
                 return MouseButtons.XButton1;
 
-            case 6:
+            case (uint)MedicalViewerMouseButtons.Xbutton2:
                 return MouseButtons.XButton2;
 
             default:
@@ -1097,81 +1090,78 @@ internal partial class NativeMethods
     /* Native Wrapper Data                                          */
     /****************************************************************/
 
-    internal static unsafe LM_Namespace.AnnStreamRedirect* LMAnnStreamRedirect_Wrap(
-    LM_Namespace.AnnStreamRedirect* c,
+    internal static unsafe NativeReceivers.AnnStreamRedirect* LMAnnStreamRedirect_Wrap(
+    NativeReceivers.AnnStreamRedirect* redirect,
     AnnStreamRedirects receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        redirect->receiver = addr.ToPointer();
 
-        return c;
+        return redirect;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static void AnnStreamRedirects_FreeNativeData(
-        AnnStreamRedirects_Wrapper* c)
+        AnnStreamRedirects_Wrapper* wrapper)
     {
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         GCHandle handle = (GCHandle)addr;
         // Freeing twice or freeing a null receiver throws, so each wrap must be paired with
         // exactly one free.
         handle.Free();
-        c->receiver = null;
+        wrapper->receiver = null;
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_Wrap(
-    LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c,
+    internal static unsafe NativeReceivers.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_Wrap(
+    NativeReceivers.MedicalViewerBaseCellPlusCallbacks* callbacks,
     MedicalViewerBaseCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        callbacks->receiver = addr.ToPointer();
 
-        return c;
+        return callbacks;
     }
 
-    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(LM_Namespace.MedicalViewerBaseCellPlusCallbacks* c)
+    internal static unsafe MedicalViewerBaseCell LMMedicalViewerBaseCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerBaseCellPlusCallbacks* callbacks)
     {
-        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)c);
+        return MedicalViewerBaseCell_MarshalFromNative((MedicalViewerBaseCell_Wrapper*)callbacks);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.MedicalViewerBaseCellPlusCallbacks* LMMedicalViewerBaseCellPlusCallbacks_FromUserData(void* userData)
     {
-        return (LM_Namespace.MedicalViewerBaseCellPlusCallbacks*)userData;
+        return (NativeReceivers.MedicalViewerBaseCellPlusCallbacks*)userData;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
     internal unsafe static void MedicalViewerBaseCellPlusCallbacks_FreeNativeData(
-        MedicalViewerBaseCell_Wrapper* c)
+        MedicalViewerBaseCell_Wrapper* wrapper)
     {
         // The same one-free-per-wrap rule applies to cell handles.
-        IntPtr addr = (IntPtr)(c->receiver);
+        IntPtr addr = (IntPtr)(wrapper->receiver);
         GCHandle handle = (GCHandle)addr;
         handle.Free();
-        c->receiver = null;
+        wrapper->receiver = null;
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_Wrap(
-    LM_Namespace.MedicalViewerCellPlusCallbacks* c,
+    internal static unsafe NativeReceivers.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_Wrap(
+    NativeReceivers.MedicalViewerCellPlusCallbacks* callbacks,
     MedicalViewerCell receiver)
     {
         IntPtr addr = (IntPtr)GCHandle.Alloc(receiver);
-        void* ptr = addr.ToPointer();
-        c->receiver = ptr;
+        callbacks->receiver = addr.ToPointer();
 
-        return c;
+        return callbacks;
     }
 
-    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(LM_Namespace.MedicalViewerCellPlusCallbacks* c)
+    internal static unsafe MedicalViewerCell LMMedicalViewerCellPlusCallbacks_MarshalFromNative(NativeReceivers.MedicalViewerCellPlusCallbacks* callbacks)
     {
-        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)c);
+        return MedicalViewerCell_MarshalFromNative((MedicalViewerCell_Wrapper*)callbacks);
     }
 
-    internal static unsafe LM_Namespace.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_FromUserData(void* userData)
+    internal static unsafe NativeReceivers.MedicalViewerCellPlusCallbacks* LMMedicalViewerCellPlusCallbacks_FromUserData(void* userData)
     {
-        return (LM_Namespace.MedicalViewerCellPlusCallbacks*)userData;
+        return (NativeReceivers.MedicalViewerCellPlusCallbacks*)userData;
     }
 }

@@ -15,8 +15,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       static string GetComponant(int componant)
       {
-         string strTemp = ((componant) > 15 ? componant.ToString("X") : (string)("0" + componant.ToString("X")));
-         return strTemp;
+         return ((componant) > 15 ? componant.ToString("X") : ("0" + componant.ToString("X")));
       }
 
       /// <summary>
@@ -43,9 +42,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static unsafe char* StringToCharArray(string @string)
       {
-         IntPtr cacheMemory = Marshal.StringToCoTaskMemAuto(@string);
-
-         return (char*)cacheMemory.ToPointer();
+         return (char*)Marshal.StringToCoTaskMemAuto(@string).ToPointer();
       }
 
       /// <summary>
@@ -62,7 +59,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static bool PointsEqual(LeadPointD point1, LeadPointD point2)
       {
-         return ((point1.X == point2.X && point1.Y == point2.Y) ? true : false);
+         return (point1.X == point2.X && point1.Y == point2.Y);
       }
 
       public static void CallDispose(IDisposable obj)
@@ -76,11 +73,11 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static float Distance(double x1, double y1, double x2, double y2)
       {
-         double dyplus2 = ((x1) - (x2));
-         dyplus2 *= dyplus2;
-
-         double dxplus2 = ((y1) - (y2));
+         double dxplus2 = ((x1) - (x2));
          dxplus2 *= dxplus2;
+
+         double dyplus2 = ((y1) - (y2));
+         dyplus2 *= dyplus2;
 
          return (float)(Math.Sqrt(dxplus2 + dyplus2));
       }
@@ -91,11 +88,11 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static float Distance(int x1, int y1, int x2, int y2)
       {
-         double dyplus2 = ((float)x1 - (float)x2);
-         dyplus2 *= dyplus2;
-
-         double dxplus2 = ((float)y1 - (float)y2);
+         double dxplus2 = ((float)x1 - (float)x2);
          dxplus2 *= dxplus2;
+
+         double dyplus2 = ((float)y1 - (float)y2);
+         dyplus2 *= dyplus2;
 
          return (float)(Math.Sqrt(dxplus2 + dyplus2));
       }
@@ -108,8 +105,7 @@ namespace Leadtools.MedicalViewer
             format.Alignment = StringAlignment.Center;
             format.LineAlignment = StringAlignment.Far;
             Point p = new Point(400, 400);
-            PointF pf = p;
-            graphics.DrawString(angle.ToString() + "°", font, Brushes.Blue, pf, format);
+            graphics.DrawString(angle.ToString() + "°", font, Brushes.Blue, p, format);
          }
       }
 
@@ -118,12 +114,10 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static Point GetCenterPoint(Rectangle rectangle)
       {
-         Point centerPoint;
          int halfHeight, halfWidth;
          halfHeight = rectangle.Height / 2;
          halfWidth = rectangle.Width / 2;
-         centerPoint = new Point((rectangle.Left + halfWidth), (rectangle.Top + halfHeight));
-         return centerPoint;
+         return new Point((rectangle.Left + halfWidth), (rectangle.Top + halfHeight));
       }
 
       /// <summary>
@@ -131,8 +125,7 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       public static bool DoubleValueIsZero(double value)
       {
-         double absoluteValue = Math.Abs(value);
-         if (absoluteValue < 0.00001)
+         if (Math.Abs(value) < 0.00001)
             return true;
          else
             return false;
