@@ -668,18 +668,17 @@ namespace Leadtools.MedicalViewer
          System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(hdc);
          g.SetClip(clipRect);
 
-         if (this as MedicalViewerPanoramicCell != null)
+         if (this is MedicalViewerPanoramicCell)
          {
             MedicalViewerPanoramicCell cell = (MedicalViewerPanoramicCell)this;
-            // These hold the bottom and top edges despite their names. d is their absolute
-            // difference, which is the cell height.
-            int height = (*pStruct).cell.bottom;
-            int width = (*pStruct).cell.top;
-            int d = height - width;
+            // The cell height is the absolute difference of the bottom and top edges.
+            int cellBottom = (*pStruct).cell.bottom;
+            int cellTop = (*pStruct).cell.top;
+            int cellHeight = cellBottom - cellTop;
 
-            if (d < 0)
+            if (cellHeight < 0)
             {
-               d = width - height;
+               cellHeight = cellTop - cellBottom;
             }
 
             MedicalViewerMPRPolygon polygon = cell.Polygon;
@@ -700,8 +699,8 @@ namespace Leadtools.MedicalViewer
 
             // Labeled lines begin a quarter of the way down the cell. Unlabeled lines start a
             // further 1/20 of the height lower, so they look shorter.
-            int y = d / 4 + (*pStruct).cell.top;
-            int lineHeight = d / 20;
+            int y = cellHeight / 4 + (*pStruct).cell.top;
+            int lineHeight = cellHeight / 20;
 
 
             int bottom = (*pStruct).cell.bottom - 1;
@@ -712,8 +711,8 @@ namespace Leadtools.MedicalViewer
             stringFormat.LineAlignment = StringAlignment.Far;
             for (int i = 0; i < polygon.ParaxialCuts.Count; i++)
             {
-               MedicalViewerParaxialCutCell pc = polygon.ParaxialCuts[i];
-               if (!pc.ShowLines)
+               MedicalViewerParaxialCutCell paraxialCut = polygon.ParaxialCuts[i];
+               if (!paraxialCut.ShowLines)
                {
                   continue;
                }
@@ -721,37 +720,37 @@ namespace Leadtools.MedicalViewer
                // The start and end are distances along the polygon up to this segment's vertex and
                // the next one. They are scaled to screen pixels by the display ratio and offset by
                // the cell's left edge.
-               int start = (int)(FindDistance(polygon.Points, pc.PolygonLineIndex) * imageRatio + 0.5) + (*pStruct).cell.left;
-               int end = (int)(FindDistance(polygon.Points, pc.PolygonLineIndex + 1) * imageRatio + 0.5) + (*pStruct).cell.left;
-               float dis = (float)(pc.ParaxialDistance * imageRatio);
+               int start = (int)(FindDistance(polygon.Points, paraxialCut.PolygonLineIndex) * imageRatio + 0.5) + (*pStruct).cell.left;
+               int end = (int)(FindDistance(polygon.Points, paraxialCut.PolygonLineIndex + 1) * imageRatio + 0.5) + (*pStruct).cell.left;
+               float spacing = paraxialCut.ParaxialDistance * imageRatio;
 
-               int c = 1;
+               int labelInterval = 1;
 
-               // If slice lines are closer than 14 pixels, only every c-th line gets a full-height
-               // line and a label. For example, dis = 5 gives c = ceil(2.8) = 3, so every third
-               // line is labeled.
-               if (dis < 14)
+               // If slice lines are closer than 14 pixels, only every labelInterval-th line gets a
+               // full-height line and a label. For example, spacing = 5 gives labelInterval =
+               // ceil(2.8) = 3, so every third line is labeled.
+               if (spacing < 14)
                {
-                  c = (int)Math.Ceiling(14 / dis);
+                  labelInterval = (int)Math.Ceiling(14 / spacing);
                }
 
-               // s starts one step before start, so the first pass through the loop lands exactly
-               // on start.
-               float s = start - dis;
-               int activeSubCell = pc.ActiveSubCell;
+               // position starts one step before start, so the first pass through the loop lands
+               // exactly on start.
+               float position = start - spacing;
+               int activeSubCell = paraxialCut.ActiveSubCell;
 
                int count = 0;
-               Pen activePen = new Pen(pc.ActiveLineColor, 2);
-               Pen pen = new Pen(pc.LinesColor);
-               for (int j = 0; j < polygon._numberOfSlices[pc.PolygonLineIndex]; j++)
+               Pen activePen = new Pen(paraxialCut.ActiveLineColor, 2);
+               Pen pen = new Pen(paraxialCut.LinesColor);
+               for (int j = 0; j < polygon._numberOfSlices[paraxialCut.PolygonLineIndex]; j++)
                {
-                  s += dis;
-                  int count1 = (int)(s + 0.5);
+                  position += spacing;
+                  int lineX = (int)(position + 0.5);
 
 
-                  // count cycles through 1..c, so the labeled line is the one where count reaches
-                  // c. With c = 1, every line is labeled.
-                  if (count == c)
+                  // count cycles through 1..labelInterval, so the labeled line is the one where
+                  // count reaches labelInterval. With labelInterval = 1, every line is labeled.
+                  if (count == labelInterval)
                   {
                      count = 0;
                   }
@@ -759,40 +758,40 @@ namespace Leadtools.MedicalViewer
 
                   // Lines before the cell's left origin or at or past the segment end are skipped,
                   // but they still advance count.
-                  if (count1 >= 0 && count1 < end)
+                  if (lineX >= 0 && lineX < end)
                   {
                      if (activeSubCell == j)
                      {
-                        if (count == c)
+                        if (count == labelInterval)
                         {
-                           g.DrawLine(activePen, count1, (int)y, count1, (int)bottom);
+                           g.DrawLine(activePen, lineX, y, lineX, bottom);
 
                            // The label is drawn twice, once in black offset down and right and
                            // once in front, so it stays readable on any image.
-                           PointF pt = new PointF(count1 + 1, (int)y + 1);
+                           PointF pt = new PointF(lineX + 1, y + 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.Black, pt, stringFormat);
-                           PointF pt2 = new PointF(count1, (int)y - 1);
+                           PointF pt2 = new PointF(lineX, y - 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.White, pt2, stringFormat);
                         }
                         else
                         {
-                           g.DrawLine(activePen, count1, lineHeight + (int)y, count1, (int)bottom);
+                           g.DrawLine(activePen, lineX, lineHeight + y, lineX, bottom);
                         }
                      }
                      else
                      {
-                        if (count == c)
+                        if (count == labelInterval)
                         {
-                           g.DrawLine(pen, count1, (int)y, count1, (int)bottom);
+                           g.DrawLine(pen, lineX, y, lineX, bottom);
 
-                           PointF pt = new PointF(count1 + 1, (int)y + 1);
+                           PointF pt = new PointF(lineX + 1, y + 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.Black, pt, stringFormat);
-                           PointF pt2 = new PointF(count1, (int)y - 1);
+                           PointF pt2 = new PointF(lineX, y - 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.Gray, pt2, stringFormat);
                         }
                         else
                         {
-                           g.DrawLine(pen, count1, lineHeight + (int)y, count1, (int)bottom);
+                           g.DrawLine(pen, lineX, lineHeight + y, lineX, bottom);
                         }
                      }
                   }
