@@ -46,7 +46,7 @@ namespace Leadtools.MedicalViewer
       internal Leadtools.Annotations.Engine.AnnSolidColorBrush _currentBrush;
       bool _annotationPrecedency;
       bool _keepDrawingAnnotation;
-      bool EditText;
+      bool _editingText;
       Leadtools.Annotations.Automation.AnnAutomation _automationObject;
       Leadtools.Annotations.Automation.AnnAutomationManager _automation;
       internal bool _startSelection;
@@ -245,22 +245,19 @@ namespace Leadtools.MedicalViewer
          TextBox textBox = new TextBox();
 
          var rect = e.Bounds;
-         var _rect = new System.Drawing.Rectangle((int)rect.Left, (int)rect.Top, (int)rect.Width, (int)rect.Height);
+         var boxRect = new System.Drawing.Rectangle((int)rect.Left, (int)rect.Top, (int)rect.Width, (int)rect.Height);
          // The box is 12 pixels larger on each side than the text bounds, so it is 24 pixels wider
          // and taller.
-         _rect.Inflate(12, 12);
+         boxRect.Inflate(12, 12);
 
-         var loc = _rect.Location;
-         textBox.Location = loc;
-         var size = _rect.Size;
-         textBox.Size = size;
+         textBox.Location = boxRect.Location;
+         textBox.Size = boxRect.Size;
          textBox.AutoSize = false;
          textBox.Tag = e.TextObject;
          textBox.Text = e.TextObject.Text;
          // The brush color is stored as a color name string and is converted back to a
          // System.Drawing.Color.
-         System.Drawing.Color color = System.Drawing.Color.FromName(((Leadtools.Annotations.Engine.AnnSolidColorBrush)e.TextObject.TextForeground).Color);
-         textBox.ForeColor = color;
+         textBox.ForeColor = System.Drawing.Color.FromName(((Leadtools.Annotations.Engine.AnnSolidColorBrush)e.TextObject.TextForeground).Color);
          textBox.Font = Leadtools.Annotations.Rendering.AnnWinFormsRenderingEngine.ToFont(e.TextObject.Font);
          textBox.WordWrap = false;
          textBox.AcceptsReturn = true;
@@ -275,8 +272,8 @@ namespace Leadtools.MedicalViewer
          textBox.Focus();
          textBox.SelectAll();
 
-         // EditText remains true until RemoveText runs, which happens when the box loses focus.
-         EditText = true;
+         // _editingText remains true until RemoveText runs, which happens when the box loses focus.
+         _editingText = true;
       }
 
       void ParentChangedMethod(object sender, EventArgs args)
@@ -294,7 +291,7 @@ namespace Leadtools.MedicalViewer
          }
 
          // If it's in our control, __add
-         if (currentCell.Parent as MedicalViewer != null)
+         if (currentCell.Parent is MedicalViewer)
          {
             viewer = (MedicalViewer)currentCell.Parent;
 
@@ -315,7 +312,7 @@ namespace Leadtools.MedicalViewer
       {
          foreach (Control control in Controls)
          {
-            if (control as TextBox != null)
+            if (control is TextBox)
             {
                Leadtools.Annotations.Engine.AnnTextObject textObject = (Leadtools.Annotations.Engine.AnnTextObject)control.Tag;
 
@@ -338,7 +335,7 @@ namespace Leadtools.MedicalViewer
             }
          }
 
-         EditText = false;
+         _editingText = false;
       }
       #endregion
 
@@ -362,8 +359,7 @@ namespace Leadtools.MedicalViewer
 
       void InitSynchronization()
       {
-         MedicalViewerSynchronization newSynchronization = new MedicalViewerSynchronization(this);
-         _synchronization = newSynchronization;
+         _synchronization = new MedicalViewerSynchronization(this);
          _synchronization.InitActionsCollection();
       }
 
