@@ -156,24 +156,20 @@ namespace Leadtools.MedicalViewer
                if (polygon.ParaxialCuts[i].PolygonLineIndex == _pointIndex)
                {
                   PointF pt1 = PointToImageF(x, y, _subCellIndex);
-                  PointF point = pt1;
                   // Check if point is inside or outside
                   if (!CrossProduct(pt1, _imagePoint1, _imagePoint2))
                   {
                      unsafe
                      {
                         double newDistance = NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
-                           point.X, point.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
+                           pt1.X, pt1.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
                         // The distance to the base cut line is split evenly over the grabbed
                         // line's index. Example: 30 units away while holding line 3 gives a
                         // spacing of 10. The spacing is clamped to at least 1, which keeps it
                         // positive; _paraxialLineIndex is nonzero because the hit test only
                         // accepts actualIndex != 0.
                         double internalDistance = newDistance / _paraxialLineIndex;
-                        float parax_distance;
-                        parax_distance = (float)Math.Max(1, internalDistance);
-
-                        polygon.ParaxialCuts[i]._distance = parax_distance;
+                        polygon.ParaxialCuts[i]._distance = (float)Math.Max(1, internalDistance);
                         polygon.RecalculateDistance();
 
                         if (polygon.PanoramicRepresentation != null)
@@ -190,10 +186,9 @@ namespace Leadtools.MedicalViewer
          else
          {
             MedicalViewerMPRPolygon polygon = _polygons[_polygonIndex];
-            PointF pt0 = PointToImageF(x, y, _subCellIndex);
             // The new vertex position is stored in image coordinates, so it does not depend on the
             // cell's zoom or offset.
-            polygon.Points[_pointIndex] = pt0;
+            polygon.Points[_pointIndex] = PointToImageF(x, y, _subCellIndex);
 
             polygon.RecalculateDistance();
          }
@@ -219,11 +214,11 @@ namespace Leadtools.MedicalViewer
 
       private bool CheckIfOverMPRPolygon(int nX, int nY)
       {
-         int localIndex = 0;
-         int localpointIndex = 0;
-         bool isSubCell = false;
+         int localPointIndex = 0;
+         int localPolygonIndex = 0;
+         bool paraxialHandle = false;
 
-         if (OverPanoramicPolygon(nX, nY, ref localpointIndex, ref localIndex, ref isSubCell) || CheckIfOverPolygonBody(nX, nY, false, MouseButtons.None))
+         if (OverPanoramicPolygon(nX, nY, ref localPolygonIndex, ref localPointIndex, ref paraxialHandle) || CheckIfOverPolygonBody(nX, nY, false, MouseButtons.None))
             return true;
 
 
@@ -449,8 +444,8 @@ namespace Leadtools.MedicalViewer
       private bool HandleProbeToolMouseMove(uint uMessage, int lParam)
       {
          int y, x;
-         x = (int)(short)lParam;
-         y = (int)(short)(lParam >> 0x10);
+         x = (short)lParam;
+         y = (short)(lParam >> 0x10);
 
          UpdatePropControl(this, x, y);
          return StaticPropControl.Visible;
@@ -459,8 +454,8 @@ namespace Leadtools.MedicalViewer
       private bool TranslusencyMouseMove(uint uMessage, int lParam)
       {
          bool ret = false;
-         float delta;
-         float nope;
+         float newScale;
+         float cappedScale;
 
          if (_currentAction == (int)MedicalViewerAction.ChangeTranslusency)
          {
@@ -473,20 +468,20 @@ namespace Leadtools.MedicalViewer
                // The horizontal drag since mouse down is added to the starting scale at 1000
                // pixels per full unit. Example: a 250 px drag to the right from 0.5 gives 0.75.
                // The result is clamped to the range 0 to 1.
-               delta = (float)((((short)lParam - _xSelection2) / 1000.0) + _oldFusion);
+               newScale = (float)((((short)lParam - _xSelection2) / 1000.0) + _oldFusion);
 
-               nope = 1 < delta ? 1 : delta;
+               cappedScale = 1 < newScale ? 1 : newScale;
 
-               if (0 > nope)
+               if (0 > cappedScale)
                   fusion.FusionScale = 0;
                else
                {
-                  float gamma;
-                  if (1 < delta)
-                     gamma = 1f;
+                  float scale;
+                  if (1 < newScale)
+                     scale = 1f;
                   else
-                     gamma = delta;
-                  fusion.FusionScale = gamma;
+                     scale = newScale;
+                  fusion.FusionScale = scale;
                }
             }
             ret = true;
@@ -755,7 +750,7 @@ namespace Leadtools.MedicalViewer
       {
          int i;
          MedicalViewerMPRPolygon polygon;
-         double nLineLength = 1000;
+         double nearestDistance = 1000;
 
          int localPolygonIndex = 0;
          int localIndex = 0;
@@ -804,11 +799,11 @@ namespace Leadtools.MedicalViewer
                   PointF point = PointToImageF(nX, nY, _subCellIndex);
 
                   double distance = DistanceFromPolygon(nX, nY, pt1, pt2);
-                  if (distance < nLineLength && WithinLineBoundaries(point, pt1, pt2))
+                  if (distance < nearestDistance && WithinLineBoundaries(point, pt1, pt2))
                   {
                      localPolygonIndex = j;
                      localIndex = i;
-                     nLineLength = distance;
+                     nearestDistance = distance;
 
                      // The break leaves only the k loop; later segments and polygons are still
                      // checked for a closer hit.
@@ -819,7 +814,7 @@ namespace Leadtools.MedicalViewer
             }
          }
 
-         if (nLineLength < 4)
+         if (nearestDistance < 4)
          {
             _pointIndex = localIndex;
             if (sendEvent)
@@ -843,7 +838,7 @@ namespace Leadtools.MedicalViewer
                int polygonLineIndex = polygon2.ParaxialCuts[i].PolygonLineIndex;
                CreateLineList(polygon2, imageList1, imageList2, polygonLineIndex);
 
-               var ptt = PointToImageF(nX, nY, _subCellIndex);
+               var cursorPoint = PointToImageF(nX, nY, _subCellIndex);
 
                unsafe
                {
@@ -851,7 +846,7 @@ namespace Leadtools.MedicalViewer
                   _imagePoint2 = PointToImageF((int)(imageList2[0].X + 0.5), (int)(imageList2[0].Y + 0.5), _subCellIndex);
 
                   double distance = NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex,
-                     ptt.X, ptt.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
+                     cursorPoint.X, cursorPoint.Y, _imagePoint1.X, _imagePoint1.Y, _imagePoint2.X, _imagePoint2.Y);
 
                   // The distance from the base cut is rounded to the nearest whole spacing.
                   // Example: a spacing of 10 and a distance of 26 give (5 + 26) / 10 = 3. Index 0,
@@ -865,9 +860,9 @@ namespace Leadtools.MedicalViewer
 
                      PointF pt00 = PointToImageF((int)(imageList2[actualIndex].X + 0.5), (int)(imageList2[actualIndex].Y + 0.5), _subCellIndex);
 
-                     if (NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, ptt.X, ptt.Y, pt0.X, pt0.Y, pt00.X, pt00.Y) < 4)
+                     if (NativeMethods.GetDistanceFromTwoPoints((HWND__*)Handle.ToPointer(), _subCellIndex, cursorPoint.X, cursorPoint.Y, pt0.X, pt0.Y, pt00.X, pt00.Y) < 4)
                      {
-                        if (WithinLineBoundaries(ptt, pt0, pt00))
+                        if (WithinLineBoundaries(cursorPoint, pt0, pt00))
                         {
                            _paraxialLineIndex = actualIndex;
                            _pointIndex = polygonLineIndex;
@@ -968,11 +963,11 @@ namespace Leadtools.MedicalViewer
 
                if (e.Succeed == true)
                {
-                  int paraxialDriemTing = e.paraxialIndex;
+                  int replyParaxialIndex = e.paraxialIndex;
                   // A paraxialIndex of -2 in a successful reply means no paraxial low-memory
                   // refresh is wanted. Any other value is passed on, and -1 there means all cuts.
-                  if (paraxialDriemTing != -2)
-                     ActivateParaxialLowMemory(e.index, paraxialDriemTing);
+                  if (replyParaxialIndex != -2)
+                     ActivateParaxialLowMemory(e.index, replyParaxialIndex);
                }
 
                if (_pointIndex >= 0)
