@@ -155,7 +155,7 @@ namespace Leadtools.MedicalViewer
       {
          int fMouseDown;
          bool bContinue = false;
-         if (uAction == 59 || uAction == 60)
+         if (uAction == (uint)MedicalViewerActionType.ClickZoomIn || uAction == (uint)MedicalViewerActionType.ClickZoomOut)
          {
             bContinue = true;
             // set the current action
@@ -176,7 +176,7 @@ namespace Leadtools.MedicalViewer
             }
             // Action 60 inverts the sense of the click, so the same shift test gives the opposite
             // zoom direction to action 59.
-            if (uAction == 60)
+            if (uAction == (uint)MedicalViewerActionType.ClickZoomOut)
             {
                fMouseDown = (fMouseDown == 0 ? 1 : 0);
             }
@@ -195,7 +195,7 @@ namespace Leadtools.MedicalViewer
          // Movement needs no work for click zoom; returning true only marks the message as handled
          // while the action is active.
          uAction = _currentAction;
-         if (uAction == 59 || uAction == 60)
+         if (uAction == (int)MedicalViewerActionType.ClickZoomIn || uAction == (int)MedicalViewerActionType.ClickZoomOut)
          {
             bContinue = true;
          }
@@ -206,11 +206,11 @@ namespace Leadtools.MedicalViewer
       {
          bool bContinue = false;
 
-         if (uAction == 59 || uAction == 60)
+         if (uAction == (uint)MedicalViewerActionType.ClickZoomIn || uAction == (uint)MedicalViewerActionType.ClickZoomOut)
          {
             // Clearing the action and the started state together lets UpdateActionCursor pick
             // cursors again on the next move.
-            _currentAction = 0;
+            _currentAction = (int)MedicalViewerAction.None;
             bContinue = true;
             _actionStarted = MedicalViewerCurrentAction.None;
             Cursor = Cursors.Arrow;
@@ -223,10 +223,10 @@ namespace Leadtools.MedicalViewer
          int y;
          int x;
          bool bContinue = false;
-         if (uAction == 61)
+         if (uAction == (uint)MedicalViewerAction.ZoomToRectangle)
          {
             bContinue = true;
-            _currentAction = 61;
+            _currentAction = (int)MedicalViewerAction.ZoomToRectangle;
             _actionStarted = MedicalViewerCurrentAction.Create;
             // Both corners of the selection start at the press point, so a release without moving
             // gives an empty rectangle.
@@ -237,7 +237,7 @@ namespace Leadtools.MedicalViewer
             _ySelection2 = y;
             _ySelection1 = y;
             _startSelection = true;
-            SetCursorFromAPI(61);
+            SetCursorFromAPI((uint)MedicalViewerAction.ZoomToRectangle);
             // The sub-cell is taken from the last stored pointer position and the cursor is
             // clipped to it, which keeps the rectangle within one sub-cell.
             iCell = NativeMethods.GetSubCellIndex((HWND__*)Handle.ToPointer(), _currentX, _currentY);
@@ -250,7 +250,7 @@ namespace Leadtools.MedicalViewer
       private bool HandleZoomToRectangleMouseMove(uint uMessage, int lParam)
       {
          bool bContinue = false;
-         if (_currentAction == 61)
+         if (_currentAction == (int)MedicalViewerAction.ZoomToRectangle)
          {
             // Only the second corner follows the mouse; the first stays at the press point.
             _xSelection2 = (short)(lParam & 0xffff);
@@ -263,9 +263,9 @@ namespace Leadtools.MedicalViewer
       private unsafe bool HandleZoomToRectangleMouseUp(uint uMessage, int lParam, uint uAction)
       {
          bool bContinue = false;
-         if (uAction == 61)
+         if (uAction == (uint)MedicalViewerAction.ZoomToRectangle)
          {
-            _currentAction = 0;
+            _currentAction = (int)MedicalViewerAction.None;
             bContinue = true;
             _actionStarted = MedicalViewerCurrentAction.None;
             _startSelection = false;
@@ -562,7 +562,7 @@ namespace Leadtools.MedicalViewer
          else
          {
             // The native bitmap list is detached before the managed image is disposed.
-            NativeMethods.L_DispContainerSetCellBitmapList((HWND__*)Handle.ToPointer(), (HBITMAPLIST__*)IntPtr.Zero.ToPointer(), 0, (uint)0);
+            NativeMethods.L_DispContainerSetCellBitmapList((HWND__*)Handle.ToPointer(), (HBITMAPLIST__*)IntPtr.Zero.ToPointer(), 0, 0);
             RasterImage image = _image;
             if (image != null)
             {
@@ -873,9 +873,7 @@ namespace Leadtools.MedicalViewer
             if (subCellIndex < subCells.Count)
             {
                container = subCells[subCellIndex].AnnotationContainer;
-               LeadPointD pt = LeadPointD.Create(_currentX, _currentY);
-               LeadPointD temp = container.Mapper.PointToContainerCoordinates(pt);
-               AnnObject[] hitTest = container.HitTestPoint(temp);
+               AnnObject[] hitTest = container.HitTestPoint(container.Mapper.PointToContainerCoordinates(LeadPointD.Create(_currentX, _currentY)));
 
                if (_annotationActionStarted)
                {
@@ -1092,9 +1090,9 @@ namespace Leadtools.MedicalViewer
             //Note when create the text annotation by drawing with "CreateFromCenter" true, 
             //it will reposition the text annotation so that it does't aligned with the center
             AnnObject annObject = e.Object;
-            if (annObject as AnnRectangleObject != null && annObject as AnnTextPointerObject == null)
+            if (annObject is AnnRectangleObject && !(annObject is AnnTextPointerObject))
             {
-               LeadRectD bounds = ((AnnObject)annObject).Bounds;
+               LeadRectD bounds = annObject.Bounds;
                LeadPointD press = _subCells[_subCellIndex].AnnotationContainer.Mapper.PointToContainerCoordinates(LeadPointD.Create(_LocationX, _LocationY));
                // e.g. a press at x 100 with the pointer at 130 spans 70 to 130.
                ((AnnRectangleObject)annObject).Rect = LeadRectD.Create(press.X - bounds.Width, press.Y - bounds.Height, 2 * bounds.Width, 2 * bounds.Height);
@@ -1128,13 +1126,13 @@ namespace Leadtools.MedicalViewer
                SendAnnotationCreatedEvent(e.Object);
                SendAnnotationChangedEvent(e.Object, MedicalViewerAnnotationChangeType.Created);
                _annotationActionStarted = false;
-               _currentAction = 0;
+               _currentAction = (int)MedicalViewerAction.None;
                break;
 
             case AnnDesignerOperationStatus.Canceled:
                EndDrawDesigner();
                _annotationActionStarted = false;
-               _currentAction = 0;
+               _currentAction = (int)MedicalViewerAction.None;
                this.SendAnnotationChangedEvent(e.Object, MedicalViewerAnnotationChangeType.Canceled);
                break;
 
