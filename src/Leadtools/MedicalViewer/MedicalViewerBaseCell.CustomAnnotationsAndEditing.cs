@@ -173,7 +173,7 @@ namespace Leadtools.MedicalViewer
       /// Returns Clone() of the first template whose action type matches, never the registered
       /// object itself.
       /// </summary>
-      private AnnObject GetCustomDrawDesigner(MedicalViewerActionType type)
+      private AnnObject GetCustomAnnotationTemplate(MedicalViewerActionType type)
       {
          if (_customAnnotation.Count > 0)
          {
@@ -239,10 +239,10 @@ namespace Leadtools.MedicalViewer
                break;
             case MedicalViewerActionType.AnnotationText:
                {
-                  Color annotationColor = ((MedicalViewerAnnotationText)actionProperties).TextColor;
-                  Color textColor = ((MedicalViewerAnnotation)actionProperties).AnnotationColor;
+                  Color textColor = ((MedicalViewerAnnotationText)actionProperties).TextColor;
+                  Color annotationColor = ((MedicalViewerAnnotation)actionProperties).AnnotationColor;
 
-                  ApplyColorProperty(subCellIndex, ((MedicalViewerAnnotation)actionProperties).Flags, textColor, annotationColor, typeof(AnnTextObject));
+                  ApplyColorProperty(subCellIndex, ((MedicalViewerAnnotation)actionProperties).Flags, annotationColor, textColor, typeof(AnnTextObject));
                }
                break;
             case MedicalViewerActionType.AnnotationArrow:
@@ -363,7 +363,7 @@ namespace Leadtools.MedicalViewer
                   // an AnnSolidColorBrush and throws for any other brush.
                   if (_subCells.Count != 0 && _subCells.Count > subCellIndex && _subCells[subCellIndex].SelectedObject != null)
                   {
-                     if (_subCells[subCellIndex].SelectedObject as AnnTextObject != null)
+                     if (_subCells[subCellIndex].SelectedObject is AnnTextObject)
                         textColor = PrivateUtilities.StringToColor(((AnnSolidColorBrush)((AnnTextObject)_subCells[subCellIndex].SelectedObject).Stroke.Stroke).Color);
                   }
 
@@ -414,24 +414,21 @@ namespace Leadtools.MedicalViewer
          RasterImageChangedFlags flags = e.Flags;
 
          // Each flag test is independent, so one change can trigger several native updates.
-         if ((flags & (RasterImageChangedFlags)128) != 0)
+         if ((flags & RasterImageChangedFlags.Region) != 0)
          {
-            IntPtr thisPtr2 = this.Handle;
-            NativeMethods.RecalcalculateRegionCount((HWND__*)thisPtr2.ToPointer());
+            NativeMethods.RecalcalculateRegionCount((HWND__*)Handle.ToPointer());
          }
 
-         if ((flags & (RasterImageChangedFlags)2) != 0)
+         if ((flags & RasterImageChangedFlags.Data) != 0)
          {
-            IntPtr thisPtr2 = this.Handle;
-            NativeMethods.L_DispContainerUpdateCellView((HWND__*)thisPtr2.ToPointer(), 0);
+            NativeMethods.L_DispContainerUpdateCellView((HWND__*)Handle.ToPointer(), 0);
          }
 
          // This one compares for equality, so it fires only when this is the sole flag set.
-         if (e.Flags == (RasterImageChangedFlags)8)
+         if (e.Flags == RasterImageChangedFlags.ViewPerspective)
          {
-            IntPtr thisPtr2 = this.Handle;
             // Page is 1-based, and the native call takes a 0-based index.
-            NativeMethods.UpdateViewPerspectiveData((HWND__*)thisPtr2.ToPointer(), ((RasterImage)sender).Page - 1);
+            NativeMethods.UpdateViewPerspectiveData((HWND__*)Handle.ToPointer(), ((RasterImage)sender).Page - 1);
          }
       }
 
@@ -441,7 +438,7 @@ namespace Leadtools.MedicalViewer
 
          // For this action the start index is moved back by one, and the native index becomes that
          // start plus the count.
-         if (e.Action == (RasterImagePagesChangedAction)1)
+         if (e.Action == RasterImagePagesChangedAction.Added)
             startIndex = e.StartIndex - 1;
 
          // This action is ignored entirely. For every other action, the managed annotation data is
@@ -450,19 +447,18 @@ namespace Leadtools.MedicalViewer
          {
             UpdateAdvancedAnnotationData(startIndex, e.Count, e.Action);
             int index = 0;
-            if (e.Action == (RasterImagePagesChangedAction)1)
+            if (e.Action == RasterImagePagesChangedAction.Added)
                index = e.Count + startIndex;
             else
                index = startIndex;
 
-            IntPtr thisPtr2 = this.Handle;
-            NativeMethods.UpdateCellData((HWND__*)thisPtr2.ToPointer(), (int)e.Action, index, e.Count);
+            NativeMethods.UpdateCellData((HWND__*)Handle.ToPointer(), (int)e.Action, index, e.Count);
          }
       }
 
       internal bool AnnotationHasText(AnnObject @object)
       {
-         return @object as AnnTextObject != null;
+         return @object is AnnTextObject;
       }
 
       internal void UpdateEditCursor()
@@ -477,11 +473,11 @@ namespace Leadtools.MedicalViewer
       {
          // Hilites take the colour through HiliteColor. Every other object gets a new solid stroke
          // that keeps its old thickness, and objects with a null stroke are left unchanged.
-         if (annObject as AnnHiliteObject != null)
+         if (annObject is AnnHiliteObject)
          {
             ((AnnHiliteObject)annObject).HiliteColor = PrivateUtilities.ColorToString(annotationColor);
          }
-         else if (annObject as AnnTextObject != null)
+         else if (annObject is AnnTextObject)
          {
             if (annObject.Stroke != null)
             {
@@ -507,8 +503,7 @@ namespace Leadtools.MedicalViewer
          }
          set
          {
-            IntPtr thisPtr2 = this.Handle;
-            NativeMethods.SetActiveSubCellIndex((HWND__*)thisPtr2.ToPointer(), value, InflateDirectionEnum.None, 1, 1);
+            NativeMethods.SetActiveSubCellIndex((HWND__*)Handle.ToPointer(), value, InflateDirectionEnum.None, 1, 1);
          }
       }
 
@@ -516,7 +511,7 @@ namespace Leadtools.MedicalViewer
       {
          MedicalViewerSubCell subCell = _subCells[subCellIndex];
          AnnContainer container = subCell._container;
-         Type t = typeof(AnnTextObject);
+         Type textType = typeof(AnnTextObject);
 
          // A text editor is ended only when fixed text size is on, a refresh is requested, and the
          // editor targets that exact text object.
@@ -524,7 +519,7 @@ namespace Leadtools.MedicalViewer
          {
             foreach (AnnObject annObject in container.Children)
             {
-               if (t == annObject.GetType() && refereshDesginer)
+               if (textType == annObject.GetType() && refereshDesginer)
                {
                   AnnEditDesigner designer = subCell.EditDesigner;
 
@@ -547,8 +542,7 @@ namespace Leadtools.MedicalViewer
          if (x1 <= x2 && y1 <= y2)
             return System.Drawing.Rectangle.FromLTRB(x1, y1, x2, y2);
 
-         System.Drawing.Rectangle rect = System.Drawing.Rectangle.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
-         return rect;
+         return System.Drawing.Rectangle.FromLTRB(Math.Min(x1, x2), Math.Min(y1, y2), Math.Max(x1, x2), Math.Max(y1, y2));
       }
 
       /// <summary>Starts editing the specified annotation object.</summary>
@@ -617,8 +611,8 @@ namespace Leadtools.MedicalViewer
                continue;
 
             System.Drawing.Rectangle rect = rectangle;
-            int infaltion = GetObjectInflationValue(child);
-            rect.Inflate(infaltion, infaltion);
+            int inflation = GetObjectInflationValue(child);
+            rect.Inflate(inflation, inflation);
 
             // Easy selection grows the search area by 20 on every side, on top of the per-object
             // inflation.
@@ -708,8 +702,8 @@ namespace Leadtools.MedicalViewer
 
       private bool IsEditableObject(AnnObject annObject)
       {
-         if (annObject as AnnTextObject != null) return true;
-         if (annObject as AnnTextPointerObject != null) return true;
+         if (annObject is AnnTextObject) return true;
+         if (annObject is AnnTextPointerObject) return true;
          return false;
       }
 
@@ -771,9 +765,9 @@ namespace Leadtools.MedicalViewer
          AnnFixedStateOperations fixedState = GetFixedState();
 
          // Poly rulers get an extra fixed-state bit on top of the cell-wide state.
-         if (annObject as AnnPolyRulerObject != null)
+         if (annObject is AnnPolyRulerObject)
          {
-            fixedState = fixedState | (AnnFixedStateOperations)4;
+            fixedState = fixedState | AnnFixedStateOperations.GaugeLength;
          }
 
          return fixedState;
