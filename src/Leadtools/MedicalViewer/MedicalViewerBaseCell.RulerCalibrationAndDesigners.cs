@@ -88,8 +88,6 @@ namespace Leadtools.MedicalViewer
 
         private void StartRunning(AnnObject hitTestObject, MouseEventArgs e)
         {
-            AnnRunDesigner runDesigner;
-
             // The container is read before any designer change so that the event below reports the
             // sub-cell that was active when running began.
             AnnContainer annContainer = _subCells[_subCellIndex].AnnotationContainer;
@@ -101,9 +99,7 @@ namespace Leadtools.MedicalViewer
                 EndRunDesigner();
             }
 
-            runDesigner = CreateRunDesigner(hitTestObject);
-
-            _runDesigner = runDesigner;
+            _runDesigner = CreateRunDesigner(hitTestObject);
 
             // This widens the hit area by 3 units around objects so that thin annotations can
             // still be clicked.
@@ -143,19 +139,19 @@ namespace Leadtools.MedicalViewer
             // fails the ruler test below, and null is returned.
             if (theSelectedObject is AnnSelectionObject)
             {
-                AnnSelectionObject temp = (AnnSelectionObject)theSelectedObject;
+                AnnSelectionObject selection = (AnnSelectionObject)theSelectedObject;
 
-                for (int i = 0; i < temp.SelectedObjects.Count; i++)
+                for (int i = 0; i < selection.SelectedObjects.Count; i++)
                 {
-                    if (temp.SelectedObjects[i] as AnnPolyRulerObject != null)
+                    if (selection.SelectedObjects[i] is AnnPolyRulerObject)
                     {
-                        theSelectedObject = temp.SelectedObjects[i];
+                        theSelectedObject = selection.SelectedObjects[i];
                         break;
                     }
                 }
             }
 
-            if (theSelectedObject as AnnPolyRulerObject != null)
+            if (theSelectedObject is AnnPolyRulerObject)
             {
                 AnnPolyRulerObject annRuler = (AnnPolyRulerObject)theSelectedObject;
                 // The length is taken at scale 1.0 so that it is in unscaled image units,
@@ -399,8 +395,7 @@ namespace Leadtools.MedicalViewer
         {
             // Both enables each axis, so AllowedX and AllowedY can both be true for one
             // calibration.
-            bool xAllowed = (axis == MedicalViewerCalibrationAxis.Both) || (axis == MedicalViewerCalibrationAxis.XAxis);
-            return xAllowed;
+            return (axis == MedicalViewerCalibrationAxis.Both) || (axis == MedicalViewerCalibrationAxis.XAxis);
         }
        
        /// <summary>
@@ -408,8 +403,7 @@ namespace Leadtools.MedicalViewer
        /// </summary>
         private bool AllowedY(MedicalViewerCalibrationAxis axis)
         {
-            bool yAllowed = (axis == MedicalViewerCalibrationAxis.Both) || (axis == MedicalViewerCalibrationAxis.YAxis);
-            return yAllowed;
+            return (axis == MedicalViewerCalibrationAxis.Both) || (axis == MedicalViewerCalibrationAxis.YAxis);
         }
 
         // Makes the rulers of the sub-cell's annotation container measure with the resolution on
