@@ -783,35 +783,35 @@ namespace Leadtools.MedicalViewer
          // without an id maps to -1.
          switch (uAction)
          {
-            case 0:
-            case 7:
-            case 8:
-            case 9:
-            case 10:
-            case 11:
-            case 12:
-            case 13:
-            case 32:
-            case 33:
-            case 34:
-            case 35:
-            case 36:
-            case 37:
-            case 38:
-            case 39:
-            case 40:
-            case 41:
-            case 42:
-            case 43:
-            case 44:
-            case 45:
-            case 46:
-            case 47:
-            case 48:
-            case 49:
-            case 50:
-            case 51:
-            case 52:
+            case (uint)MedicalViewerActionType.None:
+            case (uint)MedicalViewerActionType.AnnotationRuler:
+            case (uint)MedicalViewerActionType.AnnotationAngle:
+            case (uint)MedicalViewerActionType.AnnotationText:
+            case (uint)MedicalViewerActionType.AnnotationArrow:
+            case (uint)MedicalViewerActionType.AnnotationRectangle:
+            case (uint)MedicalViewerActionType.AnnotationEllipse:
+            case (uint)MedicalViewerActionType.AnnotationHilite:
+            case (uint)MedicalViewerActionType.AnnotationLine:
+            case (uint)MedicalViewerActionType.AnnotationPolyline:
+            case (uint)MedicalViewerActionType.AnnotationPolygon:
+            case (uint)MedicalViewerActionType.AnnotationCurve:
+            case (uint)MedicalViewerActionType.AnnotationClosedCurve:
+            case (uint)MedicalViewerActionType.AnnotationTextPointer:
+            case (uint)MedicalViewerActionType.AnnotationFreeHand:
+            case (uint)MedicalViewerActionType.AnnotationTextRollup:
+            case (uint)MedicalViewerActionType.AnnotationNote:
+            case (uint)MedicalViewerActionType.AnnotationStamp:
+            case (uint)MedicalViewerActionType.AnnotationHotSpot:
+            case (uint)MedicalViewerActionType.AnnotationFreeHandHotSpot:
+            case (uint)MedicalViewerActionType.AnnotationButton:
+            case (uint)MedicalViewerActionType.AnnotationPoint:
+            case (uint)MedicalViewerActionType.AnnotationPolyRuler:
+            case (uint)MedicalViewerActionType.AnnotationCrossProduct:
+            case (uint)MedicalViewerActionType.AnnotationRedaction:
+            case (uint)MedicalViewerActionType.AnnotationEncrypt:
+            case (uint)MedicalViewerActionType.AnnotationAudio:
+            case (uint)MedicalViewerActionType.AnnotationMedia:
+            case (uint)MedicalViewerActionType.AnnotationRubberStamp:
                return true;
 
          } //switch
@@ -990,63 +990,63 @@ namespace Leadtools.MedicalViewer
       {
          switch (uAction)
          {
-            case 0:
+            case (uint)MedicalViewerActionType.None:
                return -1;
-            case 7:
+            case (uint)MedicalViewerActionType.AnnotationRuler:
                return -23;
-            case 8:
+            case (uint)MedicalViewerActionType.AnnotationAngle:
                return -25;
-            case 9:
+            case (uint)MedicalViewerActionType.AnnotationText:
                return -12;
-            case 10:
+            case (uint)MedicalViewerActionType.AnnotationArrow:
                return -9;
-            case 11:
+            case (uint)MedicalViewerActionType.AnnotationRectangle:
                return -3;
-            case 12:
+            case (uint)MedicalViewerActionType.AnnotationEllipse:
                return -4;
-            case 13:
+            case (uint)MedicalViewerActionType.AnnotationHilite:
                return -11;
-            case 32:
+            case (uint)MedicalViewerActionType.AnnotationLine:
                return -2;
-            case 33:
+            case (uint)MedicalViewerActionType.AnnotationPolyline:
                return -5;
-            case 34:
+            case (uint)MedicalViewerActionType.AnnotationPolygon:
                return -6;
-            case 35:
+            case (uint)MedicalViewerActionType.AnnotationCurve:
                return -7;
-            case 36:
+            case (uint)MedicalViewerActionType.AnnotationClosedCurve:
                return -8;
-            case 37:
+            case (uint)MedicalViewerActionType.AnnotationTextPointer:
                return -14;
-            case 38:
+            case (uint)MedicalViewerActionType.AnnotationFreeHand:
                return -10;
-            case 39:
+            case (uint)MedicalViewerActionType.AnnotationTextRollup:
                return -13;
-            case 40:
+            case (uint)MedicalViewerActionType.AnnotationNote:
                return -15;
-            case 41:
+            case (uint)MedicalViewerActionType.AnnotationStamp:
                return -16;
-            case 42:
+            case (uint)MedicalViewerActionType.AnnotationHotSpot:
                return -18;
-            case 43:
+            case (uint)MedicalViewerActionType.AnnotationFreeHandHotSpot:
                return -19;
-            case 44:
+            case (uint)MedicalViewerActionType.AnnotationButton:
                return -20;
-            case 45:
+            case (uint)MedicalViewerActionType.AnnotationPoint:
                return -21;
-            case 46:
+            case (uint)MedicalViewerActionType.AnnotationPolyRuler:
                return -24;
-            case 47:
+            case (uint)MedicalViewerActionType.AnnotationCrossProduct:
                return -26;
-            case 48:
+            case (uint)MedicalViewerActionType.AnnotationRedaction:
                return -22;
-            case 49:
+            case (uint)MedicalViewerActionType.AnnotationEncrypt:
                return -27;
-            case 50:
+            case (uint)MedicalViewerActionType.AnnotationAudio:
                return -28;
-            case 51:
+            case (uint)MedicalViewerActionType.AnnotationMedia:
                return -30;
-            case 52:
+            case (uint)MedicalViewerActionType.AnnotationRubberStamp:
                return -17;
          } //switch
          return -1;
