@@ -73,7 +73,7 @@ namespace Leadtools.MedicalViewer
       float _LocationX = 0;
       float _LocationY = 0;
 
-      Leadtools.Annotations.Engine.AnnRubberStampType _defaultDefaultRubberStampType;
+      Leadtools.Annotations.Engine.AnnRubberStampType _defaultRubberStampType;
       internal MedicalViewerCollection<MedicalViewerSubCell> _subCells;
       int _subCellIndex;
       MedicalViewerActionType _annotationType;

@@ -674,12 +674,12 @@ namespace Leadtools.MedicalViewer
       {
          get
          {
-            return _defaultDefaultRubberStampType;
+            return _defaultRubberStampType;
          }
 
          set
          {
-            _defaultDefaultRubberStampType = value;
+            _defaultRubberStampType = value;
          }
       }
 
