@@ -46,7 +46,7 @@ namespace Leadtools.MedicalViewer
       internal Leadtools.Annotations.Engine.AnnSolidColorBrush _currentBrush;
       bool _annotationPrecedency;
       bool _keepDrawingAnnotation;
-      bool EditText;
+      bool _editingText;
       Leadtools.Annotations.Automation.AnnAutomation _automationObject;
       Leadtools.Annotations.Automation.AnnAutomationManager _automation;
       internal bool _startSelection;
@@ -73,7 +73,7 @@ namespace Leadtools.MedicalViewer
       float _LocationX = 0;
       float _LocationY = 0;
 
-      Leadtools.Annotations.Engine.AnnRubberStampType _defaultDefaultRubberStampType;
+      Leadtools.Annotations.Engine.AnnRubberStampType _defaultRubberStampType;
       internal MedicalViewerCollection<MedicalViewerSubCell> _subCells;
       int _subCellIndex;
       MedicalViewerActionType _annotationType;
@@ -245,22 +245,19 @@ namespace Leadtools.MedicalViewer
          TextBox textBox = new TextBox();
 
          var rect = e.Bounds;
-         var _rect = new System.Drawing.Rectangle((int)rect.Left, (int)rect.Top, (int)rect.Width, (int)rect.Height);
+         var boxRect = new System.Drawing.Rectangle((int)rect.Left, (int)rect.Top, (int)rect.Width, (int)rect.Height);
          // The box is 12 pixels larger on each side than the text bounds, so it is 24 pixels wider
          // and taller.
-         _rect.Inflate(12, 12);
+         boxRect.Inflate(12, 12);
 
-         var loc = _rect.Location;
-         textBox.Location = loc;
-         var size = _rect.Size;
-         textBox.Size = size;
+         textBox.Location = boxRect.Location;
+         textBox.Size = boxRect.Size;
          textBox.AutoSize = false;
          textBox.Tag = e.TextObject;
          textBox.Text = e.TextObject.Text;
          // The brush color is stored as a color name string and is converted back to a
          // System.Drawing.Color.
-         System.Drawing.Color color = System.Drawing.Color.FromName(((Leadtools.Annotations.Engine.AnnSolidColorBrush)e.TextObject.TextForeground).Color);
-         textBox.ForeColor = color;
+         textBox.ForeColor = System.Drawing.Color.FromName(((Leadtools.Annotations.Engine.AnnSolidColorBrush)e.TextObject.TextForeground).Color);
          textBox.Font = Leadtools.Annotations.Rendering.AnnWinFormsRenderingEngine.ToFont(e.TextObject.Font);
          textBox.WordWrap = false;
          textBox.AcceptsReturn = true;
@@ -275,8 +272,8 @@ namespace Leadtools.MedicalViewer
          textBox.Focus();
          textBox.SelectAll();
 
-         // EditText remains true until RemoveText runs, which happens when the box loses focus.
-         EditText = true;
+         // _editingText remains true until RemoveText runs, which happens when the box loses focus.
+         _editingText = true;
       }
 
       void ParentChangedMethod(object sender, EventArgs args)
@@ -294,7 +291,7 @@ namespace Leadtools.MedicalViewer
          }
 
          // If it's in our control, __add
-         if (currentCell.Parent as MedicalViewer != null)
+         if (currentCell.Parent is MedicalViewer)
          {
             viewer = (MedicalViewer)currentCell.Parent;
 
@@ -315,7 +312,7 @@ namespace Leadtools.MedicalViewer
       {
          foreach (Control control in Controls)
          {
-            if (control as TextBox != null)
+            if (control is TextBox)
             {
                Leadtools.Annotations.Engine.AnnTextObject textObject = (Leadtools.Annotations.Engine.AnnTextObject)control.Tag;
 
@@ -338,7 +335,7 @@ namespace Leadtools.MedicalViewer
             }
          }
 
-         EditText = false;
+         _editingText = false;
       }
       #endregion
 
@@ -362,8 +359,7 @@ namespace Leadtools.MedicalViewer
 
       void InitSynchronization()
       {
-         MedicalViewerSynchronization newSynchronization = new MedicalViewerSynchronization(this);
-         _synchronization = newSynchronization;
+         _synchronization = new MedicalViewerSynchronization(this);
          _synchronization.InitActionsCollection();
       }
 
@@ -668,18 +664,17 @@ namespace Leadtools.MedicalViewer
          System.Drawing.Graphics g = System.Drawing.Graphics.FromHdc(hdc);
          g.SetClip(clipRect);
 
-         if (this as MedicalViewerPanoramicCell != null)
+         if (this is MedicalViewerPanoramicCell)
          {
             MedicalViewerPanoramicCell cell = (MedicalViewerPanoramicCell)this;
-            // These hold the bottom and top edges despite their names. d is their absolute
-            // difference, which is the cell height.
-            int height = (*pStruct).cell.bottom;
-            int width = (*pStruct).cell.top;
-            int d = height - width;
+            // The cell height is the absolute difference of the bottom and top edges.
+            int cellBottom = (*pStruct).cell.bottom;
+            int cellTop = (*pStruct).cell.top;
+            int cellHeight = cellBottom - cellTop;
 
-            if (d < 0)
+            if (cellHeight < 0)
             {
-               d = width - height;
+               cellHeight = cellTop - cellBottom;
             }
 
             MedicalViewerMPRPolygon polygon = cell.Polygon;
@@ -700,8 +695,8 @@ namespace Leadtools.MedicalViewer
 
             // Labeled lines begin a quarter of the way down the cell. Unlabeled lines start a
             // further 1/20 of the height lower, so they look shorter.
-            int y = d / 4 + (*pStruct).cell.top;
-            int lineHeight = d / 20;
+            int y = cellHeight / 4 + (*pStruct).cell.top;
+            int lineHeight = cellHeight / 20;
 
 
             int bottom = (*pStruct).cell.bottom - 1;
@@ -712,8 +707,8 @@ namespace Leadtools.MedicalViewer
             stringFormat.LineAlignment = StringAlignment.Far;
             for (int i = 0; i < polygon.ParaxialCuts.Count; i++)
             {
-               MedicalViewerParaxialCutCell pc = polygon.ParaxialCuts[i];
-               if (!pc.ShowLines)
+               MedicalViewerParaxialCutCell paraxialCut = polygon.ParaxialCuts[i];
+               if (!paraxialCut.ShowLines)
                {
                   continue;
                }
@@ -721,37 +716,37 @@ namespace Leadtools.MedicalViewer
                // The start and end are distances along the polygon up to this segment's vertex and
                // the next one. They are scaled to screen pixels by the display ratio and offset by
                // the cell's left edge.
-               int start = (int)(FindDistance(polygon.Points, pc.PolygonLineIndex) * imageRatio + 0.5) + (*pStruct).cell.left;
-               int end = (int)(FindDistance(polygon.Points, pc.PolygonLineIndex + 1) * imageRatio + 0.5) + (*pStruct).cell.left;
-               float dis = (float)(pc.ParaxialDistance * imageRatio);
+               int start = (int)(FindDistance(polygon.Points, paraxialCut.PolygonLineIndex) * imageRatio + 0.5) + (*pStruct).cell.left;
+               int end = (int)(FindDistance(polygon.Points, paraxialCut.PolygonLineIndex + 1) * imageRatio + 0.5) + (*pStruct).cell.left;
+               float spacing = paraxialCut.ParaxialDistance * imageRatio;
 
-               int c = 1;
+               int labelInterval = 1;
 
-               // If slice lines are closer than 14 pixels, only every c-th line gets a full-height
-               // line and a label. For example, dis = 5 gives c = ceil(2.8) = 3, so every third
-               // line is labeled.
-               if (dis < 14)
+               // If slice lines are closer than 14 pixels, only every labelInterval-th line gets a
+               // full-height line and a label. For example, spacing = 5 gives labelInterval =
+               // ceil(2.8) = 3, so every third line is labeled.
+               if (spacing < 14)
                {
-                  c = (int)Math.Ceiling(14 / dis);
+                  labelInterval = (int)Math.Ceiling(14 / spacing);
                }
 
-               // s starts one step before start, so the first pass through the loop lands exactly
-               // on start.
-               float s = start - dis;
-               int activeSubCell = pc.ActiveSubCell;
+               // position starts one step before start, so the first pass through the loop lands
+               // exactly on start.
+               float position = start - spacing;
+               int activeSubCell = paraxialCut.ActiveSubCell;
 
                int count = 0;
-               Pen activePen = new Pen(pc.ActiveLineColor, 2);
-               Pen pen = new Pen(pc.LinesColor);
-               for (int j = 0; j < polygon._numberOfSlices[pc.PolygonLineIndex]; j++)
+               Pen activePen = new Pen(paraxialCut.ActiveLineColor, 2);
+               Pen pen = new Pen(paraxialCut.LinesColor);
+               for (int j = 0; j < polygon._numberOfSlices[paraxialCut.PolygonLineIndex]; j++)
                {
-                  s += dis;
-                  int count1 = (int)(s + 0.5);
+                  position += spacing;
+                  int lineX = (int)(position + 0.5);
 
 
-                  // count cycles through 1..c, so the labeled line is the one where count reaches
-                  // c. With c = 1, every line is labeled.
-                  if (count == c)
+                  // count cycles through 1..labelInterval, so the labeled line is the one where
+                  // count reaches labelInterval. With labelInterval = 1, every line is labeled.
+                  if (count == labelInterval)
                   {
                      count = 0;
                   }
@@ -759,40 +754,40 @@ namespace Leadtools.MedicalViewer
 
                   // Lines before the cell's left origin or at or past the segment end are skipped,
                   // but they still advance count.
-                  if (count1 >= 0 && count1 < end)
+                  if (lineX >= 0 && lineX < end)
                   {
                      if (activeSubCell == j)
                      {
-                        if (count == c)
+                        if (count == labelInterval)
                         {
-                           g.DrawLine(activePen, count1, (int)y, count1, (int)bottom);
+                           g.DrawLine(activePen, lineX, y, lineX, bottom);
 
                            // The label is drawn twice, once in black offset down and right and
                            // once in front, so it stays readable on any image.
-                           PointF pt = new PointF(count1 + 1, (int)y + 1);
+                           PointF pt = new PointF(lineX + 1, y + 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.Black, pt, stringFormat);
-                           PointF pt2 = new PointF(count1, (int)y - 1);
+                           PointF pt2 = new PointF(lineX, y - 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.White, pt2, stringFormat);
                         }
                         else
                         {
-                           g.DrawLine(activePen, count1, lineHeight + (int)y, count1, (int)bottom);
+                           g.DrawLine(activePen, lineX, lineHeight + y, lineX, bottom);
                         }
                      }
                      else
                      {
-                        if (count == c)
+                        if (count == labelInterval)
                         {
-                           g.DrawLine(pen, count1, (int)y, count1, (int)bottom);
+                           g.DrawLine(pen, lineX, y, lineX, bottom);
 
-                           PointF pt = new PointF(count1 + 1, (int)y + 1);
+                           PointF pt = new PointF(lineX + 1, y + 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.Black, pt, stringFormat);
-                           PointF pt2 = new PointF(count1, (int)y - 1);
+                           PointF pt2 = new PointF(lineX, y - 1);
                            g.DrawString(j.ToString(), textFont, System.Drawing.Brushes.Gray, pt2, stringFormat);
                         }
                         else
                         {
-                           g.DrawLine(pen, count1, lineHeight + (int)y, count1, (int)bottom);
+                           g.DrawLine(pen, lineX, lineHeight + y, lineX, bottom);
                         }
                      }
                   }
