@@ -25,22 +25,22 @@ namespace Leadtools.MedicalViewer
   public partial class MedicalViewerCell : MedicalViewerBaseCell
   {
     #region Events
-    EventHandler<MedicalViewerRequestedFramesInformationEventArgs> wp;
+    EventHandler<MedicalViewerRequestedFramesInformationEventArgs> _framesRequestedHandlers;
     private event EventHandler<MedicalViewerRequestedFramesInformationEventArgs> _framesRequested
     {
       // Synchronized accessors lock on this instance while subscribing, so concurrent adds and
       // removes do not lose handlers.
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wp += value; }
+      add { _framesRequestedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wp -= value; }
+      remove { _framesRequestedHandlers -= value; }
     }
 
     protected void raise__framesRequested(object sender, MedicalViewerRequestedFramesInformationEventArgs e)
     {
       // The delegate is copied to a local first, so a handler removed on another thread between
       // the check and the call cannot leave a null to invoke.
-      EventHandler<MedicalViewerRequestedFramesInformationEventArgs> handler = wp;
+      EventHandler<MedicalViewerRequestedFramesInformationEventArgs> handler = _framesRequestedHandlers;
       if (handler != null)
         handler(sender, e);
     }
@@ -54,178 +54,178 @@ namespace Leadtools.MedicalViewer
       remove { _framesRequested -= value; }
     }
 
-    EventHandler<MedicalViewerFramesLoadedEventArgs> wq;
+    EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoadedHandlers;
     private event EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoaded
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wq += value; }
+      add { _framesLoadedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wq -= value; }
+      remove { _framesLoadedHandlers -= value; }
     }
 
     protected void raise__framesLoaded(object sender, MedicalViewerFramesLoadedEventArgs e)
     {
-      EventHandler<MedicalViewerFramesLoadedEventArgs> handler = wq;
+      EventHandler<MedicalViewerFramesLoadedEventArgs> handler = _framesLoadedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerAnimationInformationEventArgs> wr;
+    EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStartedHandlers;
     private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStarted
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wr += value; }
+      add { _animationStartedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wr -= value; }
+      remove { _animationStartedHandlers -= value; }
     }
 
     protected void raise__animationStarted(object sender, MedicalViewerAnimationInformationEventArgs e)
     {
-      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = wr;
+      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = _animationStartedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerAnimationInformationEventArgs> ws;
+    EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStoppedHandlers;
     private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStopped
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { ws += value; }
+      add { _animationStoppedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { ws -= value; }
+      remove { _animationStoppedHandlers -= value; }
     }
 
     protected void raise__animationStopped(object sender, MedicalViewerAnimationInformationEventArgs e)
     {
-      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = ws;
+      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = _animationStoppedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerPlaneCutLineEventArgs> wt;
+    EventHandler<MedicalViewerPlaneCutLineEventArgs> _planeCutLineClickedHandlers;
     private event EventHandler<MedicalViewerPlaneCutLineEventArgs> _planeCutLineClicked
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wt += value; }
+      add { _planeCutLineClickedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wt -= value; }
+      remove { _planeCutLineClickedHandlers -= value; }
     }
 
     protected void raise__planeCutLineClicked(object sender, MedicalViewerPlaneCutLineEventArgs e)
     {
-      EventHandler<MedicalViewerPlaneCutLineEventArgs> handler = wt;
+      EventHandler<MedicalViewerPlaneCutLineEventArgs> handler = _planeCutLineClickedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerUIChangedEventArgs> wu;
+    EventHandler<MedicalViewerUIChangedEventArgs> _UIChangedHandlers;
     private event EventHandler<MedicalViewerUIChangedEventArgs> _UIChanged
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wu += value; }
+      add { _UIChangedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wu -= value; }
+      remove { _UIChangedHandlers -= value; }
     }
 
     protected void raise__UIChanged(object sender, MedicalViewerUIChangedEventArgs e)
     {
-      EventHandler<MedicalViewerUIChangedEventArgs> handler = wu;
+      EventHandler<MedicalViewerUIChangedEventArgs> handler = _UIChangedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> wv;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseMoveHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseMove
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wv += value; }
+      add { _userActionMouseMoveHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wv -= value; }
+      remove { _userActionMouseMoveHandlers -= value; }
     }
 
     protected void raise__userActionMouseMove(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = wv;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseMoveHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> ww;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseUpHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseUp
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { ww += value; }
+      add { _userActionMouseUpHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { ww -= value; }
+      remove { _userActionMouseUpHandlers -= value; }
     }
 
     protected void raise__userActionMouseUp(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = ww;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseUpHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> wx;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseDownHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseDown
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wx += value; }
+      add { _userActionMouseDownHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wx -= value; }
+      remove { _userActionMouseDownHandlers -= value; }
     }
 
     protected void raise__userActionMouseDown(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = wx;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseDownHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> wy;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseWheelHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseWheel
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wy += value; }
+      add { _userActionMouseWheelHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wy -= value; }
+      remove { _userActionMouseWheelHandlers -= value; }
     }
 
     protected void raise__userActionMouseWheel(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = wy;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseWheelHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerKeyEventArgs> wz;
+    EventHandler<MedicalViewerKeyEventArgs> _userActionKeyUpHandlers;
     private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyUp
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wz += value; }
+      add { _userActionKeyUpHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wz -= value; }
+      remove { _userActionKeyUpHandlers -= value; }
     }
 
     protected void raise__userActionKeyUp(object sender, MedicalViewerKeyEventArgs e)
     {
-      EventHandler<MedicalViewerKeyEventArgs> handler = wz;
+      EventHandler<MedicalViewerKeyEventArgs> handler = _userActionKeyUpHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerKeyEventArgs> xa;
+    EventHandler<MedicalViewerKeyEventArgs> _userActionKeyDownHandlers;
     private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyDown
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { xa += value; }
+      add { _userActionKeyDownHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { xa -= value; }
+      remove { _userActionKeyDownHandlers -= value; }
     }
 
     protected void raise__userActionKeyDown(object sender, MedicalViewerKeyEventArgs e)
     {
-      EventHandler<MedicalViewerKeyEventArgs> handler = xa;
+      EventHandler<MedicalViewerKeyEventArgs> handler = _userActionKeyDownHandlers;
       if (handler != null)
         handler(sender, e);
     }

@@ -243,22 +243,22 @@ namespace Leadtools.MedicalViewer
 
       #region PrePaint
       //PrePaint
-      EventHandler<MedicalViewerPaintInformationEventArgs> wl;
+      EventHandler<MedicalViewerPaintInformationEventArgs> _prePaintHandlers;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _prePaint
       {
          // Synchronized accessors lock on the instance, so concurrent subscriptions to the backing
          // delegate cannot lose a handler.
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wl += value; }
+         add { _prePaintHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wl -= value; }
+         remove { _prePaintHandlers -= value; }
       }
 
       protected void raise__prePaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
       {
          // The delegate is copied to a local first, so a handler removed on another thread between
          // the null check and the call cannot cause a null invocation.
-         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wl;
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = _prePaintHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -302,18 +302,18 @@ namespace Leadtools.MedicalViewer
 
       #region PostPaint
       //PostPaint
-      EventHandler<MedicalViewerPaintInformationEventArgs> wm;
+      EventHandler<MedicalViewerPaintInformationEventArgs> _postPaintHandlers;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _postPaint
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wm += value; }
+         add { _postPaintHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wm -= value; }
+         remove { _postPaintHandlers -= value; }
       }
 
       protected void raise__postPaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
       {
-         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wm;
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = _postPaintHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -355,18 +355,18 @@ namespace Leadtools.MedicalViewer
 
       #region RegisterPaintImageCallback
 
-      EventHandler<MedicalViewerPaintInformationEventArgs> wn;
+      EventHandler<MedicalViewerPaintInformationEventArgs> _paintImageHandlers;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _paintImage
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wn += value; }
+         add { _paintImageHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wn -= value; }
+         remove { _paintImageHandlers -= value; }
       }
 
       protected void raise__paintImage(System.Object sender, MedicalViewerPaintInformationEventArgs e)
       {
-         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wn;
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = _paintImageHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -409,18 +409,18 @@ namespace Leadtools.MedicalViewer
       #endregion
 
       #region RegisterPanoramicDataRequestCallback
-      EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> wo;
+      EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> _panoramicDataRequestedHandlers;
       private event EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> _panoramicDataRequested
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wo += value; }
+         add { _panoramicDataRequestedHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wo -= value; }
+         remove { _panoramicDataRequestedHandlers -= value; }
       }
 
       protected void raise__panoramicDataRequested(System.Object sender, MedicalViewerPanoramicDataRequestedEventArgs e)
       {
-         EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> handler = wo;
+         EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> handler = _panoramicDataRequestedHandlers;
          if (handler != null)
             handler(sender, e);
       }
