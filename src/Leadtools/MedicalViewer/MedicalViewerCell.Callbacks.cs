@@ -737,25 +737,25 @@ namespace Leadtools.MedicalViewer
     #endregion
 
     #region DrawAnnotationOverMagnifyGlass
-    internal unsafe int DrawAnnotationOverMagnifyGlass(NativeMethods.tagANNOTATIONSTRUCT* pStructs)
+    internal unsafe int DrawAnnotationOverMagnifyGlass(NativeMethods.tagANNOTATIONSTRUCT* pStruct)
     {
-      IntPtr hMemDC = new IntPtr(((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->hMemDC);
+      IntPtr hMemDC = new IntPtr(pStruct->hMemDC);
 
-      Graphics Graphics = Graphics.FromHdc(hMemDC);
+      Graphics graphics = Graphics.FromHdc(hMemDC);
 
-      double CellFactorHeight = (double)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->Height;
-      double CellFactorWidth = (double)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->Width;
-      int CellNewLocationOffsetX = (int)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetX;
-      int CellNewLocationOffsetY = (int)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetY;
+      double CellFactorHeight = pStruct->Height;
+      double CellFactorWidth = pStruct->Width;
+      int CellNewLocationOffsetX = (int)pStruct->NewLocationOffsetX;
+      int CellNewLocationOffsetY = (int)pStruct->NewLocationOffsetY;
 
-      int MovableWidth = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.right -
-                         ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.left;
+      int MovableWidth = pStruct->rcMove.right -
+                         pStruct->rcMove.left;
       // Half the move-rectangle width is added to the X translation. A 200-pixel-wide rectangle
       // moves annotations right by 100.
       MovableWidth = MovableWidth >> 1;
 
-      int MovableHeight = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.bottom -
-                          ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.top;
+      int MovableHeight = pStruct->rcMove.bottom -
+                          pStruct->rcMove.top;
 
       int MovableHeightTemp = MovableHeight;
       // The height is made positive before use, and half of it is applied to Y, so a rectangle
@@ -763,40 +763,38 @@ namespace Leadtools.MedicalViewer
       if (MovableHeightTemp < 0)
         MovableHeight = MovableHeightTemp * -1;
 
-      LeadMatrix Matrix2;
-      LeadMatrix Matrix3;
+      LeadMatrix savedTransform;
+      LeadMatrix glassTransform;
 
-      AnnContainer Container = _subCells[((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->CellIndex]._container;
+      AnnContainer Container = _subCells[pStruct->CellIndex]._container;
 
       // The current transform is cloned before the temporary magnifier transform is installed, and
       // it is restored after rendering.
-      LeadMatrix matrix = Container.Mapper.Transform;
-      Matrix2 = matrix.Clone();
+      savedTransform = Container.Mapper.Transform.Clone();
 
-      LeadMatrix matrix2 = Container.Mapper.Transform;
-      Matrix3 = matrix2.Clone();
-      Matrix3.SetIdentity();
+      glassTransform = Container.Mapper.Transform.Clone();
+      glassTransform.SetIdentity();
 
       // The zoom percentages become scale factors as in ANNECB_SETZOOM, so 150 gives 1.5.
-      Matrix3.Scale((CellFactorHeight / 100), (CellFactorWidth / 100));
+      glassTransform.Scale((CellFactorHeight / 100), (CellFactorWidth / 100));
 
-      int MoveSize = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->StretchSize;
+      int MoveSize = pStruct->StretchSize;
 
-      int x = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->x;
-      int y = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->y;
+      int x = pStruct->x;
+      int y = pStruct->y;
 
       // StretchSize is a percentage of magnification. At 200, a point 10 pixels from the cell
       // offset lands 20 pixels from it.
       float Factor = (float)(MoveSize) / 100;
 
-      Matrix3.Translate((double)(((x - CellNewLocationOffsetX) * Factor) + (MovableWidth)),
+      glassTransform.Translate((((x - CellNewLocationOffsetX) * Factor) + (MovableWidth)),
 
-                        (double)(((y - CellNewLocationOffsetY) * Factor) + (MovableHeight >> 1)));
+                        (((y - CellNewLocationOffsetY) * Factor) + (MovableHeight >> 1)));
 
-      Container.Mapper.UpdateTransform(Matrix3);
+      Container.Mapper.UpdateTransform(glassTransform);
 
-      int Bottom1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.bottom;
-      int Top1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.top;
+      int Bottom1 = pStruct->rcDraw.bottom;
+      int Top1 = pStruct->rcDraw.top;
 
       int Height1 = Bottom1 - Top1;
 
@@ -810,21 +808,21 @@ namespace Leadtools.MedicalViewer
 
 
 
-      int Left1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.left;
-      int Right1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.right;
+      int Left1 = pStruct->rcDraw.left;
+      int Right1 = pStruct->rcDraw.right;
 
       int Width1 = Right1 - Left1;
 
       LeadRectD draw = LeadRectD.Create(Left1, Top1, Width1, Height2);
 
-      RenderContainer(Graphics, _renderingEngine, Container, draw);
+      RenderContainer(graphics, _renderingEngine, Container, draw);
       // The saved transform is restored so later normal painting uses the cell's own mapping, not
       // the magnifier's.
-      Container.Mapper.UpdateTransform(Matrix2);
+      Container.Mapper.UpdateTransform(savedTransform);
 
       // The Graphics wraps a device context owned by the native side, so only the managed wrapper
       // is released here.
-      PrivateUtilities.CallDispose(Graphics);
+      PrivateUtilities.CallDispose(graphics);
 
       return 1;
     }
