@@ -307,7 +307,7 @@ namespace Leadtools.MedicalViewer
           {
             // For 8 bits or fewer the table is installed as the fused copy's palette and has
             // 2^BitsPerPixel entries, so an 8-bit image gets 256 colours and a 4-bit one 16.
-            uint count = (uint)(1u << Source.BitsPerPixel);
+            uint count = 1u << Source.BitsPerPixel;
             RasterColor[] lut = new RasterColor[count];
 
             // The colours arrive packed with red in the low byte, then green, then blue.
@@ -463,7 +463,7 @@ namespace Leadtools.MedicalViewer
           {
             // Only paraxial cut cells react to a change, by refreshing the polygon's parent and
             // panoramic cells so they redraw it.
-            if (this as MedicalViewerParaxialCutCell != null)
+            if (this is MedicalViewerParaxialCutCell)
             {
               MedicalViewerMPRPolygon currentPolygon = ((MedicalViewerParaxialCutCell)this).Polygon;
 
@@ -504,7 +504,7 @@ namespace Leadtools.MedicalViewer
                 return 1;
 
               // The page is passed 1-based, matching RasterImage.Page.
-              ApplyImagePerspective(iPage + 1, (uint)((NativeMethods.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
+              ApplyImagePerspective(iPage + 1, ((NativeMethods.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
             }
           }
           break;
@@ -536,7 +536,7 @@ namespace Leadtools.MedicalViewer
               // Each container's visibility and enabled state follow the native sub-cell
               // visibility. The active sub-cell's container becomes the automation's active
               // container even when it is hidden.
-              bool bValue = NativeMethods.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0 ? true : false;
+              bool bValue = NativeMethods.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0;
 
               container.IsVisible = bValue;
               container.IsEnabled = bValue;
@@ -880,8 +880,7 @@ namespace Leadtools.MedicalViewer
       Region Region = null;
       if (hRgn != IntPtr.Zero)
       {
-        IntPtr hRng = hRgn;
-        Region = Region.FromHrgn(hRng);
+        Region = Region.FromHrgn(hRgn);
       }
 
       RasterRegionXForm Xform = new RasterRegionXForm();
@@ -1033,15 +1032,14 @@ namespace Leadtools.MedicalViewer
         case MedicalViewer3DRequestedInformationType.Get3DPerspective:
           // These volume queries are sent only to MPR cells. On any other cell type the cast
           // throws. The event's source is the MPR cell's 3D holder, not the shared _source.
-          MedicalViewerMPRCell MPRCell = (MedicalViewerMPRCell)this;
-          Event3D._source = MPRCell.Control3DHolder;
+          Event3D._source = ((MedicalViewerMPRCell)this).Control3DHolder;
 
           Event3D.uMPRType = (*pInfo3D).uMPR;
           break;
         case MedicalViewer3DRequestedInformationType.Set3DPerspective:
           Event3D._source = _source;
           // A nonzero print mode asks the handler to update scrolling along with the perspective.
-          Event3D._updateScroll = (((*pInfo3D).PrintMode == 0)) ? false : true;
+          Event3D._updateScroll = (*pInfo3D).PrintMode != 0;
           break;
         case MedicalViewer3DRequestedInformationType.GetCross3DPoint:
           break;
