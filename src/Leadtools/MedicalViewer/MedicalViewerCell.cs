@@ -212,11 +212,11 @@ namespace Leadtools.MedicalViewer
 
          foreach (MedicalViewerBaseCell cell in Synchronization.Objects[(int)MedicalViewerSynchronizationType.ServeAsMaster3DDataCells].Cells)
          {
-            IntPtr cell_thiscell;
-            IntPtr cell_thisviewerHWND;
-            cell_thisviewerHWND = this.Handle;
-            cell_thiscell = cell.Handle;
-            NativeMethods.AlignCellWithThis((HWND__*)cell_thiscell.ToPointer(), (HWND__*)cell_thisviewerHWND.ToPointer());
+            IntPtr cellHandle;
+            IntPtr thisHandle;
+            thisHandle = this.Handle;
+            cellHandle = cell.Handle;
+            NativeMethods.AlignCellWithThis((HWND__*)cellHandle.ToPointer(), (HWND__*)thisHandle.ToPointer());
          }
       }
 
@@ -700,8 +700,7 @@ namespace Leadtools.MedicalViewer
          if (image.PageCount > 1)
             throw new System.Exception("More than one page is sent");
 
-         int[] IndexArray = new int[] { index };
-         SetRequestedImage(image, IndexArray, MedicalViewerSetImageOptions.Insert);
+         SetRequestedImage(image, new int[] { index }, MedicalViewerSetImageOptions.Insert);
       }
 
       /// <summary>
@@ -1000,29 +999,21 @@ namespace Leadtools.MedicalViewer
             if (((int)actionType > 0) &&
                  ((int)actionType <= 4))
             {
-               IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
-               thisViewerHWND = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND.ToPointer(), (int)actionType, 1,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType, 1,
                                                    unchecked((uint)keyClass.MouseDown),
                                                    unchecked((uint)keyClass.Modifiers));
 
-               IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
-               thisViewerHWND2 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND2.ToPointer(), (int)actionType, 0,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType, 0,
                                                    unchecked((uint)keyClass.MouseUp),
                                                    unchecked((uint)keyClass.Modifiers));
             }
             else if ((int)actionType > 100)
             {
-               IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
-               thisViewerHWND2 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND2.ToPointer(), (int)actionType,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                 1,
                                                 unchecked((uint)keyClass.MouseDown),
                                                 unchecked((uint)keyClass.Modifiers));
-               IntPtr thisViewerHWND3;  // declare IntPtr to hold the native HWND
-               thisViewerHWND3 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND3.ToPointer(), (int)actionType,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                 0,
                                                 unchecked((uint)keyClass.MouseUp),
                                                 unchecked((uint)keyClass.Modifiers));
@@ -1036,15 +1027,11 @@ namespace Leadtools.MedicalViewer
                case MedicalViewerActionType.WindowLevel:
                case MedicalViewerActionType.Offset:
                case MedicalViewerActionType.Alpha:
-                  IntPtr thisViewerHWND4;  // declare IntPtr to hold the native HWND
-                  thisViewerHWND4 = Handle;
-                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND4.ToPointer(), (int)actionType,
+                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                    2,
                                                    unchecked((uint)keyClass.MouseLeft),
                                                    unchecked((uint)keyClass.Modifiers));
-                  IntPtr thisViewerHWND5;  // declare IntPtr to hold the native HWND
-                  thisViewerHWND5 = Handle;
-                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND5.ToPointer(), (int)actionType,
+                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                    3,
                                                    unchecked((uint)keyClass.MouseRight),
                                                    unchecked((uint)keyClass.Modifiers));
@@ -1053,16 +1040,12 @@ namespace Leadtools.MedicalViewer
                default:
                   if ((int)actionType > 100)
                   {
-                     IntPtr thisViewerHWND6;  // declare IntPtr to hold the native HWND
-                     thisViewerHWND6 = Handle;
-                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND6.ToPointer(), (int)actionType,
+                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                       2,
                                                       unchecked((uint)keyClass.MouseLeft),
                                                       unchecked((uint)keyClass.Modifiers));
 
-                     IntPtr thisViewerHWND7;  // declare IntPtr to hold the native HWND
-                     thisViewerHWND7 = Handle;
-                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND7.ToPointer(), (int)actionType,
+                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                       3,
                                                       unchecked((uint)keyClass.MouseRight),
                                                       unchecked((uint)keyClass.Modifiers));
@@ -1348,9 +1331,9 @@ namespace Leadtools.MedicalViewer
             LeadRectD rect = LeadRectD.Create(tempLeft, tempTop, tempWidth, tempHeight);
 
             //passing the container for the subcell to render it.
-            AnnContainer ScaleContainer = _subCells[pCellInfo->uSubCellIndex]._container;
+            AnnContainer container = _subCells[pCellInfo->uSubCellIndex]._container;
 
-            RenderContainer(graphics, _renderingEngine, ScaleContainer, rect);
+            RenderContainer(graphics, _renderingEngine, container, rect);
 
 
             //drawing the selection rectangle
@@ -1440,14 +1423,14 @@ namespace Leadtools.MedicalViewer
 
             graphics = System.Drawing.Graphics.FromHdc(tempDC);
             graphics.SetClip(tempCellBounds);
-            MedicalViewerPaintInformationEventArgs tempMine = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
+            MedicalViewerPaintInformationEventArgs paintInfo = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
                 tempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
-            raise_PrePaint(this, tempMine);
+            raise_PrePaint(this, paintInfo);
             // The Graphics is disposed here and again in finally. The second call is reached with
             // the same object, so CallDispose has to tolerate an already disposed Graphics.
             PrivateUtilities.CallDispose(graphics);
 
-            if (tempMine.Draw == false)
+            if (paintInfo.Draw == false)
             {
                return (int)CallbackReturnValue.CALLBACK_RETURN_FALSE;
             }
@@ -1479,9 +1462,9 @@ namespace Leadtools.MedicalViewer
             IntPtr TempDC = new IntPtr(pCellInfo->hDC);
             graphics = System.Drawing.Graphics.FromHdc(TempDC);
             graphics.SetClip(TempCellBounds);
-            MedicalViewerPaintInformationEventArgs TempIlvPaintInfoE = new MedicalViewerPaintInformationEventArgs(graphics, TempCellBounds,
+            MedicalViewerPaintInformationEventArgs paintInfo = new MedicalViewerPaintInformationEventArgs(graphics, TempCellBounds,
                 TempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
-            raise_PostPaint(this, TempIlvPaintInfoE);
+            raise_PostPaint(this, paintInfo);
          }
          finally
          {
@@ -1509,10 +1492,10 @@ namespace Leadtools.MedicalViewer
 
             graphics = System.Drawing.Graphics.FromHdc(tempDC);
             graphics.SetClip(tempCellBounds);
-            MedicalViewerPaintInformationEventArgs tempMine = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
+            MedicalViewerPaintInformationEventArgs paintInfo = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
                 tempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
-            raise_PaintImage(this, tempMine);
-            if (tempMine.Draw == false)
+            raise_PaintImage(this, paintInfo);
+            if (paintInfo.Draw == false)
             {
                return (int)CallbackReturnValue.CALLBACK_RETURN_FALSE;
             }
