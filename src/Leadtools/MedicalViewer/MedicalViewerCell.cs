@@ -574,7 +574,7 @@ namespace Leadtools.MedicalViewer
       /// <param name="text">The text displayed on the cell that has no image in it</param>
       public void SetNoImageText(string text)
       {
-         SubCell_SetNoImageText(-1, text);
+         SubCell_SetNoImageText((int)MedicalViewerCurrentSubCell.AllSubCells, text);
       }
 
       /// <summary>
@@ -667,7 +667,7 @@ namespace Leadtools.MedicalViewer
       {
          // -2 is another target selector passed through to the subcell helper. The reversed,
          // flipped, inverted and point queries below use it too.
-         SubCell_ConvertAnnotationToRegion(-2, combineMode, deleteAnnotation);
+         SubCell_ConvertAnnotationToRegion((int)MedicalViewerCurrentSubCell.CurrentSubCell, combineMode, deleteAnnotation);
       }
 
       #endregion
@@ -1368,7 +1368,7 @@ namespace Leadtools.MedicalViewer
       [return: MarshalAsAttribute(UnmanagedType.U1)]
       public bool IsImageReversed()
       {
-         return SubCell_IsImageReversed(-2);
+         return SubCell_IsImageReversed((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
       #endregion
 
@@ -1376,7 +1376,7 @@ namespace Leadtools.MedicalViewer
       [return: MarshalAsAttribute(UnmanagedType.U1)]
       public bool IsImageFlipped()
       {
-         return SubCell_IsImageFlipped(-2);
+         return SubCell_IsImageFlipped((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
       #endregion
 
@@ -1384,21 +1384,21 @@ namespace Leadtools.MedicalViewer
       [return: MarshalAsAttribute(UnmanagedType.U1)]
       public bool IsImageInverted()
       {
-         return SubCell_IsImageInverted(-2);
+         return SubCell_IsImageInverted((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
       #endregion
 
       #region GetCellImage
       public Image GetCellImage([MarshalAsAttribute(UnmanagedType.U1)]bool exploded, MedicalViewerCellImageFeatures features)
       {
-         return SubCell_GetCellImage(-1, exploded, features);
+         return SubCell_GetCellImage((int)MedicalViewerCurrentSubCell.AllSubCells, exploded, features);
       }
       #endregion
 
       #region PointToClient
       public Point PointToClient(Point point)
       {
-         return SubCell_PointToClient(-2, point);
+         return SubCell_PointToClient((int)MedicalViewerCurrentSubCell.CurrentSubCell, point);
       }
       #endregion
       #region Native Callbacks
