@@ -73,10 +73,10 @@ namespace Leadtools.MedicalViewer
                int index = i - 1;
                if (index >= 0)
                {
-                  MedicalViewerBaseCell next = list[index];
+                  MedicalViewerBaseCell previous = list[index];
                   // SWP_NOSIZE and SWP_NOMOVE limit the call to z-order, leaving size and position
                   // untouched.
-                  NativeMethods.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)next.Handle.ToPointer(), 0, 0, 0, 0, PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE);
+                  NativeMethods.SetWindowPos((HWND__*)current.Handle.ToPointer(), (HWND__*)previous.Handle.ToPointer(), 0, 0, 0, 0, PrivateSWP.SWP_NOSIZE | PrivateSWP.SWP_NOMOVE);
                }
             }
          }
@@ -343,17 +343,14 @@ namespace Leadtools.MedicalViewer
                {
                   // A lefttop or rightbottom element missing its x or y attribute makes the
                   // indexer return null and this line throws NullReferenceException.
-                  System.Drawing.PointF poinF = new PointF(Convert.ToSingle(nodeLeftTop.Attributes["x"].Value), Convert.ToSingle(nodeLeftTop.Attributes["y"].Value));
-                  layoutPosition.LeftTop = poinF;
+                  layoutPosition.LeftTop = new PointF(Convert.ToSingle(nodeLeftTop.Attributes["x"].Value), Convert.ToSingle(nodeLeftTop.Attributes["y"].Value));
                }
 
                XmlNode nodeRightBottom = nodePosition.SelectSingleNode("rightbottom");
 
                if (nodeRightBottom != null)
                {
-                  PointF pointf = new PointF(Convert.ToSingle(nodeRightBottom.Attributes["x"].Value), Convert.ToSingle(nodeRightBottom.Attributes["y"].Value));
-
-                  layoutPosition.RightBottom = pointf;
+                  layoutPosition.RightBottom = new PointF(Convert.ToSingle(nodeRightBottom.Attributes["x"].Value), Convert.ToSingle(nodeRightBottom.Attributes["y"].Value));
                }
 
                // Create a MedicalViewerMultiCell
@@ -577,8 +574,7 @@ namespace Leadtools.MedicalViewer
             cellSelected[0] = Cells.IndexOf(cell);
 
             // Raise the SelectedCellsChanged event
-            MedicalViewerSelectedCellsChangedEventArgs _selectedCellsChangedeventArgs = new MedicalViewerSelectedCellsChangedEventArgs(Cells.IndexOf(cell), cellSelected);
-            raise_SelectedCellsChanged(this, _selectedCellsChangedeventArgs);
+            raise_SelectedCellsChanged(this, new MedicalViewerSelectedCellsChangedEventArgs(Cells.IndexOf(cell), cellSelected));
 
          } break;
 
@@ -601,14 +597,12 @@ namespace Leadtools.MedicalViewer
                if (baseCell != null)
                {                  
                   // Only a WParam of exactly 1 selects; any other value deselects.
-                  byte isSelected = (m.WParam == (IntPtr)1) ? (byte)1 : (byte)0;;
-                  baseCell.Selected = isSelected != 0;
+                  baseCell.Selected = m.WParam == (IntPtr)1;
                   int[] cellSelected = new int[1];
                   cellSelected[0] = this.Cells.IndexOf(baseCell);
 
                   // Raise the SelectedCellsChanged event
-                  MedicalViewerSelectedCellsChangedEventArgs _selectedCellsChangedeventArgs = new MedicalViewerSelectedCellsChangedEventArgs(Cells.IndexOf(baseCell), cellSelected);
-                  raise_SelectedCellsChanged(this, _selectedCellsChangedeventArgs);
+                  raise_SelectedCellsChanged(this, new MedicalViewerSelectedCellsChangedEventArgs(Cells.IndexOf(baseCell), cellSelected));
                }
             }
          }
@@ -654,11 +648,11 @@ namespace Leadtools.MedicalViewer
       {
          // The native array is copied into managed memory because the pointer is only valid during
          // the callback.
-         int[] SelectedCellsArray = new int[nCount];
+         int[] selectedCells = new int[nCount];
          for (int i = 0; i < nCount; i++)
-            SelectedCellsArray[i] = selectedCellsArray[i];
+            selectedCells[i] = selectedCellsArray[i];
 
-         MedicalViewerSelectedCellsChangedEventArgs eventArgs = new MedicalViewerSelectedCellsChangedEventArgs(cellIndex, SelectedCellsArray);
+         MedicalViewerSelectedCellsChangedEventArgs eventArgs = new MedicalViewerSelectedCellsChangedEventArgs(cellIndex, selectedCells);
          raise_SelectedCellsChanged(this, eventArgs);
          return 1;
       }
@@ -752,14 +746,14 @@ namespace Leadtools.MedicalViewer
             }
          }
 
-         LeadAnnContainer[] conteners = containerTable.ToArray();
+         LeadAnnContainer[] containers = containerTable.ToArray();
          int saveFileIndex;
-         for (saveFileIndex = 0; saveFileIndex < conteners.Length; saveFileIndex++)
+         for (saveFileIndex = 0; saveFileIndex < containers.Length; saveFileIndex++)
          {
             // Pages are 1-based: the first container is page 1, so three containers write pages 1,
             // 2 and 3 of the same file.
             int page = saveFileIndex + 1;
-            codecs.Save(fileName, conteners[saveFileIndex], LeadAnnCodecsFormat.Xml, page);            
+            codecs.Save(fileName, containers[saveFileIndex], LeadAnnCodecsFormat.Xml, page);            
          }
       }
 
@@ -1029,10 +1023,10 @@ namespace Leadtools.MedicalViewer
          int i = 0;
          while (i < _cells.Count)
          {
-            MedicalViewerBaseCell temp = _cells[i];
-            if (cell != temp)
+            MedicalViewerBaseCell other = _cells[i];
+            if (cell != other)
             {
-               MedicalViewerLayoutPosition otherPos = temp.LayoutPosition;
+               MedicalViewerLayoutPosition otherPos = other.LayoutPosition;
                MedicalViewerLayoutPosition thisPos = cell.LayoutPosition;
 
                // Both tests are ordinary interval-overlap checks, with the top above the bottom.
