@@ -312,8 +312,8 @@ namespace Leadtools.MedicalViewer
 
             // The colours arrive packed with red in the low byte, then green, then blue.
             // 0x00FF8000 gives red 0, green 128 and blue 255.
-            ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
-            ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+            ColorEnd = new RasterColor((byte)crColorEnd, (byte)(crColorEnd >> 8), (byte)(crColorEnd >> 16));
+            ColorStart = new RasterColor((byte)crColorStart, (byte)(crColorStart >> 8), (byte)(crColorStart >> 16));
 
             RasterPalette.WindowLevelFillLookupTable(lut, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
             AddGradientToLookupTable(lut, Fusion.ColorPalette);
@@ -327,8 +327,8 @@ namespace Leadtools.MedicalViewer
             // value.
             LUT = new RasterColor[1 << (((nHighBit - nLowBit) + 1))];
 
-            ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
-            ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+            ColorEnd = new RasterColor((byte)crColorEnd, (byte)(crColorEnd >> 8), (byte)(crColorEnd >> 16));
+            ColorStart = new RasterColor((byte)crColorStart, (byte)(crColorStart >> 8), (byte)(crColorStart >> 16));
 
             RasterPalette.WindowLevelFillLookupTable(LUT, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
             AddGradientToLookupTable(LUT, Fusion.ColorPalette);
@@ -351,14 +351,12 @@ namespace Leadtools.MedicalViewer
 
         LUT = new RasterColor[1 << (((nHighBit - nLowBit) + 1))];
 
-        ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
-        ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+        ColorEnd = new RasterColor((byte)crColorEnd, (byte)(crColorEnd >> 8), (byte)(crColorEnd >> 16));
+        ColorStart = new RasterColor((byte)crColorStart, (byte)(crColorStart >> 8), (byte)(crColorStart >> 16));
 
         RasterPalette.WindowLevelFillLookupTable(LUT, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
 
-        MedicalViewerPaletteType PaletteType = _subCells[nSubCellIndex].PaletteType;
-
-        AddGradientToLookupTable(LUT, PaletteType);
+        AddGradientToLookupTable(LUT, _subCells[nSubCellIndex].PaletteType);
 
         // PaintAndProcessing applies the table to the pixel data as well as to painting, so a
         // later read of this page sees the levelled values.
@@ -414,8 +412,7 @@ namespace Leadtools.MedicalViewer
             int CellIndex = ((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->CellIndex;
 
             AnnContainer Container = _subCells[CellIndex]._container;
-            LeadMatrix matrix = Container.Mapper.Transform;
-            LeadMatrix NewMatrix = matrix.Clone();
+            LeadMatrix NewMatrix = Container.Mapper.Transform.Clone();
 
             if (((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->DoUpdate != 0)
             {
@@ -448,8 +445,7 @@ namespace Leadtools.MedicalViewer
             LeadRectD LeadRect = new LeadRectD(0, 0, (float)(((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Width), (float)(((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Height));
             _subCells[((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex].Bounds = LeadRect;
 
-            LeadPointD LeadPoint = new LeadPointD(0, 0);
-            Container.Offset = LeadPoint;
+            Container.Offset = new LeadPointD(0, 0);
 
             UpdateContainer(Container,
                             ((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex,
