@@ -685,10 +685,9 @@ namespace Leadtools.MedicalViewer
          set
          {
             _lowMemoryUsageEnabled = value;
-            int value1 = value ? 1 : 0;
             // The native container updates all cells so the new memory-usage mode takes effect
             // immediately.
-            NativeMethods.APIUpdateAllCells(hContainer.ToPointer(), value1);
+            NativeMethods.APIUpdateAllCells(hContainer.ToPointer(), value ? 1 : 0);
          }
       }
 
@@ -706,8 +705,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             _alignScrollBarToLeft = value;
-            int value1 = value ? 1 : 0;
-            NativeMethods.L_DispContainerSetViewerScrollAlignLeft(hContainer.ToPointer(), value1);
+            NativeMethods.L_DispContainerSetViewerScrollAlignLeft(hContainer.ToPointer(), value ? 1 : 0);
          }
       }
 
@@ -1135,8 +1133,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             _allowMultipleSelection = value;
-            int value1 = value ? 1 : 0;
-            NativeMethods.SetAllowMultipleSelection(hContainer.ToPointer(), value1);
+            NativeMethods.SetAllowMultipleSelection(hContainer.ToPointer(), value ? 1 : 0);
          }
       }
 
@@ -1362,8 +1359,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             _showSelectedReferenceLine = value;
-            int value1 = value ? 1 : 0;
-            NativeMethods.L_SetShowReferenceLineForSelectedCellsOnly(hContainer.ToPointer(), value1);
+            NativeMethods.L_SetShowReferenceLineForSelectedCellsOnly(hContainer.ToPointer(), value ? 1 : 0);
          }
       }
       #endregion Other Container Messages
@@ -1550,10 +1546,9 @@ namespace Leadtools.MedicalViewer
          {
             if (_exploded != value)
             {
-               int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1, so a failed explode
                // leaves the property unchanged.
-               if (NativeMethods.L_DispContainerExplodeViewer(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
+               if (NativeMethods.L_DispContainerExplodeViewer(hContainer.ToPointer(), value ? 1 : 0, ReturnedMapFlags.DONTMAP) == 1)
                   _exploded = value;
             }
          }
@@ -1576,9 +1571,8 @@ namespace Leadtools.MedicalViewer
          {
             if (_fullExplode != value)
             {
-               int value1 = value ? 1 : 0;
                // The cached flag changes only when the native call returns 1.
-               if (NativeMethods.L_DispContainerSetFullExploded(hContainer.ToPointer(), value1, ReturnedMapFlags.DONTMAP) == 1)
+               if (NativeMethods.L_DispContainerSetFullExploded(hContainer.ToPointer(), value ? 1 : 0, ReturnedMapFlags.DONTMAP) == 1)
                   _fullExplode = value;
             }
          }
