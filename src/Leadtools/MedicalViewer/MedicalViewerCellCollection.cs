@@ -246,8 +246,8 @@ namespace Leadtools.MedicalViewer
 
       public void Reposition(int cellIndex, int targetCellIndex, bool swap)
       {
-         int defIndex = cellIndex;
-         int defIndex2 = targetCellIndex;
+         int firstIndex = cellIndex;
+         int secondIndex = targetCellIndex;
          if (cellIndex != targetCellIndex)
          {
             // -1 stops the removals from detaching the native cells while the list is reordered.
@@ -259,15 +259,15 @@ namespace Leadtools.MedicalViewer
                // is inserted at 1 and 1 at 4.
                if (cellIndex > targetCellIndex)
                {
-                  defIndex = targetCellIndex;
-                  defIndex2 = cellIndex;
+                  firstIndex = targetCellIndex;
+                  secondIndex = cellIndex;
                }
-               MedicalViewerBaseCell cell = this[defIndex];
-               MedicalViewerBaseCell cell2 = this[defIndex2];
-               base.RemoveAt(defIndex);
+               MedicalViewerBaseCell cell = this[firstIndex];
+               MedicalViewerBaseCell cell2 = this[secondIndex];
+               base.RemoveAt(firstIndex);
                base.Remove(cell2);
-               this.Insert(defIndex, cell2);
-               this.Insert(defIndex2, cell);
+               this.Insert(firstIndex, cell2);
+               this.Insert(secondIndex, cell);
             }
             else
             {
