@@ -341,7 +341,7 @@ namespace Leadtools.MedicalViewer
          }
       }
 
-      private void removemeFromPolygon()
+      private void RemoveFromPolygon()
       {
          MedicalViewerMPRPolygon p = this._polygon;
          if (p != null)
@@ -369,7 +369,7 @@ namespace Leadtools.MedicalViewer
             // throws.
             try
             {
-               removemeFromPolygon();
+               RemoveFromPolygon();
                
             }
             finally
