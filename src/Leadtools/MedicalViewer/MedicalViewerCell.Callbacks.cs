@@ -523,7 +523,7 @@ namespace Leadtools.MedicalViewer
             int i;
             int nNumSubCells = _subCells.Count;
 
-            HWND m_hWnd = Handle;
+            HWND hWnd = Handle;
 
             for (i = 0; i < nNumSubCells; i++)
             {
@@ -532,7 +532,7 @@ namespace Leadtools.MedicalViewer
               // Each container's visibility and enabled state follow the native sub-cell
               // visibility. The active sub-cell's container becomes the automation's active
               // container even when it is hidden.
-              bool bValue = NativeMethods.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0;
+              bool bValue = NativeMethods.SubCellVisible((HWND__*)hWnd.ToPointer(), i) != 0;
 
               container.IsVisible = bValue;
               container.IsEnabled = bValue;
@@ -789,27 +789,27 @@ namespace Leadtools.MedicalViewer
 
       Container.Mapper.UpdateTransform(glassTransform);
 
-      int Bottom1 = pStruct->rcDraw.bottom;
-      int Top1 = pStruct->rcDraw.top;
+      int bottom = pStruct->rcDraw.bottom;
+      int top = pStruct->rcDraw.top;
 
-      int Height1 = Bottom1 - Top1;
+      int signedHeight = bottom - top;
 
-      int Height2;
+      int height;
       // A draw rectangle given bottom-up still yields a positive height. The width is used as
       // given.
-      if (Height1 < 0)
-        Height2 = Top1 - Bottom1;
+      if (signedHeight < 0)
+        height = top - bottom;
       else
-        Height2 = Height1;
+        height = signedHeight;
 
 
 
-      int Left1 = pStruct->rcDraw.left;
-      int Right1 = pStruct->rcDraw.right;
+      int left = pStruct->rcDraw.left;
+      int right = pStruct->rcDraw.right;
 
-      int Width1 = Right1 - Left1;
+      int width = right - left;
 
-      LeadRectD draw = LeadRectD.Create(Left1, Top1, Width1, Height2);
+      LeadRectD draw = LeadRectD.Create(left, top, width, height);
 
       RenderContainer(graphics, _renderingEngine, Container, draw);
       // The saved transform is restored so later normal painting uses the cell's own mapping, not
@@ -873,10 +873,10 @@ namespace Leadtools.MedicalViewer
     unsafe internal int DotNetCallBack(HRGN hRgn, _RGNXFORM* pRgnXForm, int nCellIndex, int nSubCellIndex,
                                        void* pUserData)
     {
-      Region Region = null;
+      Region region = null;
       if (hRgn != IntPtr.Zero)
       {
-        Region = Region.FromHrgn(hRgn);
+        region = Region.FromHrgn(hRgn);
       }
 
       RasterRegionXForm Xform = new RasterRegionXForm();
@@ -888,9 +888,9 @@ namespace Leadtools.MedicalViewer
 
       Image.Page = nSubCellIndex + 1;
 
-      Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(Image, Xform, Region, RasterRegionCombineMode.Set);
-      if (Region != null)
-        Region.Dispose();
+      Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(Image, Xform, region, RasterRegionCombineMode.Set);
+      if (region != null)
+        region.Dispose();
 
       if (hRgn == IntPtr.Zero)
       {
@@ -923,12 +923,12 @@ namespace Leadtools.MedicalViewer
       // A 3D source already held is reused, and no events are raised.
       if (Event3D._source == null)
       {
-        Type Type = this.GetType();
+        Type cellType = this.GetType();
 
         // Only these exact types build the volume here. Derived cell types return 1 without
         // loading anything.
-        if ((typeof(MedicalViewerCell) == Type) ||
-            (typeof(MedicalViewerMultiCell) == Type))
+        if ((typeof(MedicalViewerCell) == cellType) ||
+            (typeof(MedicalViewerMultiCell) == cellType))
         {
           // Loading runs in three phases: Begin once, AddFrame once for each slice, then End with
           // Create3DObject. Handlers rely on this order.
@@ -955,15 +955,15 @@ namespace Leadtools.MedicalViewer
           int nSliceIndex;
           for (nSliceIndex = 0; nSliceIndex < (*pInfo3D).nSlices; nSliceIndex++)
           {
-            MedicalViewer3DFrameRequestedEventArgs Event = new MedicalViewer3DFrameRequestedEventArgs(nSliceIndex);
-            Event.ImageIndex = nSliceIndex;
+            MedicalViewer3DFrameRequestedEventArgs frameEvent = new MedicalViewer3DFrameRequestedEventArgs(nSliceIndex);
+            frameEvent.ImageIndex = nSliceIndex;
 
-            raise_Data3DFrameRequested(this, Event);
+            raise_Data3DFrameRequested(this, frameEvent);
 
             // Each slice image comes from the frame handler, goes to the data handler, and is
             // disposed right after. A handler that needs the pixels later must copy them during
             // the event.
-            Event3D.Image = Event.Image;
+            Event3D.Image = frameEvent.Image;
 
             Event3D.ImageIndex = nSliceIndex;
 
