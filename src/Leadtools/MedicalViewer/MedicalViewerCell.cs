@@ -212,11 +212,11 @@ namespace Leadtools.MedicalViewer
 
          foreach (MedicalViewerBaseCell cell in Synchronization.Objects[(int)MedicalViewerSynchronizationType.ServeAsMaster3DDataCells].Cells)
          {
-            IntPtr cell_thiscell;
-            IntPtr cell_thisviewerHWND;
-            cell_thisviewerHWND = this.Handle;
-            cell_thiscell = cell.Handle;
-            NativeMethods.AlignCellWithThis((HWND__*)cell_thiscell.ToPointer(), (HWND__*)cell_thisviewerHWND.ToPointer());
+            IntPtr cellHandle;
+            IntPtr thisHandle;
+            thisHandle = this.Handle;
+            cellHandle = cell.Handle;
+            NativeMethods.AlignCellWithThis((HWND__*)cellHandle.ToPointer(), (HWND__*)thisHandle.ToPointer());
          }
       }
 
@@ -243,22 +243,22 @@ namespace Leadtools.MedicalViewer
 
       #region PrePaint
       //PrePaint
-      EventHandler<MedicalViewerPaintInformationEventArgs> wl;
+      EventHandler<MedicalViewerPaintInformationEventArgs> _prePaintHandlers;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _prePaint
       {
          // Synchronized accessors lock on the instance, so concurrent subscriptions to the backing
          // delegate cannot lose a handler.
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wl += value; }
+         add { _prePaintHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wl -= value; }
+         remove { _prePaintHandlers -= value; }
       }
 
       protected void raise__prePaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
       {
          // The delegate is copied to a local first, so a handler removed on another thread between
          // the null check and the call cannot cause a null invocation.
-         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wl;
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = _prePaintHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -302,18 +302,18 @@ namespace Leadtools.MedicalViewer
 
       #region PostPaint
       //PostPaint
-      EventHandler<MedicalViewerPaintInformationEventArgs> wm;
+      EventHandler<MedicalViewerPaintInformationEventArgs> _postPaintHandlers;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _postPaint
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wm += value; }
+         add { _postPaintHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wm -= value; }
+         remove { _postPaintHandlers -= value; }
       }
 
       protected void raise__postPaint(System.Object sender, MedicalViewerPaintInformationEventArgs e)
       {
-         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wm;
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = _postPaintHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -355,18 +355,18 @@ namespace Leadtools.MedicalViewer
 
       #region RegisterPaintImageCallback
 
-      EventHandler<MedicalViewerPaintInformationEventArgs> wn;
+      EventHandler<MedicalViewerPaintInformationEventArgs> _paintImageHandlers;
       private event EventHandler<MedicalViewerPaintInformationEventArgs> _paintImage
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wn += value; }
+         add { _paintImageHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wn -= value; }
+         remove { _paintImageHandlers -= value; }
       }
 
       protected void raise__paintImage(System.Object sender, MedicalViewerPaintInformationEventArgs e)
       {
-         EventHandler<MedicalViewerPaintInformationEventArgs> handler = wn;
+         EventHandler<MedicalViewerPaintInformationEventArgs> handler = _paintImageHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -409,18 +409,18 @@ namespace Leadtools.MedicalViewer
       #endregion
 
       #region RegisterPanoramicDataRequestCallback
-      EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> wo;
+      EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> _panoramicDataRequestedHandlers;
       private event EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> _panoramicDataRequested
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wo += value; }
+         add { _panoramicDataRequestedHandlers += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wo -= value; }
+         remove { _panoramicDataRequestedHandlers -= value; }
       }
 
       protected void raise__panoramicDataRequested(System.Object sender, MedicalViewerPanoramicDataRequestedEventArgs e)
       {
-         EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> handler = wo;
+         EventHandler<MedicalViewerPanoramicDataRequestedEventArgs> handler = _panoramicDataRequestedHandlers;
          if (handler != null)
             handler(sender, e);
       }
@@ -574,7 +574,7 @@ namespace Leadtools.MedicalViewer
       /// <param name="text">The text displayed on the cell that has no image in it</param>
       public void SetNoImageText(string text)
       {
-         SubCell_SetNoImageText(-1, text);
+         SubCell_SetNoImageText((int)MedicalViewerCurrentSubCell.AllSubCells, text);
       }
 
       /// <summary>
@@ -667,7 +667,7 @@ namespace Leadtools.MedicalViewer
       {
          // -2 is another target selector passed through to the subcell helper. The reversed,
          // flipped, inverted and point queries below use it too.
-         SubCell_ConvertAnnotationToRegion(-2, combineMode, deleteAnnotation);
+         SubCell_ConvertAnnotationToRegion((int)MedicalViewerCurrentSubCell.CurrentSubCell, combineMode, deleteAnnotation);
       }
 
       #endregion
@@ -700,8 +700,7 @@ namespace Leadtools.MedicalViewer
          if (image.PageCount > 1)
             throw new System.Exception("More than one page is sent");
 
-         int[] IndexArray = new int[] { index };
-         SetRequestedImage(image, IndexArray, MedicalViewerSetImageOptions.Insert);
+         SetRequestedImage(image, new int[] { index }, MedicalViewerSetImageOptions.Insert);
       }
 
       /// <summary>
@@ -1000,29 +999,21 @@ namespace Leadtools.MedicalViewer
             if (((int)actionType > 0) &&
                  ((int)actionType <= 4))
             {
-               IntPtr thisViewerHWND;  // declare IntPtr to hold the native HWND
-               thisViewerHWND = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND.ToPointer(), (int)actionType, 1,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType, 1,
                                                    unchecked((uint)keyClass.MouseDown),
                                                    unchecked((uint)keyClass.Modifiers));
 
-               IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
-               thisViewerHWND2 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND2.ToPointer(), (int)actionType, 0,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType, 0,
                                                    unchecked((uint)keyClass.MouseUp),
                                                    unchecked((uint)keyClass.Modifiers));
             }
             else if ((int)actionType > 100)
             {
-               IntPtr thisViewerHWND2;  // declare IntPtr to hold the native HWND
-               thisViewerHWND2 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND2.ToPointer(), (int)actionType,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                 1,
                                                 unchecked((uint)keyClass.MouseDown),
                                                 unchecked((uint)keyClass.Modifiers));
-               IntPtr thisViewerHWND3;  // declare IntPtr to hold the native HWND
-               thisViewerHWND3 = Handle;
-               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND3.ToPointer(), (int)actionType,
+               NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                 0,
                                                 unchecked((uint)keyClass.MouseUp),
                                                 unchecked((uint)keyClass.Modifiers));
@@ -1036,15 +1027,11 @@ namespace Leadtools.MedicalViewer
                case MedicalViewerActionType.WindowLevel:
                case MedicalViewerActionType.Offset:
                case MedicalViewerActionType.Alpha:
-                  IntPtr thisViewerHWND4;  // declare IntPtr to hold the native HWND
-                  thisViewerHWND4 = Handle;
-                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND4.ToPointer(), (int)actionType,
+                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                    2,
                                                    unchecked((uint)keyClass.MouseLeft),
                                                    unchecked((uint)keyClass.Modifiers));
-                  IntPtr thisViewerHWND5;  // declare IntPtr to hold the native HWND
-                  thisViewerHWND5 = Handle;
-                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND5.ToPointer(), (int)actionType,
+                  NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                    3,
                                                    unchecked((uint)keyClass.MouseRight),
                                                    unchecked((uint)keyClass.Modifiers));
@@ -1053,16 +1040,12 @@ namespace Leadtools.MedicalViewer
                default:
                   if ((int)actionType > 100)
                   {
-                     IntPtr thisViewerHWND6;  // declare IntPtr to hold the native HWND
-                     thisViewerHWND6 = Handle;
-                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND6.ToPointer(), (int)actionType,
+                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                       2,
                                                       unchecked((uint)keyClass.MouseLeft),
                                                       unchecked((uint)keyClass.Modifiers));
 
-                     IntPtr thisViewerHWND7;  // declare IntPtr to hold the native HWND
-                     thisViewerHWND7 = Handle;
-                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)thisViewerHWND7.ToPointer(), (int)actionType,
+                     NativeMethods.L_DispContainerSetKeyboardAction((HWND__*)Handle.ToPointer(), (int)actionType,
                                                       3,
                                                       unchecked((uint)keyClass.MouseRight),
                                                       unchecked((uint)keyClass.Modifiers));
@@ -1348,9 +1331,9 @@ namespace Leadtools.MedicalViewer
             LeadRectD rect = LeadRectD.Create(tempLeft, tempTop, tempWidth, tempHeight);
 
             //passing the container for the subcell to render it.
-            AnnContainer ScaleContainer = _subCells[pCellInfo->uSubCellIndex]._container;
+            AnnContainer container = _subCells[pCellInfo->uSubCellIndex]._container;
 
-            RenderContainer(graphics, _renderingEngine, ScaleContainer, rect);
+            RenderContainer(graphics, _renderingEngine, container, rect);
 
 
             //drawing the selection rectangle
@@ -1385,7 +1368,7 @@ namespace Leadtools.MedicalViewer
       [return: MarshalAsAttribute(UnmanagedType.U1)]
       public bool IsImageReversed()
       {
-         return SubCell_IsImageReversed(-2);
+         return SubCell_IsImageReversed((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
       #endregion
 
@@ -1393,7 +1376,7 @@ namespace Leadtools.MedicalViewer
       [return: MarshalAsAttribute(UnmanagedType.U1)]
       public bool IsImageFlipped()
       {
-         return SubCell_IsImageFlipped(-2);
+         return SubCell_IsImageFlipped((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
       #endregion
 
@@ -1401,21 +1384,21 @@ namespace Leadtools.MedicalViewer
       [return: MarshalAsAttribute(UnmanagedType.U1)]
       public bool IsImageInverted()
       {
-         return SubCell_IsImageInverted(-2);
+         return SubCell_IsImageInverted((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
       #endregion
 
       #region GetCellImage
       public Image GetCellImage([MarshalAsAttribute(UnmanagedType.U1)]bool exploded, MedicalViewerCellImageFeatures features)
       {
-         return SubCell_GetCellImage(-1, exploded, features);
+         return SubCell_GetCellImage((int)MedicalViewerCurrentSubCell.AllSubCells, exploded, features);
       }
       #endregion
 
       #region PointToClient
       public Point PointToClient(Point point)
       {
-         return SubCell_PointToClient(-2, point);
+         return SubCell_PointToClient((int)MedicalViewerCurrentSubCell.CurrentSubCell, point);
       }
       #endregion
       #region Native Callbacks
@@ -1440,14 +1423,14 @@ namespace Leadtools.MedicalViewer
 
             graphics = System.Drawing.Graphics.FromHdc(tempDC);
             graphics.SetClip(tempCellBounds);
-            MedicalViewerPaintInformationEventArgs tempMine = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
+            MedicalViewerPaintInformationEventArgs paintInfo = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
                 tempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
-            raise_PrePaint(this, tempMine);
+            raise_PrePaint(this, paintInfo);
             // The Graphics is disposed here and again in finally. The second call is reached with
             // the same object, so CallDispose has to tolerate an already disposed Graphics.
             PrivateUtilities.CallDispose(graphics);
 
-            if (tempMine.Draw == false)
+            if (paintInfo.Draw == false)
             {
                return (int)CallbackReturnValue.CALLBACK_RETURN_FALSE;
             }
@@ -1479,9 +1462,9 @@ namespace Leadtools.MedicalViewer
             IntPtr TempDC = new IntPtr(pCellInfo->hDC);
             graphics = System.Drawing.Graphics.FromHdc(TempDC);
             graphics.SetClip(TempCellBounds);
-            MedicalViewerPaintInformationEventArgs TempIlvPaintInfoE = new MedicalViewerPaintInformationEventArgs(graphics, TempCellBounds,
+            MedicalViewerPaintInformationEventArgs paintInfo = new MedicalViewerPaintInformationEventArgs(graphics, TempCellBounds,
                 TempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
-            raise_PostPaint(this, TempIlvPaintInfoE);
+            raise_PostPaint(this, paintInfo);
          }
          finally
          {
@@ -1509,10 +1492,10 @@ namespace Leadtools.MedicalViewer
 
             graphics = System.Drawing.Graphics.FromHdc(tempDC);
             graphics.SetClip(tempCellBounds);
-            MedicalViewerPaintInformationEventArgs tempMine = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
+            MedicalViewerPaintInformationEventArgs paintInfo = new MedicalViewerPaintInformationEventArgs(graphics, tempCellBounds,
                 tempBitmapBounds, (int)pCellInfo->uCellIndex, (int)pCellInfo->uSubCellIndex);
-            raise_PaintImage(this, tempMine);
-            if (tempMine.Draw == false)
+            raise_PaintImage(this, paintInfo);
+            if (paintInfo.Draw == false)
             {
                return (int)CallbackReturnValue.CALLBACK_RETURN_FALSE;
             }

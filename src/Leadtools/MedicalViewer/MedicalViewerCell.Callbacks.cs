@@ -25,22 +25,22 @@ namespace Leadtools.MedicalViewer
   public partial class MedicalViewerCell : MedicalViewerBaseCell
   {
     #region Events
-    EventHandler<MedicalViewerRequestedFramesInformationEventArgs> wp;
+    EventHandler<MedicalViewerRequestedFramesInformationEventArgs> _framesRequestedHandlers;
     private event EventHandler<MedicalViewerRequestedFramesInformationEventArgs> _framesRequested
     {
       // Synchronized accessors lock on this instance while subscribing, so concurrent adds and
       // removes do not lose handlers.
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wp += value; }
+      add { _framesRequestedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wp -= value; }
+      remove { _framesRequestedHandlers -= value; }
     }
 
     protected void raise__framesRequested(object sender, MedicalViewerRequestedFramesInformationEventArgs e)
     {
       // The delegate is copied to a local first, so a handler removed on another thread between
       // the check and the call cannot leave a null to invoke.
-      EventHandler<MedicalViewerRequestedFramesInformationEventArgs> handler = wp;
+      EventHandler<MedicalViewerRequestedFramesInformationEventArgs> handler = _framesRequestedHandlers;
       if (handler != null)
         handler(sender, e);
     }
@@ -54,178 +54,178 @@ namespace Leadtools.MedicalViewer
       remove { _framesRequested -= value; }
     }
 
-    EventHandler<MedicalViewerFramesLoadedEventArgs> wq;
+    EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoadedHandlers;
     private event EventHandler<MedicalViewerFramesLoadedEventArgs> _framesLoaded
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wq += value; }
+      add { _framesLoadedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wq -= value; }
+      remove { _framesLoadedHandlers -= value; }
     }
 
     protected void raise__framesLoaded(object sender, MedicalViewerFramesLoadedEventArgs e)
     {
-      EventHandler<MedicalViewerFramesLoadedEventArgs> handler = wq;
+      EventHandler<MedicalViewerFramesLoadedEventArgs> handler = _framesLoadedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerAnimationInformationEventArgs> wr;
+    EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStartedHandlers;
     private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStarted
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wr += value; }
+      add { _animationStartedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wr -= value; }
+      remove { _animationStartedHandlers -= value; }
     }
 
     protected void raise__animationStarted(object sender, MedicalViewerAnimationInformationEventArgs e)
     {
-      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = wr;
+      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = _animationStartedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerAnimationInformationEventArgs> ws;
+    EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStoppedHandlers;
     private event EventHandler<MedicalViewerAnimationInformationEventArgs> _animationStopped
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { ws += value; }
+      add { _animationStoppedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { ws -= value; }
+      remove { _animationStoppedHandlers -= value; }
     }
 
     protected void raise__animationStopped(object sender, MedicalViewerAnimationInformationEventArgs e)
     {
-      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = ws;
+      EventHandler<MedicalViewerAnimationInformationEventArgs> handler = _animationStoppedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerPlaneCutLineEventArgs> wt;
+    EventHandler<MedicalViewerPlaneCutLineEventArgs> _planeCutLineClickedHandlers;
     private event EventHandler<MedicalViewerPlaneCutLineEventArgs> _planeCutLineClicked
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wt += value; }
+      add { _planeCutLineClickedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wt -= value; }
+      remove { _planeCutLineClickedHandlers -= value; }
     }
 
     protected void raise__planeCutLineClicked(object sender, MedicalViewerPlaneCutLineEventArgs e)
     {
-      EventHandler<MedicalViewerPlaneCutLineEventArgs> handler = wt;
+      EventHandler<MedicalViewerPlaneCutLineEventArgs> handler = _planeCutLineClickedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerUIChangedEventArgs> wu;
+    EventHandler<MedicalViewerUIChangedEventArgs> _UIChangedHandlers;
     private event EventHandler<MedicalViewerUIChangedEventArgs> _UIChanged
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wu += value; }
+      add { _UIChangedHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wu -= value; }
+      remove { _UIChangedHandlers -= value; }
     }
 
     protected void raise__UIChanged(object sender, MedicalViewerUIChangedEventArgs e)
     {
-      EventHandler<MedicalViewerUIChangedEventArgs> handler = wu;
+      EventHandler<MedicalViewerUIChangedEventArgs> handler = _UIChangedHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> wv;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseMoveHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseMove
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wv += value; }
+      add { _userActionMouseMoveHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wv -= value; }
+      remove { _userActionMouseMoveHandlers -= value; }
     }
 
     protected void raise__userActionMouseMove(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = wv;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseMoveHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> ww;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseUpHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseUp
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { ww += value; }
+      add { _userActionMouseUpHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { ww -= value; }
+      remove { _userActionMouseUpHandlers -= value; }
     }
 
     protected void raise__userActionMouseUp(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = ww;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseUpHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> wx;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseDownHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseDown
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wx += value; }
+      add { _userActionMouseDownHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wx -= value; }
+      remove { _userActionMouseDownHandlers -= value; }
     }
 
     protected void raise__userActionMouseDown(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = wx;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseDownHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerMouseEventArgs> wy;
+    EventHandler<MedicalViewerMouseEventArgs> _userActionMouseWheelHandlers;
     private event EventHandler<MedicalViewerMouseEventArgs> _userActionMouseWheel
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wy += value; }
+      add { _userActionMouseWheelHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wy -= value; }
+      remove { _userActionMouseWheelHandlers -= value; }
     }
 
     protected void raise__userActionMouseWheel(object sender, MedicalViewerMouseEventArgs e)
     {
-      EventHandler<MedicalViewerMouseEventArgs> handler = wy;
+      EventHandler<MedicalViewerMouseEventArgs> handler = _userActionMouseWheelHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerKeyEventArgs> wz;
+    EventHandler<MedicalViewerKeyEventArgs> _userActionKeyUpHandlers;
     private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyUp
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { wz += value; }
+      add { _userActionKeyUpHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { wz -= value; }
+      remove { _userActionKeyUpHandlers -= value; }
     }
 
     protected void raise__userActionKeyUp(object sender, MedicalViewerKeyEventArgs e)
     {
-      EventHandler<MedicalViewerKeyEventArgs> handler = wz;
+      EventHandler<MedicalViewerKeyEventArgs> handler = _userActionKeyUpHandlers;
       if (handler != null)
         handler(sender, e);
     }
 
-    EventHandler<MedicalViewerKeyEventArgs> xa;
+    EventHandler<MedicalViewerKeyEventArgs> _userActionKeyDownHandlers;
     private event EventHandler<MedicalViewerKeyEventArgs> _userActionKeyDown
     {
       [MethodImpl(MethodImplOptions.Synchronized)]
-      add { xa += value; }
+      add { _userActionKeyDownHandlers += value; }
       [MethodImpl(MethodImplOptions.Synchronized)]
-      remove { xa -= value; }
+      remove { _userActionKeyDownHandlers -= value; }
     }
 
     protected void raise__userActionKeyDown(object sender, MedicalViewerKeyEventArgs e)
     {
-      EventHandler<MedicalViewerKeyEventArgs> handler = xa;
+      EventHandler<MedicalViewerKeyEventArgs> handler = _userActionKeyDownHandlers;
       if (handler != null)
         handler(sender, e);
     }
@@ -307,13 +307,13 @@ namespace Leadtools.MedicalViewer
           {
             // For 8 bits or fewer the table is installed as the fused copy's palette and has
             // 2^BitsPerPixel entries, so an 8-bit image gets 256 colours and a 4-bit one 16.
-            uint count = (uint)(1u << Source.BitsPerPixel);
+            uint count = 1u << Source.BitsPerPixel;
             RasterColor[] lut = new RasterColor[count];
 
             // The colours arrive packed with red in the low byte, then green, then blue.
             // 0x00FF8000 gives red 0, green 128 and blue 255.
-            ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
-            ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+            ColorEnd = new RasterColor((byte)crColorEnd, (byte)(crColorEnd >> 8), (byte)(crColorEnd >> 16));
+            ColorStart = new RasterColor((byte)crColorStart, (byte)(crColorStart >> 8), (byte)(crColorStart >> 16));
 
             RasterPalette.WindowLevelFillLookupTable(lut, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
             AddGradientToLookupTable(lut, Fusion.ColorPalette);
@@ -327,8 +327,8 @@ namespace Leadtools.MedicalViewer
             // value.
             LUT = new RasterColor[1 << (((nHighBit - nLowBit) + 1))];
 
-            ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
-            ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+            ColorEnd = new RasterColor((byte)crColorEnd, (byte)(crColorEnd >> 8), (byte)(crColorEnd >> 16));
+            ColorStart = new RasterColor((byte)crColorStart, (byte)(crColorStart >> 8), (byte)(crColorStart >> 16));
 
             RasterPalette.WindowLevelFillLookupTable(LUT, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
             AddGradientToLookupTable(LUT, Fusion.ColorPalette);
@@ -351,14 +351,12 @@ namespace Leadtools.MedicalViewer
 
         LUT = new RasterColor[1 << (((nHighBit - nLowBit) + 1))];
 
-        ColorEnd = new RasterColor((int)((byte)crColorEnd), (int)((byte)(crColorEnd >> 8)), (int)((byte)(crColorEnd >> 16)));
-        ColorStart = new RasterColor((int)((byte)crColorStart), (int)((byte)(crColorStart >> 8)), (int)((byte)(crColorStart >> 16)));
+        ColorEnd = new RasterColor((byte)crColorEnd, (byte)(crColorEnd >> 8), (byte)(crColorEnd >> 16));
+        ColorStart = new RasterColor((byte)crColorStart, (byte)(crColorStart >> 8), (byte)(crColorStart >> 16));
 
         RasterPalette.WindowLevelFillLookupTable(LUT, ColorStart, ColorEnd, nFrom, nTo, nLowBit, nHighBit, nMin, nMax, nFactor, (RasterPaletteWindowLevelFlags)uFlags);
 
-        MedicalViewerPaletteType PaletteType = _subCells[nSubCellIndex].PaletteType;
-
-        AddGradientToLookupTable(LUT, PaletteType);
+        AddGradientToLookupTable(LUT, _subCells[nSubCellIndex].PaletteType);
 
         // PaintAndProcessing applies the table to the pixel data as well as to painting, so a
         // later read of this page sees the levelled values.
@@ -414,8 +412,7 @@ namespace Leadtools.MedicalViewer
             int CellIndex = ((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->CellIndex;
 
             AnnContainer Container = _subCells[CellIndex]._container;
-            LeadMatrix matrix = Container.Mapper.Transform;
-            LeadMatrix NewMatrix = matrix.Clone();
+            LeadMatrix NewMatrix = Container.Mapper.Transform.Clone();
 
             if (((NativeMethods.tagSETCELLINFOSTRUCT*)pStruct)->DoUpdate != 0)
             {
@@ -448,8 +445,7 @@ namespace Leadtools.MedicalViewer
             LeadRectD LeadRect = new LeadRectD(0, 0, (float)(((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Width), (float)(((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->Height));
             _subCells[((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex].Bounds = LeadRect;
 
-            LeadPointD LeadPoint = new LeadPointD(0, 0);
-            Container.Offset = LeadPoint;
+            Container.Offset = new LeadPointD(0, 0);
 
             UpdateContainer(Container,
                             ((NativeMethods.tagUPDATEFACTORSTRUCT*)pStruct)->CellIndex,
@@ -463,7 +459,7 @@ namespace Leadtools.MedicalViewer
           {
             // Only paraxial cut cells react to a change, by refreshing the polygon's parent and
             // panoramic cells so they redraw it.
-            if (this as MedicalViewerParaxialCutCell != null)
+            if (this is MedicalViewerParaxialCutCell)
             {
               MedicalViewerMPRPolygon currentPolygon = ((MedicalViewerParaxialCutCell)this).Polygon;
 
@@ -504,7 +500,7 @@ namespace Leadtools.MedicalViewer
                 return 1;
 
               // The page is passed 1-based, matching RasterImage.Page.
-              ApplyImagePerspective(iPage + 1, (uint)((NativeMethods.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
+              ApplyImagePerspective(iPage + 1, ((NativeMethods.tagSETPERSPECTIVESTRUCT*)pStruct)->uViewPerspective);
             }
           }
           break;
@@ -527,7 +523,7 @@ namespace Leadtools.MedicalViewer
             int i;
             int nNumSubCells = _subCells.Count;
 
-            HWND m_hWnd = Handle;
+            HWND hWnd = Handle;
 
             for (i = 0; i < nNumSubCells; i++)
             {
@@ -536,7 +532,7 @@ namespace Leadtools.MedicalViewer
               // Each container's visibility and enabled state follow the native sub-cell
               // visibility. The active sub-cell's container becomes the automation's active
               // container even when it is hidden.
-              bool bValue = NativeMethods.SubCellVisible((HWND__*)m_hWnd.ToPointer(), i) != 0 ? true : false;
+              bool bValue = NativeMethods.SubCellVisible((HWND__*)hWnd.ToPointer(), i) != 0;
 
               container.IsVisible = bValue;
               container.IsEnabled = bValue;
@@ -737,25 +733,25 @@ namespace Leadtools.MedicalViewer
     #endregion
 
     #region DrawAnnotationOverMagnifyGlass
-    internal unsafe int DrawAnnotationOverMagnifyGlass(NativeMethods.tagANNOTATIONSTRUCT* pStructs)
+    internal unsafe int DrawAnnotationOverMagnifyGlass(NativeMethods.tagANNOTATIONSTRUCT* pStruct)
     {
-      IntPtr hMemDC = new IntPtr(((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->hMemDC);
+      IntPtr hMemDC = new IntPtr(pStruct->hMemDC);
 
-      Graphics Graphics = Graphics.FromHdc(hMemDC);
+      Graphics graphics = Graphics.FromHdc(hMemDC);
 
-      double CellFactorHeight = (double)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->Height;
-      double CellFactorWidth = (double)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->Width;
-      int CellNewLocationOffsetX = (int)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetX;
-      int CellNewLocationOffsetY = (int)((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->NewLocationOffsetY;
+      double CellFactorHeight = pStruct->Height;
+      double CellFactorWidth = pStruct->Width;
+      int CellNewLocationOffsetX = (int)pStruct->NewLocationOffsetX;
+      int CellNewLocationOffsetY = (int)pStruct->NewLocationOffsetY;
 
-      int MovableWidth = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.right -
-                         ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.left;
+      int MovableWidth = pStruct->rcMove.right -
+                         pStruct->rcMove.left;
       // Half the move-rectangle width is added to the X translation. A 200-pixel-wide rectangle
       // moves annotations right by 100.
       MovableWidth = MovableWidth >> 1;
 
-      int MovableHeight = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.bottom -
-                          ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcMove.top;
+      int MovableHeight = pStruct->rcMove.bottom -
+                          pStruct->rcMove.top;
 
       int MovableHeightTemp = MovableHeight;
       // The height is made positive before use, and half of it is applied to Y, so a rectangle
@@ -763,68 +759,66 @@ namespace Leadtools.MedicalViewer
       if (MovableHeightTemp < 0)
         MovableHeight = MovableHeightTemp * -1;
 
-      LeadMatrix Matrix2;
-      LeadMatrix Matrix3;
+      LeadMatrix savedTransform;
+      LeadMatrix glassTransform;
 
-      AnnContainer Container = _subCells[((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->CellIndex]._container;
+      AnnContainer Container = _subCells[pStruct->CellIndex]._container;
 
       // The current transform is cloned before the temporary magnifier transform is installed, and
       // it is restored after rendering.
-      LeadMatrix matrix = Container.Mapper.Transform;
-      Matrix2 = matrix.Clone();
+      savedTransform = Container.Mapper.Transform.Clone();
 
-      LeadMatrix matrix2 = Container.Mapper.Transform;
-      Matrix3 = matrix2.Clone();
-      Matrix3.SetIdentity();
+      glassTransform = Container.Mapper.Transform.Clone();
+      glassTransform.SetIdentity();
 
       // The zoom percentages become scale factors as in ANNECB_SETZOOM, so 150 gives 1.5.
-      Matrix3.Scale((CellFactorHeight / 100), (CellFactorWidth / 100));
+      glassTransform.Scale((CellFactorHeight / 100), (CellFactorWidth / 100));
 
-      int MoveSize = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->StretchSize;
+      int MoveSize = pStruct->StretchSize;
 
-      int x = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->x;
-      int y = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->y;
+      int x = pStruct->x;
+      int y = pStruct->y;
 
       // StretchSize is a percentage of magnification. At 200, a point 10 pixels from the cell
       // offset lands 20 pixels from it.
       float Factor = (float)(MoveSize) / 100;
 
-      Matrix3.Translate((double)(((x - CellNewLocationOffsetX) * Factor) + (MovableWidth)),
+      glassTransform.Translate((((x - CellNewLocationOffsetX) * Factor) + (MovableWidth)),
 
-                        (double)(((y - CellNewLocationOffsetY) * Factor) + (MovableHeight >> 1)));
+                        (((y - CellNewLocationOffsetY) * Factor) + (MovableHeight >> 1)));
 
-      Container.Mapper.UpdateTransform(Matrix3);
+      Container.Mapper.UpdateTransform(glassTransform);
 
-      int Bottom1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.bottom;
-      int Top1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.top;
+      int bottom = pStruct->rcDraw.bottom;
+      int top = pStruct->rcDraw.top;
 
-      int Height1 = Bottom1 - Top1;
+      int signedHeight = bottom - top;
 
-      int Height2;
+      int height;
       // A draw rectangle given bottom-up still yields a positive height. The width is used as
       // given.
-      if (Height1 < 0)
-        Height2 = Top1 - Bottom1;
+      if (signedHeight < 0)
+        height = top - bottom;
       else
-        Height2 = Height1;
+        height = signedHeight;
 
 
 
-      int Left1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.left;
-      int Right1 = ((NativeMethods.tagANNOTATIONSTRUCT*)pStructs)->rcDraw.right;
+      int left = pStruct->rcDraw.left;
+      int right = pStruct->rcDraw.right;
 
-      int Width1 = Right1 - Left1;
+      int width = right - left;
 
-      LeadRectD draw = LeadRectD.Create(Left1, Top1, Width1, Height2);
+      LeadRectD draw = LeadRectD.Create(left, top, width, height);
 
-      RenderContainer(Graphics, _renderingEngine, Container, draw);
+      RenderContainer(graphics, _renderingEngine, Container, draw);
       // The saved transform is restored so later normal painting uses the cell's own mapping, not
       // the magnifier's.
-      Container.Mapper.UpdateTransform(Matrix2);
+      Container.Mapper.UpdateTransform(savedTransform);
 
       // The Graphics wraps a device context owned by the native side, so only the managed wrapper
       // is released here.
-      PrivateUtilities.CallDispose(Graphics);
+      PrivateUtilities.CallDispose(graphics);
 
       return 1;
     }
@@ -879,11 +873,10 @@ namespace Leadtools.MedicalViewer
     unsafe internal int DotNetCallBack(HRGN hRgn, _RGNXFORM* pRgnXForm, int nCellIndex, int nSubCellIndex,
                                        void* pUserData)
     {
-      Region Region = null;
+      Region region = null;
       if (hRgn != IntPtr.Zero)
       {
-        IntPtr hRng = hRgn;
-        Region = Region.FromHrgn(hRng);
+        region = Region.FromHrgn(hRgn);
       }
 
       RasterRegionXForm Xform = new RasterRegionXForm();
@@ -895,9 +888,9 @@ namespace Leadtools.MedicalViewer
 
       Image.Page = nSubCellIndex + 1;
 
-      Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(Image, Xform, Region, RasterRegionCombineMode.Set);
-      if (Region != null)
-        Region.Dispose();
+      Leadtools.Drawing.RasterRegionConverter.AddRegionToRegion(Image, Xform, region, RasterRegionCombineMode.Set);
+      if (region != null)
+        region.Dispose();
 
       if (hRgn == IntPtr.Zero)
       {
@@ -930,12 +923,12 @@ namespace Leadtools.MedicalViewer
       // A 3D source already held is reused, and no events are raised.
       if (Event3D._source == null)
       {
-        Type Type = this.GetType();
+        Type cellType = this.GetType();
 
         // Only these exact types build the volume here. Derived cell types return 1 without
         // loading anything.
-        if ((typeof(MedicalViewerCell) == Type) ||
-            (typeof(MedicalViewerMultiCell) == Type))
+        if ((typeof(MedicalViewerCell) == cellType) ||
+            (typeof(MedicalViewerMultiCell) == cellType))
         {
           // Loading runs in three phases: Begin once, AddFrame once for each slice, then End with
           // Create3DObject. Handlers rely on this order.
@@ -962,15 +955,15 @@ namespace Leadtools.MedicalViewer
           int nSliceIndex;
           for (nSliceIndex = 0; nSliceIndex < (*pInfo3D).nSlices; nSliceIndex++)
           {
-            MedicalViewer3DFrameRequestedEventArgs Event = new MedicalViewer3DFrameRequestedEventArgs(nSliceIndex);
-            Event.ImageIndex = nSliceIndex;
+            MedicalViewer3DFrameRequestedEventArgs frameEvent = new MedicalViewer3DFrameRequestedEventArgs(nSliceIndex);
+            frameEvent.ImageIndex = nSliceIndex;
 
-            raise_Data3DFrameRequested(this, Event);
+            raise_Data3DFrameRequested(this, frameEvent);
 
             // Each slice image comes from the frame handler, goes to the data handler, and is
             // disposed right after. A handler that needs the pixels later must copy them during
             // the event.
-            Event3D.Image = Event.Image;
+            Event3D.Image = frameEvent.Image;
 
             Event3D.ImageIndex = nSliceIndex;
 
@@ -1035,15 +1028,14 @@ namespace Leadtools.MedicalViewer
         case MedicalViewer3DRequestedInformationType.Get3DPerspective:
           // These volume queries are sent only to MPR cells. On any other cell type the cast
           // throws. The event's source is the MPR cell's 3D holder, not the shared _source.
-          MedicalViewerMPRCell MPRCell = (MedicalViewerMPRCell)this;
-          Event3D._source = MPRCell.Control3DHolder;
+          Event3D._source = ((MedicalViewerMPRCell)this).Control3DHolder;
 
           Event3D.uMPRType = (*pInfo3D).uMPR;
           break;
         case MedicalViewer3DRequestedInformationType.Set3DPerspective:
           Event3D._source = _source;
           // A nonzero print mode asks the handler to update scrolling along with the perspective.
-          Event3D._updateScroll = (((*pInfo3D).PrintMode == 0)) ? false : true;
+          Event3D._updateScroll = (*pInfo3D).PrintMode != 0;
           break;
         case MedicalViewer3DRequestedInformationType.GetCross3DPoint:
           break;
