@@ -615,10 +615,10 @@ namespace Leadtools.MedicalViewer
       private Boolean SendLoadedImage(List<MedicalViewerImageData> list, int count, Point3D FirstPosition, Point3D SecondPosition, Point2D PixelSpacing, int[] instanceList)
       {
          List<float[]> orientationList = GetOrientationList(list);
-         List<int> imageCount = new List<int>();
-         List<String> imageCount1 = GetSequenceNameCount(imageCount);
-         List<int> instanceCount = new List<int>();
-         List<int> echoCount = GetEchoCount(instanceCount);
+         List<int> sequenceNameCounts = new List<int>();
+         List<String> sequenceNames = GetSequenceNameCount(sequenceNameCounts);
+         List<int> echoCounts = new List<int>();
+         List<int> echoNumbers = GetEchoCount(echoCounts);
          list.ToArray();
          int maxInstance = 1;
          if (instanceList != null)
@@ -636,68 +636,68 @@ namespace Leadtools.MedicalViewer
             }
          }
 
-         int copy;
-         int patientPosition = 1;
+         int echo;
+         int orientationCount = 1;
          if (_sortCriteria == MedicalViewerSortCriteria.SortFor3D)
-            patientPosition = orientationList.Count;
-         int Orientation = imageCount.Count;
-         int image = instanceCount.Count; ;
+            orientationCount = orientationList.Count;
+         int sequenceNameCount = sequenceNameCounts.Count;
+         int echoNumberCount = echoCounts.Count; ;
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.EchoNumber) == 0)
          {
-            image = 1;
+            echoNumberCount = 1;
          }
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) == 0)
          {
-            Orientation = 1;
+            sequenceNameCount = 1;
          }
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.Orientation) == 0)
          {
-            patientPosition = 1;
+            orientationCount = 1;
          }
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber) == 0)
          {
             maxInstance = 1;
          }
-         for (int echo = 0; echo < patientPosition; echo++)
+         for (int orientation = 0; orientation < orientationCount; orientation++)
          {
-            for (int counter = 0; counter < maxInstance; counter++)
+            for (int duplicate = 0; duplicate < maxInstance; duplicate++)
             {
-               for (copy = 0; copy < image; copy++)
+               for (echo = 0; echo < echoNumberCount; echo++)
                {
-                  int TE = echoCount[copy];
-                  for (int loop = 0; loop < Orientation; loop++)
+                  int echoNumber = echoNumbers[echo];
+                  for (int sequence = 0; sequence < sequenceNameCount; sequence++)
                   {
-                     String sequenceName = imageCount1[loop];
+                     String sequenceName = sequenceNames[sequence];
                      MedicalViewerSeriesStack stack = new MedicalViewerSeriesStack();
                      _stacks.Add(stack);
                      stack.PixelSpacing = PixelSpacing;
-                     stack.EchoNumber = TE;
+                     stack.EchoNumber = echoNumber;
                      stack.SequenceName = sequenceName;
                      // A stack's Criteria records only the dimensions that actually split the
                      // series, meaning those with more than one value.
                      MedicalViewerSortSeparationCriteria crieteria = MedicalViewerSortSeparationCriteria.None;
-                     if (Orientation > 1)
+                     if (sequenceNameCount > 1)
                         crieteria = MedicalViewerSortSeparationCriteria.SequenceName;
-                     if (image > 1)
+                     if (echoNumberCount > 1)
                         crieteria |= MedicalViewerSortSeparationCriteria.EchoNumber;
-                     if (patientPosition > 1)
+                     if (orientationCount > 1)
                         crieteria |= MedicalViewerSortSeparationCriteria.Orientation;
                      if (maxInstance > 1)
                         crieteria |= MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber;
                      stack.Criteria = crieteria;
                      for (int i = 0; i < count; i++)
                      {
-                        if (TE != _echoNumber[i] && IsInclude(MedicalViewerSortSeparationCriteria.EchoNumber))
+                        if (echoNumber != _echoNumber[i] && IsInclude(MedicalViewerSortSeparationCriteria.EchoNumber))
                            continue;
                         if (sequenceName != _sequenceNames[i] && IsInclude(MedicalViewerSortSeparationCriteria.SequenceName))
                            continue;
                         if (_sortCriteria == MedicalViewerSortCriteria.SortFor3D)
                         {
-                           if (!OrientationValuesAreEqual(orientationList[echo], list[i].ImageOrientation) && IsInclude(MedicalViewerSortSeparationCriteria.Orientation))
+                           if (!OrientationValuesAreEqual(orientationList[orientation], list[i].ImageOrientation) && IsInclude(MedicalViewerSortSeparationCriteria.Orientation))
                               continue;
                            // The occurrence numbers in map start at 1, and the loop counter starts
                            // at 0.
-                           if (!IsPartOfObjectBasedOnInstanceNumber(i, counter + 1, instanceList) && IsInclude(MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber))
+                           if (!IsPartOfObjectBasedOnInstanceNumber(i, duplicate + 1, instanceList) && IsInclude(MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber))
                               continue;
                         }
 
@@ -723,40 +723,40 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       private List<int> GetEchoCount(List<int> echoCount)
       {
-         List<int> tempEchoCount = new List<int>();
-         foreach (int count in _echoNumber)
+         List<int> echoNumbers = new List<int>();
+         foreach (int echoNumber in _echoNumber)
          {
-            int index = tempEchoCount.IndexOf(count);
+            int index = echoNumbers.IndexOf(echoNumber);
             if (index == -1)
             {
-               tempEchoCount.Add(count);
+               echoNumbers.Add(echoNumber);
                echoCount.Add(1);
             }
             else
                echoCount[index]++;
          }
-         return tempEchoCount;
+         return echoNumbers;
       }
 
       /// <summary>
       /// Same pattern for sequence names: distinct names in first-seen order, with their counts
       /// appended to the list passed in.
       /// </summary>
-      private List<string> GetSequenceNameCount(List<int> echoCount)
+      private List<string> GetSequenceNameCount(List<int> sequenceNameCount)
       {
-         List<String> tempEchoCount = new List<String>();
-         foreach (String count in _sequenceNames)
+         List<String> sequenceNames = new List<String>();
+         foreach (String sequenceName in _sequenceNames)
          {
-            int index = tempEchoCount.IndexOf(count);
+            int index = sequenceNames.IndexOf(sequenceName);
             if (index == -1)
             {
-               tempEchoCount.Add(count);
-               echoCount.Add(1);
+               sequenceNames.Add(sequenceName);
+               sequenceNameCount.Add(1);
             }
             else
-               echoCount[index]++;
+               sequenceNameCount[index]++;
          }
-         return tempEchoCount;
+         return sequenceNames;
       }
 
       /// <summary>
