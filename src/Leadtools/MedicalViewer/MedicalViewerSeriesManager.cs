@@ -24,8 +24,8 @@ namespace Leadtools.MedicalViewer
       private List<string> _sequenceNames;
       private List<DateTime> _acquisitionTime;
       private double[] sliceLocationArray;
-      private double[] doubleArray;
-      private string[] imagesArray;
+      private double[] positionArray;
+      private string[] orientationArray;
       private bool[] localizerArray;
       private int[] localizerPosition;
       private List<String> _imagesPath;
@@ -88,8 +88,8 @@ namespace Leadtools.MedicalViewer
          _sortCriteria = sortCriteria;
          _seperationCriteria = seperateCriteria;
          sliceLocationArray = new double[count];
-         doubleArray = new double[3];
-         imagesArray = new string[count];
+         positionArray = new double[3];
+         orientationArray = new string[count];
          localizerArray = new bool[count];
          localizerPosition = new int[count];
          _imagePosition = new List<Point3D>();
@@ -115,27 +115,27 @@ namespace Leadtools.MedicalViewer
          // build Image Position in Point3D
          for (counter = 0; counter < count; counter++)
          {
-            imagesArray[counter] = list[counter].ImageOrientation;
+            orientationArray[counter] = list[counter].ImageOrientation;
             // check for frameUID is the same
             if (frameOfReferenceUID == list[counter].FrameOfReferenceUID)
             {
-               doubleArray[0] = list[counter].ImagePosition.X;
-               doubleArray[1] = list[counter].ImagePosition.Y;
-               doubleArray[2] = list[counter].ImagePosition.Z;
+               positionArray[0] = list[counter].ImagePosition.X;
+               positionArray[1] = list[counter].ImagePosition.Y;
+               positionArray[2] = list[counter].ImagePosition.Z;
                // This keeps sliceLocationArray sorted ascending by Z. It returns the index where
                // the new Z was inserted, not the image index.
-               position = AddValueToArray(doubleArray[2], sliceLocationArray, number, doubleArray);
+               position = AddValueToArray(positionArray[2], sliceLocationArray, number, positionArray);
                localizerPosition[number] = counter;
                // isLocalizer clears the localizer flag on both this image and the nearest earlier
                // image with the same orientation. An image stays flagged only while no earlier
                // image shares its orientation.
-               if (!isLocalizer(imagesArray, localizerArray, number))
+               if (!isLocalizer(orientationArray, localizerArray, number))
                {
                   if (localizerPositionCount == -1)
                      localizerPositionCount = position;
                }
 
-               Point3D point = new Point3D((float)doubleArray[0], (float)doubleArray[1], (float)doubleArray[2]);
+               Point3D point = new Point3D((float)positionArray[0], (float)positionArray[1], (float)positionArray[2]);
                _imagePosition.Add(point);
                _imagesSeries.Add(null);
                number++;
@@ -147,7 +147,7 @@ namespace Leadtools.MedicalViewer
          }
 
          // an image without a matching image of the same sequence is a localizer
-         bool sequenceName = ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) != 0);
+         bool separateBySequenceName = ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) != 0);
          // This is a second pass. An image becomes a localizer when no other non-localizer image
          // exists, and with SequenceName separation that other image must also have the same
          // sequence name. Every image of list passed the frame-of-reference check, so
@@ -159,7 +159,7 @@ namespace Leadtools.MedicalViewer
             {
                if (loop != primary && localizerArray[loop] == false)
                {
-                  if (sequenceName && _sequenceNames[loop] != _sequenceNames[primary])
+                  if (separateBySequenceName && _sequenceNames[loop] != _sequenceNames[primary])
                      continue;
                   found = true;
                   break;
@@ -169,7 +169,7 @@ namespace Leadtools.MedicalViewer
                localizerArray[primary] = true;
          }
 
-         int[] array = new int[count];
+         int[] localizerIndices = new int[count];
          int index = 0;
          int first = -1;
          int second = -1;
@@ -178,7 +178,7 @@ namespace Leadtools.MedicalViewer
          {
             if (localizerArray[arrayCounter] == true)
             {
-               array[index] = arrayCounter;
+               localizerIndices[index] = arrayCounter;
                index++;
             }
             else
@@ -198,14 +198,14 @@ namespace Leadtools.MedicalViewer
             // is cleared, and the other parallel lists keep their entry.
             if (_imagesSeries.Count != 1)
             {
-               // The indices in array are ascending, and each earlier RemoveAt shifts later items
+               // The indices in localizerIndices are ascending, and each earlier RemoveAt shifts later items
                // left by one. Subtracting removed keeps the target right. For example, removing
                // indices 1 and 3 removes 1 and then 2.
-               _imagePosition.RemoveAt(array[arrayCounter] - removed);
-               _imagesSeries.RemoveAt(array[arrayCounter] - removed);
-               _echoNumber.RemoveAt(array[arrayCounter] - removed);
-               _sequenceNames.RemoveAt(array[arrayCounter] - removed);
-               _acquisitionTime.RemoveAt(array[arrayCounter] - removed);
+               _imagePosition.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _imagesSeries.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _echoNumber.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _sequenceNames.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _acquisitionTime.RemoveAt(localizerIndices[arrayCounter] - removed);
 
                removed++;
             }
@@ -310,13 +310,13 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Marks the image as a localizer unless a previous image has the same orientation.
       /// </summary>
-      private bool isLocalizer(string[] imagesArray, bool[] localizerArray, int arrayCounter)
+      private bool isLocalizer(string[] orientationArray, bool[] localizerArray, int arrayCounter)
       {
-         string currentOrientation = imagesArray[arrayCounter];
+         string currentOrientation = orientationArray[arrayCounter];
          localizerArray[arrayCounter] = true;
          for (int counter = arrayCounter - 1; counter >= 0; counter--)
          {
-            if (OrientationValuesAreEqual(imagesArray[counter], currentOrientation))
+            if (OrientationValuesAreEqual(orientationArray[counter], currentOrientation))
             {
                localizerArray[counter] = false;
                localizerArray[arrayCounter] = false;
@@ -1008,7 +1008,7 @@ namespace Leadtools.MedicalViewer
       private List<float[]> GetOrientationList(List<MedicalViewerImageData> list)
       {
          List<float[]> orientationList = new List<float[]>();
-         bool b = true;
+         bool isNew = true;
          float[] tempOrientation = new float[6];
          if (list[0].ImageOrientationArray != null)
          {
@@ -1024,28 +1024,28 @@ namespace Leadtools.MedicalViewer
             }
             for (int j = 0; j < orientationList.Count; j++)
             {
-               bool a = false;
+               bool isDifferent = false;
                for (int k = 0; k < 6; k++)
                {
                   if ((float)System.Math.Abs(orientationList[j][k] - temp[k]) > 0.0001)
-                     a = true;
+                     isDifferent = true;
                }
-               if (a)
+               if (isDifferent)
                   continue;
                else
                {
-                  b = false;
+                  isNew = false;
                   break;
                }
             }
-            if (b)
+            if (isNew)
             {
                float[] tempOrientation1 = new float[6];
                Array.Copy(temp, tempOrientation1, 6);
                orientationList.Add(tempOrientation1);
             }
             else
-               b = true;
+               isNew = true;
          }
          return orientationList;
       }
