@@ -96,7 +96,6 @@ namespace Leadtools.MedicalViewer
 
          int number;
          string frameOfReferenceUID = "";
-         string temp;
          Point3D SecondPosition;
          Point3D FirstPosition;
          double[] orientation;
@@ -141,8 +140,7 @@ namespace Leadtools.MedicalViewer
                number++;
                _echoNumber.Add(list[counter].EchoNumber);
                _sequenceNames.Add(list[counter].SequenceName);
-               DateTime temp2 = list[counter].AcquisitionTime;
-               _acquisitionTime.Add(temp2);
+               _acquisitionTime.Add(list[counter].AcquisitionTime);
             }
          }
 
@@ -242,14 +240,13 @@ namespace Leadtools.MedicalViewer
 
          if (_imagesSeries.Count != 0 && localizerPositionCount != -1)
          {
-            PixelSpacing = (Point2D)list[localizerPositionCount].PixelSpacing;
+            PixelSpacing = list[localizerPositionCount].PixelSpacing;
 
             orientation = new double[6];
             // translate orientation from string to double format
             if (list[localizerPositionCount].ImageOrientation != null)
             {
-               string sep = "\\";
-               string[] split = list[localizerPositionCount].ImageOrientation.Split(sep.ToCharArray());
+               string[] split = list[localizerPositionCount].ImageOrientation.Split("\\".ToCharArray());
 
                // DICOM decimal strings always use '.', so a fixed en-US culture stops parsing from
                // failing or misreading on machines whose culture uses ','. The string holds six
@@ -257,9 +254,7 @@ namespace Leadtools.MedicalViewer
                CultureInfo culture = new CultureInfo("en-US", false);
                for (counter = 0; counter < 6; counter++)
                {
-                  temp = split[counter];
-                  double value = double.Parse(temp, culture);
-                  orientation[counter] = value;
+                  orientation[counter] = double.Parse(split[counter], culture);
                }
             }
 
@@ -355,12 +350,10 @@ namespace Leadtools.MedicalViewer
          for (counter = 0; counter < frameCount; counter++)
          {
             Point3D pt = position[counter];
-            Point3D temp = position[counter];
-            Point3D temp1 = position[counter];
-            ipp = temp.X * nvect[0];
-            ipp += temp.Y * nvect[1];
+            ipp = pt.X * nvect[0];
+            ipp += pt.Y * nvect[1];
 
-            ipp += temp.Z * nvect[2];
+            ipp += pt.Z * nvect[2];
             // Each entry is the position's distance along the unit normal. For example, normal
             // (0,0,1) and position (10,20,-35) give -35. Sorting these values orders the slices
             // through the volume whatever the patient orientation is.
@@ -375,7 +368,7 @@ namespace Leadtools.MedicalViewer
       private Boolean SortImages(List<MedicalViewerImageData> list, List<RasterImage> imageSeries, List<Point3D> position, double[] orientation, Point2D pixelSpacing)
       {
          double[] ordering; 
-         double temp3;
+         double outOfOrder;
          float temp;
          int counter, counter1;
          int[] map;
@@ -395,15 +388,13 @@ namespace Leadtools.MedicalViewer
             {
                if (_sortCriteria == MedicalViewerSortCriteria.AcquisitionTime)
                {
-                  int next = counter + 1;
-                  temp3 = (list[counter].AcquisitionTime > list[counter + 1].AcquisitionTime) ? 1 : 0;
+                  outOfOrder = (list[counter].AcquisitionTime > list[counter + 1].AcquisitionTime) ? 1 : 0;
                }
                else
                {
-                  int next = counter + 1;
-                  temp3 = (int)(list[counter].InstanceNumber > list[counter + 1].InstanceNumber ? 1 : 0);
+                  outOfOrder = (list[counter].InstanceNumber > list[counter + 1].InstanceNumber ? 1 : 0);
                }
-               if (temp3 != 0)
+               if (outOfOrder != 0)
                {
                   MedicalViewerImageData templist = list[counter];
                   list[counter] = list[counter + 1];
@@ -418,12 +409,10 @@ namespace Leadtools.MedicalViewer
                   _imagesSeries[counter] = _imagesSeries[counter + 1];
                   _imagesSeries[counter + 1] = img;
                   DateTime tempDate = _acquisitionTime[counter];
-                  DateTime tempDate2 = _acquisitionTime[counter + 1];
-                  _acquisitionTime[counter] = tempDate2;
+                  _acquisitionTime[counter] = _acquisitionTime[counter + 1];
                   _acquisitionTime[counter + 1] = tempDate;
                   Point3D pos = position[counter];
-                  Point3D pos2 = position[counter + 1];
-                  position[counter] = pos2;
+                  position[counter] = position[counter + 1];
                   position[counter + 1] = pos;
                   int tempMap = map[counter];
                   map[counter] = map[counter + 1];
@@ -469,14 +458,12 @@ namespace Leadtools.MedicalViewer
                      // switch the position
                      Point3D pos = position[counter1];
 
-                     Point3D pos2 = position[counter1 + 1];
-                     position[counter1] = pos2;
+                     position[counter1] = position[counter1 + 1];
                      position[counter1 + 1] = pos;
 
                      // swap acquisition time
                      DateTime tempDate = _acquisitionTime[counter1];
-                     DateTime tempDate2 = _acquisitionTime[counter1 + 1];
-                     _acquisitionTime[counter1] = tempDate2;
+                     _acquisitionTime[counter1] = _acquisitionTime[counter1 + 1];
                      _acquisitionTime[counter1 + 1] = tempDate;
 
                      int tempMap = map[counter1];
@@ -701,8 +688,7 @@ namespace Leadtools.MedicalViewer
                               continue;
                         }
 
-                        MedicalViewerImageData calculateImageSpacing = list[i];
-                        stack.Items.Add(calculateImageSpacing);
+                        stack.Items.Add(list[i]);
                      }
                   }
                }
@@ -715,7 +701,7 @@ namespace Leadtools.MedicalViewer
 
       private Boolean IsInclude(MedicalViewerSortSeparationCriteria criteria)
       {
-         return (_seperationCriteria & criteria) == 0 ? false : true;
+         return (_seperationCriteria & criteria) != 0;
       }
       /// <summary>
       /// Returns the distinct echo numbers in first-seen order and fills echoCount with the
@@ -929,12 +915,11 @@ namespace Leadtools.MedicalViewer
          {
             string temp = strArray[count];
             CultureInfo culture = new CultureInfo("en-US", false);
-            double value = double.Parse(temp, culture);
-            orientation3[count] = (float)value;
+            orientation3[count] = (float)double.Parse(temp, culture);
          }
          for (count = 0; count < strArray.Length; count++)
          {
-            if ((float)System.Math.Abs(orientation3[count] - orientation1[count]) > 0.0001)
+            if (System.Math.Abs(orientation3[count] - orientation1[count]) > 0.0001)
             {
                return false;
             }
@@ -993,7 +978,7 @@ namespace Leadtools.MedicalViewer
          }
          for (count = 0; count < 6; count++)
          {
-            if ((float)System.Math.Abs(orientation4[count] - orientation3[count]) > 0.0001)
+            if (System.Math.Abs(orientation4[count] - orientation3[count]) > 0.0001)
             {
                return false;
             }
@@ -1027,7 +1012,7 @@ namespace Leadtools.MedicalViewer
                bool isDifferent = false;
                for (int k = 0; k < 6; k++)
                {
-                  if ((float)System.Math.Abs(orientationList[j][k] - temp[k]) > 0.0001)
+                  if (System.Math.Abs(orientationList[j][k] - temp[k]) > 0.0001)
                      isDifferent = true;
                }
                if (isDifferent)
@@ -1064,7 +1049,7 @@ namespace Leadtools.MedicalViewer
             bool isDifferent = false;
             for (int j = 0; j < 6; j++)
             {
-               if ((float)System.Math.Abs(orientationList[i][j] - nextOrientation[j]) > 0.0001)
+               if (System.Math.Abs(orientationList[i][j] - nextOrientation[j]) > 0.0001)
                   isDifferent = true;
             }
             if (!isDifferent)
