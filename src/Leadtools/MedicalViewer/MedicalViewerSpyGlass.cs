@@ -40,7 +40,7 @@ namespace Leadtools.MedicalViewer
         {
             String[] lines = text.Split('\n');
             SizeF textSize = new SizeF(); ;
-            SizeF s = new SizeF(); ;
+            SizeF lineSize = new SizeF(); ;
 
             // The graphics object comes from this form, so measurement matches this window's
             // device.
@@ -48,9 +48,9 @@ namespace Leadtools.MedicalViewer
 
             for (int i = 0; i < lines.Length; ++i)
             {
-                s = g.MeasureString(lines[i], font);
+                lineSize = g.MeasureString(lines[i], font);
 
-                if (s.Width > textSize.Width) textSize = s;
+                if (lineSize.Width > textSize.Width) textSize = lineSize;
             }
 
             _text.Size = new Size((int)textSize.Width + 10, (int)textSize.Height * lines.Length + 7);
@@ -227,25 +227,24 @@ namespace Leadtools.MedicalViewer
         {
             int MagY, MagX;
 
-            // Height here is half the magnifier height, not half this form's height.
-            int Width = this.Width / 2;
-            int Height = MagHeight / 2;
+            // halfMagHeight is half the magnifier height, not half this form's height.
+            int halfWidth = this.Width / 2;
+            int halfMagHeight = MagHeight / 2;
 
-            Point point = new Point(0, 0);
-            Point pt = Parent.PointToScreen(point);
+            Point pt = Parent.PointToScreen(new Point(0, 0));
 
             MagX = pt.X;
             MagY = pt.Y;
 
             if (IsTop)
             {
-                this.Left = MagX - Width + X;
-                this.Top = Y + (MagY - Height - this.Height) - 4;
+                this.Left = MagX - halfWidth + X;
+                this.Top = Y + (MagY - halfMagHeight - this.Height) - 4;
             }
             else
             {
-                this.Left = MagX - Width + X;
-                this.Top = Height + (Y + MagY) + 4;
+                this.Left = MagX - halfWidth + X;
+                this.Top = halfMagHeight + (Y + MagY) + 4;
             }
         }
 
