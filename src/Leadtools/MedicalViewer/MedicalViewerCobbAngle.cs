@@ -160,16 +160,13 @@ namespace Leadtools.MedicalViewer
          // For example, a distance of 40 with factor -1 moves the point 40 units against the
          // line's direction.
          double distanceToUse = (double)distance * (double)factor;
-         LeadPointD intersectionPoint;
          double cosAngle = Math.Cos(angle);
          double x = cosAngle * distanceToUse;
          double sinAngle = Math.Sin(angle);
          double y = sinAngle * distanceToUse;
          // The coordinates are narrowed to float before they are stored, so a little precision is
          // lost on large values.
-         intersectionPoint = new LeadPointD((float)(point1.X + x), (float)(point1.Y + y));
-
-         return intersectionPoint;
+         return new LeadPointD((float)(point1.X + x), (float)(point1.Y + y));
       }
 
       /// <summary>
@@ -241,7 +238,6 @@ namespace Leadtools.MedicalViewer
          double angle1 = PrivateUtilities.GetLineAngle(_startPoint1, _endPoint1);
          _angle2 = PrivateUtilities.GetLineAngle(_startPoint2, _endPoint2);
 
-         LeadPointD intersectionPoint;
          LeadPointD pointToUse1 = new LeadPointD();
          LeadPointD pointToUse2 = new LeadPointD();
 
@@ -354,8 +350,7 @@ namespace Leadtools.MedicalViewer
 
          // The extension is a fixed 40 units along line 1 from its chosen end; it marks where the
          // angle is drawn and does not take part in the angle value.
-         intersectionPoint = GetPointExtension(_point1, (float)angle1, 40, _factor1);
-         _intersectionPoint = intersectionPoint;
+         _intersectionPoint = GetPointExtension(_point1, (float)angle1, 40, _factor1);
 
          // Line angles are folded into [0, pi) so that a line and the same line drawn in reverse
          // give the same direction.

@@ -98,7 +98,7 @@ namespace Leadtools.MedicalViewer
 					int virtualImageIndex = this._parent.VirtualImage.IndexOf(this);
 					// MPR and derivative cells report only their active sub-cell as loaded; other
 					// cells ask the native container whether that frame is loaded.
-					bool bCheckMPRImageAvailablity = (this._parent as MedicalViewerMPRCell) != null || this._parent.Derivative;
+					bool bCheckMPRImageAvailablity = this._parent is MedicalViewerMPRCell || this._parent.Derivative;
 					if (bCheckMPRImageAvailablity)
 					{
 						return this._parent.Base_ActiveSubCell == virtualImageIndex;
@@ -123,10 +123,8 @@ namespace Leadtools.MedicalViewer
 			{
 				if (this._parent != null)
 				{
-					bool flag;
 					int subcell = this._parent.VirtualImage.IndexOf(this);
-					flag = NativeMethods.IsRegionExist((global::HWND__*)this._parent.Handle.ToPointer(), subcell) != 0;
-					return flag;
+					return NativeMethods.IsRegionExist((global::HWND__*)this._parent.Handle.ToPointer(), subcell) != 0;
 				}
 				else
 				{
