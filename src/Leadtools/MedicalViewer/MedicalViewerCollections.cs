@@ -229,15 +229,15 @@ namespace Leadtools.MedicalViewer
 			// appended.
 			if (collection != null)
 			{
-				IEnumerator<T> e = collection.GetEnumerator();
-				if (e.MoveNext())
+				IEnumerator<T> enumerator = collection.GetEnumerator();
+				if (enumerator.MoveNext())
 				{
 					do
 					{
-						T item = e.Current;
+						T item = enumerator.Current;
 						_list.Add(item);
 						OnItemAdded(new MedicalViewerCollectionEventArgs<T>(item));
-					} while (e.MoveNext());
+					} while (enumerator.MoveNext());
 				}
 			} // if collection is not null
 		}
@@ -389,12 +389,12 @@ namespace Leadtools.MedicalViewer
 			//-----------------------------------------------------------------------
 			public virtual bool MoveNext()
 			{
-				bool b;
+				bool moved;
 				int i = this._index;
 				if (i < 0)
 				{ // at EOF
 					this._current = this._collection._list;
-					b = false;
+					moved = false;
 				}
 				else
 				{ // within the collection
@@ -409,9 +409,9 @@ namespace Leadtools.MedicalViewer
 					{ // reaches the end of the collection, so should return false next time
 						this._index = -1;
 					}
-					b = true;
+					moved = true;
 				}
-				return b;
+				return moved;
 			}
 
 			//-----------------------------------------------------------------------
@@ -508,14 +508,14 @@ namespace Leadtools.MedicalViewer
 			{
 				throw new Exception("Not enough USER Objects available to create a cut-plane");
 			}
-			MedicalViewerCell source = item._derivativeCell;
-			if (source != null)
+			MedicalViewerCell derivativeCell = item._derivativeCell;
+			if (derivativeCell != null)
 			{
 				// The derivative cell is linked back to the owning cell before the item is added
 				// and ItemAdded fires.
-				source.DerivativeSource = _parent;
+				derivativeCell.DerivativeSource = _parent;
 				base.Add(item);
-				item.JoinCell(_parent, source, 0, item.Color);
+				item.JoinCell(_parent, derivativeCell, 0, item.Color);
 			}
 			else
 				throw new Exception("you must assign two cells in the MedicalViewerPlaneCutLine class constructor");

@@ -125,14 +125,14 @@ namespace Leadtools.MedicalViewer
             if (value != null)
             {
                value.Parent = this;
-               var r = NativeMethods.L_DispContainerSetWindowLevelBounds(
+               var ret = NativeMethods.L_DispContainerSetWindowLevelBounds(
                   (HWND__*)_parent.Handle.ToPointer(),
                   _parent.SubCells.IndexOf(this),
                   1, _windowLevelRange.MinimumCenter,
                   _windowLevelRange.MaximumCenter,
                   _windowLevelRange.MinimumWidth,
                   _windowLevelRange.MaximumWidth);
-               PrivateUtilities.CheckTheReturnValueForErrors(r);
+               PrivateUtilities.CheckTheReturnValueForErrors(ret);
             }
             else
             {
