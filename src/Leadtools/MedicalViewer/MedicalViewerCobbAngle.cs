@@ -216,24 +216,16 @@ namespace Leadtools.MedicalViewer
          LeadPointD point1 = _line1.Points[0];
          // Points are mapped out of container coordinates so that distances and angles are
          // measured in display space, not annotation space.
-         LeadPointD translatedPoint1 = container.Mapper.PointFromContainerCoordinates(point1, AnnFixedStateOperations.None);
-
-         _startPoint1 = translatedPoint1;
+         _startPoint1 = container.Mapper.PointFromContainerCoordinates(point1, AnnFixedStateOperations.None);
 
          LeadPointD point2 = _line1.Points[1];
-         LeadPointD translatedPoint2 = container.Mapper.PointFromContainerCoordinates(point2, AnnFixedStateOperations.None);
-
-         _endPoint1 = translatedPoint2;
+         _endPoint1 = container.Mapper.PointFromContainerCoordinates(point2, AnnFixedStateOperations.None);
 
          LeadPointD point3 = _line2.Points[0];
-         LeadPointD translatedPoint3 = container.Mapper.PointFromContainerCoordinates(point3, AnnFixedStateOperations.None);
-
-         _startPoint2 = translatedPoint3;
+         _startPoint2 = container.Mapper.PointFromContainerCoordinates(point3, AnnFixedStateOperations.None);
 
          LeadPointD point4 = _line2.Points[1];
-         LeadPointD translatedPoint4 = container.Mapper.PointFromContainerCoordinates(point4, AnnFixedStateOperations.None);
-
-         _endPoint2 = translatedPoint4;
+         _endPoint2 = container.Mapper.PointFromContainerCoordinates(point4, AnnFixedStateOperations.None);
 
          double angle1 = PrivateUtilities.GetLineAngle(_startPoint1, _endPoint1);
          _angle2 = PrivateUtilities.GetLineAngle(_startPoint2, _endPoint2);
