@@ -559,11 +559,11 @@ namespace Leadtools.MedicalViewer
 
          // Make the difference vector of the first two slices
          {
-            Point3D position5 = position[adjacent];
-            Point3D temp4 = position[0];
-            double zdiff = position5.Z - temp4.Z;
-            double ydiff = position5.Y - temp4.Y;
-            double xdiff = position5.X - temp4.X;
+            Point3D adjacentPosition = position[adjacent];
+            Point3D startPosition = position[0];
+            double zdiff = adjacentPosition.Z - startPosition.Z;
+            double ydiff = adjacentPosition.Y - startPosition.Y;
+            double xdiff = adjacentPosition.X - startPosition.X;
             FirstDiff = new Point3D(xdiff, ydiff, zdiff);
             diff = FirstDiff;
             temp = (float)System.Math.Sqrt((double)FirstDiff.X * FirstDiff.X + (double)FirstDiff.Y * FirstDiff.Y + (double)FirstDiff.Z * FirstDiff.Z);
