@@ -831,13 +831,13 @@ namespace Leadtools.MedicalViewer
       /// Two images match when position, echo number and sequence name are all equal. The return
       /// value is the index in list, or -1.
       /// </summary>
-      private int IsAlreadyListed(MedicalViewerImageData @object, List<MedicalViewerImageData> list)
+      private int IsAlreadyListed(MedicalViewerImageData image, List<MedicalViewerImageData> list)
       {
          for (int i = 0; i < list.Count; i++)
          {
             MedicalViewerImageData target = list[i];
-            Point3D temp = target.ImagePosition;
-            if (Point3D.PointsAreEqual(@object.ImagePosition, temp) && ((@object.EchoNumber == target.EchoNumber) && (@object.SequenceName == target.SequenceName)))
+            Point3D targetPosition = target.ImagePosition;
+            if (Point3D.PointsAreEqual(image.ImagePosition, targetPosition) && ((image.EchoNumber == target.EchoNumber) && (image.SequenceName == target.SequenceName)))
             {
                return i;
             }
@@ -1002,17 +1002,17 @@ namespace Leadtools.MedicalViewer
          orientationList.Add(tempOrientation);
          for (int i = 1; i < list.Count; i++)
          {
-            float[] temp = list[i].ImageOrientationArray;
-            if (temp == null)  // modified to work without Orientation tag as well
+            float[] orientation = list[i].ImageOrientationArray;
+            if (orientation == null)  // modified to work without Orientation tag as well
             {
-               temp = (new float[6] { 0, 0, 0, 0, 0, 0 });
+               orientation = (new float[6] { 0, 0, 0, 0, 0, 0 });
             }
             for (int j = 0; j < orientationList.Count; j++)
             {
                bool isDifferent = false;
                for (int k = 0; k < 6; k++)
                {
-                  if (System.Math.Abs(orientationList[j][k] - temp[k]) > 0.0001)
+                  if (System.Math.Abs(orientationList[j][k] - orientation[k]) > 0.0001)
                      isDifferent = true;
                }
                if (isDifferent)
@@ -1026,7 +1026,7 @@ namespace Leadtools.MedicalViewer
             if (isNew)
             {
                float[] tempOrientation1 = new float[6];
-               Array.Copy(temp, tempOrientation1, 6);
+               Array.Copy(orientation, tempOrientation1, 6);
                orientationList.Add(tempOrientation1);
             }
             else
