@@ -160,16 +160,13 @@ namespace Leadtools.MedicalViewer
          // For example, a distance of 40 with factor -1 moves the point 40 units against the
          // line's direction.
          double distanceToUse = (double)distance * (double)factor;
-         LeadPointD intersectionPoint;
          double cosAngle = Math.Cos(angle);
          double x = cosAngle * distanceToUse;
          double sinAngle = Math.Sin(angle);
          double y = sinAngle * distanceToUse;
          // The coordinates are narrowed to float before they are stored, so a little precision is
          // lost on large values.
-         intersectionPoint = new LeadPointD((float)(point1.X + x), (float)(point1.Y + y));
-
-         return intersectionPoint;
+         return new LeadPointD((float)(point1.X + x), (float)(point1.Y + y));
       }
 
       /// <summary>
@@ -219,29 +216,20 @@ namespace Leadtools.MedicalViewer
          LeadPointD point1 = _line1.Points[0];
          // Points are mapped out of container coordinates so that distances and angles are
          // measured in display space, not annotation space.
-         LeadPointD translatedPoint1 = container.Mapper.PointFromContainerCoordinates(point1, AnnFixedStateOperations.None);
-
-         _startPoint1 = translatedPoint1;
+         _startPoint1 = container.Mapper.PointFromContainerCoordinates(point1, AnnFixedStateOperations.None);
 
          LeadPointD point2 = _line1.Points[1];
-         LeadPointD translatedPoint2 = container.Mapper.PointFromContainerCoordinates(point2, AnnFixedStateOperations.None);
-
-         _endPoint1 = translatedPoint2;
+         _endPoint1 = container.Mapper.PointFromContainerCoordinates(point2, AnnFixedStateOperations.None);
 
          LeadPointD point3 = _line2.Points[0];
-         LeadPointD translatedPoint3 = container.Mapper.PointFromContainerCoordinates(point3, AnnFixedStateOperations.None);
-
-         _startPoint2 = translatedPoint3;
+         _startPoint2 = container.Mapper.PointFromContainerCoordinates(point3, AnnFixedStateOperations.None);
 
          LeadPointD point4 = _line2.Points[1];
-         LeadPointD translatedPoint4 = container.Mapper.PointFromContainerCoordinates(point4, AnnFixedStateOperations.None);
-
-         _endPoint2 = translatedPoint4;
+         _endPoint2 = container.Mapper.PointFromContainerCoordinates(point4, AnnFixedStateOperations.None);
 
          double angle1 = PrivateUtilities.GetLineAngle(_startPoint1, _endPoint1);
          _angle2 = PrivateUtilities.GetLineAngle(_startPoint2, _endPoint2);
 
-         LeadPointD intersectionPoint;
          LeadPointD pointToUse1 = new LeadPointD();
          LeadPointD pointToUse2 = new LeadPointD();
 
@@ -354,8 +342,7 @@ namespace Leadtools.MedicalViewer
 
          // The extension is a fixed 40 units along line 1 from its chosen end; it marks where the
          // angle is drawn and does not take part in the angle value.
-         intersectionPoint = GetPointExtension(_point1, (float)angle1, 40, _factor1);
-         _intersectionPoint = intersectionPoint;
+         _intersectionPoint = GetPointExtension(_point1, (float)angle1, 40, _factor1);
 
          // Line angles are folded into [0, pi) so that a line and the same line drawn in reverse
          // give the same direction.

@@ -24,8 +24,8 @@ namespace Leadtools.MedicalViewer
       private List<string> _sequenceNames;
       private List<DateTime> _acquisitionTime;
       private double[] sliceLocationArray;
-      private double[] doubleArray;
-      private string[] imagesArray;
+      private double[] positionArray;
+      private string[] orientationArray;
       private bool[] localizerArray;
       private int[] localizerPosition;
       private List<String> _imagesPath;
@@ -88,15 +88,14 @@ namespace Leadtools.MedicalViewer
          _sortCriteria = sortCriteria;
          _seperationCriteria = seperateCriteria;
          sliceLocationArray = new double[count];
-         doubleArray = new double[3];
-         imagesArray = new string[count];
+         positionArray = new double[3];
+         orientationArray = new string[count];
          localizerArray = new bool[count];
          localizerPosition = new int[count];
          _imagePosition = new List<Point3D>();
 
          int number;
          string frameOfReferenceUID = "";
-         string temp;
          Point3D SecondPosition;
          Point3D FirstPosition;
          double[] orientation;
@@ -115,39 +114,38 @@ namespace Leadtools.MedicalViewer
          // build Image Position in Point3D
          for (counter = 0; counter < count; counter++)
          {
-            imagesArray[counter] = list[counter].ImageOrientation;
+            orientationArray[counter] = list[counter].ImageOrientation;
             // check for frameUID is the same
             if (frameOfReferenceUID == list[counter].FrameOfReferenceUID)
             {
-               doubleArray[0] = list[counter].ImagePosition.X;
-               doubleArray[1] = list[counter].ImagePosition.Y;
-               doubleArray[2] = list[counter].ImagePosition.Z;
+               positionArray[0] = list[counter].ImagePosition.X;
+               positionArray[1] = list[counter].ImagePosition.Y;
+               positionArray[2] = list[counter].ImagePosition.Z;
                // This keeps sliceLocationArray sorted ascending by Z. It returns the index where
                // the new Z was inserted, not the image index.
-               position = AddValueToArray(doubleArray[2], sliceLocationArray, number, doubleArray);
+               position = AddValueToArray(positionArray[2], sliceLocationArray, number, positionArray);
                localizerPosition[number] = counter;
                // isLocalizer clears the localizer flag on both this image and the nearest earlier
                // image with the same orientation. An image stays flagged only while no earlier
                // image shares its orientation.
-               if (!isLocalizer(imagesArray, localizerArray, number))
+               if (!isLocalizer(orientationArray, localizerArray, number))
                {
                   if (localizerPositionCount == -1)
                      localizerPositionCount = position;
                }
 
-               Point3D point = new Point3D((float)doubleArray[0], (float)doubleArray[1], (float)doubleArray[2]);
+               Point3D point = new Point3D((float)positionArray[0], (float)positionArray[1], (float)positionArray[2]);
                _imagePosition.Add(point);
                _imagesSeries.Add(null);
                number++;
                _echoNumber.Add(list[counter].EchoNumber);
                _sequenceNames.Add(list[counter].SequenceName);
-               DateTime temp2 = list[counter].AcquisitionTime;
-               _acquisitionTime.Add(temp2);
+               _acquisitionTime.Add(list[counter].AcquisitionTime);
             }
          }
 
          // an image without a matching image of the same sequence is a localizer
-         bool sequenceName = ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) != 0);
+         bool separateBySequenceName = ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) != 0);
          // This is a second pass. An image becomes a localizer when no other non-localizer image
          // exists, and with SequenceName separation that other image must also have the same
          // sequence name. Every image of list passed the frame-of-reference check, so
@@ -159,7 +157,7 @@ namespace Leadtools.MedicalViewer
             {
                if (loop != primary && localizerArray[loop] == false)
                {
-                  if (sequenceName && _sequenceNames[loop] != _sequenceNames[primary])
+                  if (separateBySequenceName && _sequenceNames[loop] != _sequenceNames[primary])
                      continue;
                   found = true;
                   break;
@@ -169,7 +167,7 @@ namespace Leadtools.MedicalViewer
                localizerArray[primary] = true;
          }
 
-         int[] array = new int[count];
+         int[] localizerIndices = new int[count];
          int index = 0;
          int first = -1;
          int second = -1;
@@ -178,7 +176,7 @@ namespace Leadtools.MedicalViewer
          {
             if (localizerArray[arrayCounter] == true)
             {
-               array[index] = arrayCounter;
+               localizerIndices[index] = arrayCounter;
                index++;
             }
             else
@@ -198,14 +196,14 @@ namespace Leadtools.MedicalViewer
             // is cleared, and the other parallel lists keep their entry.
             if (_imagesSeries.Count != 1)
             {
-               // The indices in array are ascending, and each earlier RemoveAt shifts later items
+               // The indices in localizerIndices are ascending, and each earlier RemoveAt shifts later items
                // left by one. Subtracting removed keeps the target right. For example, removing
                // indices 1 and 3 removes 1 and then 2.
-               _imagePosition.RemoveAt(array[arrayCounter] - removed);
-               _imagesSeries.RemoveAt(array[arrayCounter] - removed);
-               _echoNumber.RemoveAt(array[arrayCounter] - removed);
-               _sequenceNames.RemoveAt(array[arrayCounter] - removed);
-               _acquisitionTime.RemoveAt(array[arrayCounter] - removed);
+               _imagePosition.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _imagesSeries.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _echoNumber.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _sequenceNames.RemoveAt(localizerIndices[arrayCounter] - removed);
+               _acquisitionTime.RemoveAt(localizerIndices[arrayCounter] - removed);
 
                removed++;
             }
@@ -242,14 +240,13 @@ namespace Leadtools.MedicalViewer
 
          if (_imagesSeries.Count != 0 && localizerPositionCount != -1)
          {
-            PixelSpacing = (Point2D)list[localizerPositionCount].PixelSpacing;
+            PixelSpacing = list[localizerPositionCount].PixelSpacing;
 
             orientation = new double[6];
             // translate orientation from string to double format
             if (list[localizerPositionCount].ImageOrientation != null)
             {
-               string sep = "\\";
-               string[] split = list[localizerPositionCount].ImageOrientation.Split(sep.ToCharArray());
+               string[] split = list[localizerPositionCount].ImageOrientation.Split("\\".ToCharArray());
 
                // DICOM decimal strings always use '.', so a fixed en-US culture stops parsing from
                // failing or misreading on machines whose culture uses ','. The string holds six
@@ -257,9 +254,7 @@ namespace Leadtools.MedicalViewer
                CultureInfo culture = new CultureInfo("en-US", false);
                for (counter = 0; counter < 6; counter++)
                {
-                  temp = split[counter];
-                  double value = double.Parse(temp, culture);
-                  orientation[counter] = value;
+                  orientation[counter] = double.Parse(split[counter], culture);
                }
             }
 
@@ -310,13 +305,13 @@ namespace Leadtools.MedicalViewer
       /// <summary>
       /// Marks the image as a localizer unless a previous image has the same orientation.
       /// </summary>
-      private bool isLocalizer(string[] imagesArray, bool[] localizerArray, int arrayCounter)
+      private bool isLocalizer(string[] orientationArray, bool[] localizerArray, int arrayCounter)
       {
-         string currentOrientation = imagesArray[arrayCounter];
+         string currentOrientation = orientationArray[arrayCounter];
          localizerArray[arrayCounter] = true;
          for (int counter = arrayCounter - 1; counter >= 0; counter--)
          {
-            if (OrientationValuesAreEqual(imagesArray[counter], currentOrientation))
+            if (OrientationValuesAreEqual(orientationArray[counter], currentOrientation))
             {
                localizerArray[counter] = false;
                localizerArray[arrayCounter] = false;
@@ -355,12 +350,10 @@ namespace Leadtools.MedicalViewer
          for (counter = 0; counter < frameCount; counter++)
          {
             Point3D pt = position[counter];
-            Point3D temp = position[counter];
-            Point3D temp1 = position[counter];
-            ipp = temp.X * nvect[0];
-            ipp += temp.Y * nvect[1];
+            ipp = pt.X * nvect[0];
+            ipp += pt.Y * nvect[1];
 
-            ipp += temp.Z * nvect[2];
+            ipp += pt.Z * nvect[2];
             // Each entry is the position's distance along the unit normal. For example, normal
             // (0,0,1) and position (10,20,-35) give -35. Sorting these values orders the slices
             // through the volume whatever the patient orientation is.
@@ -375,7 +368,7 @@ namespace Leadtools.MedicalViewer
       private Boolean SortImages(List<MedicalViewerImageData> list, List<RasterImage> imageSeries, List<Point3D> position, double[] orientation, Point2D pixelSpacing)
       {
          double[] ordering; 
-         double temp3;
+         double outOfOrder;
          float temp;
          int counter, counter1;
          int[] map;
@@ -395,15 +388,13 @@ namespace Leadtools.MedicalViewer
             {
                if (_sortCriteria == MedicalViewerSortCriteria.AcquisitionTime)
                {
-                  int next = counter + 1;
-                  temp3 = (list[counter].AcquisitionTime > list[counter + 1].AcquisitionTime) ? 1 : 0;
+                  outOfOrder = (list[counter].AcquisitionTime > list[counter + 1].AcquisitionTime) ? 1 : 0;
                }
                else
                {
-                  int next = counter + 1;
-                  temp3 = (int)(list[counter].InstanceNumber > list[counter + 1].InstanceNumber ? 1 : 0);
+                  outOfOrder = (list[counter].InstanceNumber > list[counter + 1].InstanceNumber ? 1 : 0);
                }
-               if (temp3 != 0)
+               if (outOfOrder != 0)
                {
                   MedicalViewerImageData templist = list[counter];
                   list[counter] = list[counter + 1];
@@ -418,12 +409,10 @@ namespace Leadtools.MedicalViewer
                   _imagesSeries[counter] = _imagesSeries[counter + 1];
                   _imagesSeries[counter + 1] = img;
                   DateTime tempDate = _acquisitionTime[counter];
-                  DateTime tempDate2 = _acquisitionTime[counter + 1];
-                  _acquisitionTime[counter] = tempDate2;
+                  _acquisitionTime[counter] = _acquisitionTime[counter + 1];
                   _acquisitionTime[counter + 1] = tempDate;
                   Point3D pos = position[counter];
-                  Point3D pos2 = position[counter + 1];
-                  position[counter] = pos2;
+                  position[counter] = position[counter + 1];
                   position[counter + 1] = pos;
                   int tempMap = map[counter];
                   map[counter] = map[counter + 1];
@@ -469,14 +458,12 @@ namespace Leadtools.MedicalViewer
                      // switch the position
                      Point3D pos = position[counter1];
 
-                     Point3D pos2 = position[counter1 + 1];
-                     position[counter1] = pos2;
+                     position[counter1] = position[counter1 + 1];
                      position[counter1 + 1] = pos;
 
                      // swap acquisition time
                      DateTime tempDate = _acquisitionTime[counter1];
-                     DateTime tempDate2 = _acquisitionTime[counter1 + 1];
-                     _acquisitionTime[counter1] = tempDate2;
+                     _acquisitionTime[counter1] = _acquisitionTime[counter1 + 1];
                      _acquisitionTime[counter1 + 1] = tempDate;
 
                      int tempMap = map[counter1];
@@ -572,11 +559,11 @@ namespace Leadtools.MedicalViewer
 
          // Make the difference vector of the first two slices
          {
-            Point3D position5 = position[adjacent];
-            Point3D temp4 = position[0];
-            double zdiff = position5.Z - temp4.Z;
-            double ydiff = position5.Y - temp4.Y;
-            double xdiff = position5.X - temp4.X;
+            Point3D adjacentPosition = position[adjacent];
+            Point3D startPosition = position[0];
+            double zdiff = adjacentPosition.Z - startPosition.Z;
+            double ydiff = adjacentPosition.Y - startPosition.Y;
+            double xdiff = adjacentPosition.X - startPosition.X;
             FirstDiff = new Point3D(xdiff, ydiff, zdiff);
             diff = FirstDiff;
             temp = (float)System.Math.Sqrt((double)FirstDiff.X * FirstDiff.X + (double)FirstDiff.Y * FirstDiff.Y + (double)FirstDiff.Z * FirstDiff.Z);
@@ -615,10 +602,10 @@ namespace Leadtools.MedicalViewer
       private Boolean SendLoadedImage(List<MedicalViewerImageData> list, int count, Point3D FirstPosition, Point3D SecondPosition, Point2D PixelSpacing, int[] instanceList)
       {
          List<float[]> orientationList = GetOrientationList(list);
-         List<int> imageCount = new List<int>();
-         List<String> imageCount1 = GetSequenceNameCount(imageCount);
-         List<int> instanceCount = new List<int>();
-         List<int> echoCount = GetEchoCount(instanceCount);
+         List<int> sequenceNameCounts = new List<int>();
+         List<String> sequenceNames = GetSequenceNameCount(sequenceNameCounts);
+         List<int> echoCounts = new List<int>();
+         List<int> echoNumbers = GetEchoCount(echoCounts);
          list.ToArray();
          int maxInstance = 1;
          if (instanceList != null)
@@ -636,73 +623,72 @@ namespace Leadtools.MedicalViewer
             }
          }
 
-         int copy;
-         int patientPosition = 1;
+         int echo;
+         int orientationCount = 1;
          if (_sortCriteria == MedicalViewerSortCriteria.SortFor3D)
-            patientPosition = orientationList.Count;
-         int Orientation = imageCount.Count;
-         int image = instanceCount.Count; ;
+            orientationCount = orientationList.Count;
+         int sequenceNameCount = sequenceNameCounts.Count;
+         int echoNumberCount = echoCounts.Count; ;
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.EchoNumber) == 0)
          {
-            image = 1;
+            echoNumberCount = 1;
          }
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.SequenceName) == 0)
          {
-            Orientation = 1;
+            sequenceNameCount = 1;
          }
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.Orientation) == 0)
          {
-            patientPosition = 1;
+            orientationCount = 1;
          }
          if ((_seperationCriteria & MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber) == 0)
          {
             maxInstance = 1;
          }
-         for (int echo = 0; echo < patientPosition; echo++)
+         for (int orientation = 0; orientation < orientationCount; orientation++)
          {
-            for (int counter = 0; counter < maxInstance; counter++)
+            for (int duplicate = 0; duplicate < maxInstance; duplicate++)
             {
-               for (copy = 0; copy < image; copy++)
+               for (echo = 0; echo < echoNumberCount; echo++)
                {
-                  int TE = echoCount[copy];
-                  for (int loop = 0; loop < Orientation; loop++)
+                  int echoNumber = echoNumbers[echo];
+                  for (int sequence = 0; sequence < sequenceNameCount; sequence++)
                   {
-                     String sequenceName = imageCount1[loop];
+                     String sequenceName = sequenceNames[sequence];
                      MedicalViewerSeriesStack stack = new MedicalViewerSeriesStack();
                      _stacks.Add(stack);
                      stack.PixelSpacing = PixelSpacing;
-                     stack.EchoNumber = TE;
+                     stack.EchoNumber = echoNumber;
                      stack.SequenceName = sequenceName;
                      // A stack's Criteria records only the dimensions that actually split the
                      // series, meaning those with more than one value.
                      MedicalViewerSortSeparationCriteria crieteria = MedicalViewerSortSeparationCriteria.None;
-                     if (Orientation > 1)
+                     if (sequenceNameCount > 1)
                         crieteria = MedicalViewerSortSeparationCriteria.SequenceName;
-                     if (image > 1)
+                     if (echoNumberCount > 1)
                         crieteria |= MedicalViewerSortSeparationCriteria.EchoNumber;
-                     if (patientPosition > 1)
+                     if (orientationCount > 1)
                         crieteria |= MedicalViewerSortSeparationCriteria.Orientation;
                      if (maxInstance > 1)
                         crieteria |= MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber;
                      stack.Criteria = crieteria;
                      for (int i = 0; i < count; i++)
                      {
-                        if (TE != _echoNumber[i] && IsInclude(MedicalViewerSortSeparationCriteria.EchoNumber))
+                        if (echoNumber != _echoNumber[i] && IsInclude(MedicalViewerSortSeparationCriteria.EchoNumber))
                            continue;
                         if (sequenceName != _sequenceNames[i] && IsInclude(MedicalViewerSortSeparationCriteria.SequenceName))
                            continue;
                         if (_sortCriteria == MedicalViewerSortCriteria.SortFor3D)
                         {
-                           if (!OrientationValuesAreEqual(orientationList[echo], list[i].ImageOrientation) && IsInclude(MedicalViewerSortSeparationCriteria.Orientation))
+                           if (!OrientationValuesAreEqual(orientationList[orientation], list[i].ImageOrientation) && IsInclude(MedicalViewerSortSeparationCriteria.Orientation))
                               continue;
                            // The occurrence numbers in map start at 1, and the loop counter starts
                            // at 0.
-                           if (!IsPartOfObjectBasedOnInstanceNumber(i, counter + 1, instanceList) && IsInclude(MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber))
+                           if (!IsPartOfObjectBasedOnInstanceNumber(i, duplicate + 1, instanceList) && IsInclude(MedicalViewerSortSeparationCriteria.DuplicateInstanceNumber))
                               continue;
                         }
 
-                        MedicalViewerImageData calculateImageSpacing = list[i];
-                        stack.Items.Add(calculateImageSpacing);
+                        stack.Items.Add(list[i]);
                      }
                   }
                }
@@ -715,7 +701,7 @@ namespace Leadtools.MedicalViewer
 
       private Boolean IsInclude(MedicalViewerSortSeparationCriteria criteria)
       {
-         return (_seperationCriteria & criteria) == 0 ? false : true;
+         return (_seperationCriteria & criteria) != 0;
       }
       /// <summary>
       /// Returns the distinct echo numbers in first-seen order and fills echoCount with the
@@ -723,40 +709,40 @@ namespace Leadtools.MedicalViewer
       /// </summary>
       private List<int> GetEchoCount(List<int> echoCount)
       {
-         List<int> tempEchoCount = new List<int>();
-         foreach (int count in _echoNumber)
+         List<int> echoNumbers = new List<int>();
+         foreach (int echoNumber in _echoNumber)
          {
-            int index = tempEchoCount.IndexOf(count);
+            int index = echoNumbers.IndexOf(echoNumber);
             if (index == -1)
             {
-               tempEchoCount.Add(count);
+               echoNumbers.Add(echoNumber);
                echoCount.Add(1);
             }
             else
                echoCount[index]++;
          }
-         return tempEchoCount;
+         return echoNumbers;
       }
 
       /// <summary>
       /// Same pattern for sequence names: distinct names in first-seen order, with their counts
       /// appended to the list passed in.
       /// </summary>
-      private List<string> GetSequenceNameCount(List<int> echoCount)
+      private List<string> GetSequenceNameCount(List<int> sequenceNameCount)
       {
-         List<String> tempEchoCount = new List<String>();
-         foreach (String count in _sequenceNames)
+         List<String> sequenceNames = new List<String>();
+         foreach (String sequenceName in _sequenceNames)
          {
-            int index = tempEchoCount.IndexOf(count);
+            int index = sequenceNames.IndexOf(sequenceName);
             if (index == -1)
             {
-               tempEchoCount.Add(count);
-               echoCount.Add(1);
+               sequenceNames.Add(sequenceName);
+               sequenceNameCount.Add(1);
             }
             else
-               echoCount[index]++;
+               sequenceNameCount[index]++;
          }
-         return tempEchoCount;
+         return sequenceNames;
       }
 
       /// <summary>
@@ -845,13 +831,13 @@ namespace Leadtools.MedicalViewer
       /// Two images match when position, echo number and sequence name are all equal. The return
       /// value is the index in list, or -1.
       /// </summary>
-      private int IsAlreadyListed(MedicalViewerImageData @object, List<MedicalViewerImageData> list)
+      private int IsAlreadyListed(MedicalViewerImageData image, List<MedicalViewerImageData> list)
       {
          for (int i = 0; i < list.Count; i++)
          {
             MedicalViewerImageData target = list[i];
-            Point3D temp = target.ImagePosition;
-            if (Point3D.PointsAreEqual(@object.ImagePosition, temp) && ((@object.EchoNumber == target.EchoNumber) && (@object.SequenceName == target.SequenceName)))
+            Point3D targetPosition = target.ImagePosition;
+            if (Point3D.PointsAreEqual(image.ImagePosition, targetPosition) && ((image.EchoNumber == target.EchoNumber) && (image.SequenceName == target.SequenceName)))
             {
                return i;
             }
@@ -929,12 +915,11 @@ namespace Leadtools.MedicalViewer
          {
             string temp = strArray[count];
             CultureInfo culture = new CultureInfo("en-US", false);
-            double value = double.Parse(temp, culture);
-            orientation3[count] = (float)value;
+            orientation3[count] = (float)double.Parse(temp, culture);
          }
          for (count = 0; count < strArray.Length; count++)
          {
-            if ((float)System.Math.Abs(orientation3[count] - orientation1[count]) > 0.0001)
+            if (System.Math.Abs(orientation3[count] - orientation1[count]) > 0.0001)
             {
                return false;
             }
@@ -993,7 +978,7 @@ namespace Leadtools.MedicalViewer
          }
          for (count = 0; count < 6; count++)
          {
-            if ((float)System.Math.Abs(orientation4[count] - orientation3[count]) > 0.0001)
+            if (System.Math.Abs(orientation4[count] - orientation3[count]) > 0.0001)
             {
                return false;
             }
@@ -1008,7 +993,7 @@ namespace Leadtools.MedicalViewer
       private List<float[]> GetOrientationList(List<MedicalViewerImageData> list)
       {
          List<float[]> orientationList = new List<float[]>();
-         bool b = true;
+         bool isNew = true;
          float[] tempOrientation = new float[6];
          if (list[0].ImageOrientationArray != null)
          {
@@ -1017,35 +1002,35 @@ namespace Leadtools.MedicalViewer
          orientationList.Add(tempOrientation);
          for (int i = 1; i < list.Count; i++)
          {
-            float[] temp = list[i].ImageOrientationArray;
-            if (temp == null)  // modified to work without Orientation tag as well
+            float[] orientation = list[i].ImageOrientationArray;
+            if (orientation == null)  // modified to work without Orientation tag as well
             {
-               temp = (new float[6] { 0, 0, 0, 0, 0, 0 });
+               orientation = (new float[6] { 0, 0, 0, 0, 0, 0 });
             }
             for (int j = 0; j < orientationList.Count; j++)
             {
-               bool a = false;
+               bool isDifferent = false;
                for (int k = 0; k < 6; k++)
                {
-                  if ((float)System.Math.Abs(orientationList[j][k] - temp[k]) > 0.0001)
-                     a = true;
+                  if (System.Math.Abs(orientationList[j][k] - orientation[k]) > 0.0001)
+                     isDifferent = true;
                }
-               if (a)
+               if (isDifferent)
                   continue;
                else
                {
-                  b = false;
+                  isNew = false;
                   break;
                }
             }
-            if (b)
+            if (isNew)
             {
                float[] tempOrientation1 = new float[6];
-               Array.Copy(temp, tempOrientation1, 6);
+               Array.Copy(orientation, tempOrientation1, 6);
                orientationList.Add(tempOrientation1);
             }
             else
-               b = true;
+               isNew = true;
          }
          return orientationList;
       }
@@ -1064,7 +1049,7 @@ namespace Leadtools.MedicalViewer
             bool isDifferent = false;
             for (int j = 0; j < 6; j++)
             {
-               if ((float)System.Math.Abs(orientationList[i][j] - nextOrientation[j]) > 0.0001)
+               if (System.Math.Abs(orientationList[i][j] - nextOrientation[j]) > 0.0001)
                   isDifferent = true;
             }
             if (!isDifferent)
