@@ -757,7 +757,7 @@ namespace Leadtools.MedicalViewer
       #region Internal
       #region Cell
 
-      EventHandler<MedicalViewerUserTagEventArgs> vh;
+      EventHandler<MedicalViewerUserTagEventArgs> _userTagHandler;
       private event EventHandler<MedicalViewerUserTagEventArgs> _userTag
       {
          // The synchronized accessors lock on the instance, so concurrent subscribe and
@@ -765,12 +765,12 @@ namespace Leadtools.MedicalViewer
          [MethodImpl(MethodImplOptions.Synchronized)]
          add
          {
-            vh = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Combine(vh, value);
+            _userTagHandler = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Combine(_userTagHandler, value);
          }
          [MethodImpl(MethodImplOptions.Synchronized)]
          remove
          {
-            vh = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Remove(vh, value);
+            _userTagHandler = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Remove(_userTagHandler, value);
          }
       }
 
@@ -778,7 +778,7 @@ namespace Leadtools.MedicalViewer
       {
          // The handler is copied to a local first, so an unsubscribe on another thread between the
          // null check and the call cannot cause a null invocation.
-         EventHandler<MedicalViewerUserTagEventArgs> eventToRaise = vh;
+         EventHandler<MedicalViewerUserTagEventArgs> eventToRaise = _userTagHandler;
          if (eventToRaise != null)
          {
             eventToRaise(value0, value1);
@@ -802,25 +802,25 @@ namespace Leadtools.MedicalViewer
          return (int)MedicalViewerRetCode.SUCCESS;
       }
 
-      EventHandler<MedicalViewerActiveSubCellChangedEventArgs> vi;
+      EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChangedHandler;
       internal event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
          add
          {
-            vi = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Combine(vi, value);
+            _activeSubCellChangedHandler = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Combine(_activeSubCellChangedHandler, value);
          }
          [MethodImpl(MethodImplOptions.Synchronized)]
          remove
          {
-            vi = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Remove(vi, value);
+            _activeSubCellChangedHandler = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Remove(_activeSubCellChangedHandler, value);
          }
       }
 
       protected void raise__activeSubCellChanged(object value0, MedicalViewerActiveSubCellChangedEventArgs value1)
       {
          // The local copy guards against concurrent removal in the same way as raise__userTag.
-         EventHandler<MedicalViewerActiveSubCellChangedEventArgs> eventToRaise = vi;
+         EventHandler<MedicalViewerActiveSubCellChangedEventArgs> eventToRaise = _activeSubCellChangedHandler;
          if (eventToRaise != null)
          {
             eventToRaise(value0, value1);

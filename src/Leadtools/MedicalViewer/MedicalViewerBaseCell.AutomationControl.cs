@@ -194,106 +194,106 @@ namespace Leadtools.MedicalViewer
 
       #region Events
 
-      EventHandler wc;
+      EventHandler _automationSizeChangedHandler;
       private event EventHandler _automationSizeChanged
       {
          // The accessors are synchronized, so adding and removing handlers on this instance lock
          // the instance itself and do not lose concurrent subscriptions.
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wc += value; }
+         add { _automationSizeChangedHandler += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wc -= value; }
+         remove { _automationSizeChangedHandler -= value; }
       }
       protected void raise__automationSizeChanged(object value0, EventArgs value1)
       {
          // The field is copied to a local before the null check, so a handler removed on another
          // thread between the check and the call cannot cause a null invocation.
-         EventHandler h = wc;
+         EventHandler h = _automationSizeChangedHandler;
          if (h != null)
          {
             h(value0, value1);
          }
       }
 
-      EventHandler<AnnPointerEventArgs> wd;
+      EventHandler<AnnPointerEventArgs> _automationPointerDownHandler;
       private event EventHandler<AnnPointerEventArgs> _automationPointerDown
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wd += value; }
+         add { _automationPointerDownHandler += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wd -= value; }
+         remove { _automationPointerDownHandler -= value; }
       }
       protected void raise__automationPointerDown(object value0, AnnPointerEventArgs value1)
       {
-         var h = wd;
+         var h = _automationPointerDownHandler;
          if (h != null)
          {
             h(value0, value1);
          }
       }
 
-      EventHandler<AnnPointerEventArgs> we;
+      EventHandler<AnnPointerEventArgs> _automationPointerMoveHandler;
       private event EventHandler<AnnPointerEventArgs> _automationPointerMove
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { we += value; }
+         add { _automationPointerMoveHandler += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { we -= value; }
+         remove { _automationPointerMoveHandler -= value; }
       }
       protected void raise__automationPointerMove(object value0, AnnPointerEventArgs value1)
       {
-         var h = we;
+         var h = _automationPointerMoveHandler;
          if (h != null)
          {
             h(value0, value1);
          }
       }
 
-      EventHandler<AnnPointerEventArgs> wf;
+      EventHandler<AnnPointerEventArgs> _automationPointerUpHandler;
       private event EventHandler<AnnPointerEventArgs> _automationPointerUp
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wf += value; }
+         add { _automationPointerUpHandler += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wf -= value; }
+         remove { _automationPointerUpHandler -= value; }
       }
       protected void raise__automationPointerUp(object value0, AnnPointerEventArgs value1)
       {
-         var h = wf;
+         var h = _automationPointerUpHandler;
          if (h != null)
          {
             h(value0, value1);
          }
       }
 
-      EventHandler wg;
+      EventHandler _automationUseDpiChangedHandler;
       private event EventHandler _automationUseDpiChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wg += value; }
+         add { _automationUseDpiChangedHandler += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wg -= value; }
+         remove { _automationUseDpiChangedHandler -= value; }
       }
       protected void raise__automationUseDpiChanged(object value0, EventArgs value1)
       {
-         var h = wg;
+         var h = _automationUseDpiChangedHandler;
          if (h != null)
          {
             h(value0, value1);
          }
       }
 
-      EventHandler wh;
+      EventHandler _automationTransformChangedHandler;
       private event EventHandler _automationTransformChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
-         add { wh += value; }
+         add { _automationTransformChangedHandler += value; }
          [MethodImpl(MethodImplOptions.Synchronized)]
-         remove { wh -= value; }
+         remove { _automationTransformChangedHandler -= value; }
       }
       protected void raise__automationTransformChanged(object value0, EventArgs value1)
       {
-         var h = wh;
+         var h = _automationTransformChangedHandler;
          if (h != null)
          {
             h(value0, value1);

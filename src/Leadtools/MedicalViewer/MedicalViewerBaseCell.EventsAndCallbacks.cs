@@ -211,54 +211,54 @@ namespace Leadtools.MedicalViewer
 			this.raise__startDrawingAnnotation(sender, e);
 		}
 
-		EventHandler<MedicalViewerActiveSubCellChangedEventArgs> vp;
+		EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _selectedSubCellChangedHandler;
 		internal event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _selectedSubCellChanged
 		{
 			// Synchronized accessors lock on this instance, so concurrent add and remove calls do
 			// not lose each other's delegate combination.
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vp += value; }
+			add { _selectedSubCellChangedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vp -= value; }
+			remove { _selectedSubCellChangedHandler -= value; }
 		}
 
 		protected void raise__selectedSubCellChanged(object sender, MedicalViewerActiveSubCellChangedEventArgs e)
 		{
 			// The delegate is copied to a local first, so a handler removed on another thread
 			// between the null check and the call cannot cause a null invoke.
-			EventHandler<MedicalViewerActiveSubCellChangedEventArgs> handler = vp;
+			EventHandler<MedicalViewerActiveSubCellChangedEventArgs> handler = _selectedSubCellChangedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerMPRPolygonEventsArgs> vr;
+		EventHandler<MedicalViewerMPRPolygonEventsArgs> _MPRPolygonCreatedHandler;
 		internal event EventHandler<MedicalViewerMPRPolygonEventsArgs> _MPRPolygonCreated
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vr += value; }
+			add { _MPRPolygonCreatedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vr -= value; }
+			remove { _MPRPolygonCreatedHandler -= value; }
 		}
 
 		protected void raise__MPRPolygonCreated(object sender, MedicalViewerMPRPolygonEventsArgs e)
 		{
-			EventHandler<MedicalViewerMPRPolygonEventsArgs> handler = vr;
+			EventHandler<MedicalViewerMPRPolygonEventsArgs> handler = _MPRPolygonCreatedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> vs;
+		EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> _MPRPolygonClickedHandler;
 		internal event EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> _MPRPolygonClicked
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vs += value; }
+			add { _MPRPolygonClickedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vs -= value; }
+			remove { _MPRPolygonClickedHandler -= value; }
 		}
 
 		protected void raise__MPRPolygonClicked(object sender, MedicalViewerMPRPolygonClickedEventsArgs e)
 		{
-			EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> handler = vs;
+			EventHandler<MedicalViewerMPRPolygonClickedEventsArgs> handler = _MPRPolygonClickedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
@@ -321,14 +321,14 @@ namespace Leadtools.MedicalViewer
 			add
 			{
 				// DragDrop is handled once, from the first subscriber to the last.
-				if (this.vv == null)
+				if (this._cellDragDropHandler == null)
 					this.DragDrop += this.OnCellDragDrop;
 				this._cellDragDrop += value;
 			}
 			remove
 			{
 				this._cellDragDrop -= value;
-				if (this.vv == null)
+				if (this._cellDragDropHandler == null)
 					this.DragDrop -= this.OnCellDragDrop;
 			}
 		}
@@ -343,14 +343,14 @@ namespace Leadtools.MedicalViewer
 			add
 			{
 				// As in CellDragDrop, this time for DragOver.
-				if (this.vw == null)
+				if (this._cellDragOverHandler == null)
 					this.DragOver += this.OnCellDragOver;
 				this._cellDragOver += value;
 			}
 			remove
 			{
 				this._cellDragOver -= value;
-				if (this.vw == null)
+				if (this._cellDragOverHandler == null)
 					this.DragOver -= this.OnCellDragOver;
 			}
 		}
@@ -415,194 +415,194 @@ namespace Leadtools.MedicalViewer
 			}
 		}
 
-		EventHandler<MedicalViewerDeleteEventArgs> vj;
+		EventHandler<MedicalViewerDeleteEventArgs> _deleteAnnotationHandler;
 		private event EventHandler<MedicalViewerDeleteEventArgs> _deleteAnnotation
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vj += value; }
+			add { _deleteAnnotationHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vj -= value; }
+			remove { _deleteAnnotationHandler -= value; }
 		}
 
 		protected void raise__deleteAnnotation(object sender, MedicalViewerDeleteEventArgs e)
 		{
-			EventHandler<MedicalViewerDeleteEventArgs> handler = vj;
+			EventHandler<MedicalViewerDeleteEventArgs> handler = _deleteAnnotationHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerAnnotationClickedEventArgs> vl;
+		EventHandler<MedicalViewerAnnotationClickedEventArgs> _annotationClickedHandler;
 		private event EventHandler<MedicalViewerAnnotationClickedEventArgs> _annotationClicked
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vl += value; }
+			add { _annotationClickedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vl -= value; }
+			remove { _annotationClickedHandler -= value; }
 		}
 
 		protected void raise__annotationClicked(object sender, MedicalViewerAnnotationClickedEventArgs e)
 		{
-			EventHandler<MedicalViewerAnnotationClickedEventArgs> handler = vl;
+			EventHandler<MedicalViewerAnnotationClickedEventArgs> handler = _annotationClickedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerAnnotationChangedEventArgs> vm;
+		EventHandler<MedicalViewerAnnotationChangedEventArgs> _annotationChangedHandler;
 		private event EventHandler<MedicalViewerAnnotationChangedEventArgs> _annotationChanged
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vm += value; }
+			add { _annotationChangedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vm -= value; }
+			remove { _annotationChangedHandler -= value; }
 		}
 
 		protected void raise__annotationChanged(object sender, MedicalViewerAnnotationChangedEventArgs e)
 		{
-			EventHandler<MedicalViewerAnnotationChangedEventArgs> handler = vm;
+			EventHandler<MedicalViewerAnnotationChangedEventArgs> handler = _annotationChangedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerAnnotationCreatedEventArgs> vn;
+		EventHandler<MedicalViewerAnnotationCreatedEventArgs> _annotationCreatedHandler;
 		private event EventHandler<MedicalViewerAnnotationCreatedEventArgs> _annotationCreated
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vn += value; }
+			add { _annotationCreatedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vn -= value; }
+			remove { _annotationCreatedHandler -= value; }
 		}
 
 		protected void raise__annotationCreated(object sender, MedicalViewerAnnotationCreatedEventArgs e)
 		{
-			EventHandler<MedicalViewerAnnotationCreatedEventArgs> handler = vn;
+			EventHandler<MedicalViewerAnnotationCreatedEventArgs> handler = _annotationCreatedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerBuiltInTagEventArgs> vo;
+		EventHandler<MedicalViewerBuiltInTagEventArgs> _builtInTagHandler;
 		private event EventHandler<MedicalViewerBuiltInTagEventArgs> _builtInTag
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vo += value; }
+			add { _builtInTagHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vo -= value; }
+			remove { _builtInTagHandler -= value; }
 		}
 
 		protected void raise__builtInTag(object sender, MedicalViewerBuiltInTagEventArgs e)
 		{
-			EventHandler<MedicalViewerBuiltInTagEventArgs> handler = vo;
+			EventHandler<MedicalViewerBuiltInTagEventArgs> handler = _builtInTagHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerProbeToolTextChangedEventArgs> vq;
+		EventHandler<MedicalViewerProbeToolTextChangedEventArgs> _probeToolTextChangedHandler;
 		private event EventHandler<MedicalViewerProbeToolTextChangedEventArgs> _probeToolTextChanged
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vq += value; }
+			add { _probeToolTextChangedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vq -= value; }
+			remove { _probeToolTextChangedHandler -= value; }
 		}
 
 		protected void raise__probeToolTextChanged(object sender, MedicalViewerProbeToolTextChangedEventArgs e)
 		{
-			EventHandler<MedicalViewerProbeToolTextChangedEventArgs> handler = vq;
+			EventHandler<MedicalViewerProbeToolTextChangedEventArgs> handler = _probeToolTextChangedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerDesignerCreatedEventArgs> vt;
+		EventHandler<MedicalViewerDesignerCreatedEventArgs> _designerCreatedHandler;
 		private event EventHandler<MedicalViewerDesignerCreatedEventArgs> _designerCreated
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vt += value; }
+			add { _designerCreatedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vt -= value; }
+			remove { _designerCreatedHandler -= value; }
 		}
 
 		protected void raise__designerCreated(object sender, MedicalViewerDesignerCreatedEventArgs e)
 		{
-			EventHandler<MedicalViewerDesignerCreatedEventArgs> handler = vt;
+			EventHandler<MedicalViewerDesignerCreatedEventArgs> handler = _designerCreatedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerDrawingAnnotationsEventArgs> vu;
+		EventHandler<MedicalViewerDrawingAnnotationsEventArgs> _startDrawingAnnotationHandler;
 		private event EventHandler<MedicalViewerDrawingAnnotationsEventArgs> _startDrawingAnnotation
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vu += value; }
+			add { _startDrawingAnnotationHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vu -= value; }
+			remove { _startDrawingAnnotationHandler -= value; }
 		}
 
 		protected void raise__startDrawingAnnotation(object sender, MedicalViewerDrawingAnnotationsEventArgs e)
 		{
-			EventHandler<MedicalViewerDrawingAnnotationsEventArgs> handler = vu;
+			EventHandler<MedicalViewerDrawingAnnotationsEventArgs> handler = _startDrawingAnnotationHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerDragEventArgs> vv;
+		EventHandler<MedicalViewerDragEventArgs> _cellDragDropHandler;
 		private event EventHandler<MedicalViewerDragEventArgs> _cellDragDrop
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vv += value; }
+			add { _cellDragDropHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vv -= value; }
+			remove { _cellDragDropHandler -= value; }
 		}
 
 		protected void raise__cellDragDrop(object sender, MedicalViewerDragEventArgs e)
 		{
-			EventHandler<MedicalViewerDragEventArgs> handler = vv;
+			EventHandler<MedicalViewerDragEventArgs> handler = _cellDragDropHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerDragEventArgs> vw;
+		EventHandler<MedicalViewerDragEventArgs> _cellDragOverHandler;
 		private event EventHandler<MedicalViewerDragEventArgs> _cellDragOver
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vw += value; }
+			add { _cellDragOverHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vw -= value; }
+			remove { _cellDragOverHandler -= value; }
 		}
 
 		protected void raise__cellDragOver(object sender, MedicalViewerDragEventArgs e)
 		{
-			EventHandler<MedicalViewerDragEventArgs> handler = vw;
+			EventHandler<MedicalViewerDragEventArgs> handler = _cellDragOverHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerSpyGlassStartedEventArgs> vx;
+		EventHandler<MedicalViewerSpyGlassStartedEventArgs> _spyGlassStartedHandler;
 		private event EventHandler<MedicalViewerSpyGlassStartedEventArgs> _spyGlassStarted
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vx += value; }
+			add { _spyGlassStartedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vx -= value; }
+			remove { _spyGlassStartedHandler -= value; }
 		}
 
 		protected void raise__spyGlassStarted(object sender, MedicalViewerSpyGlassStartedEventArgs e)
 		{
-			EventHandler<MedicalViewerSpyGlassStartedEventArgs> handler = vx;
+			EventHandler<MedicalViewerSpyGlassStartedEventArgs> handler = _spyGlassStartedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
 
-		EventHandler<MedicalViewerChangingWindowLevelEventArgs> vy;
+		EventHandler<MedicalViewerChangingWindowLevelEventArgs> _changingWindowLevelHandler;
 		private event EventHandler<MedicalViewerChangingWindowLevelEventArgs> _changingWindowLevel
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vy += value; }
+			add { _changingWindowLevelHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vy -= value; }
+			remove { _changingWindowLevelHandler -= value; }
 		}
 
 		protected void raise__changingWindowLevel(object sender, MedicalViewerChangingWindowLevelEventArgs e)
 		{
-			EventHandler<MedicalViewerChangingWindowLevelEventArgs> handler = vy;
+			EventHandler<MedicalViewerChangingWindowLevelEventArgs> handler = _changingWindowLevelHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
@@ -639,18 +639,18 @@ namespace Leadtools.MedicalViewer
 			this.raise__changingWindowLevel(sender, e);
 		}
 
-		EventHandler<MedicalViewerCustomAnnotationArgs> vz;
+		EventHandler<MedicalViewerCustomAnnotationArgs> _customAnnotationDataRequestedHandler;
 		private event EventHandler<MedicalViewerCustomAnnotationArgs> _customAnnotationDataRequested
 		{
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			add { vz += value; }
+			add { _customAnnotationDataRequestedHandler += value; }
 			[MethodImpl(MethodImplOptions.Synchronized)]
-			remove { vz -= value; }
+			remove { _customAnnotationDataRequestedHandler -= value; }
 		}
 
 		protected void raise__customAnnotationDataRequested(object sender, MedicalViewerCustomAnnotationArgs e)
 		{
-			EventHandler<MedicalViewerCustomAnnotationArgs> handler = vz;
+			EventHandler<MedicalViewerCustomAnnotationArgs> handler = _customAnnotationDataRequestedHandler;
 			if (handler != null)
 				handler(sender, e);
 		}
