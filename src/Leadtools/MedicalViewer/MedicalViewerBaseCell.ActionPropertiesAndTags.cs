@@ -78,11 +78,11 @@ namespace Leadtools.MedicalViewer
       {
          // MPR cells use their own rule set. Derivative MedicalViewerCell instances use the
          // narrower list in CanExecuteActionForDerivative.
-         if (this as MedicalViewerMPRCell != null)
+         if (this is MedicalViewerMPRCell)
          {
             return ((MedicalViewerMPRCell)this).CanExecuteAction(actionType);
          }
-         else if (this as MedicalViewerCell != null && ((MedicalViewerCell)this).Derivative)
+         else if (this is MedicalViewerCell && ((MedicalViewerCell)this).Derivative)
          {
             return CanExecuteActionForDerivative(actionType);
          }
@@ -245,30 +245,30 @@ namespace Leadtools.MedicalViewer
             {
                // For Both, level 0 is written first. The same unmanaged structure is then reused
                // for level 1, so it must stay allocated between the two calls.
-               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
+               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
 
                if (x != (int)MedicalViewerRetCode.SUCCESS)
                {
                   // If the level 0 write fails, the structure is freed with flag 0 before the
                   // error code is checked.
-                  FreeStructure(actionType, (void*)structure, 0);
+                  FreeStructure(actionType, structure, 0);
                   PrivateUtilities.CheckTheReturnValueForErrors(x);
                }
 
                // The result of the level 1 write is not checked.
-               NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+               NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 1);
 
                // Flag 1 is passed when freeing after a successful write, which differs from the
                // flag 0 used on the failure path above.
-               FreeStructure(actionType, (void*)structure, 1);
+               FreeStructure(actionType, structure, 1);
             }
             else
             {
                // The native level index is the applying level minus one, so a single-level request
                // writes only that level. The structure is freed right after the call, whatever the
                // result.
-               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, (uint)actionProperties.ActionApplyingLevel - 1);
-               FreeStructure(actionType, (void*)structure, 1);
+               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, (uint)actionProperties.ActionApplyingLevel - 1);
+               FreeStructure(actionType, structure, 1);
 
                PrivateUtilities.CheckTheReturnValueForErrors(x);
             }
@@ -293,12 +293,12 @@ namespace Leadtools.MedicalViewer
 
          // Both levels are read into one structure, so the level 1 read overwrites fields that
          // both levels share. The managed copy then reflects level 1 for those fields.
-         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
-         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
+         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 1);
 
-         MedicalViewerBaseAction m = UnmanagedToManaged(actionType, (void*)structure);
+         MedicalViewerBaseAction m = UnmanagedToManaged(actionType, structure);
 
-         FreeStructure(actionType, (void*)structure, 0);
+         FreeStructure(actionType, structure, 0);
 
          return m;
       }
@@ -412,7 +412,7 @@ namespace Leadtools.MedicalViewer
 
          // For a multi-selection, only the first selected object decides the reported type. An
          // empty selection falls through and reports None.
-         if (o as AnnSelectionObject != null)
+         if (o is AnnSelectionObject)
          {
             AnnSelectionObject s = (AnnSelectionObject)o;
 
@@ -435,59 +435,59 @@ namespace Leadtools.MedicalViewer
          }
 
          // Group objects report AnnotationRectangle.
-         if (selectedObject as AnnGroupObject != null)
+         if (selectedObject is AnnGroupObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
          }
-         else if (selectedObject as AnnProtractorObject != null)
+         else if (selectedObject is AnnProtractorObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationAngle);
          }
-         else if (selectedObject as AnnEllipseObject != null)
+         else if (selectedObject is AnnEllipseObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationEllipse);
          }
-         else if (selectedObject as AnnHiliteObject != null)
+         else if (selectedObject is AnnHiliteObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationHilite);
          }
-         else if (selectedObject as AnnCurveObject != null)
+         else if (selectedObject is AnnCurveObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationCurve);
          }
-         else if (selectedObject as AnnTextPointerObject != null)
+         else if (selectedObject is AnnTextPointerObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationTextPointer);
          }
-         else if (selectedObject as AnnTextRollupObject != null)
+         else if (selectedObject is AnnTextRollupObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationTextRollup);
          }
-         else if (selectedObject as AnnNoteObject != null)
+         else if (selectedObject is AnnNoteObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationNote);
          }
-         else if (selectedObject as AnnRubberStampObject != null)
+         else if (selectedObject is AnnRubberStampObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationStamp);
          }
-         else if (selectedObject as AnnFreehandHotspotObject != null)
+         else if (selectedObject is AnnFreehandHotspotObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationFreeHandHotSpot);
          }
-         else if (selectedObject as AnnHotspotObject != null)
+         else if (selectedObject is AnnHotspotObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationHotSpot);
          }
-         else if (selectedObject as AnnPointObject != null)
+         else if (selectedObject is AnnPointObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPoint);
          }
-         else if (selectedObject as AnnRulerObject != null)
+         else if (selectedObject is AnnRulerObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRuler);
          }
-         else if (selectedObject as AnnPolyRulerObject != null)
+         else if (selectedObject is AnnPolyRulerObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyRuler);
          }
@@ -681,7 +681,7 @@ namespace Leadtools.MedicalViewer
          // MedicalViewerCell with AutoDisposeInternalData set.
          if (_polygons.Count == 0)
          {
-            if (this as MedicalViewerCell != null)
+            if (this is MedicalViewerCell)
             {
                MedicalViewerCell c = (MedicalViewerCell)this;
                if (c.AutoDisposeInternalData)

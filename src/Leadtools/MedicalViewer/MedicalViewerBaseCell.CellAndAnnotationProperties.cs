@@ -289,7 +289,7 @@ namespace Leadtools.MedicalViewer
          {
             // The getter reads the native selection state and updates the cached field with it, so
             // the field follows changes made natively.
-            bool result = (NativeMethods.L_DispContainerIsCellSelected((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
+            bool result = NativeMethods.L_DispContainerIsCellSelected((HWND__*)Handle.ToPointer(), 0) != 0;
             _selected = result;
             return result;
          }
@@ -328,7 +328,7 @@ namespace Leadtools.MedicalViewer
          get
          {
             // The getter reads the native freeze state and updates the cached field with it.
-            bool result = (NativeMethods.L_DispContainerIsCellFrozen((HWND__*)Handle.ToPointer(), 0) == 0 ? false : true);
+            bool result = NativeMethods.L_DispContainerIsCellFrozen((HWND__*)Handle.ToPointer(), 0) != 0;
             _frozen = result;
             return result;
          }
@@ -425,7 +425,7 @@ namespace Leadtools.MedicalViewer
                {
                   // Only subcells whose edit target is a group object are searched, using an empty
                   // rectangle.
-                  if (_subCells[i].EditDesigner != null && _subCells[i].EditDesigner.TargetObject != null && (_subCells[i].EditDesigner.TargetObject as AnnGroupObject) != null)
+                  if (_subCells[i].EditDesigner != null && _subCells[i].EditDesigner.TargetObject != null && _subCells[i].EditDesigner.TargetObject is AnnGroupObject)
                      GetBestObjectInsideRectangle(_subCells[i].AnnotationContainer, rect, false);
                }
             }

@@ -50,7 +50,7 @@ namespace Leadtools.MedicalViewer
                 }
                 // Raise the function
                 MedicalViewerAnnotationClickedEventArgs e = new MedicalViewerAnnotationClickedEventArgs(nCellIndex, nSubCellIndex, nX, nY, mouseButton);
-                ((MedicalViewerBaseCell)this).raise_AnnotationClicked(this, e);
+                this.raise_AnnotationClicked(this, e);
             }
             catch (Exception ex)
             {
@@ -69,7 +69,7 @@ namespace Leadtools.MedicalViewer
             {
                 // Raise the function
                 MedicalViewerAnnotationCreatedEventArgs e = new MedicalViewerAnnotationCreatedEventArgs(nCellIndex, nSubCellIndex, (MedicalViewerActionType)uAnnotationType);
-                ((MedicalViewerBaseCell)this).raise_AnnotationCreated(this, e);
+                this.raise_AnnotationCreated(this, e);
             }
             catch (Exception ex)
             {
@@ -84,7 +84,7 @@ namespace Leadtools.MedicalViewer
             // Unlike the annotation callbacks this one has no catch, so an exception from a
             // handler leaves this method.
             MedicalViewerChangingWindowLevelEventArgs e = new MedicalViewerChangingWindowLevelEventArgs(nSubCellIndex, nWidth, nOldWidth, nCenter, nOldCenter);
-            ((MedicalViewerBaseCell)this).raise_ChangingWindowLevel(this, e);
+            this.raise_ChangingWindowLevel(this, e);
             return 1;
         }
 
@@ -146,7 +146,7 @@ namespace Leadtools.MedicalViewer
             {
                 // Arrow keys Left through Down form a contiguous range in Keys, and treating them
                 // as input keys keeps them from moving focus to another control.
-                if ((((Keys)keyData) >= Keys.Left) && (((Keys)keyData) <= Keys.Down))
+                if ((keyData >= Keys.Left) && (keyData <= Keys.Down))
                     return true;
 
                 return base.IsInputKey(keyData);
