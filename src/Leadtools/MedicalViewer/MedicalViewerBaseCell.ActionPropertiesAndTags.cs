@@ -245,14 +245,14 @@ namespace Leadtools.MedicalViewer
             {
                // For Both, level 0 is written first. The same unmanaged structure is then reused
                // for level 1, so it must stay allocated between the two calls.
-               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
+               int ret = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
 
-               if (x != (int)MedicalViewerRetCode.SUCCESS)
+               if (ret != (int)MedicalViewerRetCode.SUCCESS)
                {
                   // If the level 0 write fails, the structure is freed with flag 0 before the
                   // error code is checked.
                   FreeStructure(actionType, structure, 0);
-                  PrivateUtilities.CheckTheReturnValueForErrors(x);
+                  PrivateUtilities.CheckTheReturnValueForErrors(ret);
                }
 
                // The result of the level 1 write is not checked.
@@ -267,10 +267,10 @@ namespace Leadtools.MedicalViewer
                // The native level index is the applying level minus one, so a single-level request
                // writes only that level. The structure is freed right after the call, whatever the
                // result.
-               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, (uint)actionProperties.ActionApplyingLevel - 1);
+               int ret = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, (uint)actionProperties.ActionApplyingLevel - 1);
                FreeStructure(actionType, structure, 1);
 
-               PrivateUtilities.CheckTheReturnValueForErrors(x);
+               PrivateUtilities.CheckTheReturnValueForErrors(ret);
             }
          }
       }
@@ -296,11 +296,11 @@ namespace Leadtools.MedicalViewer
          NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
          NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 1);
 
-         MedicalViewerBaseAction m = UnmanagedToManaged(actionType, structure);
+         MedicalViewerBaseAction actionProperties = UnmanagedToManaged(actionType, structure);
 
          FreeStructure(actionType, structure, 0);
 
-         return m;
+         return actionProperties;
       }
          
       #endregion
@@ -326,10 +326,10 @@ namespace Leadtools.MedicalViewer
          {
             subCellIndex = Base_ActiveSubCell;
          }
-         AnnContainer c = _subCells[subCellIndex]._container;
+         AnnContainer container = _subCells[subCellIndex]._container;
 
          //scale all child objects
-         foreach (AnnObject o in c.Children)
+         foreach (AnnObject annObject in container.Children)
          {
             // For a horizontal flip, x is scaled by -1 and y by 1. Otherwise only y is mirrored.
             int xScale = horizontal ? -1 : 1;
@@ -346,21 +346,20 @@ namespace Leadtools.MedicalViewer
 
             // The centre is in display coordinates, so it has to be mapped into container
             // coordinates before objects are scaled around it.
-            center = c.Mapper.PointToContainerCoordinates(imageCenter);
-            o.Scale(xScale, yScale, center);
+            center = container.Mapper.PointToContainerCoordinates(imageCenter);
+            annObject.Scale(xScale, yScale, center);
             //scale that object around the new center point
 
             if (_maintainTextOrientation)
             {
                // handle text
                //check to see if the is text
-               if (AnnotationHasText(o))
+               if (AnnotationHasText(annObject))
                {
                   // Text objects get a second mirror around their own rotate centre. The two
                   // mirrors cancel on the text's own shape, so it stays readable, while its
                   // position stays mirrored across the image.
-                  LeadPointD point = o.RotateCenter;
-                  o.Scale(xScale, yScale, point);
+                  annObject.Scale(xScale, yScale, annObject.RotateCenter);
                }
             }
          }
@@ -390,7 +389,7 @@ namespace Leadtools.MedicalViewer
       {
          if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
          {
-            int x = Base_ActiveSubCell;
+            int activeSubCell = Base_ActiveSubCell;
          }
 
          MedicalViewerAnnotationAttributes attributes = new MedicalViewerAnnotationAttributes();
@@ -401,9 +400,9 @@ namespace Leadtools.MedicalViewer
             attributes.SetType(MedicalViewerActionType.None);
             return attributes;
          }
-         AnnObject o = this.Automation.CurrentEditObject;
+         AnnObject editObject = this.Automation.CurrentEditObject;
 
-         if (o == null)
+         if (editObject == null)
          {
             attributes.SetType(MedicalViewerActionType.None);
             return attributes;
@@ -412,20 +411,20 @@ namespace Leadtools.MedicalViewer
 
          // For a multi-selection, only the first selected object decides the reported type. An
          // empty selection falls through and reports None.
-         if (o is AnnSelectionObject)
+         if (editObject is AnnSelectionObject)
          {
-            AnnSelectionObject s = (AnnSelectionObject)o;
+            AnnSelectionObject selection = (AnnSelectionObject)editObject;
 
-            if (s != null && s.SelectedObjects.Count > 0)
+            if (selection != null && selection.SelectedObjects.Count > 0)
             {
                // A possible yet complicated solution is to handle this by looping on all items
                // but taking the first item should suffice
-               selectedObject = s.SelectedObjects[0];
+               selectedObject = selection.SelectedObjects[0];
             }
          }
          else
          {
-            selectedObject = o;
+            selectedObject = editObject;
          }
 
          if (selectedObject == null)
@@ -683,10 +682,10 @@ namespace Leadtools.MedicalViewer
          {
             if (this is MedicalViewerCell)
             {
-               MedicalViewerCell c = (MedicalViewerCell)this;
-               if (c.AutoDisposeInternalData)
+               MedicalViewerCell cell = (MedicalViewerCell)this;
+               if (cell.AutoDisposeInternalData)
                {
-                  c.DisposeInternalData();
+                  cell.DisposeInternalData();
                }
             }
          }
