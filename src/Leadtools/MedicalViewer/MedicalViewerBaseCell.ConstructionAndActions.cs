@@ -621,17 +621,14 @@ namespace Leadtools.MedicalViewer
 
         public virtual unsafe void ResetWindowLevelValues()
         {
-            IntPtr intPtr = Handle;
             // The native call signals success with 1; any other value is reported as an exception.
-            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, 0) != 1)
+            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)Handle.ToPointer(), -1, 0) != 1)
                 throw new System.Exception("Invalid paramter passed");
         }
 
         public unsafe void SetDefaultWindowLevelValues(int width, int center)
         {
-            IntPtr intPtr = Handle;
-
-            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, width, center, 0) != 1)
+            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)Handle.ToPointer(), -1, width, center, 0) != 1)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -699,8 +696,7 @@ namespace Leadtools.MedicalViewer
         {
             try
             {
-                IntPtr intPtr = Handle;
-                NativeMethods.L_DispContainerRepaintCell((HWND__*)intPtr.ToPointer(), 0);
+                NativeMethods.L_DispContainerRepaintCell((HWND__*)Handle.ToPointer(), 0);
             }
             finally
             {
@@ -740,13 +736,11 @@ namespace Leadtools.MedicalViewer
 
             for (; i < iteration; i++)
             {
-                IntPtr intPtr = Handle;
-                NativeMethods.L_RotateLabels((HWND__*)intPtr.ToPointer());
+                NativeMethods.L_RotateLabels((HWND__*)Handle.ToPointer());
             }
 
-            IntPtr intPtr2 = Handle;
             // Repaint once after all steps instead of after each quarter turn.
-            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), -1);
         }
 
         /// <summary>
@@ -759,10 +753,8 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public unsafe void FlipLabels()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_FlipLabels((HWND__*)intPtr.ToPointer());
-            IntPtr intPtr2 = Handle;
-            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.L_FlipLabels((HWND__*)Handle.ToPointer());
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), -1);
         }
 
         /// <summary>
@@ -775,10 +767,8 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public unsafe void ReverseLabels()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_ReverseLabels((HWND__*)intPtr.ToPointer());
-            IntPtr intPtr2 = Handle;
-            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.L_ReverseLabels((HWND__*)Handle.ToPointer());
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), -1);
         }
 
         public void DeclareActionAsAnnotation(MedicalViewerActionType action, Type annotationObjectType)
@@ -866,10 +856,9 @@ namespace Leadtools.MedicalViewer
                 _fitImageToCell = false;
                 _added = true;
                 _layoutPosition = location;
-                IntPtr intPtr;
                 // Reading Handle forces the native window to be created now, which the native
                 // calls of this class need.
-                IntPtr intPtr2 = intPtr = Handle;
+                IntPtr intPtr = Handle;
                 b = true;
 
             }
@@ -946,20 +935,17 @@ namespace Leadtools.MedicalViewer
 
         unsafe public void FlipOrientation()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_DispContainerFlipOrientation((HWND__*)intPtr.ToPointer(), -1);
+            NativeMethods.L_DispContainerFlipOrientation((HWND__*)Handle.ToPointer(), -1);
         }
 
         unsafe public void ReverseOrientation()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_DispContainerReverseOrientation((HWND__*)intPtr.ToPointer(), -1);
+            NativeMethods.L_DispContainerReverseOrientation((HWND__*)Handle.ToPointer(), -1);
         }
 
         unsafe public void RotateOrientation(int angle)
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_DispContainerRotateOrientation((HWND__*)intPtr.ToPointer(), -1, angle);
+            NativeMethods.L_DispContainerRotateOrientation((HWND__*)Handle.ToPointer(), -1, angle);
         }
 
         public unsafe MedicalViewer ParentViewer
@@ -980,8 +966,7 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public virtual unsafe void RemoveAction(MedicalViewerActionType actionType)
         {
-            IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerRemoveAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerRemoveAction((HWND__*)Handle.ToPointer(), (int)actionType, 0));
         }
 
 
@@ -1003,8 +988,7 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public virtual unsafe void AddAction(MedicalViewerActionType actionType)
         {
-            IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerAddAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerAddAction((HWND__*)Handle.ToPointer(), (int)actionType, 0));
         }
 
         /// <summary>
@@ -1028,9 +1012,8 @@ namespace Leadtools.MedicalViewer
             // previous action.
             if (CanExecuteAction(actionType))
             {
-                IntPtr intPtr = Handle;
                 PrivateUtilities.CheckTheReturnValueForErrors(
-                    NativeMethods.L_DispContainerSetAction((HWND__*)intPtr.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
+                    NativeMethods.L_DispContainerSetAction((HWND__*)Handle.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
 
                 if (IsAnnotationAction((uint)actionType))
                 {
