@@ -19,7 +19,7 @@ namespace Leadtools.MedicalViewer
       {
          // An index of -2 stands for the active subcell and -1 for all subcells, so -2 is resolved
          // here before the -1 test below.
-         if (subCellIndex == -2)
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
             subCellIndex = Base_ActiveSubCell;
 
          AnnCodecs codecs = new AnnCodecs();
@@ -35,7 +35,7 @@ namespace Leadtools.MedicalViewer
                return;
          }
 
-         if (subCellIndex != -1)
+         if (subCellIndex != (int)MedicalViewerCurrentSubCell.AllSubCells)
          {
             // Only the chosen subcell's objects are removed here. The loaded page is then passed
             // to the multi-cell, which attaches it for that subcell.
@@ -122,12 +122,12 @@ namespace Leadtools.MedicalViewer
 
          // -1 hands the original, unrounded angle to the all-subcells overload, which calls back
          // here once for each subcell index.
-         if (subCellIndex == -1)
+         if (subCellIndex == (int)MedicalViewerCurrentSubCell.AllSubCells)
          {
             RotateAnnotationContainer(angle);
             return;
          }
-         else if (subCellIndex == -2)
+         else if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
             subCellIndex = Base_ActiveSubCell;
 
          // The containers are moved for the angle before any object is turned.
@@ -252,7 +252,7 @@ namespace Leadtools.MedicalViewer
       {
          // After the native calibration, the rulers of every frame are redrawn for the calibrated
          // axis only.
-         NativeMethods.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
 
          int framesCount = NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          for (int frameIndex = 0; frameIndex < framesCount; frameIndex++)
@@ -268,7 +268,7 @@ namespace Leadtools.MedicalViewer
       {
          // The native call receives 0 as the axis value here, and each frame's rulers are redrawn
          // for both axes.
-         NativeMethods.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), -1, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, 0);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, 0);
 
          int framesCount = NativeMethods.GetFramesCount((HWND__*)Handle.ToPointer(), 0);
          for (int frameIndex = 0; frameIndex < framesCount; frameIndex++)
@@ -728,7 +728,7 @@ namespace Leadtools.MedicalViewer
             float emSize = value == null ? 0f : value.Size;
 
             // -1 applies the font to the tags of all subcells.
-            NativeMethods.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), -1, fontNameArray, (int)operations, emSize);
+            NativeMethods.UpdateAllTagsFont((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, fontNameArray, (int)operations, emSize);
          }
       }
 
@@ -1192,7 +1192,7 @@ namespace Leadtools.MedicalViewer
       public void SetAnnotationContainer(AnnContainer annContainer)
       {
          // -2 selects the active subcell.
-         SubCell_SetAnnotationContainer(annContainer, -2);
+         SubCell_SetAnnotationContainer(annContainer, (int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
 
       /// <summary>Gets the annotation container for the active subcell</summary>
@@ -1200,7 +1200,7 @@ namespace Leadtools.MedicalViewer
       public AnnContainer GetAnnotationContainer()
       {
          // -2 selects the active subcell.
-         return SubCell_GetAnnotationContainer(-2);
+         return SubCell_GetAnnotationContainer((int)MedicalViewerCurrentSubCell.CurrentSubCell);
       }
 
       #region IAnnAutomationControl Members

@@ -198,7 +198,7 @@ namespace Leadtools.MedicalViewer
                             while (j < _parentViewer.Cells.Count)
                             {
                                 // Check if there is a selected annotation
-                                if (_parentViewer.Cells[j].Selected && _parentViewer.Cells[j].SubCell_GetSelectedAnnotationAttributes(-2).Type != MedicalViewerActionType.None)
+                                if (_parentViewer.Cells[j].Selected && _parentViewer.Cells[j].SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell).Type != MedicalViewerActionType.None)
                                 {
                                     arrayAnnotation.Add(j);
                                 }
@@ -214,7 +214,7 @@ namespace Leadtools.MedicalViewer
                                     MedicalViewerBaseCell childCell = _parentViewer.Cells[j];
 
                                     // Check if the cell is selected and there are no selected annotations on it
-                                    if (childCell.Selected && childCell.SubCell_GetSelectedAnnotationAttributes(-2).Type == MedicalViewerActionType.None)
+                                    if (childCell.Selected && childCell.SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell).Type == MedicalViewerActionType.None)
                                     {
                                         arrayCell.Add(j);
                                     }
@@ -253,7 +253,7 @@ namespace Leadtools.MedicalViewer
                                 while (j < eventArgsAnnotation.CellIndexes.Length)
                                 {
                                     annotationParent = _parentViewer.Cells[eventArgsAnnotation.CellIndexes[j]];
-                                    annotationParent.SubCell_DeleteSelectedAnnotation(-2);
+                                    annotationParent.SubCell_DeleteSelectedAnnotation((int)MedicalViewerCurrentSubCell.CurrentSubCell);
                                     j++;
                                 }
                             }
@@ -281,7 +281,7 @@ namespace Leadtools.MedicalViewer
 
                         else
                         {
-                            if (SubCell_GetSelectedAnnotationAttributes(-2).Type != MedicalViewerActionType.None)
+                            if (SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell).Type != MedicalViewerActionType.None)
                             {
                                 // Check if there is a selected annotation
                                 arrayAnnotation.Add(0);
@@ -322,7 +322,7 @@ namespace Leadtools.MedicalViewer
         // is as large as the largest of them and starts zeroed.
         internal unsafe void* AllocStructure(int actionType)
         {
-            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < 14 || actionType > 23) && actionType != (int)MedicalViewerActionType.SpyGlass)
+            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < (int)MedicalViewerActionType.RectangleRegion || actionType > (int)MedicalViewerActionType.ShrinkTool) && actionType != (int)MedicalViewerActionType.SpyGlass)
                 return null;
             byte* structure = (byte*)NativeMethods.@new((uint)ActionBlockSize);
             for (int i = 0; i < ActionBlockSize; i++)
@@ -572,7 +572,7 @@ namespace Leadtools.MedicalViewer
                         int actionIndex = (int)actionType;
 
                         // Region actions
-                        if (actionIndex >= 14 && actionIndex <= 21)
+                        if (actionIndex >= (int)MedicalViewerActionType.RectangleRegion && actionIndex <= (int)MedicalViewerActionType.SquareRegion)
                         {
                             MedicalViewerRegion region = new MedicalViewerRegion();
                             region.CreateFromCenter = *(int*)structure != 0;
@@ -581,7 +581,7 @@ namespace Leadtools.MedicalViewer
                         }
 
                         // Nudge and shrink tools
-                        if (actionIndex == 22 || actionIndex == 23)
+                        if (actionIndex == (int)MedicalViewerActionType.NudgeTool || actionIndex == (int)MedicalViewerActionType.ShrinkTool)
                         {
                             MedicalViewerNudgeTool nudgeTool = new MedicalViewerNudgeTool();
                             nudgeTool.Width = *(int*)(structure + 8);
@@ -622,13 +622,13 @@ namespace Leadtools.MedicalViewer
         public virtual unsafe void ResetWindowLevelValues()
         {
             // The native call signals success with 1; any other value is reported as an exception.
-            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)Handle.ToPointer(), -1, 0) != 1)
+            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, 0) != (int)MedicalViewerRetCode.SUCCESS)
                 throw new System.Exception("Invalid paramter passed");
         }
 
         public unsafe void SetDefaultWindowLevelValues(int width, int center)
         {
-            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)Handle.ToPointer(), -1, width, center, 0) != 1)
+            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, width, center, 0) != (int)MedicalViewerRetCode.SUCCESS)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -740,7 +740,7 @@ namespace Leadtools.MedicalViewer
             }
 
             // Repaint once after all steps instead of after each quarter turn.
-            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells);
         }
 
         /// <summary>
@@ -754,7 +754,7 @@ namespace Leadtools.MedicalViewer
         public unsafe void FlipLabels()
         {
             NativeMethods.L_FlipLabels((HWND__*)Handle.ToPointer());
-            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells);
         }
 
         /// <summary>
@@ -768,7 +768,7 @@ namespace Leadtools.MedicalViewer
         public unsafe void ReverseLabels()
         {
             NativeMethods.L_ReverseLabels((HWND__*)Handle.ToPointer());
-            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells);
         }
 
         public void DeclareActionAsAnnotation(MedicalViewerActionType action, Type annotationObjectType)

@@ -712,7 +712,7 @@ namespace Leadtools.MedicalViewer
 
 		public void LoadAnnotations(string fileName)
 		{
-			SubCell_LoadAnnotations(fileName, -1, 1);
+			SubCell_LoadAnnotations(fileName, (int)MedicalViewerCurrentSubCell.AllSubCells, 1);
 		}
 
 		#endregion
