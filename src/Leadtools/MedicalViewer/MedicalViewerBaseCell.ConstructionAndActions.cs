@@ -834,7 +834,7 @@ namespace Leadtools.MedicalViewer
 
         public MedicalViewerBaseCell(MedicalViewerLayoutPosition location)
         {
-            bool b = false;
+            bool succeeded = false;
             try
             {
                 // The GDI check runs before the handle is requested, so a low-resource system
@@ -859,14 +859,14 @@ namespace Leadtools.MedicalViewer
                 // Reading Handle forces the native window to be created now, which the native
                 // calls of this class need.
                 IntPtr intPtr = Handle;
-                b = true;
+                succeeded = true;
 
             }
             finally
             {
                 // If anything above throws, the flag stays false and the partly built control is
                 // disposed before the exception leaves the constructor.
-                if (!b)
+                if (!succeeded)
                 {
                     base.Dispose(true);
                 }
@@ -875,7 +875,7 @@ namespace Leadtools.MedicalViewer
 
         public MedicalViewerBaseCell()
         {
-            bool b = false;
+            bool succeeded = false;
 
             try
             {
@@ -889,11 +889,11 @@ namespace Leadtools.MedicalViewer
                 // Only this constructor subscribes to ParentChanged; the layout-position
                 // constructor does not.
                 this.ParentChanged += new EventHandler(this.ParentChangedMethod);
-                b = true;
+                succeeded = true;
             }
             finally
             {
-                if (!b)
+                if (!succeeded)
                 {
                     base.Dispose(true);
                 }
