@@ -654,7 +654,7 @@ namespace Leadtools.MedicalViewer
             return AnnUnit.Centimeter;
         }
 
-        internal MedicalViewerMeasurementUnit GetAnnUnit(AnnUnit unit)
+        internal MedicalViewerMeasurementUnit GetMeasurementUnit(AnnUnit unit)
         {
             switch (unit)
             {
