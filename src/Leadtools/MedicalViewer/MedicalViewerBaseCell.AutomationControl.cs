@@ -45,10 +45,10 @@ namespace Leadtools.MedicalViewer
       {
          // Same copy-then-check pattern as the other raisers, so a concurrent unsubscribe cannot
          // null the delegate between the test and the call.
-         EventHandler h = _automationLostFocus;
-         if (h != null)
+         EventHandler handler = _automationLostFocus;
+         if (handler != null)
          {
-            h(sender, e);
+            handler(sender, e);
          }
       }
       public virtual event EventHandler AutomationSizeChanged
@@ -208,10 +208,10 @@ namespace Leadtools.MedicalViewer
       {
          // The field is copied to a local before the null check, so a handler removed on another
          // thread between the check and the call cannot cause a null invocation.
-         EventHandler h = _automationSizeChangedHandler;
-         if (h != null)
+         EventHandler handler = _automationSizeChangedHandler;
+         if (handler != null)
          {
-            h(value0, value1);
+            handler(value0, value1);
          }
       }
 
@@ -225,10 +225,10 @@ namespace Leadtools.MedicalViewer
       }
       protected void raise__automationPointerDown(object value0, AnnPointerEventArgs value1)
       {
-         var h = _automationPointerDownHandler;
-         if (h != null)
+         var handler = _automationPointerDownHandler;
+         if (handler != null)
          {
-            h(value0, value1);
+            handler(value0, value1);
          }
       }
 
@@ -242,10 +242,10 @@ namespace Leadtools.MedicalViewer
       }
       protected void raise__automationPointerMove(object value0, AnnPointerEventArgs value1)
       {
-         var h = _automationPointerMoveHandler;
-         if (h != null)
+         var handler = _automationPointerMoveHandler;
+         if (handler != null)
          {
-            h(value0, value1);
+            handler(value0, value1);
          }
       }
 
@@ -259,10 +259,10 @@ namespace Leadtools.MedicalViewer
       }
       protected void raise__automationPointerUp(object value0, AnnPointerEventArgs value1)
       {
-         var h = _automationPointerUpHandler;
-         if (h != null)
+         var handler = _automationPointerUpHandler;
+         if (handler != null)
          {
-            h(value0, value1);
+            handler(value0, value1);
          }
       }
 
@@ -276,10 +276,10 @@ namespace Leadtools.MedicalViewer
       }
       protected void raise__automationUseDpiChanged(object value0, EventArgs value1)
       {
-         var h = _automationUseDpiChangedHandler;
-         if (h != null)
+         var handler = _automationUseDpiChangedHandler;
+         if (handler != null)
          {
-            h(value0, value1);
+            handler(value0, value1);
          }
       }
 
@@ -293,10 +293,10 @@ namespace Leadtools.MedicalViewer
       }
       protected void raise__automationTransformChanged(object value0, EventArgs value1)
       {
-         var h = _automationTransformChangedHandler;
-         if (h != null)
+         var handler = _automationTransformChangedHandler;
+         if (handler != null)
          {
-            h(value0, value1);
+            handler(value0, value1);
          }
       }
 
