@@ -54,7 +54,7 @@ namespace Leadtools.MedicalViewer
             }
             catch (Exception ex)
             {
-                System.String s = ex.Message;
+                System.String message = ex.Message;
             }
 
             return 1;
@@ -73,7 +73,7 @@ namespace Leadtools.MedicalViewer
             }
             catch (Exception ex)
             {
-                System.String s = ex.Message;
+                System.String message = ex.Message;
             }
             return 1;
         }

@@ -54,7 +54,7 @@ namespace Leadtools.MedicalViewer
 			}
 			catch (Exception ex)
 			{
-				string s = ex.Message;
+				string message = ex.Message;
 			}
 
 			return 1;
@@ -91,7 +91,7 @@ namespace Leadtools.MedicalViewer
 			{
 				exception = ex;
 
-				string s = exception.Message;
+				string message = exception.Message;
 			}
 			return null;
 		}
