@@ -300,7 +300,7 @@ namespace Leadtools.MedicalViewer
             _selected = value;
             // The native state is set first, and then the cell information is sent with the new
             // selection.
-            NativeMethods.L_DispContainerSelectCell((HWND__*)Handle.ToPointer(), (_selected == true ? 1 : 0), 0);
+            NativeMethods.L_DispContainerSelectCell((HWND__*)Handle.ToPointer(), (_selected ? 1 : 0), 0);
             SendCellInformation();
          }
       }
@@ -337,7 +337,7 @@ namespace Leadtools.MedicalViewer
          set
          {
             _frozen = value;
-            NativeMethods.L_DispContainerFreezeCell((HWND__*)Handle.ToPointer(), (_frozen == true ? 1 : 0), 0);
+            NativeMethods.L_DispContainerFreezeCell((HWND__*)Handle.ToPointer(), (_frozen ? 1 : 0), 0);
          }
       }
 
