@@ -58,7 +58,7 @@ namespace Leadtools.MedicalViewer
 
          // A mouse button of 0 leaves the button out of the check, and only the applying flags are
          // tested.
-         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, 0, (uint)applyingOperation) == 1;
+         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)MedicalViewerMouseButtons.None, (uint)applyingOperation) == 1;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
