@@ -377,9 +377,8 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe void SubCell_SetDefaultWindowLevelValues(int subCellIndex, int width, int center)
       {
-         IntPtr hWnd = Handle;
          // Window-level values are set on native level 0 only.
-         if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)Handle, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
          {
             throw new Exception("Invalid paramter passed");
          }
@@ -536,25 +535,22 @@ namespace Leadtools.MedicalViewer
       }
       internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex, MedicalViewerCalibrationAxis axis)
       {
-         IntPtr hWnd = Handle;
-         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)Handle, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
          // Rulers are refreshed after calibration so that they show the new scale on the
          // calibrated axis.
          UpdateRulers(subCellIndex, axis);
       }
       internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex)
       {
-         IntPtr hWnd = Handle;
          // This overload always calibrates both axes.
-         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)Handle, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
          UpdateRulers(subCellIndex, MedicalViewerCalibrationAxis.Both);
       }
       internal unsafe void SubCell_ResetWindowLevelValues(int subCellIndex)
       {
-         IntPtr hWnd = Handle;
          // The reset applies to native level 0 only. Any non-success return becomes a generic
          // exception.
-         if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)Handle, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
          {
             throw new Exception("Invalid paramter passed");
          }
@@ -606,8 +602,7 @@ namespace Leadtools.MedicalViewer
       
       internal unsafe void SubCell_DeleteTag(int subCellIndex, int row, MedicalViewerTagAlignment alignment)
       {
-         IntPtr hWnd = Handle;
-         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)hWnd, subCellIndex, (uint)row, (uint)alignment, 0))
+         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)Handle, subCellIndex, (uint)row, (uint)alignment, 0))
          {
             throw new Exception("Invalid Parameter Passed");
          }
@@ -703,8 +698,7 @@ namespace Leadtools.MedicalViewer
          // The tag event is raised before the native delete, so listeners see it even when the
          // delete then fails and throws.
          SendTagEvent(row, alignment, 14);
-         IntPtr hWnd = Handle;
-         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)hWnd, (uint)row, (uint)alignment, 0))
+         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)Handle, (uint)row, (uint)alignment, 0))
          {
             throw new Exception("Invalid Parameter Passed");
          }
