@@ -58,7 +58,7 @@ namespace Leadtools.MedicalViewer
 
          // A mouse button of 0 leaves the button out of the check, and only the applying flags are
          // tested.
-         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, 0, (uint)applyingOperation) == 1;
+         return NativeMethods.L_DispContainerIsButtonValid((HWND__*)(void*)Handle, (int)actionType, (int)MedicalViewerMouseButtons.None, (uint)applyingOperation) == 1;
       }
 
       [return: MarshalAs(UnmanagedType.U1)]
@@ -78,11 +78,11 @@ namespace Leadtools.MedicalViewer
       {
          // MPR cells use their own rule set. Derivative MedicalViewerCell instances use the
          // narrower list in CanExecuteActionForDerivative.
-         if (this as MedicalViewerMPRCell != null)
+         if (this is MedicalViewerMPRCell)
          {
             return ((MedicalViewerMPRCell)this).CanExecuteAction(actionType);
          }
-         else if (this as MedicalViewerCell != null && ((MedicalViewerCell)this).Derivative)
+         else if (this is MedicalViewerCell && ((MedicalViewerCell)this).Derivative)
          {
             return CanExecuteActionForDerivative(actionType);
          }
@@ -245,32 +245,32 @@ namespace Leadtools.MedicalViewer
             {
                // For Both, level 0 is written first. The same unmanaged structure is then reused
                // for level 1, so it must stay allocated between the two calls.
-               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
+               int ret = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
 
-               if (x != (int)MedicalViewerRetCode.SUCCESS)
+               if (ret != (int)MedicalViewerRetCode.SUCCESS)
                {
                   // If the level 0 write fails, the structure is freed with flag 0 before the
                   // error code is checked.
-                  FreeStructure(actionType, (void*)structure, 0);
-                  PrivateUtilities.CheckTheReturnValueForErrors(x);
+                  FreeStructure(actionType, structure, 0);
+                  PrivateUtilities.CheckTheReturnValueForErrors(ret);
                }
 
                // The result of the level 1 write is not checked.
-               NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+               NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 1);
 
                // Flag 1 is passed when freeing after a successful write, which differs from the
                // flag 0 used on the failure path above.
-               FreeStructure(actionType, (void*)structure, 1);
+               FreeStructure(actionType, structure, 1);
             }
             else
             {
                // The native level index is the applying level minus one, so a single-level request
                // writes only that level. The structure is freed right after the call, whatever the
                // result.
-               int x = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, (uint)actionProperties.ActionApplyingLevel - 1);
-               FreeStructure(actionType, (void*)structure, 1);
+               int ret = NativeMethods.L_DispContainerSetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, (uint)actionProperties.ActionApplyingLevel - 1);
+               FreeStructure(actionType, structure, 1);
 
-               PrivateUtilities.CheckTheReturnValueForErrors(x);
+               PrivateUtilities.CheckTheReturnValueForErrors(ret);
             }
          }
       }
@@ -293,14 +293,14 @@ namespace Leadtools.MedicalViewer
 
          // Both levels are read into one structure, so the level 1 read overwrites fields that
          // both levels share. The managed copy then reflects level 1 for those fields.
-         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 0);
-         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, (void*)structure, 1);
+         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 0);
+         NativeMethods.L_DispContainerGetActionProperties((HWND__*)(void*)Handle, (int)actionType, subCellIndex, structure, 1);
 
-         MedicalViewerBaseAction m = UnmanagedToManaged(actionType, (void*)structure);
+         MedicalViewerBaseAction actionProperties = UnmanagedToManaged(actionType, structure);
 
-         FreeStructure(actionType, (void*)structure, 0);
+         FreeStructure(actionType, structure, 0);
 
-         return m;
+         return actionProperties;
       }
          
       #endregion
@@ -326,10 +326,10 @@ namespace Leadtools.MedicalViewer
          {
             subCellIndex = Base_ActiveSubCell;
          }
-         AnnContainer c = _subCells[subCellIndex]._container;
+         AnnContainer container = _subCells[subCellIndex]._container;
 
          //scale all child objects
-         foreach (AnnObject o in c.Children)
+         foreach (AnnObject annObject in container.Children)
          {
             // For a horizontal flip, x is scaled by -1 and y by 1. Otherwise only y is mirrored.
             int xScale = horizontal ? -1 : 1;
@@ -346,21 +346,20 @@ namespace Leadtools.MedicalViewer
 
             // The centre is in display coordinates, so it has to be mapped into container
             // coordinates before objects are scaled around it.
-            center = c.Mapper.PointToContainerCoordinates(imageCenter);
-            o.Scale(xScale, yScale, center);
+            center = container.Mapper.PointToContainerCoordinates(imageCenter);
+            annObject.Scale(xScale, yScale, center);
             //scale that object around the new center point
 
             if (_maintainTextOrientation)
             {
                // handle text
                //check to see if the is text
-               if (AnnotationHasText(o))
+               if (AnnotationHasText(annObject))
                {
                   // Text objects get a second mirror around their own rotate centre. The two
                   // mirrors cancel on the text's own shape, so it stays readable, while its
                   // position stays mirrored across the image.
-                  LeadPointD point = o.RotateCenter;
-                  o.Scale(xScale, yScale, point);
+                  annObject.Scale(xScale, yScale, annObject.RotateCenter);
                }
             }
          }
@@ -378,9 +377,8 @@ namespace Leadtools.MedicalViewer
 
       internal unsafe void SubCell_SetDefaultWindowLevelValues(int subCellIndex, int width, int center)
       {
-         IntPtr hWnd = Handle;
          // Window-level values are set on native level 0 only.
-         if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)(void*)Handle, subCellIndex, width, center, 0) != (uint)MedicalViewerRetCode.SUCCESS)
          {
             throw new Exception("Invalid paramter passed");
          }
@@ -390,7 +388,7 @@ namespace Leadtools.MedicalViewer
       {
          if (subCellIndex == (int)MedicalViewerCurrentSubCell.CurrentSubCell)
          {
-            int x = Base_ActiveSubCell;
+            int activeSubCell = Base_ActiveSubCell;
          }
 
          MedicalViewerAnnotationAttributes attributes = new MedicalViewerAnnotationAttributes();
@@ -401,9 +399,9 @@ namespace Leadtools.MedicalViewer
             attributes.SetType(MedicalViewerActionType.None);
             return attributes;
          }
-         AnnObject o = this.Automation.CurrentEditObject;
+         AnnObject editObject = this.Automation.CurrentEditObject;
 
-         if (o == null)
+         if (editObject == null)
          {
             attributes.SetType(MedicalViewerActionType.None);
             return attributes;
@@ -412,20 +410,20 @@ namespace Leadtools.MedicalViewer
 
          // For a multi-selection, only the first selected object decides the reported type. An
          // empty selection falls through and reports None.
-         if (o as AnnSelectionObject != null)
+         if (editObject is AnnSelectionObject)
          {
-            AnnSelectionObject s = (AnnSelectionObject)o;
+            AnnSelectionObject selection = (AnnSelectionObject)editObject;
 
-            if (s != null && s.SelectedObjects.Count > 0)
+            if (selection != null && selection.SelectedObjects.Count > 0)
             {
                // A possible yet complicated solution is to handle this by looping on all items
                // but taking the first item should suffice
-               selectedObject = s.SelectedObjects[0];
+               selectedObject = selection.SelectedObjects[0];
             }
          }
          else
          {
-            selectedObject = o;
+            selectedObject = editObject;
          }
 
          if (selectedObject == null)
@@ -435,59 +433,59 @@ namespace Leadtools.MedicalViewer
          }
 
          // Group objects report AnnotationRectangle.
-         if (selectedObject as AnnGroupObject != null)
+         if (selectedObject is AnnGroupObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRectangle);
          }
-         else if (selectedObject as AnnProtractorObject != null)
+         else if (selectedObject is AnnProtractorObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationAngle);
          }
-         else if (selectedObject as AnnEllipseObject != null)
+         else if (selectedObject is AnnEllipseObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationEllipse);
          }
-         else if (selectedObject as AnnHiliteObject != null)
+         else if (selectedObject is AnnHiliteObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationHilite);
          }
-         else if (selectedObject as AnnCurveObject != null)
+         else if (selectedObject is AnnCurveObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationCurve);
          }
-         else if (selectedObject as AnnTextPointerObject != null)
+         else if (selectedObject is AnnTextPointerObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationTextPointer);
          }
-         else if (selectedObject as AnnTextRollupObject != null)
+         else if (selectedObject is AnnTextRollupObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationTextRollup);
          }
-         else if (selectedObject as AnnNoteObject != null)
+         else if (selectedObject is AnnNoteObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationNote);
          }
-         else if (selectedObject as AnnRubberStampObject != null)
+         else if (selectedObject is AnnRubberStampObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationStamp);
          }
-         else if (selectedObject as AnnFreehandHotspotObject != null)
+         else if (selectedObject is AnnFreehandHotspotObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationFreeHandHotSpot);
          }
-         else if (selectedObject as AnnHotspotObject != null)
+         else if (selectedObject is AnnHotspotObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationHotSpot);
          }
-         else if (selectedObject as AnnPointObject != null)
+         else if (selectedObject is AnnPointObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPoint);
          }
-         else if (selectedObject as AnnRulerObject != null)
+         else if (selectedObject is AnnRulerObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationRuler);
          }
-         else if (selectedObject as AnnPolyRulerObject != null)
+         else if (selectedObject is AnnPolyRulerObject)
          {
             attributes.SetType(MedicalViewerActionType.AnnotationPolyRuler);
          }
@@ -537,25 +535,22 @@ namespace Leadtools.MedicalViewer
       }
       internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex, MedicalViewerCalibrationAxis axis)
       {
-         IntPtr hWnd = Handle;
-         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)Handle, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)axis);
          // Rulers are refreshed after calibration so that they show the new scale on the
          // calibrated axis.
          UpdateRulers(subCellIndex, axis);
       }
       internal unsafe void SubCell_Calibrate(double sourceDistance, MedicalViewerMeasurementUnit sourceMeasurementUnit, double targetDistance, MedicalViewerMeasurementUnit targetMeasurementUnit, int subCellIndex)
       {
-         IntPtr hWnd = Handle;
          // This overload always calibrates both axes.
-         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)hWnd, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
+         NativeMethods.L_DispContainerCalibrateCell((HWND__*)(void*)Handle, subCellIndex, sourceDistance, (uint)sourceMeasurementUnit, targetDistance, (uint)targetMeasurementUnit, (uint)MedicalViewerCalibrationAxis.Both);
          UpdateRulers(subCellIndex, MedicalViewerCalibrationAxis.Both);
       }
       internal unsafe void SubCell_ResetWindowLevelValues(int subCellIndex)
       {
-         IntPtr hWnd = Handle;
          // The reset applies to native level 0 only. Any non-success return becomes a generic
          // exception.
-         if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)hWnd, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
+         if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)(void*)Handle, subCellIndex, 0) != (uint)MedicalViewerRetCode.SUCCESS)
          {
             throw new Exception("Invalid paramter passed");
          }
@@ -607,8 +602,7 @@ namespace Leadtools.MedicalViewer
       
       internal unsafe void SubCell_DeleteTag(int subCellIndex, int row, MedicalViewerTagAlignment alignment)
       {
-         IntPtr hWnd = Handle;
-         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)hWnd, subCellIndex, (uint)row, (uint)alignment, 0))
+         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteSubCellTag((HWND__*)(void*)Handle, subCellIndex, (uint)row, (uint)alignment, 0))
          {
             throw new Exception("Invalid Parameter Passed");
          }
@@ -681,12 +675,12 @@ namespace Leadtools.MedicalViewer
          // MedicalViewerCell with AutoDisposeInternalData set.
          if (_polygons.Count == 0)
          {
-            if (this as MedicalViewerCell != null)
+            if (this is MedicalViewerCell)
             {
-               MedicalViewerCell c = (MedicalViewerCell)this;
-               if (c.AutoDisposeInternalData)
+               MedicalViewerCell cell = (MedicalViewerCell)this;
+               if (cell.AutoDisposeInternalData)
                {
-                  c.DisposeInternalData();
+                  cell.DisposeInternalData();
                }
             }
          }
@@ -704,8 +698,7 @@ namespace Leadtools.MedicalViewer
          // The tag event is raised before the native delete, so listeners see it even when the
          // delete then fails and throws.
          SendTagEvent(row, alignment, 14);
-         IntPtr hWnd = Handle;
-         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)hWnd, (uint)row, (uint)alignment, 0))
+         if ((int)MedicalViewerRetCode.SUCCESS != NativeMethods.L_DispContainerDeleteCellTag((HWND__*)(void*)Handle, (uint)row, (uint)alignment, 0))
          {
             throw new Exception("Invalid Parameter Passed");
          }
@@ -757,7 +750,7 @@ namespace Leadtools.MedicalViewer
       #region Internal
       #region Cell
 
-      EventHandler<MedicalViewerUserTagEventArgs> vh;
+      EventHandler<MedicalViewerUserTagEventArgs> _userTagHandler;
       private event EventHandler<MedicalViewerUserTagEventArgs> _userTag
       {
          // The synchronized accessors lock on the instance, so concurrent subscribe and
@@ -765,12 +758,12 @@ namespace Leadtools.MedicalViewer
          [MethodImpl(MethodImplOptions.Synchronized)]
          add
          {
-            vh = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Combine(vh, value);
+            _userTagHandler = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Combine(_userTagHandler, value);
          }
          [MethodImpl(MethodImplOptions.Synchronized)]
          remove
          {
-            vh = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Remove(vh, value);
+            _userTagHandler = (EventHandler<MedicalViewerUserTagEventArgs>)Delegate.Remove(_userTagHandler, value);
          }
       }
 
@@ -778,7 +771,7 @@ namespace Leadtools.MedicalViewer
       {
          // The handler is copied to a local first, so an unsubscribe on another thread between the
          // null check and the call cannot cause a null invocation.
-         EventHandler<MedicalViewerUserTagEventArgs> eventToRaise = vh;
+         EventHandler<MedicalViewerUserTagEventArgs> eventToRaise = _userTagHandler;
          if (eventToRaise != null)
          {
             eventToRaise(value0, value1);
@@ -802,25 +795,25 @@ namespace Leadtools.MedicalViewer
          return (int)MedicalViewerRetCode.SUCCESS;
       }
 
-      EventHandler<MedicalViewerActiveSubCellChangedEventArgs> vi;
+      EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChangedHandler;
       internal event EventHandler<MedicalViewerActiveSubCellChangedEventArgs> _activeSubCellChanged
       {
          [MethodImpl(MethodImplOptions.Synchronized)]
          add
          {
-            vi = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Combine(vi, value);
+            _activeSubCellChangedHandler = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Combine(_activeSubCellChangedHandler, value);
          }
          [MethodImpl(MethodImplOptions.Synchronized)]
          remove
          {
-            vi = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Remove(vi, value);
+            _activeSubCellChangedHandler = (EventHandler<MedicalViewerActiveSubCellChangedEventArgs>)Delegate.Remove(_activeSubCellChangedHandler, value);
          }
       }
 
       protected void raise__activeSubCellChanged(object value0, MedicalViewerActiveSubCellChangedEventArgs value1)
       {
          // The local copy guards against concurrent removal in the same way as raise__userTag.
-         EventHandler<MedicalViewerActiveSubCellChangedEventArgs> eventToRaise = vi;
+         EventHandler<MedicalViewerActiveSubCellChangedEventArgs> eventToRaise = _activeSubCellChangedHandler;
          if (eventToRaise != null)
          {
             eventToRaise(value0, value1);

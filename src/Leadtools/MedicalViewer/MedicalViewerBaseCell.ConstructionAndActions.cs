@@ -50,11 +50,11 @@ namespace Leadtools.MedicalViewer
                 }
                 // Raise the function
                 MedicalViewerAnnotationClickedEventArgs e = new MedicalViewerAnnotationClickedEventArgs(nCellIndex, nSubCellIndex, nX, nY, mouseButton);
-                ((MedicalViewerBaseCell)this).raise_AnnotationClicked(this, e);
+                this.raise_AnnotationClicked(this, e);
             }
             catch (Exception ex)
             {
-                System.String s = ex.Message;
+                System.String message = ex.Message;
             }
 
             return 1;
@@ -69,11 +69,11 @@ namespace Leadtools.MedicalViewer
             {
                 // Raise the function
                 MedicalViewerAnnotationCreatedEventArgs e = new MedicalViewerAnnotationCreatedEventArgs(nCellIndex, nSubCellIndex, (MedicalViewerActionType)uAnnotationType);
-                ((MedicalViewerBaseCell)this).raise_AnnotationCreated(this, e);
+                this.raise_AnnotationCreated(this, e);
             }
             catch (Exception ex)
             {
-                System.String s = ex.Message;
+                System.String message = ex.Message;
             }
             return 1;
         }
@@ -84,7 +84,7 @@ namespace Leadtools.MedicalViewer
             // Unlike the annotation callbacks this one has no catch, so an exception from a
             // handler leaves this method.
             MedicalViewerChangingWindowLevelEventArgs e = new MedicalViewerChangingWindowLevelEventArgs(nSubCellIndex, nWidth, nOldWidth, nCenter, nOldCenter);
-            ((MedicalViewerBaseCell)this).raise_ChangingWindowLevel(this, e);
+            this.raise_ChangingWindowLevel(this, e);
             return 1;
         }
 
@@ -146,7 +146,7 @@ namespace Leadtools.MedicalViewer
             {
                 // Arrow keys Left through Down form a contiguous range in Keys, and treating them
                 // as input keys keeps them from moving focus to another control.
-                if ((((Keys)keyData) >= Keys.Left) && (((Keys)keyData) <= Keys.Down))
+                if ((keyData >= Keys.Left) && (keyData <= Keys.Down))
                     return true;
 
                 return base.IsInputKey(keyData);
@@ -198,7 +198,7 @@ namespace Leadtools.MedicalViewer
                             while (j < _parentViewer.Cells.Count)
                             {
                                 // Check if there is a selected annotation
-                                if (_parentViewer.Cells[j].Selected && _parentViewer.Cells[j].SubCell_GetSelectedAnnotationAttributes(-2).Type != MedicalViewerActionType.None)
+                                if (_parentViewer.Cells[j].Selected && _parentViewer.Cells[j].SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell).Type != MedicalViewerActionType.None)
                                 {
                                     arrayAnnotation.Add(j);
                                 }
@@ -214,7 +214,7 @@ namespace Leadtools.MedicalViewer
                                     MedicalViewerBaseCell childCell = _parentViewer.Cells[j];
 
                                     // Check if the cell is selected and there are no selected annotations on it
-                                    if (childCell.Selected && childCell.SubCell_GetSelectedAnnotationAttributes(-2).Type == MedicalViewerActionType.None)
+                                    if (childCell.Selected && childCell.SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell).Type == MedicalViewerActionType.None)
                                     {
                                         arrayCell.Add(j);
                                     }
@@ -253,7 +253,7 @@ namespace Leadtools.MedicalViewer
                                 while (j < eventArgsAnnotation.CellIndexes.Length)
                                 {
                                     annotationParent = _parentViewer.Cells[eventArgsAnnotation.CellIndexes[j]];
-                                    annotationParent.SubCell_DeleteSelectedAnnotation(-2);
+                                    annotationParent.SubCell_DeleteSelectedAnnotation((int)MedicalViewerCurrentSubCell.CurrentSubCell);
                                     j++;
                                 }
                             }
@@ -281,7 +281,7 @@ namespace Leadtools.MedicalViewer
 
                         else
                         {
-                            if (SubCell_GetSelectedAnnotationAttributes(-2).Type != MedicalViewerActionType.None)
+                            if (SubCell_GetSelectedAnnotationAttributes((int)MedicalViewerCurrentSubCell.CurrentSubCell).Type != MedicalViewerActionType.None)
                             {
                                 // Check if there is a selected annotation
                                 arrayAnnotation.Add(0);
@@ -322,7 +322,7 @@ namespace Leadtools.MedicalViewer
         // is as large as the largest of them and starts zeroed.
         internal unsafe void* AllocStructure(int actionType)
         {
-            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < 14 || actionType > 23) && actionType != (int)MedicalViewerActionType.SpyGlass)
+            if ((actionType < (int)MedicalViewerActionType.WindowLevel || actionType > (int)MedicalViewerActionType.Alpha) && (actionType < (int)MedicalViewerActionType.RectangleRegion || actionType > (int)MedicalViewerActionType.ShrinkTool) && actionType != (int)MedicalViewerActionType.SpyGlass)
                 return null;
             byte* structure = (byte*)NativeMethods.@new((uint)ActionBlockSize);
             for (int i = 0; i < ActionBlockSize; i++)
@@ -572,7 +572,7 @@ namespace Leadtools.MedicalViewer
                         int actionIndex = (int)actionType;
 
                         // Region actions
-                        if (actionIndex >= 14 && actionIndex <= 21)
+                        if (actionIndex >= (int)MedicalViewerActionType.RectangleRegion && actionIndex <= (int)MedicalViewerActionType.SquareRegion)
                         {
                             MedicalViewerRegion region = new MedicalViewerRegion();
                             region.CreateFromCenter = *(int*)structure != 0;
@@ -581,7 +581,7 @@ namespace Leadtools.MedicalViewer
                         }
 
                         // Nudge and shrink tools
-                        if (actionIndex == 22 || actionIndex == 23)
+                        if (actionIndex == (int)MedicalViewerActionType.NudgeTool || actionIndex == (int)MedicalViewerActionType.ShrinkTool)
                         {
                             MedicalViewerNudgeTool nudgeTool = new MedicalViewerNudgeTool();
                             nudgeTool.Width = *(int*)(structure + 8);
@@ -621,17 +621,14 @@ namespace Leadtools.MedicalViewer
 
         public virtual unsafe void ResetWindowLevelValues()
         {
-            IntPtr intPtr = Handle;
             // The native call signals success with 1; any other value is reported as an exception.
-            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, 0) != 1)
+            if (NativeMethods.L_DispContainerResetWindowLevelValues((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, 0) != (int)MedicalViewerRetCode.SUCCESS)
                 throw new System.Exception("Invalid paramter passed");
         }
 
         public unsafe void SetDefaultWindowLevelValues(int width, int center)
         {
-            IntPtr intPtr = Handle;
-
-            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)intPtr.ToPointer(), -1, width, center, 0) != 1)
+            if (NativeMethods.L_DispContainerSetDefaultWindowLevelValues((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells, width, center, 0) != (int)MedicalViewerRetCode.SUCCESS)
                 throw new System.Exception("Invalid paramter passed");
         }
 
@@ -657,7 +654,7 @@ namespace Leadtools.MedicalViewer
             return AnnUnit.Centimeter;
         }
 
-        internal MedicalViewerMeasurementUnit GetAnnUnit(AnnUnit unit)
+        internal MedicalViewerMeasurementUnit GetMeasurementUnit(AnnUnit unit)
         {
             switch (unit)
             {
@@ -699,8 +696,7 @@ namespace Leadtools.MedicalViewer
         {
             try
             {
-                IntPtr intPtr = Handle;
-                NativeMethods.L_DispContainerRepaintCell((HWND__*)intPtr.ToPointer(), 0);
+                NativeMethods.L_DispContainerRepaintCell((HWND__*)Handle.ToPointer(), 0);
             }
             finally
             {
@@ -740,13 +736,11 @@ namespace Leadtools.MedicalViewer
 
             for (; i < iteration; i++)
             {
-                IntPtr intPtr = Handle;
-                NativeMethods.L_RotateLabels((HWND__*)intPtr.ToPointer());
+                NativeMethods.L_RotateLabels((HWND__*)Handle.ToPointer());
             }
 
-            IntPtr intPtr2 = Handle;
             // Repaint once after all steps instead of after each quarter turn.
-            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells);
         }
 
         /// <summary>
@@ -759,10 +753,8 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public unsafe void FlipLabels()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_FlipLabels((HWND__*)intPtr.ToPointer());
-            IntPtr intPtr2 = Handle;
-            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.L_FlipLabels((HWND__*)Handle.ToPointer());
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells);
         }
 
         /// <summary>
@@ -775,10 +767,8 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public unsafe void ReverseLabels()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_ReverseLabels((HWND__*)intPtr.ToPointer());
-            IntPtr intPtr2 = Handle;
-            NativeMethods.RepaintCell((HWND__*)intPtr2.ToPointer(), -1);
+            NativeMethods.L_ReverseLabels((HWND__*)Handle.ToPointer());
+            NativeMethods.RepaintCell((HWND__*)Handle.ToPointer(), (int)MedicalViewerCurrentSubCell.AllSubCells);
         }
 
         public void DeclareActionAsAnnotation(MedicalViewerActionType action, Type annotationObjectType)
@@ -844,7 +834,7 @@ namespace Leadtools.MedicalViewer
 
         public MedicalViewerBaseCell(MedicalViewerLayoutPosition location)
         {
-            bool b = false;
+            bool succeeded = false;
             try
             {
                 // The GDI check runs before the handle is requested, so a low-resource system
@@ -866,18 +856,17 @@ namespace Leadtools.MedicalViewer
                 _fitImageToCell = false;
                 _added = true;
                 _layoutPosition = location;
-                IntPtr intPtr;
                 // Reading Handle forces the native window to be created now, which the native
                 // calls of this class need.
-                IntPtr intPtr2 = intPtr = Handle;
-                b = true;
+                IntPtr intPtr = Handle;
+                succeeded = true;
 
             }
             finally
             {
                 // If anything above throws, the flag stays false and the partly built control is
                 // disposed before the exception leaves the constructor.
-                if (!b)
+                if (!succeeded)
                 {
                     base.Dispose(true);
                 }
@@ -886,7 +875,7 @@ namespace Leadtools.MedicalViewer
 
         public MedicalViewerBaseCell()
         {
-            bool b = false;
+            bool succeeded = false;
 
             try
             {
@@ -900,11 +889,11 @@ namespace Leadtools.MedicalViewer
                 // Only this constructor subscribes to ParentChanged; the layout-position
                 // constructor does not.
                 this.ParentChanged += new EventHandler(this.ParentChangedMethod);
-                b = true;
+                succeeded = true;
             }
             finally
             {
-                if (!b)
+                if (!succeeded)
                 {
                     base.Dispose(true);
                 }
@@ -946,20 +935,17 @@ namespace Leadtools.MedicalViewer
 
         unsafe public void FlipOrientation()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_DispContainerFlipOrientation((HWND__*)intPtr.ToPointer(), -1);
+            NativeMethods.L_DispContainerFlipOrientation((HWND__*)Handle.ToPointer(), -1);
         }
 
         unsafe public void ReverseOrientation()
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_DispContainerReverseOrientation((HWND__*)intPtr.ToPointer(), -1);
+            NativeMethods.L_DispContainerReverseOrientation((HWND__*)Handle.ToPointer(), -1);
         }
 
         unsafe public void RotateOrientation(int angle)
         {
-            IntPtr intPtr = Handle;
-            NativeMethods.L_DispContainerRotateOrientation((HWND__*)intPtr.ToPointer(), -1, angle);
+            NativeMethods.L_DispContainerRotateOrientation((HWND__*)Handle.ToPointer(), -1, angle);
         }
 
         public unsafe MedicalViewer ParentViewer
@@ -980,8 +966,7 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public virtual unsafe void RemoveAction(MedicalViewerActionType actionType)
         {
-            IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerRemoveAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerRemoveAction((HWND__*)Handle.ToPointer(), (int)actionType, 0));
         }
 
 
@@ -1003,8 +988,7 @@ namespace Leadtools.MedicalViewer
         /// </remarks>
         public virtual unsafe void AddAction(MedicalViewerActionType actionType)
         {
-            IntPtr intPtr = Handle;
-            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerAddAction((HWND__*)intPtr.ToPointer(), (int)actionType, 0));
+            PrivateUtilities.CheckTheReturnValueForErrors(NativeMethods.L_DispContainerAddAction((HWND__*)Handle.ToPointer(), (int)actionType, 0));
         }
 
         /// <summary>
@@ -1028,9 +1012,8 @@ namespace Leadtools.MedicalViewer
             // previous action.
             if (CanExecuteAction(actionType))
             {
-                IntPtr intPtr = Handle;
                 PrivateUtilities.CheckTheReturnValueForErrors(
-                    NativeMethods.L_DispContainerSetAction((HWND__*)intPtr.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
+                    NativeMethods.L_DispContainerSetAction((HWND__*)Handle.ToPointer(), (int)actionType, (int)mouseButton, (uint)applyingOperation));
 
                 if (IsAnnotationAction((uint)actionType))
                 {
